@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum AN_CameraCaptureType {
+	Thumbnail,
+	FullSizePhoto
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Disabled on Awake so it never updates.
+/// </summary>
+public class applyPrefab : MonoBehaviour {
+	void Awake()
+	{
+		enabled = false;
+	}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class win_close_ani : BtnBasePressAnim
+{
+	public bool _ignLockButton	=	false;
+
+	private bool _isPressed		=	false;
+
+	void LateUpdate()
+	{
+		if ( _deferredDrawCount > 0 ) return;
+
+		if ( ! _ignLockButton && BtnBase._lockButton != null && BtnBase._lockButton != this && _BtnStat != BtnStat.BtnStat_D ){
+			_BtnStat = BtnStat.BtnStat_E;
+			SetDrawBtnStat( BtnStat.BtnStat_E );
+			return;
+		}
+
+		// 버튼이 떼어 졌으면 윈도우 제거.
+		if ( ! _isPressed && _BtnStat == BtnStat.BtnStat_R1 ){
+			_isPressed = true;
+			if ( _Parent ){
+				((WinBase)_Parent).CloseWin();
+			}
+		}
+
+		SetDrawBtnStat( ( _isPressed ? BtnStat.BtnStat_D : BtnStat.BtnStat_1 ) );
+		AnimButton();
+	}
+}
