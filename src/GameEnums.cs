@@ -472,6 +472,7 @@ public enum uiBlendType
     /// None is 0, so default(uiBlendType) is None.
     /// </summary>
     None,
+    Normal = None,
     Light,
     Detail,
     LightDetail

@@ -1,50 +1,5 @@
 using UnityEngine;
 
-// enum = 32 bit type
-public enum btnType
-{
-    TYPE_BUTTON,
-    TYPE_FIELD
-}
-public enum HitType
-{
-    HitType_All,
-    HitType_YInv
-}
-public enum BtnStat
-{
-    BtnStat_E,		// ENABLE
-    BtnStat_O,		// OVER
-    BtnStat_P1,		// PRESS ST
-    BtnStat_P2,		// PRESS
-    BtnStat_P3,		// PRESS IGNORE
-    BtnStat_R1,		// RELEASE OVER
-    BtnStat_R2,		// RELEASE
-    BtnStat_D		// DISABLE
-};
-public enum FadeType
-{
-    None,
-    Alpha,
-    IAlpha,
-    LeftSlide,
-    LeftSlide2,
-    RightSlide,
-    RightSlide2,
-};
-public enum uiBlendType
-{
-    Normal,		// a + d,
-    Add,		// a + a,
-    Mul,		// a * a,
-    Sub,		// a - d,
-    Sub1,		// a - 1,
-    Sub2,		// 1 - a,
-    Light,		// a + l,
-    Detail,		// a + d,
-    LightDetail	// a + l + d
-};
-
 public class BtnBase : UIElement
 {
     public delegate void DrawFunc(bool Draw);

@@ -4,6 +4,7 @@
 public enum btnType
 {
 	None			= 0,
+	TYPE_BUTTON		= None,
 	//--------------- gameInven_win
 	gameInven_slot_item		= 10,
 	gameInven_slot_btn		= 11,

@@ -2,21 +2,6 @@ using System;
 using UnityEngine;
 using MonoExtension;
 
-public enum extCharID
-{
-    None,
-    Neko,
-    Box,
-    Dog,
-    Dous,
-    Crci,
-    Knght,
-    Game,
-	Boss1,
-};
-
-public delegate void AppearEndEvent(charBase c, appGroup g);
-
 public class charBase : MonoBehaviour
 {
 	const float				_legUpdateDistSqrt1 = 12.0f * 12.0f;

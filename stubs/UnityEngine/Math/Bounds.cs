@@ -1,0 +1,174 @@
+// Stand-in for Unity's engine: UnityEngine.Bounds (real maths).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	// An axis-aligned box kept as its centre and half-size (extents).
+	public struct Bounds
+	{
+		Vector3 m_Center;
+		Vector3 m_Extents;
+
+		public Bounds(Vector3 center, Vector3 size)
+		{
+			m_Center = center;
+			m_Extents = size * 0.5f;
+		}
+
+		public Vector3 center
+		{
+			get { return m_Center; }
+			set { m_Center = value; }
+		}
+
+		public Vector3 size
+		{
+			get { return m_Extents * 2f; }
+			set { m_Extents = value * 0.5f; }
+		}
+
+		public Vector3 extents
+		{
+			get { return m_Extents; }
+			set { m_Extents = value; }
+		}
+
+		public Vector3 min
+		{
+			get { return m_Center - m_Extents; }
+			set { SetMinMax(value, max); }
+		}
+
+		public Vector3 max
+		{
+			get { return m_Center + m_Extents; }
+			set { SetMinMax(min, value); }
+		}
+
+		public void SetMinMax(Vector3 min, Vector3 max)
+		{
+			m_Extents = (max - min) * 0.5f;
+			m_Center = min + m_Extents;
+		}
+
+		public void Encapsulate(Vector3 point)
+		{
+			SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+		}
+
+		public void Encapsulate(Bounds bounds)
+		{
+			Encapsulate(bounds.center - bounds.extents);
+			Encapsulate(bounds.center + bounds.extents);
+		}
+
+		// True when the point lies inside or on the box.
+		public bool Contains(Vector3 point)
+		{
+			Vector3 lo = min;
+			Vector3 hi = max;
+			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
+		}
+
+		// True when the two boxes overlap or touch.
+		public bool Intersects(Bounds bounds)
+		{
+			Vector3 lo = min;
+			Vector3 hi = max;
+			Vector3 olo = bounds.min;
+			Vector3 ohi = bounds.max;
+			return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
+		}
+
+		public bool IntersectRay(Ray ray)
+		{
+			float distance;
+			return IntersectRay(ray, out distance);
+		}
+
+		// Slab test. distance is where the ray's line enters the box, negative when the origin is
+		// inside it; false when the line misses the box or the box lies entirely behind the origin.
+		public bool IntersectRay(Ray ray, out float distance)
+		{
+			Vector3 o = ray.origin;
+			Vector3 d = ray.direction;
+			Vector3 lo = min;
+			Vector3 hi = max;
+			double tMin = double.NegativeInfinity;
+			double tMax = double.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1E-12)
+				{
+					if (o[i] < lo[i] || o[i] > hi[i])
+					{
+						distance = 0f;
+						return false;
+					}
+				}
+				else
+				{
+					double t1 = (lo[i] - o[i]) / (double)d[i];
+					double t2 = (hi[i] - o[i]) / (double)d[i];
+					if (t1 > t2)
+					{
+						double t = t1;
+						t1 = t2;
+						t2 = t;
+					}
+					if (t1 > tMin)
+					{
+						tMin = t1;
+					}
+					if (t2 < tMax)
+					{
+						tMax = t2;
+					}
+					if (tMin > tMax)
+					{
+						distance = 0f;
+						return false;
+					}
+				}
+			}
+			if (tMax < 0.0)
+			{
+				distance = 0f;
+				return false;
+			}
+			distance = (float)tMin;
+			return true;
+		}
+
+		public static bool operator ==(Bounds lhs, Bounds rhs)
+		{
+			return lhs.center == rhs.center && lhs.extents == rhs.extents;
+		}
+
+		public static bool operator !=(Bounds lhs, Bounds rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Bounds))
+			{
+				return false;
+			}
+			Bounds b = (Bounds)other;
+			return center.Equals(b.center) && extents.Equals(b.extents);
+		}
+
+		public override int GetHashCode()
+		{
+			return center.GetHashCode() ^ (extents.GetHashCode() << 2);
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extents);
+		}
+	}
+}

@@ -1,0 +1,318 @@
+// Stand-in for Unity's engine: UnityEngine.Mathf (real maths).
+using System;
+
+namespace UnityEngine
+{
+	public struct Mathf
+	{
+		public const float PI = 3.14159274f;
+		public const float Infinity = float.PositiveInfinity;
+		public const float NegativeInfinity = float.NegativeInfinity;
+		public const float Deg2Rad = 0.0174532924f;
+		public const float Rad2Deg = 57.29578f;
+		public static readonly float Epsilon = float.Epsilon;
+
+		public static float Sin(float f)
+		{
+			return (float)Math.Sin(f);
+		}
+
+		public static float Cos(float f)
+		{
+			return (float)Math.Cos(f);
+		}
+
+		public static float Tan(float f)
+		{
+			return (float)Math.Tan(f);
+		}
+
+		public static float Asin(float f)
+		{
+			return (float)Math.Asin(f);
+		}
+
+		public static float Acos(float f)
+		{
+			return (float)Math.Acos(f);
+		}
+
+		public static float Atan(float f)
+		{
+			return (float)Math.Atan(f);
+		}
+
+		public static float Atan2(float y, float x)
+		{
+			return (float)Math.Atan2(y, x);
+		}
+
+		public static float Sqrt(float f)
+		{
+			return (float)Math.Sqrt(f);
+		}
+
+		public static float Abs(float f)
+		{
+			return Math.Abs(f);
+		}
+
+		public static int Abs(int value)
+		{
+			return Math.Abs(value);
+		}
+
+		public static float Min(float a, float b)
+		{
+			return a < b ? a : b;
+		}
+
+		public static float Min(params float[] values)
+		{
+			int length = values.Length;
+			if (length == 0)
+			{
+				return 0f;
+			}
+			float result = values[0];
+			for (int i = 1; i < length; i++)
+			{
+				if (values[i] < result)
+				{
+					result = values[i];
+				}
+			}
+			return result;
+		}
+
+		public static int Min(int a, int b)
+		{
+			return a < b ? a : b;
+		}
+
+		public static int Min(params int[] values)
+		{
+			int length = values.Length;
+			if (length == 0)
+			{
+				return 0;
+			}
+			int result = values[0];
+			for (int i = 1; i < length; i++)
+			{
+				if (values[i] < result)
+				{
+					result = values[i];
+				}
+			}
+			return result;
+		}
+
+		public static float Max(float a, float b)
+		{
+			return a > b ? a : b;
+		}
+
+		public static float Max(params float[] values)
+		{
+			int length = values.Length;
+			if (length == 0)
+			{
+				return 0f;
+			}
+			float result = values[0];
+			for (int i = 1; i < length; i++)
+			{
+				if (values[i] > result)
+				{
+					result = values[i];
+				}
+			}
+			return result;
+		}
+
+		public static int Max(int a, int b)
+		{
+			return a > b ? a : b;
+		}
+
+		public static int Max(params int[] values)
+		{
+			int length = values.Length;
+			if (length == 0)
+			{
+				return 0;
+			}
+			int result = values[0];
+			for (int i = 1; i < length; i++)
+			{
+				if (values[i] > result)
+				{
+					result = values[i];
+				}
+			}
+			return result;
+		}
+
+		public static float Pow(float f, float p)
+		{
+			return (float)Math.Pow(f, p);
+		}
+
+		// Unity's Round, like Math.Round, sends halves to the even neighbour.
+		public static float Round(float f)
+		{
+			return (float)Math.Round(f);
+		}
+
+		public static int RoundToInt(float f)
+		{
+			return (int)Math.Round(f);
+		}
+
+		public static float Floor(float f)
+		{
+			return (float)Math.Floor(f);
+		}
+
+		public static int FloorToInt(float f)
+		{
+			return (int)Math.Floor(f);
+		}
+
+		public static float Ceil(float f)
+		{
+			return (float)Math.Ceiling(f);
+		}
+
+		public static int CeilToInt(float f)
+		{
+			return (int)Math.Ceiling(f);
+		}
+
+		public static float Sign(float f)
+		{
+			return f >= 0f ? 1f : -1f;
+		}
+
+		public static float Clamp(float value, float min, float max)
+		{
+			if (value < min)
+			{
+				value = min;
+			}
+			else if (value > max)
+			{
+				value = max;
+			}
+			return value;
+		}
+
+		public static int Clamp(int value, int min, int max)
+		{
+			if (value < min)
+			{
+				value = min;
+			}
+			else if (value > max)
+			{
+				value = max;
+			}
+			return value;
+		}
+
+		public static float Clamp01(float value)
+		{
+			if (value < 0f)
+			{
+				return 0f;
+			}
+			if (value > 1f)
+			{
+				return 1f;
+			}
+			return value;
+		}
+
+		public static float Lerp(float from, float to, float t)
+		{
+			return from + (to - from) * Clamp01(t);
+		}
+
+		public static float InverseLerp(float from, float to, float value)
+		{
+			if (from < to)
+			{
+				if (value < from)
+				{
+					return 0f;
+				}
+				if (value > to)
+				{
+					return 1f;
+				}
+				value -= from;
+				value /= to - from;
+				return value;
+			}
+			if (from <= to)
+			{
+				return 0f;
+			}
+			if (value < to)
+			{
+				return 1f;
+			}
+			if (value > from)
+			{
+				return 0f;
+			}
+			return 1f - (value - to) / (from - to);
+		}
+
+		public static float LerpAngle(float a, float b, float t)
+		{
+			float delta = Repeat(b - a, 360f);
+			if (delta > 180f)
+			{
+				delta -= 360f;
+			}
+			return a + delta * Clamp01(t);
+		}
+
+		public static float MoveTowards(float current, float target, float maxDelta)
+		{
+			if (Abs(target - current) <= maxDelta)
+			{
+				return target;
+			}
+			return current + Sign(target - current) * maxDelta;
+		}
+
+		public static float Repeat(float t, float length)
+		{
+			return t - Floor(t / length) * length;
+		}
+
+		public static float PingPong(float t, float length)
+		{
+			t = Repeat(t, length * 2f);
+			return length - Abs(t - length);
+		}
+
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = Repeat(target - current, 360f);
+			if (delta > 180f)
+			{
+				delta -= 360f;
+			}
+			return delta;
+		}
+
+		public static bool Approximately(float a, float b)
+		{
+			return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
+		}
+	}
+}

@@ -1,0 +1,259 @@
+// Stand-in for Unity's engine: UnityEngine.GUI and ScaleMode. Drawing calls draw nothing; the GUI state (matrix,
+// colour, depth, skin) is held, and text fields take keyboard focus and typed characters as Unity's IMGUI does.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class GUI
+	{
+		// A text field, told apart from the others drawn in the same event by its rect and, among fields with the
+		// same rect, by its order.
+		struct FieldId
+		{
+			public Rect rect;
+			public int occurrence;
+
+			public bool Is(FieldId other)
+			{
+				return rect == other.rect && occurrence == other.occurrence;
+			}
+		}
+
+		static Matrix4x4 s_matrix = Matrix4x4.identity;
+		static Color s_color = new Color(1f, 1f, 1f, 1f);
+		static int s_depth;
+		static GUISkin s_skin;
+
+		// The event that the per-event state below belongs to; a new Event.current starts it again.
+		static Event s_event;
+		static List<FieldId> s_drawnFields = new List<FieldId>();
+		static List<Rect> s_areas = new List<Rect>();
+		static string s_nextControlName;
+
+		// Keyboard focus, and the names given to text fields by SetNextControlName.
+		static bool s_hasFocus;
+		static FieldId s_focus;
+		static Dictionary<string, FieldId> s_namedFields = new Dictionary<string, FieldId>();
+
+		public static Matrix4x4 matrix
+		{
+			get { return s_matrix; }
+			set { s_matrix = value; }
+		}
+
+		public static Color color
+		{
+			get { return s_color; }
+			set { s_color = value; }
+		}
+
+		public static int depth
+		{
+			get { return s_depth; }
+			set { s_depth = value; }
+		}
+
+		public static GUISkin skin
+		{
+			get
+			{
+				if (s_skin == null)
+					s_skin = new GUISkin();
+				return s_skin;
+			}
+			set { s_skin = value; }
+		}
+
+		// Drawing -------------------------------------------------------------------------------
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend)
+		{
+			Begin();
+			if (Event.current != null && Event.current.type == EventType.Repaint && image == null)
+				Debug.LogWarning("null texture passed to GUI.DrawTexture");
+		}
+
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
+		{
+			Begin();
+		}
+
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend)
+		{
+			Begin();
+		}
+
+		// Keyboard focus ------------------------------------------------------------------------
+		// Names the next text field drawn.
+		public static void SetNextControlName(string name)
+		{
+			Begin();
+			s_nextControlName = name;
+		}
+
+		// Gives keyboard focus to the text field last drawn with this name; as in Unity, a name that no text field
+		// carries takes the focus away from every field. A name set by SetNextControlName and not yet used by a
+		// field ends here: it belongs to the OnGUI that calls FocusControl and must not name a field drawn later
+		// by another script.
+		public static void FocusControl(string name)
+		{
+			Begin();
+			s_nextControlName = null;
+			FieldId id;
+			if (name != null && s_namedFields.TryGetValue(name, out id))
+			{
+				s_focus = id;
+				s_hasFocus = true;
+			}
+			else
+				s_hasFocus = false;
+		}
+
+		// Text entry ----------------------------------------------------------------------------
+		public static string TextField(Rect position, string text, int maxLength, GUIStyle style)
+		{
+			return DoTextField(position, text, maxLength, false);
+		}
+
+		// The characters are shown masked; the text itself is returned.
+		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style)
+		{
+			return DoTextField(position, password, maxLength, false);
+		}
+
+		static string DoTextField(Rect position, string text, int maxLength, bool multiline)
+		{
+			Begin();
+			if (text == null)
+				text = "";
+			FieldId id = NextField(position);
+			if (s_nextControlName != null)
+			{
+				s_namedFields[s_nextControlName] = id;
+				s_nextControlName = null;
+			}
+			Event e = Event.current;
+			if (e == null)
+				return text;
+			bool focused = s_hasFocus && s_focus.Is(id);
+			if (e.type == EventType.MouseDown)
+			{
+				// A press on the field focuses it; a press elsewhere takes the focus from it.
+				if (HitsField(position, e.mousePosition))
+				{
+					s_focus = id;
+					s_hasFocus = true;
+					e.Use();
+				}
+				else if (focused)
+					s_hasFocus = false;
+			}
+			else if (e.type == EventType.KeyDown && focused)
+			{
+				char c = e.character;
+				if (c == '\b')
+				{
+					if (text.Length > 0)
+						text = text.Substring(0, text.Length - 1);
+					e.Use();
+				}
+				else if (c == '\n' || c == '\r')
+				{
+					if (multiline)
+					{
+						if (maxLength < 0 || text.Length < maxLength)
+							text += '\n';
+						e.Use();
+					}
+				}
+				else if (c >= ' ' && c != '\u007f')
+				{
+					if (maxLength < 0 || text.Length < maxLength)
+						text += c;
+					e.Use();
+				}
+			}
+			return text;
+		}
+
+		// Per-event state -----------------------------------------------------------------------
+		static void Begin()
+		{
+			if (ReferenceEquals(Event.current, s_event))
+				return;
+			s_event = Event.current;
+			s_drawnFields.Clear();
+			s_areas.Clear();
+			s_nextControlName = null;
+		}
+
+		static FieldId NextField(Rect position)
+		{
+			FieldId id = new FieldId();
+			id.rect = position;
+			foreach (FieldId f in s_drawnFields)
+				if (f.rect == position)
+					++id.occurrence;
+			s_drawnFields.Add(id);
+			return id;
+		}
+
+		// Does the mouse (GUI coordinates of the screen) fall on this rect, given GUI.matrix and the open areas?
+		static bool HitsField(Rect position, Vector2 mouse)
+		{
+			Vector3 p = s_matrix.inverse.MultiplyPoint3x4(new Vector3(mouse.x, mouse.y, 0f));
+			Vector2 local = new Vector2(p.x, p.y);
+			foreach (Rect area in s_areas)
+				if (!area.Contains(local))
+					return false;
+			if (s_areas.Count > 0)
+			{
+				Rect top = s_areas[s_areas.Count - 1];
+				local.x -= top.x;
+				local.y -= top.y;
+			}
+			return position.Contains(local);
+		}
+
+		// GUILayout areas: later controls are placed relative to the area and clipped to it.
+		internal static void BeginArea(Rect screenRect)
+		{
+			Begin();
+			if (s_areas.Count > 0)
+			{
+				Rect parent = s_areas[s_areas.Count - 1];
+				screenRect.x += parent.x;
+				screenRect.y += parent.y;
+			}
+			s_areas.Add(screenRect);
+		}
+
+		internal static void EndArea()
+		{
+			Begin();
+			if (s_areas.Count > 0)
+				s_areas.RemoveAt(s_areas.Count - 1);
+		}
+
+		// A fresh GUI for a new run of the engine (tests).
+		internal static void Reset()
+		{
+			s_matrix = Matrix4x4.identity;
+			s_color = new Color(1f, 1f, 1f, 1f);
+			s_depth = 0;
+			s_skin = null;
+			s_event = null;
+			s_drawnFields.Clear();
+			s_areas.Clear();
+			s_nextControlName = null;
+			s_hasFocus = false;
+			s_namedFields.Clear();
+		}
+	}
+
+	public enum ScaleMode
+	{
+		StretchToFill = 0,
+		ScaleAndCrop = 1,
+		ScaleToFit = 2
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for Unity's engine: UnityEngine.Texture (a texture's size and name; it holds no image).
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		// A blank placeholder texture is 1x1 unless it is made with a size.
+		internal int m_width = 1;
+		internal int m_height = 1;
+
+		internal Texture()
+		{
+		}
+
+		public virtual int width
+		{
+			get { return m_width; }
+		}
+
+		public virtual int height
+		{
+			get { return m_height; }
+		}
+	}
+}
