@@ -1,0 +1,221 @@
+// Stand-in for the Android native plug-in (billing): AndroidInAppPurchaseManager, AndroidInventory, BillingResult and the templates.
+// The stand-in store answers unpaid. Setup (LoadStore) and product retrieval (RetrieveProducDetails) report success; the
+// store holds no product details, so GetProductDetails gives null and the game shows its own price. No product is ever
+// purchased. Purchase reports that the purchase dialog closed unpaid (IABHELPER_USER_CANCELLED, -1005) and grants nothing.
+// Consume of a product that is not owned reports ITEM_NOT_OWNED. As in the plug-in, where they come back from Java, the
+// answers arrive on a later frame (in this object's Update), never inside the call.
+// The only way to make it answer otherwise is a test's own call to AnswerNextPurchaseForTest: no setting, file, flag or
+// start option does, and nothing in the game or the start calls it.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseManager>
+{
+	// Google Play's billing response codes and the IabHelper code the stand-in answers with.
+	const int BILLING_RESPONSE_RESULT_OK = 0;
+	const int BILLING_RESPONSE_RESULT_ITEM_NOT_OWNED = 8;
+	const int IABHELPER_USER_CANCELLED = -1005;
+
+	public static event Action<BillingResult> ActionBillingSetupFinished;
+	public static event Action<BillingResult> ActionRetrieveProducsFinished;
+	public static event Action<BillingResult> ActionProductPurchased;
+	public static event Action<BillingResult> ActionProductConsumed;
+
+	// An answer waiting for a frame after the one it was asked in.
+	sealed class PendingAnswer
+	{
+		public int frame;
+		public Action answer;
+	}
+
+	List<string> m_products = new List<string>();
+	AndroidInventory m_inventory = new AndroidInventory();
+	bool m_inventoryLoaded;
+	bool m_retrieving;
+	BillingResult m_testPurchaseAnswer;
+	List<PendingAnswer> m_pending = new List<PendingAnswer>();
+
+	public AndroidInventory Inventory
+	{
+		get { return m_inventory; }
+	}
+
+	public bool IsInventoryLoaded
+	{
+		get { return m_inventoryLoaded; }
+	}
+
+	public bool IsProductRetrievingInProcess
+	{
+		get { return m_retrieving; }
+	}
+
+	public void AddProduct(string SKU)
+	{
+		if (!m_products.Contains(SKU))
+			m_products.Add(SKU);
+	}
+
+	public void LoadStore()
+	{
+		Debug.Log("AndroidInAppPurchaseManager: LoadStore (" + m_products.Count + " products)");
+		Later(delegate
+		{
+			Raise(ActionBillingSetupFinished, new BillingResult(BILLING_RESPONSE_RESULT_OK));
+		});
+	}
+
+	public void RetrieveProducDetails()
+	{
+		m_retrieving = true;
+		Later(delegate
+		{
+			m_retrieving = false;
+			m_inventoryLoaded = true;
+			Raise(ActionRetrieveProducsFinished, new BillingResult(BILLING_RESPONSE_RESULT_OK));
+		});
+	}
+
+	public void Purchase(string SKU, string DeveloperPayload)
+	{
+		BillingResult result = m_testPurchaseAnswer;
+		m_testPurchaseAnswer = null;
+		if (result == null)
+			result = new BillingResult(IABHELPER_USER_CANCELLED);
+		Debug.Log("AndroidInAppPurchaseManager: Purchase " + SKU + " -> response " + result.response);
+		Later(delegate
+		{
+			if (result.isSuccess && result.purchase != null)
+				m_inventory.AddPurchase(result.purchase);
+			Raise(ActionProductPurchased, result);
+		});
+	}
+
+	public void Consume(string SKU)
+	{
+		Debug.Log("AndroidInAppPurchaseManager: Consume " + SKU);
+		Later(delegate
+		{
+			GooglePurchaseTemplate purchase = m_inventory.GetPurchaseDetails(SKU);
+			if (purchase == null)
+			{
+				Raise(ActionProductConsumed, new BillingResult(BILLING_RESPONSE_RESULT_ITEM_NOT_OWNED));
+				return;
+			}
+			m_inventory.RemovePurchase(SKU);
+			Raise(ActionProductConsumed, new BillingResult(BILLING_RESPONSE_RESULT_OK, purchase));
+		});
+	}
+
+	// FOR TESTS ONLY: the next Purchase answers with this result instead of the unpaid one (once; a successful
+	// result with a purchase also puts that purchase in the inventory, so Consume of it then succeeds).
+	// Nothing in the game or the start calls it.
+	public void AnswerNextPurchaseForTest(BillingResult result)
+	{
+		m_testPurchaseAnswer = result;
+	}
+
+	void Later(Action answer)
+	{
+		PendingAnswer p = new PendingAnswer();
+		p.frame = Time.frameCount;
+		p.answer = answer;
+		m_pending.Add(p);
+	}
+
+	void Update()
+	{
+		foreach (PendingAnswer p in m_pending.ToArray())
+		{
+			if (p.frame >= Time.frameCount)
+				continue;
+			m_pending.Remove(p);
+			p.answer();
+		}
+	}
+
+	static void Raise(Action<BillingResult> action, BillingResult result)
+	{
+		if (action != null)
+			action(result);
+	}
+}
+
+// The purchases the store holds for this account.
+public class AndroidInventory
+{
+	Dictionary<string, GooglePurchaseTemplate> m_purchases = new Dictionary<string, GooglePurchaseTemplate>();
+
+	public bool IsProductPurchased(string SKU)
+	{
+		return m_purchases.ContainsKey(SKU);
+	}
+
+	public GooglePurchaseTemplate GetPurchaseDetails(string SKU)
+	{
+		GooglePurchaseTemplate p;
+		return m_purchases.TryGetValue(SKU, out p) ? p : null;
+	}
+
+	// The stand-in store holds no product details (price, title).
+	public GoogleProductTemplate GetProductDetails(string SKU)
+	{
+		return null;
+	}
+
+	internal void AddPurchase(GooglePurchaseTemplate purchase)
+	{
+		m_purchases[purchase.SKU] = purchase;
+	}
+
+	internal void RemovePurchase(string SKU)
+	{
+		m_purchases.Remove(SKU);
+	}
+}
+
+public class BillingResult
+{
+	int m_response;
+	GooglePurchaseTemplate m_purchase;
+
+	public BillingResult(int response) : this(response, null)
+	{
+	}
+
+	public BillingResult(int response, GooglePurchaseTemplate purchase)
+	{
+		m_response = response;
+		m_purchase = purchase;
+	}
+
+	public int response
+	{
+		get { return m_response; }
+	}
+
+	public GooglePurchaseTemplate purchase
+	{
+		get { return m_purchase; }
+	}
+
+	public bool isSuccess
+	{
+		get { return m_response == 0; }	// BILLING_RESPONSE_RESULT_OK
+	}
+}
+
+public class GooglePurchaseTemplate
+{
+	public string SKU;
+	public string orderId;
+	public string developerPayload;
+	public string signature;
+}
+
+public class GoogleProductTemplate
+{
+	public string Price;
+	public string Title;
+}
