@@ -247,8 +247,8 @@ public class BtnBase : UIElement
     // get draw button stat
     public BtnStat GetDrawBtnStat()
     {
-        // E means no forced draw stat, so the real stat is used.
-        if (_DrawBtnStat != BtnStat.BtnStat_E)
+        // N means no forced draw stat, so the real stat is used.
+        if (_DrawBtnStat != BtnStat.BtnStat_N)
             return _DrawBtnStat;
 
         return _BtnStat;
@@ -263,7 +263,7 @@ public class BtnBase : UIElement
     public void SetCoStat(BtnStat Stat)
     {
         _CoStat = Stat;
-        if (_CoStat != BtnStat.BtnStat_E)
+        if (_CoStat != BtnStat.BtnStat_N)
             _BtnStat = _CoStat;
     }
     // set current UIScale
@@ -1280,7 +1280,7 @@ public class BtnBase : UIElement
         }
         // A forced stat overrides all input and clears press and finger ownership, so the button
         // cannot keep a touch while forced.
-        if (_CoStat != BtnStat.BtnStat_E)
+        if (_CoStat != BtnStat.BtnStat_N)
         {
             _pressID = 0;
             _fingerID = 0;
@@ -1822,7 +1822,7 @@ public class BtnBase : UIElement
         if (_DrawBtnTexture)
         {
             BtnStat Stat = _BtnStat;
-            if (_DrawBtnStat != BtnStat.BtnStat_E)
+            if (_DrawBtnStat != BtnStat.BtnStat_N)
                 Stat = _DrawBtnStat;
 
             // The texture follows the stat: 1 for idle or release, 2 for over, release-over or

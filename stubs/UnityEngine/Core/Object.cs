@@ -155,7 +155,11 @@ namespace UnityEngine
 					if (!c.m_destroyed && type.IsInstanceOfType(c))
 						list.Add(c);
 			}
-			return list.ToArray();
+			// The array's element type is the asked type, as Unity gives it (callers cast it to T[]).
+			Object[] res = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, list.Count) : new Object[list.Count];
+			for (int i = 0; i < res.Length; ++i)
+				res[i] = list[i];
+			return res;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

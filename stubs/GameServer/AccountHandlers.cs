@@ -1,0 +1,129 @@
+// Stand-in game server (a plain stand-in for the online game server, which can't be had): AccountHandlers, the
+// connection's start and end, account creation (op 21), login (op 22, then the character and item lists) and the
+// resume request (op 13, always refused).
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	static class AccountHandlers
+	{
+		// The version push (op 2): major "0" never asks for an update, whatever the client's version or locale.
+		public static void Connected(Peer p)
+		{
+			State.Peers.Add(p);
+			p.Respond(2, new Dictionary<byte, object> { { 1, "0" }, { 4, "" }, { 5, "" } });
+		}
+
+		public static void Disconnected(Peer p)
+		{
+			RoomHandlers.LeaveRoom(p);
+			p.InLobby = false;
+			Logout(p);
+			State.Peers.Remove(p);
+		}
+
+		// op 13 {1:int oldPeerId}: the stand-in keeps no session across connections, so it answers "cannot
+		// resume" (2 = 0); the client then disconnects with its message.
+		public static string Reconnect(Peer p, Dictionary<byte, object> q)
+		{
+			p.Respond(13, new Dictionary<byte, object> { { 2, (byte)0 } });
+			return "reconnect of peer " + Param.Int(q, 1) + " -> refused";
+		}
+
+		// op 21 {2:id, 3:pw, 6:ticks, 7:country}: 1 = made (the client then logs in by itself), 0 = empty id or
+		// password, or the id is taken.
+		public static string CreateAccount(Peer p, Dictionary<byte, object> q)
+		{
+			string id = Param.Str(q, 2);
+			string pw = Param.Str(q, 3);
+			byte result = 1;
+			if (string.IsNullOrEmpty(id) || string.IsNullOrEmpty(pw) || State.Accounts.ContainsKey(id))
+			{
+				result = 0;
+			}
+			else
+			{
+				Account account = new Account();
+				account.Id = id;
+				account.Password = pw;
+				account.Country = Param.Str(q, 7);
+				account.CreationTime = q.ContainsKey(6) ? Param.Long(q, 6) : DateTime.Now.Ticks;
+				account.LastLogout = account.CreationTime;
+				State.Accounts[id] = account;
+			}
+			p.Respond(21, new Dictionary<byte, object> { { 1, result } });
+			return "create account '" + id + "' -> " + result;
+		}
+
+		// op 22 {2:id, 3:pw, 7:country, ...}: 1 = ok, then 27, 28 x N, 37, 38 x M; 0 = no such id; 2 = wrong
+		// password. A second login to the same account takes it over: the first connection gets op 23.
+		public static string Login(Peer p, Dictionary<byte, object> q)
+		{
+			string id = Param.Str(q, 2);
+			Account account;
+			if (id == null || !State.Accounts.TryGetValue(id, out account))
+			{
+				p.Respond(22, new Dictionary<byte, object> { { 1, (byte)0 } });
+				return "login '" + id + "' -> 0 (no such id)";
+			}
+			if (Param.Str(q, 3) != account.Password)
+			{
+				p.Respond(22, new Dictionary<byte, object> { { 1, (byte)2 } });
+				return "login '" + id + "' -> 2 (wrong password)";
+			}
+			if (account.Online != null && account.Online != p)
+			{
+				Peer old = account.Online;
+				old.Respond(23, null);
+				RoomHandlers.LeaveRoom(old);
+				old.InLobby = false;
+				Logout(old);
+			}
+			RoomHandlers.LeaveRoom(p);
+			p.Char = null;
+			p.Account = account;
+			account.Online = p;
+			account.ExecCount++;
+			if (Param.Str(q, 7) != null)
+				account.Country = Param.Str(q, 7);
+
+			Dictionary<byte, object> reply = new Dictionary<byte, object>
+			{
+				{ 1, (byte)1 },
+				{ 9, account.Gold }, { 10, account.Cash },
+				{ 11, account.Coin }, { 12, 1f }, { 13, account.IntoDS }, { 14, 1f },
+				{ 15, account.IntoIW }, { 16, 1f }, { 25, account.IntoMP }, { 26, 1f },
+				{ 17, account.CreationTime }, { 18, account.LastLogout }, { 19, account.ExecCount },
+				{ 20, account.TutorialStep }, { 21, account.EventBits }, { 22, (byte)0 }, { 24, account.TutorialClass },
+				{ 27, 1f }, { 28, 1f }, { 29, 1f }, { 30, 1f }, { 31, 1f },
+				{ 32, 0 }
+			};
+			if (account.Country != null)
+				reply[7] = account.Country;
+			p.Respond(22, reply);
+
+			p.Respond(27, new Dictionary<byte, object> { { 1, (byte)account.Chars.Count } });
+			foreach (Character c in account.Chars)
+				p.Respond(28, CharacterHandlers.Row(c));
+			int count = Math.Min(account.Items.Count, 255);
+			p.Respond(37, new Dictionary<byte, object> { { 8, (byte)count } });
+			for (int i = 0; i < count; i++)
+				p.Respond(38, ItemHandlers.Row(account.Items[i]));
+			return "login '" + id + "' -> 1, " + account.Chars.Count + " characters, " + count + " items";
+		}
+
+		static void Logout(Peer p)
+		{
+			if (p.Account == null)
+				return;
+			if (p.Account.Online == p)
+			{
+				p.Account.Online = null;
+				p.Account.LastLogout = DateTime.Now.Ticks;
+			}
+			p.Account = null;
+			p.Char = null;
+		}
+	}
+}
