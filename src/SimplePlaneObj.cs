@@ -38,7 +38,7 @@ public class SimplePlaneObj : MonoBehaviour {
 	public int[] _animIdx;
 	public animTRS _animTRS;
 
-	[NonSerialized] public objEdit_win _editBtn;
+	[NonSerialized] public objEdit_win2 _editBtn;
 	[NonSerialized] public bool _deferredCreateEditBtn = false;
 	[NonSerialized] public crop_win _cropBtn;
 	[NonSerialized] public bool _deferredCreateCropBtn = false;
@@ -129,8 +129,8 @@ public class SimplePlaneObj : MonoBehaviour {
 		if (_editBtn != null) {
 			_deferredCreateEditBtn = true;
 		} else if (_editBtn == null || _editBtn._IsStClose ) {
-			if (!_scene._editMode_Create) _editBtn = (objEdit_win)Instantiate(_proto._bunchSt == 0? _scene._prefabEdit : _scene._prefabEditP);
-			else _editBtn = (objEdit_win)Instantiate(_proto._bunchSt == 0? _scene._prefabCreate : _scene._prefabCreateP);
+			if (!_scene._editMode_Create) _editBtn = (objEdit_win2)Instantiate(_proto._bunchSt == 0? _scene._prefabEdit : _scene._prefabEditP);
+			else _editBtn = (objEdit_win2)Instantiate(_proto._bunchSt == 0? _scene._prefabCreate : _scene._prefabCreateP);
 			_editBtn._obj = this;
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in game server (a plain stand-in for the online game server, which can't be had): Peer, one client's
-// connection: its outgoing queue (written by a thread of its own, so a slow client never holds the state's lock)
-// and its session (account, chosen character, lobby or room, actor number, solo game).
+// connection: its outgoing queue (written by a thread of its own, so a slow client never holds the state's lock;
+// a write blocked for 30 s, the client's own disconnect timeout, ends the connection) and its session (account,
+// chosen character, lobby or room, actor number, solo game).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -92,7 +93,9 @@ namespace GameServer
 				}
 				catch (Exception)
 				{
+					// the client is gone or stuck: closing the socket ends the reading loop too
 					broken = true;
+					m_client.Close();
 				}
 			}
 			m_client.Close();

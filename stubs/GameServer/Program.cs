@@ -11,7 +11,6 @@
 // does not know are logged and ignored; key 199 (the client's sequence number) is ignored wherever it comes.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -42,7 +41,15 @@ namespace GameServer
 			}
 
 			TcpListener listener = new TcpListener(IPAddress.Loopback, port);
-			listener.Start();
+			try
+			{
+				listener.Start();
+			}
+			catch (SocketException e)
+			{
+				Console.Error.WriteLine("GameServer: cannot listen on 127.0.0.1:" + port + ": " + e.Message);
+				return 1;
+			}
 			Console.WriteLine("GameServer listening on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
 			while (true)
 			{
@@ -61,6 +68,7 @@ namespace GameServer
 			try
 			{
 				client.NoDelay = true;
+				client.SendTimeout = 30000;
 				NetworkStream stream = client.GetStream();
 				byte type;
 				byte[] body;
@@ -285,13 +293,6 @@ namespace GameServer
 		public static bool Bool(Dictionary<byte, object> q, byte key)
 		{
 			return ToLong(At(q, key)) != 0;
-		}
-
-		// Kept as short when it came as one (the client sends shorts), else converted.
-		public static short ShortOr(Dictionary<byte, object> q, byte key, short fallback)
-		{
-			object v = At(q, key);
-			return v == null ? fallback : ToShort(v);
 		}
 	}
 }

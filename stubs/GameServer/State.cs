@@ -147,7 +147,8 @@ namespace GameServer
 		{
 			get
 			{
-				return Members.Count + "^" + MaxUsers + "^" + (string.IsNullOrEmpty(Password) ? "x" : "w") + "^" + (Playing ? "p" : "x") + "^" + Zone;
+				return Members.Count + "^" + MaxUsers + "^" + (string.IsNullOrEmpty(Password) ? "x" : "w") + "^"
+					+ (Playing ? "p" : "x") + "^" + Zone;
 			}
 		}
 
