@@ -40,6 +40,7 @@ public enum DmgType
 	Throw,				// 기술을 당함..
 	ThrowF,				// .. 앞으로
 	ThrowFB,			// .. 앞뒤로...
+	Forward,			// pushed straight back, stiff as Left and Right
 };
 
 public enum HitType
@@ -203,6 +204,10 @@ public enum AttackType
 	/// and Action.
 	/// </summary>
 	SkillNotUse	= LevelUP+Skill+ClimbStEd+SpeedUP+OpenDoor+GetItem+Land_02+Land_01+Fall+Jump,
+	/// <summary>
+	/// The attack and skill actions, the default type that attActionManager.FindAction looks for.
+	/// </summary>
+	AttDef_Skill	= Attack | Skill,
 };
 
 
@@ -287,6 +292,7 @@ public enum AppearGroupComplete
 	Undef1, 
 	Undef2, 
 	Immediate,  // 즉시
+	Clear_AreaClear,	// cleared, once no enemy is left in the stage
 };
 
 

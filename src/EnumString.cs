@@ -999,6 +999,10 @@ public enum StiffTime : int {
     DmgStiff1,
     DmgStiff2,
     DmgStiff3,
+    DmgDieTime,
+    NormalTime,
+    ThrowDieTime,
+    ThrowNormalTime,
 };
 
 /// @brief UI's size type 
@@ -1105,5 +1109,9 @@ public enum actionType : int {
 	path_defense1,
 	path_defense2,
 	path_attack,
-	path_nextPath
+	path_nextPath,
+	/// <summary>
+	/// One past the last path state: path_sleep up to here are the path states.
+	/// </summary>
+	_mobPathEnd
 };

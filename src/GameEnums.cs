@@ -23,7 +23,12 @@ public enum zoneType {
   raidDungeon = 4,
   raidPvp = 8,
   DS = 0x10,
-  IW = 0x20
+  IW = 0x20,
+  PVP_5C5 = 0x40,
+  PVPTeam = 0x80,
+  PVPTeamFree = 0x100,
+  Arcade = 0x200,
+  TowerDefenseArcade = 0x400
 }
 
 /// <summary>
@@ -63,6 +68,9 @@ public enum texResType
     win_s17,
     win_s18,
     win_s19,
+    win_s14_en,
+    win_s16_en,
+    win_s18_en,
     /// <summary>
     /// Button values here follow group * 100 + variant, so btn_s12_02 is 1202.
     /// </summary>

@@ -648,7 +648,7 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_UnlitTexture];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_Unlit2Side];
 
 			this._mtrl.SetColor ("_DissolveEmissionColor", UIManagerGame._this._dissolveEmissionColor);
 			// A slightly negative edge thickness is passed to every dissolve variant alike.
@@ -663,7 +663,7 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_Diffuse];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_Diff2Side];
 
 			this._mtrl.SetColor ("_DissolveEmissionColor", UIManagerGame._this._dissolveEmissionColor);
 			this._mtrl.SetFloat ("_DissolveEmissionThickness", -0.05f);
@@ -675,7 +675,7 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_Diffuse_Rim];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_Diff2Side_Rim];
 
 			this._mtrl.SetColor ("_DissolveEmissionColor", UIManagerGame._this._dissolveEmissionColor);
 			this._mtrl.SetFloat ("_DissolveEmissionThickness", -0.05f);
@@ -688,7 +688,7 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffuseAlpha];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffAlpha2Side];
 
 			this._mtrl.SetColor ("_DissolveEmissionColor", UIManagerGame._this._dissolveEmissionColor);
 			this._mtrl.SetFloat ("_DissolveEmissionThickness", -0.05f);
@@ -700,7 +700,7 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffuseAlpha_Rim];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffAlpha2Side_Rim];
 
 			this._mtrl.SetColor ("_DissolveEmissionColor", UIManagerGame._this._dissolveEmissionColor);
 			this._mtrl.SetFloat ("_DissolveEmissionThickness", -0.05f);
@@ -713,7 +713,7 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_BumpedDiffuse];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffNormal2Side];
 
 			this._mtrl.SetColor ("_DissolveEmissionColor", UIManagerGame._this._dissolveEmissionColor);
 			this._mtrl.SetFloat ("_DissolveEmissionThickness", -0.05f);
@@ -729,7 +729,7 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_BumpedDiffuse_Rim];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffNormal2Side_Rim];
 
 			this._mtrl.SetColor ("_DissolveEmissionColor", UIManagerGame._this._dissolveEmissionColor);
 			this._mtrl.SetFloat ("_DissolveEmissionThickness", -0.05f);
@@ -746,9 +746,9 @@ public class Mtrl {
 			// The one-light Mobile specular has its own dissolve variant. Other specular types
 			// share Dissolve_BumpedSpecular.
 			if(this._shaderType == shaderType.Mobile_BumpedSpecular1Light)
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_Mobile_BumpedSpecular1Light];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffNormalSpecular2Side1Light];
 			else
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_BumpedSpecular];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffNormalSpecular2Side];
 
 			this._mtrl.SetColor ("_DissolveEmissionColor", UIManagerGame._this._dissolveEmissionColor);
 			this._mtrl.SetFloat ("_DissolveEmissionThickness", -0.05f);
@@ -766,9 +766,9 @@ public class Mtrl {
 				this._defShader = this._mtrl.shader;
 
 			if(this._shaderType == shaderType.Mobile_BumpedSpecular1Light_Rim)
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_Mobile_BumpedSpecular1Light_Rim];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffNormalSpecular2Side1Light_Rim];
 			else
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_BumpedSpecular_Rim];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffNormalSpecular2Side_Rim];
 
 			this._mtrl.SetColor ("_DissolveEmissionColor", UIManagerGame._this._dissolveEmissionColor);
 			this._mtrl.SetFloat ("_DissolveEmissionThickness", -0.05f);
@@ -784,7 +784,7 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_BumpedDiffuseAlpha];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffNormalAlphaTest2Side];
 
 			this._mtrl.SetColor ("_DissolveEmissionColor", UIManagerGame._this._dissolveEmissionColor);
 			this._mtrl.SetFloat ("_DissolveEmissionThickness", -0.05f);
@@ -799,7 +799,7 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_BumpedDiffuseAlpha_Rim];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.Dissolve_DiffNormalAlphaTest2Side_Rim];
 
 			this._mtrl.SetColor ("_DissolveEmissionColor", UIManagerGame._this._dissolveEmissionColor);
 			this._mtrl.SetFloat ("_DissolveEmissionThickness", -0.05f);
@@ -1042,14 +1042,14 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Flash_Mobile_Diffuse];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.Diffuse];
 		}
 		else if(this._shaderType == shaderType.Mobile_Diffuse_Rim)
 		{
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Flash_Mobile_Diffuse_Rim];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.Diffuse_Rim];
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedDiffuse)
@@ -1057,14 +1057,14 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Flash_Mobile_BumpedDiffuse];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.BumpedDiffuse];
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedDiffuse_Rim)
 		{
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Flash_Mobile_BumpedDiffuse_Rim];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.BumpedDiffuse_Rim];
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedSpecular)
@@ -1072,14 +1072,14 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Flash_Mobile_BumpedSpecular];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.BumpedSpecular];
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedSpecular_Rim)
 		{
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Flash_Mobile_BumpedSpecular_Rim];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.BumpedSpecular_Rim];
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedSpecular1Light)
@@ -1087,14 +1087,14 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Flash_Mobile_BumpedSpecular];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.BumpedSpecular];
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedSpecular1Light_Rim)
 		{
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Flash_Mobile_BumpedSpecular_Rim];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.BumpedSpecular_Rim];
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
 	}
@@ -1278,21 +1278,21 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Transparent_Unlit];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.UnlitAlpha];
 		}
 		else if(this._shaderType == shaderType.Diffuse)
 		{
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Transparent_Diffuse];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.DiffuseAlpha];
 		}
 		else if(this._shaderType == shaderType.Diffuse_Rim)
 		{
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Transparent_Diffuse_Rim];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.DiffuseAlpha_Rim];
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
 		else if(this._shaderType == shaderType.DiffuseAlpha)
@@ -1306,14 +1306,14 @@ public class Mtrl {
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 			
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Transparent_Diffuse2Side];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.DiffuseAlpha2side];
 		}
 		else if(this._shaderType == shaderType.Diffuse2side_Rim)
 		{
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 			
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Transparent_Diffuse2Side_Rim];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.DiffuseAlpha2side_Rim];
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
 		else if(this._shaderType == shaderType.DiffuseAlpha2side)
@@ -1361,14 +1361,14 @@ public class Mtrl {
 				this._defShader = this._mtrl.shader;
 
 			// Mobile_Diffuse uses the same transparent shader as legacy Diffuse.
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Transparent_Diffuse];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.DiffuseAlpha];
 		}
 		else if(this._shaderType == shaderType.Mobile_Diffuse_Rim)
 		{
 			if(this._defShader == null)
 				this._defShader = this._mtrl.shader;
 			
-			this._mtrl.shader = shaderManager._shader[(int)shaderType.Transparent_Diffuse_Rim];
+			this._mtrl.shader = shaderManager._shader[(int)shaderType.DiffuseAlpha_Rim];
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedDiffuse)
@@ -1464,11 +1464,11 @@ public class Mtrl {
 				this._defShader = this._mtrl.shader;
 
 			if (type == 1) {
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_Diffuse];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_body];
 				this._mtrl.SetTexture ("_MatCap", UIManagerGame._this._texMatCapBody);
 			}
 			else if (type == 2) {
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_Diffuse_Rim];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_metal];
 				this._mtrl.SetTexture ("_MatCap", UIManagerGame._this._texMatCapMetal);
 			}
 
@@ -1480,11 +1480,11 @@ public class Mtrl {
 				this._defShader = this._mtrl.shader;
 
 			if (type == 1) {
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_Diffuse];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_body];
 				this._mtrl.SetTexture ("_MatCap", UIManagerGame._this._texMatCapBody);
 			}
 			else if (type == 2) {
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_Diffuse_Rim];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_metal];
 				this._mtrl.SetTexture ("_MatCap", UIManagerGame._this._texMatCapMetal);
 			}
 
@@ -1494,11 +1494,11 @@ public class Mtrl {
 				this._defShader = this._mtrl.shader;
 
 			if (type == 1) {
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_BumpedDiffuse];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_bumpBody];
 				this._mtrl.SetTexture ("_MatCap", UIManagerGame._this._texMatCapBody);
 			}
 			else if (type == 2) {
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_BumpedDiffuse_Rim];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_bumpMetal];
 				this._mtrl.SetTexture ("_MatCap", UIManagerGame._this._texMatCapMetal);
 			}
 
@@ -1508,11 +1508,11 @@ public class Mtrl {
 				this._defShader = this._mtrl.shader;
 
 			if (type == 1) {
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_BumpedDiffuse];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_bumpBody];
 				this._mtrl.SetTexture ("_MatCap", UIManagerGame._this._texMatCapBody);
 			}
 			else if (type == 2) {
-				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_BumpedDiffuse_Rim];
+				this._mtrl.shader = shaderManager._shader[(int)shaderType.MatCap_bumpMetal];
 				this._mtrl.SetTexture ("_MatCap", UIManagerGame._this._texMatCapMetal);
 			}
 

@@ -343,9 +343,9 @@ public class SceneGame : SceneControl {
 				// Objects flagged neutral count only when a specific ext ID is asked for. Height
 				// difference is tripled, which weighs it by 9 in the squared distance, and
 				// structures add their nav-order distance.
-				if ((o._proto._objType & objType.neutral) == 0 || targetExtID != extCharID.NULL) {
+				if ((o._proto._objType & objType.neutral) == 0 || targetExtID != extCharID.none) {
 					if (o._stat1._team != PV3Team.Neutral && obj._stat1._team != o._stat1._team && !o._bulletMode) {
-						if (targetExtID == extCharID.NULL || targetExtID == o._extCharID) {
+						if (targetExtID == extCharID.none || targetExtID == o._extCharID) {
 							// 높이 차이에 가중치를 준다.
 							Vector3 tPos = o.transform.position - obj.transform.position;	
 							tPos.y = tPos.y * 3.0f;
@@ -495,7 +495,7 @@ public class SceneGame : SceneControl {
 				// Clears the top bit of the managed ID on the outgoing character, which marks it
 				// as no longer directly controlled.
 				_selectChar._managedID = (_selectChar._managedID & int.MaxValue);  
-				_selectChar._targetID  = extCharID.NULL;	// extCharID
+				_selectChar._targetID  = (int)extCharID.none;	// extCharID
 				_selectChar._targetObj = null;
 				_selectChar._inputDir  = gu._v3zero;
 				if (_selectChar._moveRigid != null) {
@@ -511,7 +511,7 @@ public class SceneGame : SceneControl {
 			// A non-player selection is taken over by the local player so this client drives it.
 			if (_selectChar != null && !_selectChar.IsPlayer() && netPeer._localPlayer != null) {
 				_selectChar._managedID = netPeer._localPlayer._id;				
-				_selectChar._targetID  = extCharID.NULL;	// extCharID
+				_selectChar._targetID  = (int)extCharID.none;	// extCharID
 				_selectChar._targetObj = null;
 				if (_selectChar._moveRigid != null) {
 					_selectChar._moveRigid._nowMoveUpdate = true;
@@ -1132,7 +1132,7 @@ public class SceneGame : SceneControl {
 					}
 				}
 			}
-			else if (o._structure != null && (int)o._extCharID == (int)extCharID.NULL) {	// triggerOn의 기본 값은 extCharID.NULL
+			else if (o._structure != null && (int)o._extCharID == (int)extCharID.none) {	// triggerOn의 기본 값은 extCharID.none
 				o.GameTriggerOn(appGroup, on);
 			}
 

@@ -343,7 +343,7 @@ public class UIElement : MonoBehaviour
         	_ParentRatio = false; //origin parent ignore Ratio setting(???)
         
         //not define SizeT then match parent SizeT.
-        if(_SizeT == UISize.None)
+        if(_SizeT == UISize.Parent)
         {
         	 _SizeT = UISize.Static;
 		     if(_Parent){
@@ -681,8 +681,8 @@ public class UIElement : MonoBehaviour
            if(SizeT == UISize.ScaleB){ 
            	// For ScaleB a left- or top-aligned position is never pushed outward beyond its basis
            	// value.
-           	if(AlignX == UIPosAlign.Left && x_ > 1.0f) x_ = 1.0f;
-           	if(AlignY == UIPosAlign.Left && y_ > 1.0f) y_ = 1.0f;
+           	if(AlignX == UIPosAlign.LeftTop && x_ > 1.0f) x_ = 1.0f;
+           	if(AlignY == UIPosAlign.LeftTop && y_ > 1.0f) y_ = 1.0f;
            }
            
            // With ParentRatio both axes use the vertical ratio so spacing stays proportional.

@@ -370,30 +370,30 @@ public class UIManagerGame : MonoBehaviour
 		_num05 = new texResolution[17];
 		
 		for(int lp = 0, cnt = _num01.Length; lp < cnt; lp++){
-			_num01[lp] = TextureResolutionManager.GetTexRes((texResType)((int)texResType.num01_0 + lp));
+			_num01[lp] = TextureResolutionManager.GetTexRes((texResType)((int)texResType.num_s02_0 + lp));
 		}
 		
 		for(int lp = 0, cnt = _num02.Length; lp < cnt; lp++){
-			_num02[lp] = TextureResolutionManager.GetTexRes((texResType)((int)texResType.num02_0 + lp));
+			_num02[lp] = TextureResolutionManager.GetTexRes((texResType)((int)texResType.num_s01_0 + lp));
 		}
 		
 		for(int lp = 0, cnt = _num04.Length; lp < cnt; lp++){
-			_num04[lp] = TextureResolutionManager.GetTexRes((texResType)((int)texResType.num04_0 + lp));
+			_num04[lp] = TextureResolutionManager.GetTexRes((texResType)((int)texResType.num_s03_0 + lp));
 		}
 		
 		for(int lp = 0, cnt = _num05.Length; lp < cnt; lp++){
-			_num05[lp] = TextureResolutionManager.GetTexRes((texResType)((int)texResType.num05_0 + lp));
+			_num05[lp] = TextureResolutionManager.GetTexRes((texResType)((int)texResType.num_s05_0 + lp));
 		}
 
 		_num03_info = new atlasResType[10];
 		_level_info = new atlasResType[10];
 
 		for(int lp = 0, cnt = _num03_info.Length; lp < cnt; lp++){
-			_num03_info[lp] = (atlasResType)((int)atlasResType.num03_0 + lp);
+			_num03_info[lp] = (atlasResType)((int)atlasResType.num_s02_0 + lp);
 		}
 
 		for(int lp = 0, cnt = _level_info.Length; lp < cnt; lp++){
-			_level_info[lp] = (atlasResType)((int)atlasResType.num03_0 + lp);
+			_level_info[lp] = (atlasResType)((int)atlasResType.num_s02_0 + lp);
 		}
 
 		// Bundle loading replaces the texture in every case; otherwise only a missing one is

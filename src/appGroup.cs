@@ -275,7 +275,7 @@ public class appGroup : MonoBehaviour
 
 		// Solo groups are skipped in forced multi mode or online non-solo play. Multi groups are
 		// skipped when the network is off or in solo play, unless multi mode is forced.
-		if (this._exeMode != playType._notSet && this._exeMode != playType.both) {
+		if (this._exeMode != playType.def && this._exeMode != playType.both) {
 			if (this._exeMode == playType.solo) {
 				if (appManager._ForcedMultiMode || (netPeer._this != null && netPeer.IsEnabled() && !netPeer._soloPlay)) {
 					this._skip = true;
@@ -371,7 +371,7 @@ public class appGroup : MonoBehaviour
 
 		// FadeIn_01 to 04 play tracks 0 to 3 with a fade, and music_01 to 04 play the same tracks
 		// without one.
-		if (this._bgmEvent != bgMusicItem._notSet && bgMusic._this != null) {
+		if (this._bgmEvent != bgMusicItem._none && bgMusic._this != null) {
 			if (this._bgmEvent == bgMusicItem._stopFadeOut) {
 				bgMusic._this.AudStop( true );
 			} else if (this._bgmEvent == bgMusicItem._stop) {
@@ -555,7 +555,7 @@ public class appGroup : MonoBehaviour
 			SceneGame._game._setNextZoneMessageTime = 4.3f - SceneGame._game._appManager._resultUITime;
 		}
 
-		if (this._clearSetEvtFlag != eventFlag._notSet) {
+		if (this._clearSetEvtFlag != eventFlag.none) {
 			SceneControl._control.SetEventFlag(ref this._clearSetEvtFlag, true);
 		}
 

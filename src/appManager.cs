@@ -489,7 +489,7 @@ public class appManager : MonoBehaviour
 				// A group waits for the previous group to appear, unless it is gated by an event
 				// flag.
 				if (i > 0 && _appGroup[i - 1]._isAppear == false) {
-					if (group._appChkEvtFlag == eventFlag.None)
+					if (group._appChkEvtFlag == eventFlag.none)
 						continue;
 				}
 				if (_isEndGame != 1) {
@@ -502,7 +502,7 @@ public class appManager : MonoBehaviour
 								// For the first timed group only, object times are measured from
 								// the group's configured _appTime rather than the moment it
 								// appeared.
-								if (!_firstApp && group._appChkEvtFlag == eventFlag.None)
+								if (!_firstApp && group._appChkEvtFlag == eventFlag.none)
 									group._stTime = group._appTime;
 								if (group._nextAppear != AppearGroupComplete.Immediate)
 									_firstApp = true;

@@ -15,7 +15,7 @@ public class aroundColor : MonoBehaviour {
     void Awake() {
         // Called with _bundle as default, so an empty _bundle passes itself through.
         if (_awakeLoad) Init(_bundle);
-        gameObject.layer = (int)eTILE_LAYER._AROUND_COLOR;
+        gameObject.layer = (int)ObjLayer._around_color;
         Collider col = gameObject.GetComponent<Collider>();
         if (gameObject.renderer != null) gameObject.renderer.enabled = false;
         col.isTrigger = true;

@@ -149,7 +149,7 @@ Vector3							_v;
 		
 		// 레벨빌드 완료
 		if (_scene._bundleLoader == null && _curProgress == 1f)
-			if (!_IsStClose&&_FadeCross == FadeType.Null)
+			if (!_IsStClose&&_FadeCross == FadeType.None)
 			{
 			
 			 // Closes only when nothing is left to load and no fade is running; _IsStClose keeps

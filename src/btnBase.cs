@@ -658,10 +658,10 @@ public class BtnBase : UIElement
         }
 
         // texture res
-        if (_texResType1 != texResType.TYPE_NONE ||
-            _texResType2 != texResType.TYPE_NONE ||
-            _texResType3 != texResType.TYPE_NONE ||
-            _texResType4 != texResType.TYPE_NONE)
+        if (_texResType1 != texResType.none ||
+            _texResType2 != texResType.none ||
+            _texResType3 != texResType.none ||
+            _texResType4 != texResType.none)
         {
             _texR1 = TextureResolutionManager.GetTexRes(_texResType1);
             _texR2 = TextureResolutionManager.GetTexRes(_texResType2);

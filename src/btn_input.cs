@@ -76,7 +76,7 @@ public class btn_input : BtnBase {
 			rect.width -= 15.0f * _CurUIScale;
 		}
 		TextInput( Draw, rect, _textMax, false, _fontSize, ref _text, true, _textAlign, _textColor );
-		if( _type == lobbyTextType.Name || _type == lobbyTextType.ChatInp ){
+		if( _type == lobbyTextType.Default || _type == lobbyTextType.ChatInp ){
 			// Name and chat entry keep only the text before the first newline, so they stay
 			// single-line.
 			int ix = _text.IndexOf( '\n' );

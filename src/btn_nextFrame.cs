@@ -56,7 +56,7 @@ public class btn_nextFrame : BtnLobbyBaseAnim {
 		// On the Account frame, the button to Main is held at E while the Google account button is
 		// pressed, so both cannot go through together.
 		if (_frameType == frameType.Account &&
-			_nextFrameType == frameType.Main && 
+			_nextFrameType == frameType.Login && 
 			scene_lobby._this._googleAccount._isPressed) {
 			_BtnStat = BtnStat.BtnStat_E;
 		}
@@ -244,7 +244,7 @@ public class btn_nextFrame : BtnLobbyBaseAnim {
 					}
 					if (_nextFrameType == frameType.Connect ||
 						_nextFrameType == frameType.Account ||
-						_nextFrameType == frameType.Main ||
+						_nextFrameType == frameType.Login ||
 						_nextFrameType == frameType.DailyNotice) {
 
 						if (UIManagerGame._this != null &&
@@ -257,11 +257,11 @@ public class btn_nextFrame : BtnLobbyBaseAnim {
 							StartCoroutine(netPeer._this.getGeoIP());
 						}
 					}
-					if (_nextFrameType == frameType.Main) {
+					if (_nextFrameType == frameType.Login) {
 						scene_lobby._charChooseTrans = 0;
 					}
 
-					if (_type == LobbyBtnType._accountToLogin && _nextFrameType == frameType.Main) {
+					if (_type == LobbyBtnType._accountToLogin && _nextFrameType == frameType.Login) {
 						if (SaveData.GetGoogleLoginGameCenterType()) {
 							scene_lobby._this._btn_LoginConnect._btnID._text = gu._strEmpty;
 							scene_lobby._this._btn_LoginConnect._btnPW._text = gu._strEmpty;

@@ -182,7 +182,7 @@ public class btn_nextFrameFlash : btn_nextFrame {
 			}
 			if (_showDir != 2 && _effMtrl._advTime < 1f) {
 				gu._tmpC = _CurColor * _curColor * _effMtrl._curColor;
-				if (gu._tmpC.a >= gu._1div255) {
+				if (gu._tmpC.a >= gu._lowestAlpha) {
 					_material.SetVector(_effMtrl._colorName, gu._tmpC);
 					gu.drawTexture(_material.mainTexture, gu.ps_, _material);
 				}

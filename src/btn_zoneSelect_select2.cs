@@ -359,7 +359,7 @@ public class btn_zoneSelect_select2 : btn_nextFrame
 				_flashTex = wwwManager.Load(_flashTexName.GetBundle(_defBundle), _flashTexName._name, wwwLoadType.Texture) as Texture;
 		}
 
-		_material = new Material(shaderManager._shader[(int)shaderType.UI_Flash]);
+		_material = new Material(shaderManager._shader[(int)shaderType.UI_flash]);
 		_material.SetTexture("_ReflTex", _flashTex);	// 플레시 텍스쳐
 		_material.SetFloat("_mul", _flashIntensity);
 

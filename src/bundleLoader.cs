@@ -122,8 +122,8 @@ public class bundleLoader : MonoBehaviour {
 	int AssetBundleNameSort(assetBundleName a, assetBundleName b) {
 		if (a._priority == bundlePriority.precede && b._priority != bundlePriority.precede) return -1;
 		else if (a._priority != bundlePriority.precede && b._priority == bundlePriority.precede) return 1;
-		else if (a._priority == bundlePriority.normal && b._priority != bundlePriority.normal) return -1;
-		else if (a._priority != bundlePriority.normal && b._priority == bundlePriority.normal) return 1;
+		else if (a._priority == bundlePriority.always && b._priority != bundlePriority.always) return -1;
+		else if (a._priority != bundlePriority.always && b._priority == bundlePriority.always) return 1;
 		else if (a._priority == bundlePriority.actorAlways && b._priority != bundlePriority.actorAlways) return -1;
 		else if (a._priority != bundlePriority.actorAlways && b._priority == bundlePriority.actorAlways) return 1;
 		else if (a._priority == bundlePriority.zoneDepend && b._priority != bundlePriority.zoneDepend) return -1;
@@ -231,7 +231,7 @@ public class bundleLoader : MonoBehaviour {
 		
 		foreach (assetBundleName group in _assetBundleName) {
 			group._nameHC = group._name.GetHashCode();
-			if (group._priority == bundlePriority.normal || group._priority == bundlePriority.actorAlways) _loadList.Add(group);
+			if (group._priority == bundlePriority.always || group._priority == bundlePriority.actorAlways) _loadList.Add(group);
 		}
 		if (_gameMode) _appManager = FindObjectOfType(typeof(appManager)) as appManager;
 

@@ -699,7 +699,7 @@ public class dmgSndEle
 	}
 	public AudioClip GetSound(dmgSndType type)
 	{
-		if (type == dmgSndType.Die)
+		if (type == dmgSndType.TypeDie)
 			return _dmgSoundDie;
 		else if (type == dmgSndType.Type1)
 			return _dmgSound1;

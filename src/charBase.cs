@@ -386,7 +386,7 @@ public class charBase : MonoBehaviour
         // With all false only the primary attack slot is cleared; the other slots keep their
         // latched presses.
         for (int i = 0, iend = _attBtn.Length; i < iend; i++) {
-            if (all || i == (int)AttackButton.PrimaryAttack)
+            if (all || i == (int)AttackButton.Attack)
                 _attBtn[i] = 0;
         }
     }
@@ -693,7 +693,7 @@ public class charBase : MonoBehaviour
         // interval, which gets longer as attack speed gets slower.
         if (bStat == BtnStat.BtnStat_P1 || (bStat == BtnStat.BtnStat_P2 && updateTick > _pressingAttackTick * _invAttSpeed)) {
             if (_isWaiting) {
-                if (type == AttackButton.PrimaryAttack) {
+                if (type == AttackButton.Attack) {
                     // During waiting the primary button only steps a manual dialog or opens an npc
                     // talk, and no attack is latched.
                     if (bStat == BtnStat.BtnStat_P1 && UIManagerGame._this._dialogMessage != null && !UIManagerGame._this._dialogMessage._autoStep) {
@@ -715,7 +715,7 @@ public class charBase : MonoBehaviour
                 if (bStat == BtnStat.BtnStat_P1 && type != AttackButton.None)
                     _attBtnID[(int)type]++;
                 updateTick = 0.0f;
-                if (type == AttackButton.PrimaryAttack) {
+                if (type == AttackButton.Attack) {
                     if (bStat == BtnStat.BtnStat_P1 && UIManagerGame._this._dialogMessage != null && !UIManagerGame._this._dialogMessage._autoStep) {
                         if (UIManagerGame._this._dialogMessage.NextOrClose()) {
                             SetAttBtn(type, bStat == BtnStat.BtnStat_P1 ? true : false, null);
@@ -1886,7 +1886,7 @@ public class charBase : MonoBehaviour
         if (!_bulletMode) {
             // Ground characters other than players and structures are placed on the layer 12
             // surface under them.
-            if (!_airMode && (_proto._objType & (objType.stru | objType.nstru)) == 0 && _proto._objType != objType._player) {
+            if (!_airMode && (_proto._objType & (objType._stru | objType._nstru)) == 0 && _proto._objType != objType._player) {
                 gu._tmpV3 = transform.position;
                 gu._tmpV3.y += 2;
                 if (Physics.Raycast(gu._tmpV3, gu._v3down, out _aColorRayHit, 100, 1 << 12)) {
@@ -2043,7 +2043,7 @@ public class charBase : MonoBehaviour
 
             // Path mobs record the path object's position as their origin; the manager object
             // stands for the local player.
-            if (_mobActionType >= actionType._mobPathBegin && _mobActionType < actionType._mobPathEnd && _mobPathObj != null) {
+            if (_mobActionType >= actionType.path_sleep && _mobActionType < actionType._mobPathEnd && _mobPathObj != null) {
                 if (SceneGame._game != null && SceneGame._game._appManager != null && _mobPathObj == SceneGame._game._appManager.gameObject) {
                     _mobPathObj = SceneGame._game._appManager._myPlayer.gameObject;
                 }
@@ -2112,7 +2112,7 @@ public class charBase : MonoBehaviour
         if (_finishBlowEffect && SaveData._optEFS && _dmg._damageAnim != null && _dmg._damageAnim._animDie != null) {
             sndEle.Play(this, _dmg._sound.GetSound(dmgSndType.TypeDie), coll != null ? 1.0f : 0.4f);
         }
-        if (_dmgBar != UI_Indicate.Null) {
+        if (_dmgBar != UI_Indicate.None) {
             if ((_proto._objType & objType.select) != 0 || _showCurDmg > 0.0f) {
                 UIManagerGame._this.ShowDamageTime(this);
             }
@@ -2207,7 +2207,7 @@ public class charBase : MonoBehaviour
     }
 
     public void SetDestroyStructLayer() {
-        if((_proto._objType & (objType.stru | objType.nstru)) != 0 && gameObject.layer == 0) {
+        if((_proto._objType & (objType._stru | objType._nstru)) != 0 && gameObject.layer == 0) {
             gameObject.layer = 11;      //  결정체 최적화
         }
     }
@@ -2297,7 +2297,7 @@ public class charBase : MonoBehaviour
         if (disApp && _dmg != null) {
             _dmg._dieNoPlay = true;
         }
-        if (_dmgBar != UI_Indicate.Null) {
+        if (_dmgBar != UI_Indicate.None) {
             if ((_proto._objType & objType.select) != 0 || _showCurDmg > 0.0f) {
                 UIManagerGame._this.ShowDamageTime(this);
             }
@@ -2592,7 +2592,7 @@ public class charBase : MonoBehaviour
         }
        
         if (!_invenView && SceneGame._game != null) {
-            if (SceneGame._game._stageInfo._blackDir != 0 && (_proto._objType & (objType.stru | objType.nstru)) != 0) {
+            if (SceneGame._game._stageInfo._blackDir != 0 && (_proto._objType & (objType._stru | objType._nstru)) != 0) {
                 foreach (objVisible o in _RenderEle) {
                     foreach (Material m in o._renderer.materials) {
                         m.color = SceneGame._game._stageInfo._bgColor;

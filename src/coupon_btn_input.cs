@@ -6,7 +6,7 @@ using UnityEngine;
 public class coupon_btn_input : BtnBase
 {
 	public bool				_multiLine = false;		//<! 여러라인.
-    public lobbyTextType _type = lobbyTextType.Normal;
+    public lobbyTextType _type = lobbyTextType.Default;
     public int _fontSize = 0;		//<! 0 -> 자동
 	public TextAnchor		_textAlign = TextAnchor.UpperLeft;
 	public bool				_clear = false;

@@ -1139,7 +1139,7 @@ public class dmgAction : MonoBehaviour
 		for( int i=0, size=coll._dmgSndType.Length; i<size; ++i )
 		{
 			// Block and later sound types stay silent for dead targets or when the action is kept.
-			if( ( coll._dmgSndType[i]._type >= dmgSndType.BlockAtt && ( _obj._isDeath || keepAct ) ) )
+			if( ( coll._dmgSndType[i]._type >= dmgSndType.TypeV1 && ( _obj._isDeath || keepAct ) ) )
 				continue;
 			sndManager.sound( _obj, 0, coll._dmgSndType[i]._time, _sound.GetSound(coll._dmgSndType[i]._type), coll._dmgSndType[i]._volume );
 		}

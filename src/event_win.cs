@@ -50,7 +50,7 @@ public class event_win : WinBaseGUI
 
         // Every language other than Korean switches all four frame textures to the _en variants;
         // other frame types are left unchanged.
-        if (LanguageManager._currentLanguage != LanguageType.KO)
+        if (LanguageManager._currentLanguage != languageType.Korean)
         {
             if (_texResType1 == texResType.win_s14)
                 _texResType1 = _texResType2 = _texResType3 = _texResType4 = texResType.win_s14_en;

@@ -146,7 +146,7 @@ public class fadeWin : WinBaseGUI
 		}
 		
 		// 페이드가 끝나면 지시가 되어있으면 실시
-		if (_setClose == 0 && _FadeCross == FadeType.Null)
+		if (_setClose == 0 && _FadeCross == FadeType.None)
 		{
 			// Checked after the state 1 block, so the callbacks run one frame after the fade ends,
 			// not in the same frame.

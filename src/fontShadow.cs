@@ -13,4 +13,8 @@ public enum fontShadow
 	GlowOutline = 5,
 	ShadowBottom = 6,
 	ShadowTop = 7,
+	/// <summary>
+	/// None is -1: plain text with no effect pass, apart from Default (0), which is blurred.
+	/// </summary>
+	None = -1,
 };

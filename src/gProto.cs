@@ -349,7 +349,7 @@ public class gProto : MonoBehaviour
 		for( int i = 0; i < _protoZone.Length; i++ )
 		{
 			protoZone	proto = _protoZone[i];
-			if( proto._zoneType == protoZoneType.none )
+			if( proto._zoneType == zoneType.none )
 				continue;
 			if( proto._level.Length == 0 )
 				continue;
@@ -365,7 +365,7 @@ public class gProto : MonoBehaviour
 			for( int i = 0; i < _protoZone.Length; i++ )
 			{
 				protoZone	proto = _protoZone[i];
-				if( proto._zoneType == protoZoneType.none )
+				if( proto._zoneType == zoneType.none )
 					continue;
 				if( proto._level.Length == 0 )
 					continue;
@@ -1548,7 +1548,7 @@ public class gProto : MonoBehaviour
 	{
 		for( int i = 0, count = _protoZone.Length; i < count; i++ )
 		{
-			if( _protoZone[i]._iconID == iconID && _protoZone[i]._zoneType != protoZoneType.none )
+			if( _protoZone[i]._iconID == iconID && _protoZone[i]._zoneType != zoneType.none )
 				return _protoZone[i];
 		}
 		return null;

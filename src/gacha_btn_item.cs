@@ -91,7 +91,7 @@ public class gacha_btn_item : BtnBasePressAnimFlash
             {
                 gu._tmpC = _CurColor * _curColor * _effMtrl._curColor;
                 // Skips drawing a flash too faint to be visible at 8-bit alpha.
-                if (gu._tmpC.a >= gu._1div255)
+                if (gu._tmpC.a >= gu._lowestAlpha)
                 {
                     _material.SetVector(_effMtrl._colorName, gu._tmpC);
                     gu.drawTexture(_material.mainTexture, gu.ps_, _material);

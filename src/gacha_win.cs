@@ -257,7 +257,7 @@ public class gacha_win : WinBaseGUI
         if (_fadeOutEffect)
         {
             _fadeOutTime -= gu._deltaTime * 4;
-            if (_fadeOutTime < gu._1div255)
+            if (_fadeOutTime < gu._lowestAlpha)
             {
                 _fadeOutEffect = false;
                 // Left for the next frame; the flag stops this overlay anyway.

@@ -122,7 +122,7 @@ public class gameInven_slot : WinBase {
 	{
 		_parent = (gameInven_win)_Parent;
 
-		if(_type == gameInvenType.etc)
+		if(_type == gameInvenType.charstat)
 		{
 			AddItem2(_parent._chatStatHeight1, false);
 			BtnBase.AButtonSetLayerAndSort();

@@ -303,7 +303,7 @@ public class gameInven_slot_btn : BtnBasePressAnim
                     // Reset before the lookup. A skill the current character already owns turns
                     // buy into "go" and sends the press to the item list instead.
                     _alreadyLearned = false;
-					if( ( _parent._item._proto._itemType & (itemType.gauntlet | itemType.headgear | itemType.armor) ) != 0 )
+					if( ( _parent._item._proto._itemType & itemType.equip ) != 0 )
 					{
 						if( gProto._this._avatarItem != null && gProto._this._avatarItem.Count > 0 )
 						{

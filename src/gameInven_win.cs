@@ -1296,7 +1296,7 @@ public class gameInven_win : WinBaseGUI
 												// (direction 1), a drop is refused while that same
 												// item ID is already in any equip slot, so one item
 												// cannot fill two slots.
-												if ((_dragItem._proto._itemType & (itemType.tabEx1 | itemType.tabEx2)) != 0)
+												if ((_dragItem._proto._itemType & (itemType.item | itemType.skill | itemType.satellite)) != 0)
 												{
 													foreach (gameInven_btn_equip tabExEquip in _equips)
 													{

@@ -190,7 +190,7 @@ public class gameResultItem_btn : BtnBasePressAnimFlash
 		_btnPS				= gu.ps_;
 		//--------------------------
 		//get mtrl
-		if(_blendType != BlendType.Normal)	gu._setMtrlUI	= null;
+		if(_blendType != uiBlendType.Normal)	gu._setMtrlUI	= null;
 
 		float _iconSize		= UIElement._UIscale * 0.75f;
 		float _scale		= 1f-(_pressRatio*0.15f);

@@ -67,7 +67,7 @@ public class gameStoreBuy_buy : BtnBasePressAnim
 		// draw stat set
 		if(_lockButton == this)
 		{
-			SetDrawBtnStat(BtnStat.BtnStat_S);
+			SetDrawBtnStat(BtnStat.BtnStat_P1);
 		}
 		else
 		{

@@ -26,7 +26,7 @@ public class game_btn : BtnBaseMsPressAnim
     public static   bool _hide = false;
 
     public KeyCode     _button         = KeyCode.None;
-    public AttackButton _gameBtn		= AttackButton.Att_Left;
+    public AttackButton _gameBtn		= AttackButton.Attack;
 
     public virtual void Start()
     {
@@ -119,7 +119,7 @@ public class game_btn : BtnBaseMsPressAnim
 
 		// Sset the closest npc.
         charBase near = null;
-        if( _gameBtn == AttackButton.Att_Left )
+        if( _gameBtn == AttackButton.Attack )
         {
             if( cha != null )
             {
@@ -222,7 +222,7 @@ public class game_btn : BtnBaseMsPressAnim
                     {
                         // While a manual-step dialogue is open, a press moves the dialogue on.
                         // Only when NextOrClose returns true does it also attack.
-                        if( _gameBtn == AttackButton.Att_Left && UIManagerGame._this._dialogMessage != null && UIManagerGame._this._dialogMessage._autoStep == false )
+                        if( _gameBtn == AttackButton.Attack && UIManagerGame._this._dialogMessage != null && UIManagerGame._this._dialogMessage._autoStep == false )
                         {
                             // When the conversation window is open, goes to the next conversation by pressing talk.
                             if( UIManagerGame._this._dialogMessage.NextOrClose() == true )
@@ -237,7 +237,7 @@ public class game_btn : BtnBaseMsPressAnim
                     }
                     else
                     {
-                        if( _gameBtn == AttackButton.Att_Left && UIManagerGame._this._dialogMessage != null && UIManagerGame._this._dialogMessage._autoStep == false )
+                        if( _gameBtn == AttackButton.Attack && UIManagerGame._this._dialogMessage != null && UIManagerGame._this._dialogMessage._autoStep == false )
                         {
                             if( UIManagerGame._this._dialogMessage.NextOrClose() == true )
                             {
@@ -281,7 +281,7 @@ public class game_btn : BtnBaseMsPressAnim
         }
 
         // NPC close-up and attack button open.
-        if( _gameBtn == AttackButton.Att_Left )
+        if( _gameBtn == AttackButton.Attack )
         {
             // for guide window.
             if( _BtnStat == BtnStat.BtnStat_E || _BtnStat == BtnStat.BtnStat_O )

@@ -346,13 +346,13 @@ public class gu
 
 		if( _mtrlUI2 == null )
 		{
-			_mtrlUI2 = new Material (shaderManager._shader[(int)shaderType.UI2]);
+			_mtrlUI2 = new Material (shaderManager._shader[(int)shaderType.UI2_UnlitTexture]);
 			_mtrlUI2.hideFlags = HideFlags.DontSave;
 		}
 
 		if( _mtrlUI_Additive == null )
 		{
-			_mtrlUI_Additive = new Material (shaderManager._shader[(int)shaderType.Alpha_Additive]);
+			_mtrlUI_Additive = new Material (shaderManager._shader[(int)shaderType.Particles_Additive]);
 			_mtrlUI_Additive.hideFlags = HideFlags.DontSave;
 		}
 
@@ -1550,7 +1550,7 @@ public class gu
 					_setMtrlUI = orgMtrlUI;
 				}
 			}
-			if (!alreadyEffectIconBG && item._upgradeAlpha < 1f && (item._proto._itemType & (itemType.earring | itemType.pendant | itemType.ring | itemType.weapon | itemType.chest | itemType.boots | itemType.helmet | itemType.amulet | itemType.glove)) != 0 && uiMgr._winGameInven != null)
+			if (!alreadyEffectIconBG && item._upgradeAlpha < 1f && (item._proto._itemType & itemType.equip) != 0 && uiMgr._winGameInven != null)
 			{
 				Color effectColor = _colorWhite;
 				effectIconBG ef = uiMgr._winGameInven._effectGrade[(int)item._proto._itemGrade];
@@ -1748,7 +1748,7 @@ public class gu
 		// Name
 		if (type != itemDrawType.Icon)
 		{
-			if ((type != itemDrawType.Reward && type != itemDrawType.MissionReward) || (item._proto._itemType & (itemType.supplyBoxCoin | itemType.supplyBoxCash)) == 0)
+			if ((type != itemDrawType.Reward && type != itemDrawType.MissionReward) || (item._proto._itemType & (itemType.cash | itemType.gold)) == 0)
 			{
 				if (type == itemDrawType.Shop || (item._proto._itemType == itemType.supplyBox && item._proto._rewardType != itemRewardType.gacha))
 					drawTexture(uiMgr._iconTextBGTex, r, color, alpha, viewport);
@@ -1760,7 +1760,7 @@ public class gu
 
 		if (type != itemDrawType.Icon)
 		{
-			if ((type != itemDrawType.Reward && type != itemDrawType.MissionReward) || (item._proto._itemType & (itemType.supplyBoxCoin | itemType.supplyBoxCash)) == 0)
+			if ((type != itemDrawType.Reward && type != itemDrawType.MissionReward) || (item._proto._itemType & (itemType.cash | itemType.gold)) == 0)
 			{
 				if (item._itemNameEx != null)
 				{
@@ -1801,7 +1801,7 @@ public class gu
 		}
 		
 		// Grade
-		if ((item._proto._itemType & (itemType.weapon | itemType.chest | itemType.boots | itemType.helmet | itemType.amulet | itemType.glove | itemType.earring | itemType.pendant | itemType.ring)) != 0)
+		if ((item._proto._itemType & itemType.equip) != 0)
 		{
 			int level = item._proto._upgrade.Length;
 

@@ -265,7 +265,7 @@ public class guide_message : WinBaseGUI
 
 
 		//----
-		UIManagerGame._this.AudioPlay( _message._keyPress ? UI_Sound.Sound00 : UI_Sound.Sound01 );
+		UIManagerGame._this.AudioPlay( _message._keyPress ? UI_Sound.Message1 : UI_Sound.Message2 );
 
 		//----
 		BtnBase.UnlockButton();

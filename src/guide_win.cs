@@ -191,13 +191,13 @@ public class guide_win : WinBaseGUI
 				if(info._duration == 0) info._duration = float.MaxValue;
 				if(info._imageScale == 0) info._imageScale = 1;
 			}
-			if(_element._setEvtFlag != eCheckEvtFlag.None && SceneControl._control != null) SceneControl._control.SetEventFlag(ref _element._setEvtFlag, true);
+			if(_element._setEvtFlag != eventFlag.none && SceneControl._control != null) SceneControl._control.SetEventFlag(ref _element._setEvtFlag, true);
 		}
 		else
 		{
 			if(_parent)
 			{
-				if(_element._setEvtFlag != eCheckEvtFlag.None && SceneControl._control != null) SceneControl._control.SetEventFlag(ref _element._setEvtFlag, true);
+				if(_element._setEvtFlag != eventFlag.none && SceneControl._control != null) SceneControl._control.SetEventFlag(ref _element._setEvtFlag, true);
 				_parent.Next();
 			}
 			CloseWinImm();

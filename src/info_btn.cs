@@ -76,7 +76,7 @@ public class info_btn : BtnBasePressAnim
 			}
 		}
 		
-		SetDrawBtnStat(_parent._pressedButton == (BtnBase)this || _isPressed? BtnStat.BtnStat_P0 : BtnStat.BtnStat_R0);
+		SetDrawBtnStat(_parent._pressedButton == (BtnBase)this || _isPressed? BtnStat.BtnStat_P1 : BtnStat.BtnStat_R1);
 		AnimButton();
 	}
 	public override void DrawButton()

@@ -404,7 +404,7 @@ public class info_win : WinBase
 			                  gu._qIdentity, gu._v3one);
 		}
 		
-		SetDrawBtnStat(_isPressed?BtnStat.BtnStat_P4:BtnStat.BtnStat_Normal);
+		SetDrawBtnStat(_isPressed?BtnStat.BtnStat_P1:BtnStat.BtnStat_N);
 	}
 
 	public void OnGUI()

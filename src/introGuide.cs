@@ -128,7 +128,7 @@ public class introGuide : MonoBehaviour
 				if (_guideMessage[_guideCurIdx]._waitCompleteTime < 0)
 				{
 					_guideMessage[_guideCurIdx]._waitComplete = false;
-					if (_guideMessage[_guideCurIdx]._setEvtFlag != eventFlag.None && SceneControl._control != null)
+					if (_guideMessage[_guideCurIdx]._setEvtFlag != eventFlag.none && SceneControl._control != null)
 					{
 						SceneControl._control.SetEventFlag(ref _guideMessage[_guideCurIdx]._setEvtFlag);
 					}

@@ -18,5 +18,6 @@ public enum itemRewardType
 	intoIW		= 13,
 	intoMP		= 15,
 	coupon		= 14,
-	pack		= 16
+	pack		= 16,
+	skill		= 17
 };

@@ -54,4 +54,10 @@ public enum itemType
 	/// titlebar is bit 30, the highest non-sign bit of an int.
 	/// </summary>
 	titlebar		= 0x40000000,//1073741824
+	/// <summary>
+	/// equip is every avatar part (ring and the seven worn parts); Passive is the bits that mark
+	/// passive1 to passive5 apart from skill.
+	/// </summary>
+	equip			= avatarRing | avatarHed | avatarHar | avatarCot | avatarPan | avatarFot | avatarGlv | avatarWep,
+	Passive			= 0x3E000000,//1040187392
 };

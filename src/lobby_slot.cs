@@ -945,7 +945,7 @@ public slotItem_gameChat AddItemChat2(chatData cData, bool update)
         
         // The row color follows the chat type; any type not listed reuses the last value left in
         // gu._tmpC.
-        if(cData._type == chatType.Normal)
+        if(cData._type == chatType.Default)
             gu._tmpC = gu._colorWhite;
         else if(cData._type == chatType.System1)
             gu._tmpC = gu._colorChat10;
@@ -1098,7 +1098,7 @@ public void SetTeamButtons(slotItem_userList set, bool refresh)
         return;
 
     // 난 싫어 ~! 시간없어서 ,,,
-    if((scene_lobby._this._protoZoneInGame._zoneType & zoneType.PVP_5C5) == zoneType.NONE)
+    if((scene_lobby._this._protoZoneInGame._zoneType & zoneType.PVP_5C5) == zoneType.none)
         return;
 
     int halfMax = scene_lobby._this._protoZoneInGame._maxUser >> 1;
@@ -1140,7 +1140,7 @@ public void SetFirstUserSlot()
     if(scene_lobby._this._protoZoneInGame == null) return;
     
     // 입장상태에서는 Raid만 다른 Slot 작동한다. 나머지는 무시한다.
-    if(_slotFirstUpdate != -1 && (scene_lobby._this._protoZoneInGame._zoneType & zoneType.PVP_5C5) == zoneType.NONE)
+    if(_slotFirstUpdate != -1 && (scene_lobby._this._protoZoneInGame._zoneType & zoneType.PVP_5C5) == zoneType.none)
         return;
     
     for(int i = 0, imax = netPeer._userIdx.Length; i < imax; i++)
@@ -1171,7 +1171,7 @@ public bool SwapUserSlot(int setIdx, int curIdx)
         return false;
     
     // 난 싫어 ~! 시간없어서 ,,,
-    if((scene_lobby._this._protoZoneInGame._zoneType & zoneType.PVP_5C5) == zoneType.NONE)
+    if((scene_lobby._this._protoZoneInGame._zoneType & zoneType.PVP_5C5) == zoneType.none)
         return false;
 
     if(setIdx == curIdx)
@@ -1224,7 +1224,7 @@ public void RecvCharSlot(int sA, int sB)
         return;
     
     // 난 싫어 ~! 시간없어서 ,,,
-    if((scene_lobby._this._protoZoneInGame._zoneType & zoneType.PVP_5C5) == zoneType.NONE)
+    if((scene_lobby._this._protoZoneInGame._zoneType & zoneType.PVP_5C5) == zoneType.none)
         return;
     
     float curPosY = -_PosSize.y;

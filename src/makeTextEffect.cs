@@ -524,9 +524,9 @@ public class makeTextEffect : MonoBehaviour
 
 	static void CreateMaterials()
 	{
-		_shaderBlur = shaderManager._shader[(int)shader.blur];
-		_shaderGlow = shaderManager._shader[(int)shader.glow];
-		_shaderGlowEx = shaderManager._shader[(int)shader.glowEx];
+		_shaderBlur = shaderManager._shader[(int)shaderType.EffectBlur];
+		_shaderGlow = shaderManager._shader[(int)shaderType.EffectOuterGlow];
+		_shaderGlowEx = shaderManager._shader[(int)shaderType.EffectOuterGlowEx];
 		
 		if(_mtrlBlur == null)
 		{

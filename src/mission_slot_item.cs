@@ -457,6 +457,6 @@ public class mission_slot_item : ItemBtnBase
     }
 
     // Resets the drawn state each frame; the locked button keeps the pressed look.
-    SetDrawBtnStat(_lockButton == this ? BtnStat.BtnStat_P2 : BtnStat.BtnStat_Init);
+    SetDrawBtnStat(_lockButton == this ? BtnStat.BtnStat_P2 : BtnStat.BtnStat_N);
   }
 }

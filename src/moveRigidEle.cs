@@ -4,6 +4,10 @@ using System.Collections.Generic;
 
 public class moveRigidEle {
 
+    // Movement commands (RecvAction._cmd) named by number: 4 walks to the sent position, 20 and 21
+    // (heavy air-down damage) always apply and stop path finding (see MoveActionType).
+    public enum ActionCMD { F9_4_spin = 4, F9_20_totCM_airD_heavyLR = 20, F9_21_totCM_airD_heavyUD = 21 };
+
     static Quaternion _rotOppositeCorr = Quaternion.Euler(0f, 5f, 0f);
 
     private const float _rotOpposite = 175f;
@@ -428,7 +432,7 @@ public class moveRigidEle {
             foreach (Collider hitCollider in hitColliders) {
                 if (hitCollider == null || hitCollider.isTrigger || _obj.gameObject == hitCollider.gameObject)
                     continue;
-                if (hitCollider.gameObject.layer == (int)ObjLayer._charIgnColl || hitCollider.gameObject.layer == (int)ObjLayer._objIgnColl)
+                if (hitCollider.gameObject.layer == (int)ObjLayer._ign_char || hitCollider.gameObject.layer == (int)ObjLayer._ign_obj)
                     continue;
                     
                 // Non-character, non-object bodies do not treat characters or objects as ground.
@@ -869,9 +873,9 @@ public class moveRigidEle {
 
                 if (_posCorrIgnChar) {
                     if (_obj._defLayer == (int)ObjLayer._char)
-                        _obj.gameObject.layer = ((int)ObjLayer._charIgnColl);
+                        _obj.gameObject.layer = ((int)ObjLayer._ign_char);
                     else
-                        _obj.gameObject.layer = ((int)ObjLayer._objIgnColl);
+                        _obj.gameObject.layer = ((int)ObjLayer._ign_obj);
                 }
                 else if (_obj.gameObject.layer != _obj._defLayer && !_obj._isDeath && (_obj._forceAttID == 0 || (_curAtt != null && _curAtt._advIgnCharCollTime == 0))) {
                     if (_obj.gameObject.layer != _obj._defLayer) {
@@ -895,7 +899,7 @@ public class moveRigidEle {
                         _moveUpdateTime3 = 0f;
                         if (_obj._isDmgAnimPlay || _obj._isDmgNoAnim) {
                             _obj._isDmgNoAnim = false;
-                            if (_obj._ignDmgAction == ignDmgAction.no || _obj._ignDmgAction == ignDmgAction.ForcedDmgAction) {
+                            if (_obj._ignDmgAction == ignDmgAction.None || _obj._ignDmgAction == ignDmgAction.ForcedDmgAction) {
                                 _obj._netInfo.SendCharMove((byte)MoveActionType.dmgAnimVel, _curRot * _actionMove._cur);
                                 if (_mobAI != null) _mobAI.ResetAllUpdateTime();
                             } else

@@ -1019,14 +1019,14 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
 
                         // Each slot id is passed through GetItemID so that both the character and
                         // the saved equipment refer to ids the client knows.
-                        d._avatar_equip[0] = SaveData._HED_id = GetItemID(d._avatar_equip[0], true, (int)itemType.hed);
-                        d._avatar_equip[1] = SaveData._HAR_id = GetItemID(d._avatar_equip[1], true, (int)itemType.har);
-                        d._avatar_equip[2] = SaveData._COT_id = GetItemID(d._avatar_equip[2], true, (int)itemType.cot);
-                        d._avatar_equip[3] = SaveData._PAN_id = GetItemID(d._avatar_equip[3], true, (int)itemType.pan);
-                        d._avatar_equip[4] = SaveData._FOT_id = GetItemID(d._avatar_equip[4], true, (int)itemType.fot);
-                        d._avatar_equip[5] = SaveData._GLV_id = GetItemID(d._avatar_equip[5], true, (int)itemType.glv);
-                        d._avatar_equip[6] = SaveData._RIN_id = GetItemID(d._avatar_equip[6], true, (int)itemType.rin);
-                        d._avatar_equip[7] = SaveData._WEP_id = GetItemID(d._avatar_equip[7], true, (int)itemType.wep);
+                        d._avatar_equip[0] = SaveData._HED_id = GetItemID(d._avatar_equip[0], true, (int)itemType.avatarHed);
+                        d._avatar_equip[1] = SaveData._HAR_id = GetItemID(d._avatar_equip[1], true, (int)itemType.avatarHar);
+                        d._avatar_equip[2] = SaveData._COT_id = GetItemID(d._avatar_equip[2], true, (int)itemType.avatarCot);
+                        d._avatar_equip[3] = SaveData._PAN_id = GetItemID(d._avatar_equip[3], true, (int)itemType.avatarPan);
+                        d._avatar_equip[4] = SaveData._FOT_id = GetItemID(d._avatar_equip[4], true, (int)itemType.avatarFot);
+                        d._avatar_equip[5] = SaveData._GLV_id = GetItemID(d._avatar_equip[5], true, (int)itemType.avatarGlv);
+                        d._avatar_equip[6] = SaveData._RIN_id = GetItemID(d._avatar_equip[6], true, (int)itemType.avatarRing);
+                        d._avatar_equip[7] = SaveData._WEP_id = GetItemID(d._avatar_equip[7], true, (int)itemType.avatarWep);
 
                         d._quick_slot[0] = SaveData._ITEM01_id = GetItemID2(d._quick_slot[0], true, (int)itemType.item);
                         d._quick_slot[1] = SaveData._ITEM02_id = GetItemID2(d._quick_slot[1], true, (int)itemType.item);
@@ -1034,7 +1034,7 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
                         d._quick_slot[3] = SaveData._SKILL01_id = GetItemID(d._quick_slot[3], true, (int)itemType.skill);
                         d._quick_slot[4] = SaveData._SKILL02_id = GetItemID(d._quick_slot[4], true, (int)itemType.skill);
                         d._quick_slot[5] = SaveData._SKILL03_id = GetItemID(d._quick_slot[5], true, (int)itemType.skill);
-                        d._quick_slot[6] = SaveData._SAT01_id = GetItemID(d._quick_slot[6], true, (int)itemType.satellite1);
+                        d._quick_slot[6] = SaveData._SAT01_id = GetItemID(d._quick_slot[6], true, (int)itemType.satellite);
                         d._quick_slot[7] = SaveData._SAT02_id = GetItemID(d._quick_slot[7], true, (int)itemType.satellite2);
 
                         // Mission progress is copied into the save only when the character

@@ -255,6 +255,10 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
 
 	public static bool	_soloPlay = true;
 	public static int	_soloGamePlayMode = 0;
+	// _soloGamePlayMode: NORMAL is the network play (0), see GameMode.
+	public enum SOLO_GAME_PLAY_MODE { NORMAL = 0 };
+	// Actor id of a local player made before a room gives one: actor 1, as in a solo stage.
+	public enum _s_netInstanticeType { AG = 1 };
 	public static bool _showStatus = false;
 	public static ClientStatus		_status = ClientStatus._disconnected;
 	public static string	_lobbyName		=	"lobby";		// 로비 이름

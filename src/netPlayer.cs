@@ -611,7 +611,7 @@ public class netPlayer {
 				if (cData!=null) {
 					// The quick slot boost is skipped once the level passes the potion grade's
 					// cap: over 20 for common, over 30 for rare, over 40 for unique.
-					if (!((item._proto._itemGrade==itemGradeType.common && obj._stat1._level > 20) ||
+					if (!((item._proto._itemGrade==itemGradeType.normal && obj._stat1._level > 20) ||
 					    (item._proto._itemGrade==itemGradeType.rare && obj._stat1._level > 30) ||
 					    (item._proto._itemGrade==itemGradeType.unique && obj._stat1._level > 40))) {
 						// Quick slots 3 to 5 get the cooldown boost after an MP potion.

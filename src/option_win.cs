@@ -169,13 +169,13 @@ public class option_win : WinBaseGUI
 		if(befPush != SaveData._optPush){
 			if(SaveData._optPush){
 				// 푸시아이디 보내기
-				if(netPeer._status >= NetStatus.Net_Connected_S1){
+				if(netPeer._status >= ClientStatus._connectSuccess){
 					netPeer._this.SendAddPushID();
 				}
 			}
 			else{
 				// 푸시 지우기
-				if(netPeer._status >= NetStatus.Net_Connected_S1){
+				if(netPeer._status >= ClientStatus._connectSuccess){
 					netPeer._this.SendDeletePushID();
 				}
 				// 현재 통지중인 푸시 없애기

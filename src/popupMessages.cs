@@ -65,7 +65,7 @@ public	class popupMessage: MonoBehaviour {
 		if ( _msgID != null )	{
 			// Plain text is looked up as a localisation key, while shadowed text uses the ID
 			// itself as the string.
-			if ( _fontShadow == fontShadow.NONE ) {
+			if ( _fontShadow == fontShadow.None ) {
 				_message	= LanguageManager.GetText( _msgID );
 			} else {
 				_message	= _msgID;
@@ -135,13 +135,13 @@ public	class popupMessage: MonoBehaviour {
 		// After a device reset the text is fetched again, and the shadowed texture is destroyed
 		// and rebuilt, since render textures may be lost.
 		if ( _message != null && uim._resetDependentDevice )	{
-			if ( _fontShadow == fontShadow.NONE ) {
+			if ( _fontShadow == fontShadow.None ) {
 				_message	= LanguageManager.GetText( _msgID );
 			} else {
 				_message	= _msgID;
 			}
 		}
-		if ( _message != null && _fontShadow != fontShadow.NONE )	{
+		if ( _message != null && _fontShadow != fontShadow.None )	{
 			if ( uim._resetDependentDevice )	{
 				_wasCreated		= false;
 				Destroy();
@@ -238,7 +238,7 @@ public	class popupMessage: MonoBehaviour {
 		GUI.matrix	= Matrix4x4.TRS( _pos, _bgBone.localRotation, _bgBone.localScale );
 		// The prerendered shadow texture is used only once it exists; until then plain text is
 		// drawn.
-		if ( _fontShadow != fontShadow.NONE && _wasCreated && _msgRT._rt != null ) {
+		if ( _fontShadow != fontShadow.None && _wasCreated && _msgRT._rt != null ) {
 			gu.DrawTextureC( _msgRT._rt, 0, 0, 1.0f, _color );
 		} else {
 			gu.DrawText( _message, _rect, gu._defFontEAx, gu._defFontEAy, _curFontSize, TextAnchor.MiddleCenter, _color, _fontType, _fontStyle );
@@ -308,7 +308,7 @@ public	class popupMessage1: MonoBehaviour {
 	public	void	Init	( float	x, float	y, string msgID, float	scale = 1.0f )	{
 		_msgID		= msgID;
 		if ( _msgID != null )	{
-			if ( _fontShadow == fontShadow.NONE ) {
+			if ( _fontShadow == fontShadow.None ) {
 				_message	= LanguageManager.GetText( _msgID );
 			} else {
 				_message	= _msgID;
@@ -362,13 +362,13 @@ public	class popupMessage1: MonoBehaviour {
 	
 	private	void		LateUpdate	()	{
 		if ( _message != null && uim._resetDependentDevice )	{
-			if ( _fontShadow == fontShadow.NONE ) {
+			if ( _fontShadow == fontShadow.None ) {
 				_message	= LanguageManager.GetText( _msgID );
 			} else {
 				_message	= _msgID;
 			}
 		}
-		if ( _message != null && _fontShadow != fontShadow.NONE )	{
+		if ( _message != null && _fontShadow != fontShadow.None )	{
 			if ( uim._resetDependentDevice )	{
 				_wasCreated		= false;
 				Destroy();
@@ -442,7 +442,7 @@ public	class popupMessage1: MonoBehaviour {
 		_pos.y	= -_bgBone.position.y + _curFy;
 		_pos.z	= 0.01f * gu.GetLayer(  _layer );
 		GUI.matrix	= Matrix4x4.TRS( _pos, _bgBone.localRotation, _bgBone.localScale );
-		if ( _fontShadow != fontShadow.NONE && _wasCreated && _msgRT._rt != null ) {
+		if ( _fontShadow != fontShadow.None && _wasCreated && _msgRT._rt != null ) {
 			gu.DrawTextureC( _msgRT._rt, gu._defFontEAx, gu._defFontEAy, 1.0f, _color );
 		} else {
 			gu.DrawText( _message, _rect, gu._defFontEAx, gu._defFontEAy, _curFontSize, TextAnchor.MiddleCenter, _color, _fontType, _fontStyle );

@@ -15,7 +15,7 @@ public class rank_btn_close : BtnBasePressAnim
 			((rank_win)_Parent).CloseWinFadeOut();
 		}
 		
-		SetDrawBtnStat((_isPressed) ? BtnStat.BtnStat_R2 : BtnStat.BtnStat_None);
+		SetDrawBtnStat((_isPressed) ? BtnStat.BtnStat_R2 : BtnStat.BtnStat_N);
 
 		AnimButton();
 	}

@@ -153,7 +153,7 @@ public class scene_firstDownload : SceneBase
 			else if (option_win._deviceType == gpuType.mali && !option_win._tablet && option_win._deviceVer != null)
 			{
 			}
-			else if (option_win._deviceType == gpuType.none && !option_win._tablet)
+			else if (option_win._deviceType == gpuType.undef && !option_win._tablet)
 			{
 				if (Screen.width == 2560 && Screen.height == 1440)
 				{

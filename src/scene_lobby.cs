@@ -731,7 +731,7 @@ public class scene_lobby : SceneControl
 			if( _itemPreload1 == gProto._this._storeItem.Count )
 				_itemPreload1	= int.MaxValue;
 		}
-		else if( _itemPreload2 != int.MaxValue && netPeer._status >= ClientStatus._charInfos )
+		else if( _itemPreload2 != int.MaxValue && netPeer._status >= ClientStatus._charList )
 		{
 			if( _itemPreload2 < netPeer._this._listItemData.Count )
 			{
@@ -741,7 +741,7 @@ public class scene_lobby : SceneControl
 			if( _itemPreload2 == netPeer._this._listItemData.Count )
 				_itemPreload2	= int.MaxValue;
 		}
-		else if( _missionPreload != int.MaxValue && netPeer._status >= ClientStatus._charInfos )
+		else if( _missionPreload != int.MaxValue && netPeer._status >= ClientStatus._charList )
 		{
 			if( _missionPreload < netPeer._this._listMissionData.Count )
 			{
@@ -754,7 +754,7 @@ public class scene_lobby : SceneControl
 
 		// The mission preload restarts whenever character info is gone again, so a new character's
 		// missions are loaded.
-		if( _missionPreload == int.MaxValue && netPeer._status < ClientStatus._charInfos )
+		if( _missionPreload == int.MaxValue && netPeer._status < ClientStatus._charList )
 			_missionPreload = 0;
 
 		// Zone-select state machine. 1 sends a create request and becomes 2. -1 sends a zone

@@ -50,7 +50,7 @@ public class score_win : WinBase {
 		if (_isBundleLoad || _flashTex == null)
 		{ if (_flashTexName != null && _flashTexName.IsValid()) { _flashTex = (Texture)wwwManager.Load(_flashTexName.GetBundle(_defBundle), _flashTexName._name, wwwLoadType.Texture); } }
 		
-		_material = new Material(shaderManager._shader[(int)shaderType.TuneUp]);
+		_material = new Material(shaderManager._shader[(int)shaderType.UI_flash]);
 		_material.SetTexture("_ReflTex", _flashTex);
 		_material.SetFloat("_mul", _flashIntensity);
 		_effMtrl._material = _material;
@@ -87,7 +87,7 @@ public class score_win : WinBase {
 		// states, and any other score uses _texResType5.
 		if (_score == -1)
 		{
-			_texResType1 = _texResType2 = _texResType3 = _texResType4 = texResType._8901_0_o;
+			_texResType1 = _texResType2 = _texResType3 = _texResType4 = texResType.icon_frame_1;
 
 			_item = new List<itemData>();
 

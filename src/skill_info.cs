@@ -237,7 +237,7 @@ public class skill_info : WinBaseGUI
 		if (_sWin._listSkillInfo[0] == this)
 			gu.DrawTexture(_trShadow._texture, _CurPS.x, _CurPS.y + 1 - _trShadow._th, _CurPS.width, _trShadow._th, gu._colorWhite, true, _UsingViewport);
 		GUILayout.BeginArea(_CurVP);
-		if (Draw && _blendType != uiBlendType.normal)
+		if (Draw && _blendType != uiBlendType.Normal)
 		{
 			if (_blendType == uiBlendType.Detail || _blendType == uiBlendType.LightDetail)
 			{

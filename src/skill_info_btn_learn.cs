@@ -207,7 +207,7 @@ public class skill_info_btn_learn : BtnBasePressAnim
 		if (!_Enable && _lockButton == this)
 			_lockButton = null;
 		
-		SetDrawBtnStat(!_Enable || _lockButton == this ? BtnStat.BtnStat_E: BtnStat.BtnStat_N0);
+		SetDrawBtnStat(!_Enable || _lockButton == this ? BtnStat.BtnStat_E: BtnStat.BtnStat_N);
 
 		AnimButton();
 

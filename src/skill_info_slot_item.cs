@@ -151,7 +151,7 @@ public class skill_info_slot_item : ItemBtnBase
 			}
 		}
 
-		SetDrawBtnStat((_isPressed) ? BtnStat.BtnStat_P : BtnStat.BtnStat_N);
+		SetDrawBtnStat((_isPressed) ? BtnStat.BtnStat_P1 : BtnStat.BtnStat_N);
 
 		// d is about 25 units per second at speed 1; at 0.04 s per frame that is 1 unit, so a
 		// depth of 4 takes four frames.

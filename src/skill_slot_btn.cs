@@ -57,60 +57,60 @@ public class skill_slot_btn : BtnBasePressAnim
         {
             if (_type == 1)
             {
-                _texResType1 = _texResType2 = texResType._9532_r;
+                _texResType1 = _texResType2 = texResType.skill_attA_btn2;
                 _texResType3 = texResType.skill_attA_btn;
-                _texResType4 = texResType._9532_r;
-                _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType._9515_h;
+                _texResType4 = texResType.skill_attA_btn2;
+                _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType.skill_attA_btn;
             }
             else if (_type == 2)
             {
-                _texResType1 = _texResType2 = texResType._9534_r;
+                _texResType1 = _texResType2 = texResType.skill_ct_btn2;
                 _texResType3 = texResType.skill_ct_btn;
-                _texResType4 = texResType._9534_r;
-                _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType._9521_h;
+                _texResType4 = texResType.skill_ct_btn2;
+                _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType.skill_ct_btn;
             }
             else if (_type == 3)
             {
-                _texResType1 = _texResType2 = texResType._9536_r;
+                _texResType1 = _texResType2 = texResType.skill_join_btn2;
                 _texResType3 = texResType.skill_join_btn;
-                _texResType4 = texResType._9536_r;
-                _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType._9527_h;
+                _texResType4 = texResType.skill_join_btn2;
+                _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType.skill_join_btn;
             }
         }
         else if (_parent._item._itemType == itemType.passive1)
         {
-            _texResType1 = _texResType2 = texResType._9533_r;
+            _texResType1 = _texResType2 = texResType.skill_attD_btn2;
             _texResType3 = texResType.skill_attD_btn;
-            _texResType4 = texResType._9533_r;
-            _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType._9518_h;
+            _texResType4 = texResType.skill_attD_btn2;
+            _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType.skill_attD_btn;
         }
         else if (_parent._item._itemType == itemType.passive2)
         {
-            _texResType1 = _texResType2 = texResType._9535_r;
+            _texResType1 = _texResType2 = texResType.skill_def_btn2;
             _texResType3 = texResType.skill_def_btn;
-            _texResType4 = texResType._9535_r;
-            _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType._9524_h;
+            _texResType4 = texResType.skill_def_btn2;
+            _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType.skill_def_btn;
         }
         else if (_parent._item._itemType == itemType.passive3)
         {
-            _texResType1 = _texResType2 = texResType._9537_r;
+            _texResType1 = _texResType2 = texResType.skill_spd_btn2;
             _texResType3 = texResType.skill_spd_btn;
-            _texResType4 = texResType._9537_r;
-            _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType._9530_h;
+            _texResType4 = texResType.skill_spd_btn2;
+            _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType.skill_spd_btn;
         }
         else if (_parent._item._itemType == itemType.passive4)
         {
-            _texResType1 = _texResType2 = texResType._9531_r;
+            _texResType1 = _texResType2 = texResType.skill_acc_btn2;
             _texResType3 = texResType.skill_acc_btn;
-            _texResType4 = texResType._9531_r;
-            _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType._9512_h;
+            _texResType4 = texResType.skill_acc_btn2;
+            _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType.skill_acc_btn;
         }
         else if (_parent._item._itemType == itemType.passive5)
         {
-            _texResType1 = _texResType2 = texResType._9546_r;
+            _texResType1 = _texResType2 = texResType.skill_ca_btn2;
             _texResType3 = texResType.skill_ca_btn;
-            _texResType4 = texResType._9546_r;
-            _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType._9545_h;
+            _texResType4 = texResType.skill_ca_btn2;
+            _texResTypeE1 = _texResTypeE2 = _texResTypeE3 = _texResTypeE4 = texResType.skill_ca_btn;
         }
         // Base init runs after the texture types are chosen, because it resolves them;
         // _defTexture1-4 then hold that unlearned look so it can be restored after the learned

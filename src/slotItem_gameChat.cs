@@ -110,7 +110,7 @@ public class slotItem_gameChat : slotItemBase
 
         if (_chat != null && _chat.Length > 0)
         {
-            if (_chatData._type == chatType.Lobby || _chatData._type == chatType.All)
+            if (_chatData._type == chatType.Default || _chatData._type == chatType.All)
             { gu._tmpC = _CurColor; }
             else
             {

@@ -79,7 +79,7 @@ public class stat_1
 		_class = obj._proto._class;
 		_team = obj._proto._team;
 
-		if ( obj._dmgBar == UI_Indicate.none )
+		if ( obj._dmgBar == UI_Indicate.None )
 			obj._dmgBar = obj._proto._dmgBar;
 
 		SetLevel( zoneLevel, true , true );

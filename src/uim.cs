@@ -206,7 +206,7 @@ public class uim : MonoBehaviour
 	public void SetGUILayer( GameObject gameObject, UILayer layer, ref GUIDrawType GUIDraw, GUIDrawType.GUIDraw GUIDrawFunc, ObjLayer objLayer )
 	{
 		int lyr = gameObject.layer;
-		if ( lyr != (int)ObjLayer._GUI || (int)layer < (int)UILayer._topMost ) {
+		if ( lyr != (int)ObjLayer._GUI || (int)layer < (int)UILayer.LayerTop ) {
 			SceneBase.AddGUIDraw( layer, ref GUIDraw, GUIDrawFunc, objLayer, true );
 			chat_win._setGUIDraw++;
 		} else {

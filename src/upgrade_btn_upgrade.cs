@@ -215,7 +215,7 @@ public class upgrade_btn_upgrade : BtnBasePressAnim
 					// _lockBtn_ignWaiting while the server answers.
 					if (_lockButton == (BtnBase)this)
 						_lockBtn_ignWaiting=true;
-					SetDrawBtnStat(_isPressed != 0 || _lockButton == (BtnBase)this ? BtnStat.BtnStat_C : BtnStat.BtnStat_N1);
+					SetDrawBtnStat(_isPressed != 0 || _lockButton == (BtnBase)this ? BtnStat.BtnStat_P1 : BtnStat.BtnStat_N);
 				}
 			}
 		}

@@ -76,7 +76,7 @@ public class protoItem
 	public float GetBuyPayment()
 	{
 		// Korean language uses the _payment price; every other language uses _paymentUSD.
-		if (LanguageManager._currentLanguage == LanguageManager.languageType.KR)
+		if (LanguageManager._currentLanguage == languageType.Korean)
 			return _payment;
 
 		return _paymentUSD;

@@ -333,7 +333,7 @@ public class gameInven_slot_item : gameInven_slot_item_base {
      
         gu.DrawTexture(this, _root._iconBG2, x - _root._itemBGOuter, y - _root._itemBGOuter, _root._iconScale, gu._colorWhite, true, _UsingViewport, true);
         if (_item._proto._img != null) {
-            gu.DrawGameItem(_store ? itemDrawType.itemIconStore : itemDrawType.cell, statType.none, this, _item, x, y, _root._iconScale, _curColor, true, _UsingViewport, true, false);
+            gu.DrawGameItem(_store ? itemDrawType.Shop : itemDrawType.Default, statType.none, this, _item, x, y, _root._iconScale, _curColor, true, _UsingViewport, true, false);
         }
     }
 }

@@ -24,7 +24,7 @@ public class win_close_ani : BtnBasePressAnim
 			}
 		}
 
-		SetDrawBtnStat( ( _isPressed ? BtnStat.BtnStat_D : BtnStat.BtnStat_1 ) );
+		SetDrawBtnStat( ( _isPressed ? BtnStat.BtnStat_D : BtnStat.BtnStat_N ) );
 		AnimButton();
 	}
 }

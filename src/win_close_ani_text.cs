@@ -42,7 +42,7 @@ public class win_close_ani_text : BtnBasePressAnim
 			}
 		}
 
-		SetDrawBtnStat( ( _isPressed ? BtnStat.BtnStat_D : BtnStat.BtnStat_1 ) );
+		SetDrawBtnStat( ( _isPressed ? BtnStat.BtnStat_D : BtnStat.BtnStat_N ) );
 		AnimButton();
 
 		_msgButton.SetButtonDisableColor( this, ref _curColor );

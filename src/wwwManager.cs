@@ -265,7 +265,7 @@ public class wwwManager
 		for (int i=_wwwLoad.Count - 1; i>=0; --i)
 		{
 			if (all == false && 
-				(_wwwLoad[i]._priority == bundlePriority.prormpt || _wwwLoad[i]._priority == bundlePriority.actorAlways || _wwwLoad[i]._priority == bundlePriority.precede))
+				(_wwwLoad[i]._priority == bundlePriority.always || _wwwLoad[i]._priority == bundlePriority.actorAlways || _wwwLoad[i]._priority == bundlePriority.precede))
 			{//ロードしたものは不要
 				continue;
 			}

@@ -584,7 +584,7 @@ public class wwwView_win : WinBaseGUI {
 		}
 
 		if(_IsGameTypeSelect != 0) {
-			if ((int)LanguageManager._currentLanguage == (int)Language.Type.Korean)
+			if ((int)LanguageManager._currentLanguage == (int)languageType.Korean)
 				wwwPreLoad(this, scene_lobby._this._noticePath, "notice_kr_game.txt");
 			else
 				wwwPreLoad(this, scene_lobby._this._noticePath, "notice_en_game.txt");
@@ -733,7 +733,7 @@ public class wwwView_win : WinBaseGUI {
 		gu.DrawTexture(_top._texture, 0, 0, UIElement._screenW, _top._th, _CurColor, true, _UsingViewport);
 		gu.DrawTexture(_bottom._texture, 0, UIElement._screenH - _bottom._th, UIElement._screenW, _bottom._th, _CurColor, true, _UsingViewport);
 
-		if (_blendType != BlendType.Alpha)
+		if (_blendType != uiBlendType.Normal)
 		    gu._setMtrlUI = null;
 
 		if (_msgRTtitle != null && _msgRTtitle._rt != null)

@@ -1,0 +1,212 @@
+// The player's script: it stands in for the touch screen, one line a step ('#' starts a comment line).
+//   wait N          runs N frames
+//   tap NAME        presses and releases, over two frames, the centre of the rect that the named button's own
+//                   hit test reads (BtnBase.IsInside: _CurPS, plus _CurVP unless _RParentOMe, less _CircleX/Y,
+//                   y flipped by YInv; or the centre of its first collider as Camera.main sees it)
+//   text NAME TEXT  taps the named btn_input's text field (the rect it hands GUI.TextField), which focuses it,
+//                   then types TEXT on the keyboard in the next frame
+//   key NAME        presses a KeyCode for one frame and releases it the next (Escape is the Back key)
+//   dump            prints each active object's path and components
+// A press is a touch (the game reads touches) and, as on a phone, the mouse that Unity makes of it (the GUI
+// reads that). A line that names nothing prints an error and the script goes on.
+using System;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+namespace Player
+{
+	static class Script
+	{
+		public static void Run(string[] lines)
+		{
+			for (int n = 0; n < lines.Length; ++n)
+			{
+				string line = lines[n].Trim();
+				if (line.Length == 0 || line[0] == '#')
+					continue;
+				if (!Program.running)
+					return;
+				Console.WriteLine("player: frame " + Program.frame + ": " + line);
+				string error = Do(line);
+				if (error != null)
+					Console.WriteLine("player: error: line " + (n + 1) + ": " + error);
+			}
+		}
+
+		static string Do(string line)
+		{
+			string rest = line;
+			string command = Word(ref rest);
+			string name = Word(ref rest);
+			if (command == "wait")
+			{
+				int frames;
+				if (!int.TryParse(name, out frames) || frames < 0 || rest.Length > 0)
+					return "wait takes a number of frames";
+				for (int i = 0; i < frames && Program.Frame(); ++i)
+				{
+				}
+				return null;
+			}
+			if (command == "tap" && name.Length > 0 && rest.Length == 0)
+			{
+				Component button = FindButton("BtnBase", name);
+				if (button == null)
+					return "no active button " + name;
+				Press(HitPoint(button));
+				return null;
+			}
+			if (command == "text" && name.Length > 0)
+			{
+				Component field = FindButton("btn_input", name);
+				if (field == null)
+					return "no active btn_input " + name;
+				Press(FieldPoint(field));
+				Input.TypeText(rest);
+				Program.Frame();
+				return null;
+			}
+			if (command == "key" && name.Length > 0 && rest.Length == 0)
+			{
+				KeyCode key;
+				if (!Enum.TryParse(name, true, out key) || char.IsDigit(name[0]) || !Enum.IsDefined(typeof(KeyCode), key))
+					return "no KeyCode " + name;
+				Input.SetKey(key, true);
+				bool running = Program.Frame();
+				Input.SetKey(key, false);
+				if (running)
+					Program.Frame();
+				return null;
+			}
+			if (command == "dump" && name.Length == 0)
+			{
+				Dump();
+				return null;
+			}
+			return "unknown step (wait N, tap NAME, text NAME TEXT, key NAME, dump)";
+		}
+
+		// The next word of rest; rest keeps what follows the one blank after it.
+		static string Word(ref string rest)
+		{
+			int end = rest.IndexOfAny(new char[] { ' ', '\t' });
+			string word = end < 0 ? rest : rest.Substring(0, end);
+			rest = end < 0 ? "" : rest.Substring(end + 1);
+			return word;
+		}
+
+		// Touches and the mouse -----------------------------------------------------------------
+		// A press at p (Input's coordinates: pixels, y up from the bottom) in one frame, its release in the next.
+		static void Press(Vector2 p)
+		{
+			Console.WriteLine("player: press at (" + p.x + ", " + p.y + ")");
+			Input.SetMousePosition(new Vector3(p.x, p.y, 0f));
+			Input.SetTouches(NewTouch(p, TouchPhase.Began));
+			Input.SetMouseButton(0, true);
+			bool running = Program.Frame();
+			Input.SetTouches(NewTouch(p, TouchPhase.Ended));
+			Input.SetMouseButton(0, false);
+			if (running)
+				Program.Frame();
+			Input.SetTouches();
+		}
+
+		static Touch NewTouch(Vector2 p, TouchPhase phase)
+		{
+			Touch t = new Touch();
+			t.fingerId = 0;
+			t.position = p;
+			t.phase = phase;
+			t.tapCount = 1;
+			return t;
+		}
+
+		// Buttons ----------------------------------------------------------------------------
+		// The active component of that class (or a subclass) on an object of that name: the last one shown, or
+		// the first when none is.
+		static Component FindButton(string className, string name)
+		{
+			Type type = Type.GetType(className + ", Assembly-CSharp");
+			if (type == null)
+				return null;
+			Component found = null;
+			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(type))
+			{
+				Component c = (Component)o;
+				if (c.gameObject.name == name && (found == null || (bool)type.GetMethod("IsShow").Invoke(c, null)))
+					found = c;
+			}
+			return found;
+		}
+
+		// The centre of what BtnBase.IsInside tests, in Input's coordinates.
+		static Vector2 HitPoint(Component button)
+		{
+			GameObject[] colliders = (GameObject[])Get(button, "_ColliderObj");
+			if (colliders != null && colliders.Length > 0 && colliders[0] != null && Camera.main != null)
+			{
+				Collider collider = colliders[0].GetComponent<Collider>();
+				Vector3 s = Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : colliders[0].transform.position);
+				return new Vector2(s.x, s.y);
+			}
+			Rect ps = (Rect)Get(button, "_CurPS");
+			if (!(bool)Get(button, "_RParentOMe"))
+			{
+				Rect vp = (Rect)Get(button, "_CurVP");
+				ps.x += vp.x;
+				ps.y += vp.y;
+			}
+			// IsInside: x + _CircleX, then y + _CircleY flipped by YInv (UIElement._screenH - y), against ps.
+			float screenH = (float)Get(button, "_screenH");
+			if (screenH <= 0f)
+				screenH = Screen.height;
+			return new Vector2(ps.x + ps.width * 0.5f - (float)Get(button, "_CircleX"),
+				screenH - (ps.y + ps.height * 0.5f) - (float)Get(button, "_CircleY"));
+		}
+
+		// The centre of the rect that btn_input.InputText hands GUI.TextField (GUI coordinates, y down), in
+		// Input's coordinates.
+		static Vector2 FieldPoint(Component field)
+		{
+			Rect r = (Rect)Get(field, "_CurPS");
+			if ((TextAnchor)Get(field, "_textAlign") == TextAnchor.MiddleLeft)
+			{
+				float scale = (float)Get(field, "_CurUIScale");
+				r.x += 10f * scale;
+				r.width -= 15f * scale;
+			}
+			return new Vector2(r.x + r.width * 0.5f, Screen.height - (r.y + r.height * 0.5f));
+		}
+
+		// A field of the object's class or a base class (an instance or a static one).
+		static object Get(object obj, string fieldName)
+		{
+			for (Type t = obj.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(fieldName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (f != null)
+					return f.GetValue(f.IsStatic ? null : obj);
+			}
+			throw new MissingFieldException(obj.GetType().Name, fieldName);
+		}
+
+		// dump --------------------------------------------------------------------------------
+		static void Dump()
+		{
+			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+			{
+				GameObject go = (GameObject)o;
+				StringBuilder line = new StringBuilder(go.name);
+				for (Transform t = go.transform.parent; t != null; t = t.parent)
+					line.Insert(0, t.name + "/");
+				line.Insert(0, "player: dump: ");
+				line.Append(" :");
+				foreach (Component c in go.GetComponents(typeof(Component)))
+					if (!(c is Transform))
+						line.Append(' ').Append(c.GetType().Name);
+				Console.WriteLine(line);
+			}
+		}
+	}
+}
