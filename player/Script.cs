@@ -3,7 +3,7 @@
 //   tap NAME        presses and releases, over two frames, the centre of the rect that the named button's own
 //                   hit test reads (BtnBase.IsInside: _CurPS, plus _CurVP unless _RParentOMe, less _CircleX/Y,
 //                   y flipped by YInv; or the centre of its first collider as Camera.main sees it)
-//   text NAME TEXT  taps the named btn_input's text field (the rect it hands GUI.TextField), which focuses it,
+//   text NAME TEXT  taps the named btn_input's (or btn_lobbyText's) text field (the rect it hands GUI.TextField), which focuses it,
 //                   then types TEXT on the keyboard in the next frame
 //   key NAME        presses a KeyCode for one frame and releases it the next (Escape is the Back key)
 //   dump            prints each active object's path and components
@@ -59,9 +59,9 @@ namespace Player
 			}
 			if (command == "text" && name.Length > 0)
 			{
-				Component field = FindButton("btn_input", name);
+				Component field = FindButton("btn_input", name) ?? FindButton("btn_lobbyText", name);
 				if (field == null)
-					return "no active btn_input " + name;
+					return "no active text field " + name;
 				Press(FieldPoint(field));
 				Input.TypeText(rest);
 				Program.Frame();
@@ -165,11 +165,15 @@ namespace Player
 				screenH - (ps.y + ps.height * 0.5f) - (float)Get(button, "_CircleY"));
 		}
 
-		// The centre of the rect that btn_input.InputText hands GUI.TextField (GUI coordinates, y down), in
+		// The centre of the rect that btn_input / btn_lobbyText hands GUI.TextField (GUI coordinates, y down), in
 		// Input's coordinates.
 		static Vector2 FieldPoint(Component field)
 		{
 			Rect r = (Rect)Get(field, "_CurPS");
+			// btn_lobbyText leaves room for its enter button.
+			Component enter = field.GetType().GetField("_enterBtn") == null ? null : (Component)Get(field, "_enterBtn");
+			if (enter != null)
+				r.width -= ((Rect)Get(enter, "_CurPS")).width;
 			if ((TextAnchor)Get(field, "_textAlign") == TextAnchor.MiddleLeft)
 			{
 				float scale = (float)Get(field, "_CurUIScale");

@@ -193,7 +193,7 @@ public class AtlasSpriteEle {
 
 
   // スプライト描画用
-  public void SetPS(SpriteGameObject sprObj, int order, float x, float y, Color color, bool floor) {
+  public void SetPS(SpriteGameObject sprObj, int order, float x, float y, Color color, bool floor = false) {
     // A nearly transparent sprite hides the whole object, not just its renderer.
     if (color.a < 1f / 255f) {
       sprObj.SetActive(false);
@@ -203,7 +203,7 @@ public class AtlasSpriteEle {
     sprObj._meshSprite.SetPS(this, order, x, y, _width, _height, color, floor);
   }
 
-  public void SetPS(SpriteGameObject sprObj, int order, float x, float y, float w, float h, Color color, bool floor, Vector2[] uv = null, bool forceUpdate = false) {
+  public void SetPS(SpriteGameObject sprObj, int order, float x, float y, float w, float h, Color color, bool floor = false, Vector2[] uv = null, bool forceUpdate = false) {
     if (color.a < 1f / 255f) {
       sprObj.SetActive(false);
       return;

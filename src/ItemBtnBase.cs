@@ -6,7 +6,7 @@ using UnityEngine;
 public class ItemBtnBase : BtnBase {
   protected bool _initItemBtnBase = false;
 
-  public void Init_ItemBtnBase(bool sort) {
+  public void Init_ItemBtnBase(bool sort = false) {
     // Shifts the position far off screen before base init; the real layout position comes later.
     _PosSize.x += 500000;
     _PosSize.y += 500000;

@@ -197,7 +197,7 @@ public class SaveData
 				}
 		}
 
-		public static void Save(bool imm, bool chackDelayed = false)
+		public static void Save(bool imm = false, bool chackDelayed = false)
 		{
 				if ((imm == true) && (chackDelayed == true) && (_saveDelayed == false))
 				{

@@ -137,7 +137,7 @@ public class SceneBase : WinBase
 	/// Entries are ordered by the UILayer value; with sort false the new entry stays at the end
 	/// until a later sorted add.
 	/// </summary>
-	public static void AddGUIDraw(UILayer layer, ref GUIDrawType GUIDraw, GUIDrawType.GUIDraw GUIDrawFunc, ObjLayer objLayer, bool sort)
+	public static void AddGUIDraw(UILayer layer, ref GUIDrawType GUIDraw, GUIDrawType.GUIDraw GUIDrawFunc, ObjLayer objLayer, bool sort = true)
 	{
 		GUIDraw._func = GUIDrawFunc;
 		GUIDraw._order = (int)layer;

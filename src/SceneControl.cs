@@ -155,7 +155,7 @@ public class SceneControl : SceneBase
 		return( _evtFlag[ (int)flag-1 ] );
 	}
 
-	public void Awake_SceneControl( bool autoLoadUIManager, bool showInfo )
+	public void Awake_SceneControl( bool autoLoadUIManager = false, bool showInfo = true )
 	{
 		Awake_SceneBase( autoLoadUIManager, showInfo );
 
@@ -514,7 +514,7 @@ public class SceneControl : SceneBase
 		}
 	}
 
-	public void SetAvater( charBase obj1, charBase obj2 )
+	public void SetAvater( charBase obj1, charBase obj2 = null )
 	{
 		// The fixed order here must match the slot order SetAvaterParts reads, and the ids are
 		// treated as item ids.

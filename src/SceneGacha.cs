@@ -27,7 +27,7 @@ public class sceneGacha : MonoBehaviour
 		RenderSettings.ambientLight = _saveAmbient;
 
 		// Time scale is reset on leave as well as the ambient light.
-		gu.SetTimeScale();
+		gu.ResetTimeScale();
 	}
 
 	public void CreateSphere()

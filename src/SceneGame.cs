@@ -163,7 +163,7 @@ public class SceneGame : SceneControl {
 	/// Structures, players, unmanaged or unshown characters send nothing. An unreliable send also
 	/// flags the body for a movement update.
 	/// </summary>
-	public static void PosDirUpdateManagedObj(int[] dstActors, bool sendReliable) {
+	public static void PosDirUpdateManagedObj(int[] dstActors, bool sendReliable = true) {
 		foreach(charBase obj in _listChar) {
 			if ( obj._proto._objType ==  objType._stru || obj._proto._objType ==  objType._nstru ) continue;
 	  		if ( obj._netInfo == null || obj.IsPlayer() || !obj.IsManaged() || !obj._isAppear ) continue;
@@ -388,7 +388,7 @@ public class SceneGame : SceneControl {
 	// sqrtWithinMeter, withinAngle : 오브젝트 앞 방향을 기준으로 탐사 (가까우면서 앞에 있는 타켓 우선)
 	// withinAngle		: 감지 각도
 	// tID				: 타켓 오브젝트
-	public charBase FindNearestEnemy(charBase obj, float sqrtWithinMeter, float withinAngle, float withinAngleI, int tID, bool airAtt = false) {
+	public charBase FindNearestEnemy(charBase obj, float sqrtWithinMeter, float withinAngle, float withinAngleI, int tID = 0, bool airAtt = false) {
 		float dist = float.MaxValue;
 		charBase comp = null;
 		int cnt = _listChar.Count;
@@ -432,7 +432,7 @@ public class SceneGame : SceneControl {
 	// sqrtWithinMeter, withinAngle : 오브젝트 앞 방향을 기준으로 탐사 (가까우면서 앞에 있는 타켓 우선)
 	// withinAngle		: 감지 각도
 	// tID				: 타켓 오브젝트
-	public charBase FindNearestNPC(charBase obj, float sqrtWithinMeter, float withinAngle, float withinAngleI, int tID) {
+	public charBase FindNearestNPC(charBase obj, float sqrtWithinMeter, float withinAngle, float withinAngleI, int tID = 0) {
 		float dist = float.MaxValue;
 		charBase comp = null;
 		int cnt = _listChar.Count;

@@ -121,7 +121,7 @@ public class sceneInven : MonoBehaviour
 		_charBase.SetSatelliteInven(this, inven, charIdx, equipSatellitePID1, equipSatelliteLv1, 0, 0);
 	}
 
-	public void Hide(bool hide)
+	public void Hide(bool hide = true)
 	{
 		if(hide)
 		{
@@ -183,7 +183,7 @@ public class sceneInven : MonoBehaviour
 			// The level is set again on a live character so its stats match the new equipment.
 			if(c != null && !c._isDeath)
 			{
-				c._stat1.SetLevel(c._stat1._level);
+				c._stat1.SetLevel(c._stat1._level, false, false);
 			}
 		}
 		if(_quickSlots[0] != SaveData._ITEM01_id)

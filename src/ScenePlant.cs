@@ -140,7 +140,7 @@ public class FieldList
 		}
 	}
 	
-	public fieldObj AddFieldObj(int protoID, Vector3 pos, bool hFlip)
+	public fieldObj AddFieldObj(int protoID, Vector3 pos, bool hFlip = false)
 	{
 		fieldObj	fObj = new fieldObj();
 		
@@ -278,7 +278,7 @@ public class PlantUndo
 		_listUndo.RemoveRange(0, _listUndo.Count);
 	}
 	
-	public void Edit_AddUndo(SimplePlaneObj obj, int action, bool imm)
+	public void Edit_AddUndo(SimplePlaneObj obj, int action, bool imm = false)
 	{
 		_undo = new undoObj();
 		

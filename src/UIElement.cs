@@ -387,7 +387,7 @@ public class UIElement : MonoBehaviour
 	}
 	
 	//---------------------
-	public void MakeChildArray(bool SetLayer)
+	public void MakeChildArray(bool SetLayer = false)
 	{	
 		// With no children the previous array is kept as it is.
 		if(transform.childCount == 0) return;//use all child.		

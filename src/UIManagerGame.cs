@@ -1331,7 +1331,7 @@ public class UIManagerGame : MonoBehaviour
 	}
 
 	private float				_messagePopupExeTime = -1;
-	public void CreateWin_MessagePopup(bool regMsg, string text, bool frm, bool unLinkBG, messagePopup.CloseStartFunc closeStartFunc, messagePopup.ClosedFunc closedFunc, bool prevClose, bool waitTime, bool pressImm = true, bool disconnect = false)
+	public void CreateWin_MessagePopup(bool regMsg, string text, bool frm, bool unLinkBG = false, messagePopup.CloseStartFunc closeStartFunc = null, messagePopup.ClosedFunc closedFunc = null, bool prevClose = true, bool waitTime = false, bool pressImm = true, bool disconnect = false)
 	{
 		if(_prefabMessagePopup == null) return;
 
@@ -1636,7 +1636,7 @@ public class UIManagerGame : MonoBehaviour
 		return	pMsg;
 	}
 
-	public popupMessage CreateWin_CompleteMessage(float x, float y, string message, float scale)
+	public popupMessage CreateWin_CompleteMessage(float x, float y, string message, float scale = 1f)
 	{
 		if(_prefabCompleteMessage == null) return null;
 		popupMessage	pMsg = (popupMessage)Instantiate(_prefabCompleteMessage);
@@ -1682,7 +1682,7 @@ public class UIManagerGame : MonoBehaviour
 		return	_dialogMessage;
 	}
 
-	public popupMessage2 CreateWin_DialogMessage(charBase obj, int idx, string msgID, eventFlag setEvtFlag, bool enforce, UILayer setLayer = UILayer.keepLayer)
+	public popupMessage2 CreateWin_DialogMessage(charBase obj, int idx, string msgID, eventFlag setEvtFlag = eventFlag.none, bool enforce = false, UILayer setLayer = UILayer.keepLayer)
 	{
 		if(_prefabDialogMessage == null) return null;
 

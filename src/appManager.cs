@@ -297,7 +297,7 @@ public class appManager : MonoBehaviour
 	/// Returns early without setting _wasAwaked when gProto is missing, so Start's call to Awake
 	/// can try again later.
 	/// </summary>
-	void Awake()
+	public void Awake()
 	{
 		if (_wasAwaked)
 			return;
@@ -310,7 +310,7 @@ public class appManager : MonoBehaviour
 		_wasAwaked = true;
 	}
 
-	void Start()
+	public void Start()
 	{
 		// Awake runs again here in case it bailed out earlier. The _wasStarted flag keeps the rest
 		// from running twice.

@@ -194,7 +194,7 @@ public class attActionManager : MonoBehaviour
         return null;
     }
 
-    public attAction IsAttackTypePlaying(bool includeAir)
+    public attAction IsAttackTypePlaying(bool includeAir = true)
     {
         foreach (attAction att in _attAction)
         {
@@ -247,7 +247,7 @@ public class attActionManager : MonoBehaviour
         return null;
     }
 
-    public void AirTypeAllStop(bool forcedAnimStop)
+    public void AirTypeAllStop(bool forcedAnimStop = false)
     {
         foreach (attAction att in _attAction)
         {
@@ -262,7 +262,7 @@ public class attActionManager : MonoBehaviour
         }
     }
 
-    public void AttackTypeAllStop(bool forceStop)
+    public void AttackTypeAllStop(bool forceStop = false)
     {
         foreach (attAction att in _attAction)
         {

@@ -26,7 +26,7 @@ public class bgMusic : MonoBehaviour
 	/// An index at or past the number of tracks stops every track instead of playing one, so an
 	/// out-of-range index acts as a stop request.
 	/// </summary>
-	public void AudPlay( int idx, bool fadeIn, bool stopFadeOut, bool imm = false )
+	public void AudPlay( int idx, bool fadeIn = true, bool stopFadeOut = true, bool imm = false )
 	{
 		int iMax = _control.Length;
 		if( idx >= iMax ){

@@ -418,7 +418,7 @@ public class BtnBase : UIElement
     // Update & Other Functions
     //
     //////////////////////////////////////////////////////////////
-    public static void AButtonUpdate(bool UpdateOnCall)
+    public static void AButtonUpdate(bool UpdateOnCall = false)
     {
         _lockBtn_ignWaiting = false;
         // The focus is the root of the first visible, non-transparent, focusable button in layer
@@ -684,7 +684,7 @@ public class BtnBase : UIElement
         }
     }
     // button initialize
-    public void Init_BtnBase(bool sort)
+    public void Init_BtnBase(bool sort = false)
     {
         bool init = _init;
         Init_UIElement();
@@ -1141,7 +1141,7 @@ public class BtnBase : UIElement
 				_CurColor *= _Parent._CurColor;
 		}
     }
-    public void UpdateChild(bool setCurPS)
+    public void UpdateChild(bool setCurPS = false)
     {	// initialize flags
         if (_child == null)
             return;
@@ -1595,7 +1595,7 @@ public class BtnBase : UIElement
         return 0;
     }
     // inside button
-    public virtual bool IsInside(HitType type, float x, float y, bool ign)
+    public virtual bool IsInside(HitType type, float x, float y, bool ign = false)
     {
         if (!ign)
         {	// ignore check object - if(!IsShow() || !_Enable) return false;
@@ -1729,7 +1729,7 @@ public class BtnBase : UIElement
         gu._tmpV3.z = 1f;
         GUI.matrix = Matrix4x4.TRS(gu._tmpV3, rot, scale);
         gu.DrawTexture(tex, -(_CurVP.x + (tex.width * 0.5f)), -(_CurVP.y + (tex.height * 0.5f)),
-                       (float)(tex.width), (float)(tex.height), color * _CurColor, true);
+                       (float)(tex.width), (float)(tex.height), color * _CurColor, true, _UsingViewport);
         // The GUI matrix is reset so later draws are not transformed.
         GUI.matrix = Matrix4x4.identity;
     }
@@ -1740,7 +1740,7 @@ public class BtnBase : UIElement
         gu._tmpV3.z = 1f;
         GUI.matrix = Matrix4x4.TRS(gu._tmpV3, rot, scale);
         gu.DrawTexture(texR._texture, -(_CurVP.x + (texR._tw * 0.5f)), -(_CurVP.y + (texR._th * 0.5f)),
-                       texR._tw, texR._th, color * _CurColor, true);
+                       texR._tw, texR._th, color * _CurColor, true, _UsingViewport);
         GUI.matrix = Matrix4x4.identity;
     }
     // draw BtnBase

@@ -358,7 +358,7 @@ public class charBase : MonoBehaviour
         _headlookControl.SetEnable(enable);
     }
 
-    public void SetAttBtn(AttackButton att, bool imm, itemData s) {
+    public void SetAttBtn(AttackButton att, bool imm = true, itemData s = null) {
         // Button input is dropped entirely while disconnected.
         if (netPeer._status == ClientStatus._disconnected)
             return;
@@ -478,9 +478,9 @@ public class charBase : MonoBehaviour
     }
 	
 	public void ActionMove(Vector3 to, float start, float duration, 
-		AttMoveType moveType, bool moveStiff, AniMoveData footMoveData,
-		float attSpeed,
-		float moveWeight, bool isAttMove) {
+		AttMoveType moveType, bool moveStiff, AniMoveData footMoveData = null,
+		float attSpeed = 1f,
+		float moveWeight = 1f, bool isAttMove = false) {
 		if (_moveRigid != null)
 			_moveRigid._actionMove.Set(this, to, start, duration, 
 				moveType, moveStiff, footMoveData, attSpeed,moveWeight, isAttMove);
@@ -1146,7 +1146,7 @@ public class charBase : MonoBehaviour
         transform.rotation = gu._tmpQ;
     }
 
-    public void SetStiff(StiffTime stiff, bool attLight, coll coll) {
+    public void SetStiff(StiffTime stiff, bool attLight = false, coll coll = null) {
         // Each pair of stiffness types sets the same time; the 2 variants only add 0.1 s to the
         // collision stiffness below.
         if (stiff == StiffTime.None || stiff == StiffTime.None2) {
@@ -2136,7 +2136,7 @@ public class charBase : MonoBehaviour
         }
     }
 
-    public void ManagedCharDeath(bool dieAnim, coll coll, Vector3 dir, bool imm = false) {
+    public void ManagedCharDeath(bool dieAnim, coll coll = null, Vector3 dir = default(Vector3), bool imm = false) {
         if (_isDeath)
             return;
         // The tutorial drops coins locally: one for a mob, three or four for a boss depending on
@@ -2212,7 +2212,7 @@ public class charBase : MonoBehaviour
         }
     }
 
-    public void SetDestroy(float destroyTime, bool disApp, bool dieSound) {
+    public void SetDestroy(float destroyTime, bool disApp = true, bool dieSound = false) {
         if (_proto == null) {
 			// Without a proto there is no effect timing; the character is removed now unless a
 			// timer is already running.
@@ -2938,7 +2938,7 @@ public class charBase : MonoBehaviour
         }
     }
     
-    public void TraceTargetPos(Vector3 fromPos, Vector3 toPos, float moveSpeed, bool now, bool posUpd, bool navAppDec = true) {
+    public void TraceTargetPos(Vector3 fromPos, Vector3 toPos, float moveSpeed, bool now = false, bool posUpd = false, bool navAppDec = true) {
         // Retraces at most every 0.5 s unless now is set, and skips targets that moved less than 1
         // m.
         if (!now && _traceTargetTick > gu._time)
@@ -3000,7 +3000,7 @@ public class charBase : MonoBehaviour
         }
     }
 
-    public void TraceTargetPos(Vector3 toPos, float moveSpeed, bool now, bool posUpd, bool navAppDec = true) {
+    public void TraceTargetPos(Vector3 toPos, float moveSpeed, bool now = false, bool posUpd = false, bool navAppDec = true) {
         TraceTargetPos(transform.position, toPos, moveSpeed, now, posUpd, navAppDec);
     }
 

@@ -276,9 +276,9 @@ public class dmgAction : MonoBehaviour
 				return;
 		}
 
-		charMessage.ShowMessage( _obj, charMessageType.damage );
+		charMessage.ShowMessage( _obj, charMessageType.damage, null );
 
-		charMessage.ShowMessage( coll._att._obj, charMessageType.attackSucc );
+		charMessage.ShowMessage( coll._att._obj, charMessageType.attackSucc, null );
 
 		// The count is kept even for dead targets, which are then handled by RecvSetDamage.
 		_obj._dmgCount++;	// 카운트로 따로 보관 ( die state 인경우 직접 recv 해줌 )

@@ -848,7 +848,7 @@ public class gProto : MonoBehaviour
 		}
 	}
 
-	public void	DeleteItemList( itemData item, int sort )
+	public void	DeleteItemList( itemData item, int sort = -1 )
 	{
 		if( item._proto == null )
 			return;

@@ -272,7 +272,7 @@ public class gameInven_win : WinBaseGUI
 	/// item ID is given it decides the match, otherwise the proto group does. With flash set, it
 	/// stops at the first match whose flash cannot start.
 	/// </summary>
-	public bool GotoItemList(int idx, int protoID, bool smooth, gameInven_slot_btn pressdSlotBtn, long itemID = 0, bool flash = true)
+	public bool GotoItemList(int idx, int protoID, bool smooth = false, gameInven_slot_btn pressdSlotBtn = null, long itemID = 0, bool flash = true)
 	{
 		if (protoID != 0)
 		{
@@ -711,32 +711,32 @@ public class gameInven_win : WinBaseGUI
 		if (_isBundleLoad || _flashTex == null)
 		{
 			if (_flashTexName != null && _flashTexName.IsValid())
-				_flashTex = wwwManager.Load(_flashTexName.GetBundle(_defBundle), _flashTexName._name, wwwLoadType.Texture);
+				_flashTex = (Texture)wwwManager.Load(_flashTexName.GetBundle(_defBundle), _flashTexName._name, wwwLoadType.Texture);
 		}
 		if (_isBundleLoad || _solidBG == null)
 		{
 			if (_solidBGName != null && _solidBGName.IsValid())
-				_solidBG = wwwManager.Load(_solidBGName.GetBundle(_defBundle), _solidBGName._name, wwwLoadType.Texture);
+				_solidBG = (Texture)wwwManager.Load(_solidBGName.GetBundle(_defBundle), _solidBGName._name, wwwLoadType.Texture);
 		}
 		if (_isBundleLoad || _iconUpdateTex == null)
 		{
 			if (_iconUpdateTexName != null && _iconUpdateTexName.IsValid())
-				_iconUpdateTex = wwwManager.Load(_iconUpdateTexName.GetBundle(_defBundle), _iconUpdateTexName._name, wwwLoadType.Texture);
+				_iconUpdateTex = (Texture)wwwManager.Load(_iconUpdateTexName.GetBundle(_defBundle), _iconUpdateTexName._name, wwwLoadType.Texture);
 		}
 		if (_isBundleLoad || _unEquipImg == null)
 		{
 			if (_unEquipImgName != null && _unEquipImgName.IsValid())
-				_unEquipImg = wwwManager.Load(_unEquipImgName.GetBundle(_defBundle), _unEquipImgName._name, wwwLoadType.Texture);
+				_unEquipImg = (Texture)wwwManager.Load(_unEquipImgName.GetBundle(_defBundle), _unEquipImgName._name, wwwLoadType.Texture);
 		}
 		if (_isBundleLoad || _iconBG1 == null)
 		{
 			if (_iconBG1Name != null && _iconBG1Name.IsValid())
-				_iconBG1 = wwwManager.Load(_iconBG1Name.GetBundle(_defBundle), _iconBG1Name._name, wwwLoadType.Texture);
+				_iconBG1 = (Texture)wwwManager.Load(_iconBG1Name.GetBundle(_defBundle), _iconBG1Name._name, wwwLoadType.Texture);
 		}
 		if (_isBundleLoad || _iconBG2 == null)
 		{
 			if (_iconBG2Name != null && _iconBG2Name.IsValid())
-				_iconBG2 = wwwManager.Load(_iconBG2Name.GetBundle(_defBundle), _iconBG2Name._name, wwwLoadType.Texture);
+				_iconBG2 = (Texture)wwwManager.Load(_iconBG2Name.GetBundle(_defBundle), _iconBG2Name._name, wwwLoadType.Texture);
 		}
 		
 		_effectUpgrade.LoadImage(_isBundleLoad, _defBundle);
@@ -989,7 +989,7 @@ public class gameInven_win : WinBaseGUI
 		
 		BtnBase.AButtonUpdate();
 		
-		_tabs[_curTab].Pressed();
+		_tabs[_curTab].Pressed(false, false);
 		UpdateChild();	
 		
 		

@@ -21,7 +21,7 @@ public class googleBilling
     public static int _btnType;
     public static BtnBase _lockBtn;
 
-    public static void InAppPayBtnStartRelease(int btnType, BtnBase lockBtn)
+    public static void InAppPayBtnStartRelease(int btnType, BtnBase lockBtn = null)
     {
         _btnType = btnType;
         _lockBtn = lockBtn;

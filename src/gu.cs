@@ -962,7 +962,7 @@ public class gu
 		DrawTexture (btn, img, x, y, img.width, img.height, color, alpha, viewport);
 	}
 
-	public static void DrawTextureC (Texture img, float x, float y, float s, Color color, bool alpha, bool viewport, bool corr = false)
+	public static void DrawTextureC (Texture img, float x, float y, float s, Color color, bool alpha = true, bool viewport = false, bool corr = false)
 	{
 		if (color.a < _lowestAlpha)
 			return;
@@ -1132,7 +1132,7 @@ public class gu
 		drawTexture (texR._texture, ps_, color, alpha, viewport);
 	}
 
-	public static void DrawTextureC (BtnBase btn, Texture img, float x, float y, float s, Color color, bool alpha, bool viewport, bool corr = false)
+	public static void DrawTextureC (BtnBase btn, Texture img, float x, float y, float s, Color color, bool alpha = true, bool viewport = false, bool corr = false)
 	{
 		color = color * btn._CurColor;
 		
@@ -1175,7 +1175,7 @@ public class gu
 		drawTexture (img, ps_, color, alpha, viewport);
 	}
 
-	public static void DrawTextureC (BtnBase btn, texResolution texR, float x, float y, float s, Color color, bool alpha, bool viewport, bool corr = false)
+	public static void DrawTextureC (BtnBase btn, texResolution texR, float x, float y, float s, Color color, bool alpha = true, bool viewport = false, bool corr = false)
 	{
 		color = color * btn._CurColor;
 		
@@ -1258,7 +1258,7 @@ public class gu
 		_FontStyle.Draw (r, msg, false, false, false, false);
 	}
 
-	public static void DrawText (string Text, Rect ps, float x, float y, int fontSize, TextAnchor alignment, Color color, fontType fontType, FontStyle fontStyle, bool richText, bool corrPos = false)
+	public static void DrawText (string Text, Rect ps, float x, float y, int fontSize, TextAnchor alignment, Color color, fontType fontType, FontStyle fontStyle, bool richText = false, bool corrPos = false)
 	{
 		if (color.a < _lowestAlpha)
 			return;
@@ -2332,7 +2332,7 @@ public class gu
 	/// <summary>
 	/// Within l of the target the value snaps to it. Otherwise it lerps by t.
 	/// </summary>
-	public static float Lerp (float from, float to, float t, float l)
+	public static float Lerp (float from, float to, float t, float l = 0f)
 	{
 		float d = from - to;
 		if (d > l || d < -l)
@@ -2341,7 +2341,7 @@ public class gu
 		return to;
 	}
 	
-	public static Vector3 Lerp (Vector3 from, Vector3 to, float t, float l)
+	public static Vector3 Lerp (Vector3 from, Vector3 to, float t, float l = 0f)
 	{
 		float _dx = from.x - to.x;
 		float _dy = from.y - to.y;

@@ -212,7 +212,7 @@ public class info_win : WinBase
 		SetFadeOut(_fadeSpeed, false);
 	}
 
-	public override bool IsInside(HitType type, float x, float y, bool ign)
+	public override bool IsInside(HitType type, float x, float y, bool ign = false)
 	{
 		if(_isShow == 1)
 		{

@@ -1019,7 +1019,7 @@ public void AddItemChat3(chatData chat)
 ////////////////////////////////////////////////////////////////////////////
 ///  상세형. Create Item 공통형. 편한..
 ////////////////////////////////////////////////////////////////////////////
-public bool AddItemGameRoom(gameRoomStat obj, bool Update)
+public bool AddItemGameRoom(gameRoomStat obj, bool Update = true)
 {
     CreateItemBtnV(this, _prefabItem, obj, _PosSize.width, ((obj != null) ? _ScrollIntervalV : scene_lobby._this._matchingGameBarH), ref _cur, 0, _space, ref _itemID, _itemX, _itemY, gu._colorWhite, ref _listItemBtn);
     
@@ -1034,7 +1034,7 @@ public bool AddItemGameRoom(gameRoomStat obj, bool Update)
 ////////////////////////////////////////////////////////////////////////////
 ///  상세형. Create Item 공통형. 편한..
 ////////////////////////////////////////////////////////////////////////////
-public bool AddItemGameUser(netPlayer obj, bool Update)
+public bool AddItemGameUser(netPlayer obj, bool Update = true)
 {
     CreateItemBtnV(this, _prefabItem, obj, _PosSize.width, _ScrollIntervalV, ref _cur, 0, _space, ref _itemID, _itemX, _itemY, gu._colorWhite, ref _listItemBtn);
     

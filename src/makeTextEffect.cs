@@ -599,7 +599,7 @@ public class makeTextEffect : MonoBehaviour
 			Graphics.SetRenderTarget(dst);
 			GL.Clear (false, true, gu._colorWhiteA0);
 			
-			gu.drawTexture(_texBG, new Rect(0, -0.5f, dst.width, dst.height), gu._colorWhite);
+			gu.drawTexture(_texBG, new Rect(0, -0.5f, dst.width, dst.height), gu._colorWhite, true, false);
 			
 			gu.DrawText(_text, new Rect(0, 0, dst.width, dst.height), _x, _y, _fontSize, _param._textAlign,
 						_param._fgColor, _param._fontType, _param._fontStyle, _richText, true);

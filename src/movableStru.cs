@@ -142,7 +142,7 @@ public class movableStru : struBase
             _obj.GameTriggerOn(_obj._appGroup, true);
 
         if(_obj._structure != null && _showIcon)
-            SceneGame.CreateWayNavi(_obj, UIManagerGame._this._prefabDoorIcon[_showIconType], ref _obj._iconNavi);
+            SceneGame.CreateWayNavi(_obj, UIManagerGame._this._prefabDoorIcon[(int)_showIconType], ref _obj._iconNavi);
     }
 
 

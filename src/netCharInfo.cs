@@ -352,7 +352,7 @@ public class netCharInfo
     /// </summary>
     public void
     SendCharPosDir(int[] dstActors,
-                   bool sendReliable)
+                   bool sendReliable = true)
     {
         if (netPeer.GetPeer() == null || netPeer._localPlayer._readyStage == false ||
             dstActors == null || dstActors.Length < 1)
@@ -1487,7 +1487,7 @@ public class netCharInfo
     /// true for commands 1 to 3 and false for any other command.
     /// </summary>
     public bool
-    SendObjAction(byte cmd, byte value, int timeMS, bool onStart)
+    SendObjAction(byte cmd, byte value, int timeMS, bool onStart = false)
     {
         if (netPeer.GetPeer() == null || netPeer._localPlayer._readyStage == false)
         {

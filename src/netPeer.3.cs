@@ -59,7 +59,7 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
 		_peer.Connect(_serverAddress, _serverApplication);
 	}
 
-	public bool ProcessGameMasterClient(bool now, bool iExcluded)
+	public bool ProcessGameMasterClient(bool now, bool iExcluded = false)
 	{
 		if (_players.Count <= 1)
 			return false;

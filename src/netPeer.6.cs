@@ -613,7 +613,7 @@ public partial class netPeer : UnityEngine.MonoBehaviour  ,ExitGames.Client.Phot
 
         Hashtable h = new Hashtable();
         h.Add((byte)30, (byte)groupID);
-        return OpRaiseEvent((byte)47, h, true);
+        return OpRaiseEvent((byte)47, h, true, 0);
     }
 
     public void SendJoinLobby()
@@ -684,7 +684,7 @@ public partial class netPeer : UnityEngine.MonoBehaviour  ,ExitGames.Client.Phot
         return OpRaiseEvent((byte)19, h, true, 0);
     }
 
-    public bool SendAppPause(bool pause, int id)
+    public bool SendAppPause(bool pause, int id = 0)
     {//20, 21
         // Any solo play mode other than the default skips the broadcast but reports success.
         if (_soloGamePlayMode != default(SoloGamePlayMode))
@@ -726,10 +726,10 @@ public partial class netPeer : UnityEngine.MonoBehaviour  ,ExitGames.Client.Phot
         if (_localPlayer == null)
             return false;
         Hashtable h = new Hashtable();
-        h.Add((byte)1, this._userIdx[0]);
-        h.Add((byte)2, this._userIdx[1]);
-        h.Add((byte)3, this._userIdx[2]);
-        h.Add((byte)4, this._userIdx[3]);
+        h.Add((byte)1, _userIdx[0]);
+        h.Add((byte)2, _userIdx[1]);
+        h.Add((byte)3, _userIdx[2]);
+        h.Add((byte)4, _userIdx[3]);
         return OpRaiseEvent((byte)10, h, true, 0);
     }
 

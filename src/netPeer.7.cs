@@ -624,7 +624,7 @@ public partial class netPeer : MonoBehaviour, ExitGames.Client.Photon.IPhotonPee
 		BtnBase.UnLockWin();
 	}
 
-	public void ReconnectionStep1(string msg,bool waitTime)
+	public void ReconnectionStep1(string msg,bool waitTime = true)
 	{
 		// 각종 정보 초기화
 		DisconnectReset();

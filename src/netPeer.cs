@@ -169,7 +169,7 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
 		// Only one listener object is kept, so the previous one is destroyed before a new one is
 		// created.
 		if(_peerObj!=null) DestroyImmediate(_peerObj.gameObject);
-		_peerObj= Instantiate(_prefabPeer);
+		_peerObj= (peerListener)Instantiate(_prefabPeer);
 
 		_reconPeer = new LitePeer(_peerObj, _usedProtocol);
 		// The channel count and debug level are copied from the current peer before the swap, so
@@ -381,7 +381,7 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
 	/// A multi-line message is split and each line is stored as its own entry. The history is
 	/// trimmed from the front so it never grows past _chatLineLimit lines.
 	/// </summary>
-	public void AddChat(chatType type, string chat, bool show)
+	public void AddChat(chatType type, string chat, bool show = false)
 	{
 		if(chat == null || chat.Length == 0)
 			return;
@@ -576,11 +576,16 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
 		return _peer.OpRaiseEvent(eventCode,customEventContent,sendReliable,channelId,cache,receivers);
 	}
 	
+	public bool OpRaiseEvent(byte eventCode,Hashtable customEventContent,bool sendReliable,byte channelId,ReceiverGroup receivers, bool regSend = true)
+	{
+		return OpRaiseEvent(eventCode,customEventContent,sendReliable,channelId,EventCaching.DoNotCache,receivers,regSend);
+	}
+	
 	/// <summary>
 	/// Only in-game states can have a master. Solo play is always master. A null player means the
 	/// local player.
 	/// </summary>
-	public bool IsMasterClientPlayer(netPlayer p)
+	public bool IsMasterClientPlayer(netPlayer p = null)
 	{
 		if(_status!=ClientStatus._inGame1 && _status!=ClientStatus._inGame2)
 			return false;
@@ -656,7 +661,7 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
 	}
 
 	// 유틸
-	public itemData GetItem(long id, bool parent)
+	public itemData GetItem(long id, bool parent = true)
 	{
 		if(id == 0)
 			return null;

@@ -64,13 +64,13 @@ public class skill_info : WinBaseGUI
 		if (_isBundleLoad || _texBG == null)
 		{
 			if (_texBGName != null && _texBGName.IsValid())
-				_texBG = wwwManager.Load(_texBGName.GetBundle(_defBundle), _texBGName._name, wwwLoadType.Texture);
+				_texBG = (Texture)wwwManager.Load(_texBGName.GetBundle(_defBundle), _texBGName._name, wwwLoadType.Texture);
 		}
 
 		if (_isBundleLoad || _texFG == null)
 		{
 			if (_texFGName != null && _texFGName.IsValid())
-				_texFG = wwwManager.Load(_texFGName.GetBundle(_defBundle), _texFGName._name, wwwLoadType.Texture);
+				_texFG = (Texture)wwwManager.Load(_texFGName.GetBundle(_defBundle), _texFGName._name, wwwLoadType.Texture);
 		}
 
 		Init_WinBaseGUI(true, false);

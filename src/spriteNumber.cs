@@ -232,13 +232,13 @@ public class spriteNumber : MonoBehaviour {
 			}
 		}
 	}
-	public void CreateNumber( charBase linkObj, float linkTime, Vector3 pos, float scaleV, int num, int align, bool useColor2) {
+	public void CreateNumber( charBase linkObj, float linkTime, Vector3 pos, float scaleV, int num, int align = 0, bool useColor2 = false) {
 		if(uim._this.GetCamera().IsOn() == false) {
 			return;
 		}
 		CreateNumber( linkObj, linkTime, pos, scaleV, gu.NumToStr((float)num), align, useColor2);
 	}
-	public void CreateNumber( charBase obj, float linkTime, float scaleV, float ay, string strNum, int align) {
+	public void CreateNumber( charBase obj, float linkTime, float scaleV, float ay, string strNum, int align = 0) {
 		if(uim._this.GetCamera().IsOn() == false) {
 			return;
 		}

@@ -125,7 +125,7 @@ public class stat_1
 	/// Rebuilds the maximums for a level and optionally refills HP and MP; if no level entry is
 	/// found, nothing is changed.
 	/// </summary>
-	public void SetLevel( int level, bool fillHP , bool fillMP )
+	public void SetLevel( int level, bool fillHP , bool fillMP = true )
 	{	
 		if ( level > gProto._this._maxLevel )
 			level = gProto._this._maxLevel;

@@ -115,7 +115,7 @@ public class uim : MonoBehaviour
 		_audioListenerVolumeFade = -1;
 	}
 
-	public void SetAudioListenerVolumeFadeOut( float min, float speed, bool audioStop )
+	public void SetAudioListenerVolumeFadeOut( float min, float speed, bool audioStop = true )
 	{
 		_audioListenerFadeSpeed = speed;
 		_audioStop = audioStop;
@@ -124,7 +124,7 @@ public class uim : MonoBehaviour
 		_audioListenerVolumeFade = 1;
 	}
 
-	public void ControlBtnHideVolumeDown( bool hide2, bool vol )
+	public void ControlBtnHideVolumeDown( bool hide2 = true, bool vol = true )
 	{
 		if ( game_control._this != null ){
 			if ( _controlBtnHide <= 0 ){
@@ -139,7 +139,7 @@ public class uim : MonoBehaviour
 		if ( vol ) _volumeDown++;
 	}
 
-	public void ControlBtnShowVolumeUp( bool force, bool vol )
+	public void ControlBtnShowVolumeUp( bool force = false, bool vol = true )
 	{
 		if ( force ){
 			_controlBtnHide = 1;
@@ -154,7 +154,7 @@ public class uim : MonoBehaviour
 		if ( vol && _volumeDown <= 0 ) SetAudioListenerVolumeFadeIn( _audioDefFadeSpeed );
 	}
 
-	public void VolumeUp( bool force )
+	public void VolumeUp( bool force = true )
 	{
 		if ( force ) _volumeDown = 1;
 		_volumeDown--;
@@ -229,7 +229,7 @@ public class uim : MonoBehaviour
 		}
 	}
 
-	public void GUICamera_DrawOnGUI( bool Draw, bool imm )
+	public void GUICamera_DrawOnGUI( bool Draw, bool imm = false )
 	{
 		if ( ! Draw || _guiCamRendered ) return;
 		if ( ! imm && _topMostGUICount > 0 ) return;

@@ -257,11 +257,11 @@ public class upgrade_btn_upgrade : BtnBasePressAnim
 			if (_msgRT1._rt != null)
 			{
 				// Text is centred horizontally on _vX1 by subtracting half its width.
-				gu.DrawTexture(_msgRT1._rt, _vX1 - (_msgRT1._rt.width >> 1), _vY1, _curColor, true);
+				gu.DrawTexture(_msgRT1._rt, _vX1 - (_msgRT1._rt.width >> 1), _vY1, _curColor, true, _UsingViewport);
 			}
 			if (_msgRT2._rt != null)
 			{
-				gu.DrawTexture(_msgRT2._rt, _vX2 - (_msgRT2._rt.width >> 1), _vY2, _curColor * _color2, true);
+				gu.DrawTexture(_msgRT2._rt, _vX2 - (_msgRT2._rt.width >> 1), _vY2, _curColor * _color2, true, _UsingViewport);
 			}
 			GUI.matrix = Matrix4x4.identity;
 		}

@@ -386,7 +386,7 @@ public class protoZone
 		return _name;
 	}
 
-	public int GetProtoID(int idx)
+	public int GetProtoID(int idx = 0)
 	{
 		// Only an empty table is guarded; idx out of range still throws.
 		if (_level.Length == 0)

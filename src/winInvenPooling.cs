@@ -253,9 +253,9 @@ public class gameInven_slot_item : gameInven_slot_item_base {
                         UIManagerGame._this.DestroyWin_ItemDetail1();
                         UIManagerGame._this.DestroyWin_ItemDetailIcon();
                     } else {
-                        // Only windows below equipcloth are refreshed and given the comparison
-                        // icon.
-                        if (UIManagerGame._this._winItemDetail1 != null && UIManagerGame._this._winItemDetail1._type < gameInvenType.equipcloth) {
+                        // Only the inventory's own detail windows (types 1 and 2) are refreshed and
+                        // given the comparison icon; upgrade, gacha and disassembly windows are not.
+                        if (UIManagerGame._this._winItemDetail1 != null && UIManagerGame._this._winItemDetail1._type < 3) {
                             UIManagerGame._this._winItemDetail1._refresh = true;
                             UIManagerGame._this.CreateWin_ItemDetailIcon(this, 1);
                         }

@@ -183,7 +183,7 @@ public class zoneSelect_win : WinBase {
         
         // While pressed, the map object is repositioned every frame.
         if(_PressSt)
-			ScenePlant._plant.SetObjPos(_obj);
+			ScenePlant._plant.SetObjPos(_obj, true, false);
 	}
 	void LateUpdate () {
 

@@ -80,11 +80,6 @@ namespace UnityEngine
 			return Cloner.Clone(original, position, rotation);
 		}
 
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Cloner.Clone(original, null, null);
-		}
-
 		// Destruction -----------------------------------------------------------------------
 		public static void Destroy(Object obj)
 		{
