@@ -62,6 +62,10 @@ public class WinBase : BtnBase
 	{
 		Init_BtnBase(false);
 
+		// the window's buttons know their parent (_Parent) before their own Start reads it
+		foreach (BtnBase child in GetComponentsInChildren<BtnBase>(true))
+			child.Init_UIElement();
+
 		// background behind the window
 		if (_prefabBG != null && _bgWin == null)
 		{

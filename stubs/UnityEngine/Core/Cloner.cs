@@ -163,7 +163,7 @@ namespace UnityEngine
 			return v;
 		}
 
-		// AddComponent: public fields of a [Serializable] class type are created with the component, as Unity does.
+		// Public fields of a [Serializable] class type are created with the component, as Unity does.
 		public static void CreateSerializableFields(object o)
 		{
 			CreateSerializableFields(o, 0);
@@ -186,8 +186,8 @@ namespace UnityEngine
 				}
 		}
 
-		// A scene or prefab read from its file: fields the file leaves out hold what Unity's deserialiser gives
-		// them (an empty array or list rather than null).
+		// A new component (AddComponent), or a scene or prefab read from its file: serialised fields hold what
+		// Unity's serialiser gives them (an empty array, list or string rather than null).
 		public static void FillSerializedDefaults(object o)
 		{
 			for (Type t = o.GetType(); t != null && t.Assembly != s_engine && t != typeof(object); t = t.BaseType)

@@ -113,7 +113,7 @@ namespace UnityEngine
 					AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
-			Cloner.CreateSerializableFields(c);
+			Cloner.FillSerializedDefaults(c);
 			m_components.Add(c);
 			if (!m_isAsset && activeInHierarchy)
 				EngineLoop.Awaken(c);

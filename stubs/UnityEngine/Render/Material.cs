@@ -27,8 +27,11 @@ namespace UnityEngine
 		// A list (not a dictionary) so that Instantiate(material) copies the values rather than sharing them.
 		List<Property> m_properties = new List<Property>();
 
+		// A material always has a shader in Unity: a blank one (the placeholder for a material that the Assets
+		// name) has Unity 4's default, "Diffuse".
 		internal Material()
 		{
+			m_shader = Shader.Find("Diffuse");
 		}
 
 		public Material(Shader shader)

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The engine stand-in's state is global: each test starts from an empty stage on the repo's Assets/.
+static class Stage
+{
+	public static readonly string Repo = FindRepo();
+
+	static string FindRepo()
+	{
+		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			if (File.Exists(Path.Combine(d.FullName, "Game.sln")))
+				return d.FullName;
+		throw new InvalidOperationException("Game.sln not found above " + AppContext.BaseDirectory);
+	}
+
+	public static void Reset()
+	{
+		EngineLoop.Reset();
+		StandInSettings.AssetsPath = Path.Combine(Repo, "Assets");
+		string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+		if (Directory.Exists(data))
+			Directory.Delete(data, true);
+		Directory.CreateDirectory(data);
+		StandInSettings.PersistentDataPath = data;
+	}
+
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n; ++i)
+			EngineLoop.Step();
+	}
+
+	// The UI stage that every scene of the game has: the uim (touch and time each frame) and a scene (SceneBase) that updates the buttons.
+	public static SceneBase UIScene()
+	{
+		new GameObject("uim").AddComponent<uim>();
+		SceneBase scene = new GameObject("scene").AddComponent<SceneBase>();
+		scene.Awake_SceneBase(false, false);
+		return scene;
+	}
+
+	public static T Prefab<T>(string path) where T : UnityEngine.Object
+	{
+		return (T)UnityEngine.Object.Instantiate(Resources.Load(path, typeof(T)));
+	}
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+using Xunit;
+
+public class UITests
+{
+	[Fact]
+	public void FadeWinRunsItsFadeOutFuncOnceWhenTheFadeTimeHasPassedThenCloses()
+	{
+		Stage.Reset();
+		Stage.UIScene();
+		int calls = 0;
+		// As scene_firstLoading.CreateWin_FadeOut: a fadeWin from its prefab, faded out at speed 6.
+		fadeWin win = Stage.Prefab<fadeWin>("win/fadeWin");
+		win.FadeOut(gu._colorBlack, 6f, UILayer.keepLayer, delegate { calls++; });
+		Stage.Frames(2);
+		Assert.Equal(0, calls);
+		Assert.True(win != null);
+		Stage.Frames(30);
+		Assert.Equal(1, calls);
+		Assert.True(win == null);
+	}
+
+	static int PressContinue(bool releaseInside)
+	{
+		Stage.Reset();
+		Stage.UIScene();
+		reTry_win win = Stage.Prefab<reTry_win>("win/reTry_win");
+		win._type = 1;
+		reTry_btn_continue button = win.GetComponentInChildren<reTry_btn_continue>();
+		Stage.Frames(10);
+		Rect r = button._CurPS;
+		Vector2 inside = new Vector2(r.x + r.width / 2f, Screen.height - (r.y + r.height / 2f));
+		Vector2 release = releaseInside ? inside : new Vector2(inside.x, Screen.height - 1f);
+		int r1 = 0;
+		Touch t = new Touch();
+		t.fingerId = 1;
+		t.position = inside;
+		t.phase = TouchPhase.Began;
+		Input.SetTouches(t);
+		for (int i = 0; i < 20; ++i)
+		{
+			if (i == 3)
+			{
+				t.phase = TouchPhase.Ended;
+				t.position = release;
+				Input.SetTouches(t);
+			}
+			else if (i == 4)
+				Input.SetTouches();
+			else if (i > 0 && i < 3)
+			{
+				t.phase = TouchPhase.Stationary;
+				Input.SetTouches(t);
+			}
+			EngineLoop.Step();
+			if (button != null && button.GetBtnStat() == BtnStat.BtnStat_R1)
+				r1++;
+		}
+		return r1;
+	}
+
+	[Fact]
+	public void AButtonReleasedInsideItsRectReachesR1OnceAndOutsideNever()
+	{
+		Assert.Equal(1, PressContinue(true));
+		Assert.Equal(0, PressContinue(false));
+	}
+}
