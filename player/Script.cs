@@ -79,6 +79,18 @@ namespace Player
 					Program.Frame();
 				return null;
 			}
+			if (command == "probe")
+			{
+				foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(Type.GetType("BtnBase, Assembly-CSharp")))
+				{
+					Component c = (Component)o;
+					if (c.gameObject.name != name) continue;
+					BtnBase b = (BtnBase)c;
+					bool inAll = Array.IndexOf(BtnBase._AllButton ?? new BtnBase[0], b) >= 0;
+					Console.WriteLine("player: probe " + name + " " + c.GetType().Name + " CurPS=" + b._CurPS + " PosSize=" + b._PosSize + " init=" + b._init + " show=" + b.IsShow() + " enable=" + b._Enable + " inAll=" + inAll + " stat=" + b._BtnStat + " active=" + c.gameObject.activeInHierarchy + " parent=" + (b.GetParent() == null ? "-" : b.GetParent().name));
+				}
+				return null;
+			}
 			if (command == "dump" && name.Length == 0)
 			{
 				Dump();
