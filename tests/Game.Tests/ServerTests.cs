@@ -1,0 +1,70 @@
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// netPeer against the stand-in game server, joined as the title joins it (the _gNet prefab, its own Update connects).
+public class ServerTests
+{
+	static netPeer Connect(int port)
+	{
+		Stage.Reset();
+		Stage.UIScene();
+		Object.Instantiate(Resources.Load("_gProto", typeof(GameObject)));
+		Object.Instantiate(Resources.Load("_gManagerGame", typeof(GameObject)));
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load("_gNet", typeof(GameObject)));
+		netPeer net = go.GetComponent<netPeer>();
+		net._serverAddress = "127.0.0.1:" + port;
+		Until(delegate { return netPeer._status == ClientStatus._connectSuccess; });
+		return net;
+	}
+
+	// Frames until the condition holds (the peer's replies arrive on the network's time).
+	static void Until(System.Func<bool> done)
+	{
+		for (int i = 0; i < 400 && !done(); ++i)
+		{
+			EngineLoop.Step();
+			Thread.Sleep(5);
+		}
+		Assert.True(done());
+	}
+
+	[Fact]
+	public void LoginStoresTheServersGoldCashAndStatusAndACreatedCharacterIsListed()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Connect(server.Port);
+			int error;
+			net._accountID = "tester@example.com";
+			net._accountPW = "pass1234";
+			// Creating the account logs in with it (op 21, then op 22).
+			Assert.True(net.SendCreateAccount("tester@example.com", "pass1234", false, out error));
+			Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
+			Assert.Equal(10000L, net._gold);
+			Assert.Equal(100, net._cash);
+
+			Assert.True(net.SendCreateChar("Hero", 1));
+			Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
+			Assert.Equal("Hero", net._listCharData[0]._name);
+			Assert.Equal((byte)1, net._listCharData[0]._class);
+		}
+	}
+
+	[Fact]
+	public void AWrongPasswordGivesTheLoginFailedPath()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Connect(server.Port);
+			int error;
+			net._accountID = "tester@example.com";
+			net._accountPW = "pass1234";
+			net.SendCreateAccount("tester@example.com", "pass1234", false, out error);
+			Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
+
+			net.SendLogin(false, "tester@example.com", "wrong", 0, false, out error);
+			Until(delegate { return netPeer._status == ClientStatus._loginFailed; });
+		}
+	}
+}
