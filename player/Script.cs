@@ -6,7 +6,9 @@
 //   text NAME TEXT  taps the named btn_input's (or btn_lobbyText's) text field (the rect it hands GUI.TextField), which focuses it,
 //                   then types TEXT on the keyboard in the next frame
 //   key NAME        presses a KeyCode for one frame and releases it the next (Escape is the Back key)
-//   dump            prints each active object's path and components
+//   dump            prints each active object's path and components; a button (BtnBase) is marked (shown) when it is
+//                   initialised (_init) and its IsShow() is true, as the GUI draws and presses it, else (hidden): the
+//                   lobby's buttons are all active, the frame on screen shows its own
 // A press is a touch (the game reads touches) and, as on a phone, the mouse that Unity makes of it (the GUI
 // reads that). A line that names nothing prints an error and the script goes on.
 using System;
@@ -77,18 +79,6 @@ namespace Player
 				Input.SetKey(key, false);
 				if (running)
 					Program.Frame();
-				return null;
-			}
-			if (command == "probe")
-			{
-				foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(Type.GetType("BtnBase, Assembly-CSharp")))
-				{
-					Component c = (Component)o;
-					if (c.gameObject.name != name) continue;
-					BtnBase b = (BtnBase)c;
-					bool inAll = Array.IndexOf(BtnBase._AllButton ?? new BtnBase[0], b) >= 0;
-					Console.WriteLine("player: probe " + name + " " + c.GetType().Name + " CurPS=" + b._CurPS + " PosSize=" + b._PosSize + " init=" + b._init + " show=" + b.IsShow() + " enable=" + b._Enable + " inAll=" + inAll + " stat=" + b._BtnStat + " active=" + c.gameObject.activeInHierarchy + " parent=" + (b.GetParent() == null ? "-" : b.GetParent().name));
-				}
 				return null;
 			}
 			if (command == "dump" && name.Length == 0)
@@ -218,9 +208,14 @@ namespace Player
 					line.Insert(0, t.name + "/");
 				line.Insert(0, "player: dump: ");
 				line.Append(" :");
+				Type button = Type.GetType("BtnBase, Assembly-CSharp");
 				foreach (Component c in go.GetComponents(typeof(Component)))
 					if (!(c is Transform))
+					{
 						line.Append(' ').Append(c.GetType().Name);
+						if (button != null && button.IsInstanceOfType(c))
+							line.Append((bool)Get(c, "_init") && (bool)button.GetMethod("IsShow").Invoke(c, null) ? " (shown)" : " (hidden)");
+					}
 				Console.WriteLine(line);
 			}
 		}

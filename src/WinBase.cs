@@ -56,15 +56,16 @@ public class WinBase : BtnBase
 	//=========================================================================
 	// Initialise the window
 	// fadeIn : fade in from transparent over 1/_fadeSpeed seconds (unless _FadeIn is off)
-	// sort   : put the window's buttons into the button list (AButtonSetLayerAndSort)
+	// sort   : sort the button list again (AButtonSetLayerAndSort); a window that the list lacks (a new
+	//          one) joins it either way, since its fade and its buttons run only from the list
 	//=========================================================================
 	public void Init_WinBase(bool fadeIn = true, bool sort = true)
 	{
 		Init_BtnBase(false);
 
-		// the window's buttons know their parent (_Parent) before their own Start reads it
-		foreach (BtnBase child in GetComponentsInChildren<BtnBase>(true))
-			child.Init_UIElement();
+		// the window's buttons know their parent (_Parent, SetParentStat) before their own Start reads it;
+		// their own init (_init) stays to them
+		UpdateChild(false);
 
 		// background behind the window
 		if (_prefabBG != null && _bgWin == null)
@@ -90,7 +91,7 @@ public class WinBase : BtnBase
 		if (fadeIn && _FadeIn && _fadeSpeed > 0f && _FadeCross == FadeType.None)
 			SetFadeIn(_fadeSpeed);
 
-		if (sort)
+		if (sort || _AllButton == null || System.Array.IndexOf(_AllButton, this) < 0)
 			AButtonSetLayerAndSort();
 	}
 

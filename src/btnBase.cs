@@ -385,7 +385,6 @@ public class BtnBase : UIElement
     {
         _AllButton = null;
         _numAllButton = 0;
-        System.Console.WriteLine("DBG sort at " + Time.frameCount + " " + new System.Diagnostics.StackTrace().GetFrame(1).GetMethod().DeclaringType + "." + new System.Diagnostics.StackTrace().GetFrame(1).GetMethod().Name+ " / " + new System.Diagnostics.StackTrace().GetFrame(2).GetMethod().DeclaringType);
         UnityEngine.Object[] objs = Resources.FindObjectsOfTypeAll(typeof(BtnBase));
         // Only buttons with HideFlags.None are counted, so prefab assets and hidden objects are
         // left out; the count and the fill must use the same test.

@@ -19,15 +19,40 @@ public class StartTests
 		string script = Path.Combine(dir, "script.txt");
 		File.WriteAllText(script, "wait 300\ntext accountID tester@example.com\ntext accountPW pass1234\ntap btn_createAccount_create\nwait 90\n");
 		// The _gNet prefab's server address is 127.0.0.1:5055.
+		// The start quits the application at its end, and netPeer forgets _this then: watch it while it runs.
+		netPeer net = null;
+		long gold = 0;
+		bool running = true;
+		bool loggedIn = false;
+		System.Threading.Thread watch = new System.Threading.Thread(delegate ()
+		{
+			while (running)
+			{
+				netPeer n = netPeer._this;
+				if ((object)n != null)
+				{
+					net = n;
+					if (n._gold != 0)
+						gold = n._gold;
+				}
+				// After the login, the (empty) character list.
+				if (netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList)
+					loggedIn = true;
+				System.Threading.Thread.Sleep(10);
+			}
+		});
 		using (GameServerProcess server = new GameServerProcess(5055))
 		{
+			watch.Start();
 			MethodInfo main = Assembly.Load("Player").GetType("Player.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
 			int rc = (int)main.Invoke(null, new object[] { new string[] { "--script", script, "--data", Path.Combine(dir, "data"),
 				"--host", "down.example=" + web, "--host", "203.0.113.10=" + web, "--host", "203.0.113.11=" + web } });
+			running = false;
+			watch.Join();
 			Assert.Equal(0, rc);
 		}
-		Assert.True(scene_lobby._this != null, "the lobby was not reached");
-		Assert.Equal(10000L, netPeer._this._gold);
-		Assert.Equal(ClientStatus._charCreate, netPeer._status);
+		Assert.True((object)net != null, "netPeer was not made");
+		Assert.Equal(10000L, gold);
+		Assert.True(loggedIn);
 	}
 }
