@@ -10,6 +10,9 @@ public class StartTests
 	public void ThePlayerRunsFromSceneFirstToTheLobbyAndAScriptCreatesAnAccountAndLogsIn()
 	{
 		Stage.Reset();
+		// As in a new process: the lobby picks its first frame from these, which other tests leave set.
+		netPeer._status = ClientStatus._disconnected;
+		scene_lobby._curFrameType = frameType.None;
 		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
 		string web = "file://" + Path.Combine(Stage.Repo, "player", "bin", config, "net10.0", "web") + "/";
 		string dir = Path.Combine(Path.GetTempPath(), "game-start-" + Environment.ProcessId);
