@@ -10,7 +10,9 @@ public class StartTests
 	public void ThePlayerRunsFromSceneFirstToTheLobbyAndAScriptCreatesAnAccountAndLogsIn()
 	{
 		Stage.Reset();
-		// As in a new process: the lobby picks its first frame from these, which other tests leave set.
+		// As in a new process: the save data is read once a process, and the lobby picks its first frame from
+		// these; other tests leave them set.
+		SaveData._isOk = false;
 		netPeer._status = ClientStatus._disconnected;
 		scene_lobby._curFrameType = frameType.None;
 		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
