@@ -22,9 +22,8 @@ static class Stage
 	{
 		EngineLoop.Reset();
 		StandInSettings.AssetsPath = Path.Combine(Repo, "Assets");
-		string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
-		if (Directory.Exists(data))
-			Directory.Delete(data, true);
+		// A new device storage for each test (PlayerPrefs keeps what it read of a folder).
+		string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
 		StandInSettings.PersistentDataPath = data;
 	}
