@@ -9,6 +9,7 @@ using Xunit;
 static class Stage
 {
 	public static readonly string Repo = FindRepo();
+	static string s_data;
 
 	static string FindRepo()
 	{
@@ -22,10 +23,12 @@ static class Stage
 	{
 		EngineLoop.Reset();
 		StandInSettings.AssetsPath = Path.Combine(Repo, "Assets");
-		// A new device storage for each test (PlayerPrefs keeps what it read of a folder).
-		string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		StandInSettings.PersistentDataPath = data;
+		// A new device storage for each test (PlayerPrefs keeps what it read of a folder); the last one goes.
+		if (s_data != null && Directory.Exists(s_data))
+			Directory.Delete(s_data, true);
+		s_data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(s_data);
+		StandInSettings.PersistentDataPath = s_data;
 	}
 
 	public static void Frames(int n)
