@@ -58,4 +58,43 @@ public class WinBaseGUI : WinBase
 
 		DrawWinGUI();
 	}
+
+	//=========================================================================
+	// A popup dialog grows about its centre from 85% while it fades in and shrinks back while it
+	// fades out; its child buttons are shifted by the same centre to stay in place under the
+	// transform.
+	//=========================================================================
+	protected void PopupScaleTransform()
+	{
+		float scale;
+		if (_FadeCross == FadeType.Alpha)
+			scale = Mathf.Lerp(0.85f, 1.0f, gu.LerpSin(_FadeAdv));
+		else if (_FadeCross == FadeType.IAlpha)
+			scale = Mathf.Lerp(1.0f, 0.85f, gu.LerpSinI(_FadeAdv));
+		else
+			return;
+
+		gu._tmpV3.x = _CurPS.x + _CurPS.width  * 0.5f;
+		gu._tmpV3.y = _CurPS.y + _CurPS.height * 0.5f;
+		gu._tmpV3.z = 1.0f;
+
+		Vector3 v = gu._v3one * scale;
+		v.z = 1.0f;
+
+		_IsTransform = true;
+		_Transform.SetTRS(gu._tmpV3, gu._qIdentity, v);
+
+		_CurPS.x = -_CurPS.width  * 0.5f;
+		_CurPS.y = -_CurPS.height * 0.5f;
+
+		if (_child != null && 1 < _child.Length)
+		{
+			foreach (BtnBase child in _child)
+			{
+				if (child == this) continue;
+				child._CurPS.x -= gu._tmpV3.x;
+				child._CurPS.y -= gu._tmpV3.y;
+			}
+		}
+	}
 }

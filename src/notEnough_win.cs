@@ -19,7 +19,6 @@ public class notEnough_win : WinBaseGUI
 	private	bool			_wasCreated = false;			// created msg
 
 	//
-	private	Vector3			_v;								// temp vector 3
 
 	public void Destroy()
 	{
@@ -70,58 +69,7 @@ public class notEnough_win : WinBaseGUI
 		}
 
 		// transform
-		if(_FadeCross == FadeType.Alpha)
-		{
-			gu._tmpV3.x = _CurPS.x + _CurPS.width  * 0.5f;
-			gu._tmpV3.y = _CurPS.y + _CurPS.height * 0.5f;
-			gu._tmpV3.z = 1.0f;
-
-			_v = gu._v3one * Mathf.Lerp(0.85f, 1.0f, gu.LerpSin(_FadeAdv));
-			_v.z = 1.0f;
-
-			// apply
-			_IsTransform = true;
-			_Transform.SetTRS(gu._tmpV3, gu._qIdentity, _v);
-
-			_CurPS.x = -_CurPS.width  * 0.5f;
-			_CurPS.y = -_CurPS.height * 0.5f;
-
-			if(_child != null && 1 < _child.Length)
-			{
-				foreach(BtnBase child in _child)
-				{
-					if(child == this) continue;
-					child._CurPS.x -= gu._tmpV3.x;
-					child._CurPS.y -= gu._tmpV3.y;
-				}
-			}
-		}
-		else if(_FadeCross == FadeType.IAlpha)
-		{
-			gu._tmpV3.x = _CurPS.x + _CurPS.width  * 0.5f;
-			gu._tmpV3.y = _CurPS.y + _CurPS.height * 0.5f;
-			gu._tmpV3.z = 1.0f;
-
-			_v = gu._v3one * Mathf.Lerp(1.0f, 0.85f, gu.LerpSinI(_FadeAdv));
-			_v.z = 1.0f;
-
-			// apply
-			_IsTransform = true;
-			_Transform.SetTRS(gu._tmpV3, gu._qIdentity, _v);
-
-			_CurPS.x = -_CurPS.width  * 0.5f;
-			_CurPS.y = -_CurPS.height * 0.5f;
-
-			if(_child != null && 1 < _child.Length)
-			{
-				foreach(BtnBase child in _child)
-				{
-					if(child == this) continue;
-					child._CurPS.x -= gu._tmpV3.x;
-					child._CurPS.y -= gu._tmpV3.y;
-				}
-			}
-		}
+		PopupScaleTransform();
 	}
 
 	public void DrawItem(bool Draw)
