@@ -18,8 +18,8 @@ public class NetDataTests
 	{
 		Stage.Reset();
 		Stage.UIScene();
-		Object.Instantiate(Resources.Load("_gProto", typeof(GameObject)));
-		Object.Instantiate(Resources.Load("_gNet", typeof(GameObject)));
+		Stage.Prefab<GameObject>("_gProto");
+		Stage.Prefab<GameObject>("_gNet");
 		Stage.Frames(1);
 		// The rows come after the login reply (op 22).
 		netPeer._status = ClientStatus._loginSuccess;

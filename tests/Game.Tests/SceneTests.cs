@@ -9,9 +9,9 @@ public class SceneTests
 		Stage.Reset();
 		Stage.UIScene();
 		// What the title has made before the lobby is loaded (scene_firstLoading, bundleLoader).
-		Object.Instantiate(Resources.Load("_gProto", typeof(GameObject)));
-		Object.Instantiate(Resources.Load("_gNet", typeof(GameObject)));
-		Object.Instantiate(Resources.Load("_gManagerGame", typeof(GameObject)));
+		Stage.Prefab<GameObject>("_gProto");
+		Stage.Prefab<GameObject>("_gNet");
+		Stage.Prefab<GameObject>("_gManagerGame");
 		Stage.Frames(1);
 
 		scene_loading.Create("scene_lobby");

@@ -9,9 +9,9 @@ public class ServerTests
 	{
 		Stage.Reset();
 		Stage.UIScene();
-		Object.Instantiate(Resources.Load("_gProto", typeof(GameObject)));
-		Object.Instantiate(Resources.Load("_gManagerGame", typeof(GameObject)));
-		GameObject go = (GameObject)Object.Instantiate(Resources.Load("_gNet", typeof(GameObject)));
+		Stage.Prefab<GameObject>("_gProto");
+		Stage.Prefab<GameObject>("_gManagerGame");
+		GameObject go = Stage.Prefab<GameObject>("_gNet");
 		netPeer net = go.GetComponent<netPeer>();
 		net._serverAddress = "127.0.0.1:" + port;
 		Until(delegate { return netPeer._status == ClientStatus._connectSuccess; });
