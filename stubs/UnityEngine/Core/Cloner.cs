@@ -164,11 +164,6 @@ namespace UnityEngine
 		}
 
 		// Public fields of a [Serializable] class type are created with the component, as Unity does.
-		public static void CreateSerializableFields(object o)
-		{
-			CreateSerializableFields(o, 0);
-		}
-
 		static void CreateSerializableFields(object o, int depth)
 		{
 			if (depth > 7)
@@ -202,7 +197,7 @@ namespace UnityEngine
 					else if (f.FieldType == typeof(string))
 						f.SetValue(o, "");
 				}
-			CreateSerializableFields(o);
+			CreateSerializableFields(o, 0);
 		}
 	}
 }
