@@ -147,10 +147,16 @@ namespace UnityEngine
 			}
 		}
 
+		// Does the script get the per-frame messages (Update, OnGUI ...) at this point of the frame?
+		static bool Running(MonoBehaviour mb)
+		{
+			return mb.m_enabled && mb.m_started && mb.gameObject.activeInHierarchy && !mb.m_destroyed;
+		}
+
 		static void Send(string message)
 		{
 			foreach (MonoBehaviour mb in Behaviours())
-				if (mb.m_enabled && mb.m_started && mb.gameObject.activeInHierarchy && !mb.m_destroyed)
+				if (Running(mb))
 					Call(mb, message);
 		}
 
@@ -175,7 +181,7 @@ namespace UnityEngine
 				Event.current = e;
 				foreach (MonoBehaviour mb in Behaviours())
 				{
-					if (!mb.m_enabled || !mb.m_started || !mb.gameObject.activeInHierarchy || mb.m_destroyed)
+					if (!Running(mb))
 						continue;
 					// Each script's OnGUI starts from the identity matrix and white, as in Unity.
 					GUI.matrix = Matrix4x4.identity;
