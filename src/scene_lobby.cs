@@ -768,7 +768,7 @@ public class scene_lobby : SceneControl
 				{
 					_createGameZoneSelect			= 2;
 					// With no zone chosen, the first level of the first zone prototype is used.
-					if( netPeer._this._curZoneProtoID == 0 )	netPeer._this._curZoneProtoID = gProto._this._protoZone[0].GetLevel(0)._protoID;
+					if( netPeer._this._curZoneProtoID == 0 )	netPeer._this._curZoneProtoID = gProto._this._protoZone[0].GetProtoID(0);
 					netPeer._this.SendJoinFromLobby(	true,
 													netPeer._multiPlayMatching ? netPeer._matchingRoom : _btn_gameName._text,
 													(_btn_password._text != "패스워드없음" ? _btn_password._text : gu._strEmpty),	// password,
@@ -783,7 +783,7 @@ public class scene_lobby : SceneControl
 				else if( _createGameZoneSelect == -1 )
 				{
 					_createGameZoneSelect			= -2;
-					if( netPeer._this._curZoneProtoID == 0 )	netPeer._this._curZoneProtoID = gProto._this._protoZone[0].GetLevel(0)._protoID;
+					if( netPeer._this._curZoneProtoID == 0 )	netPeer._this._curZoneProtoID = gProto._this._protoZone[0].GetProtoID(0);
 					// A zone change is sent only when the zone actually differs from the last one
 					// sent.
 					if( netPeer._this._curZoneProtoID != netPeer._this._prevZoneProtoID )

@@ -3,6 +3,7 @@
 // resume request (op 13, always refused).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace GameServer
 {
@@ -99,8 +100,9 @@ namespace GameServer
 				{ 27, 1f }, { 28, 1f }, { 29, 1f }, { 30, 1f }, { 31, 1f },
 				{ 32, 0 }
 			};
-			if (account.Country != null)
-				reply[7] = account.Country;
+			// the country the client found (op 21/22 key 7), else the one of this machine's region: a loopback
+			// connection has no address to look up
+			reply[7] = account.Country ?? RegionInfo.CurrentRegion.TwoLetterISORegionName + " : " + RegionInfo.CurrentRegion.EnglishName;
 			p.Respond(22, reply);
 
 			p.Respond(27, new Dictionary<byte, object> { { 1, (byte)account.Chars.Count } });

@@ -192,6 +192,7 @@ namespace GameServer
 				case 62: return MissionHandlers.RankList(peer, code);
 
 				case 66: return RoomHandlers.Chat(peer, q);
+				case 77: return RoomHandlers.UpdateCharacter(peer);
 				case LiteCodes.OpJoin: return RoomHandlers.Join(peer, q);
 				case LiteCodes.OpLeave: return RoomHandlers.Leave(peer);
 				case LiteCodes.OpGetProperties: return RoomHandlers.Properties(peer);

@@ -1,7 +1,8 @@
 // Stand-in game server (a plain stand-in for the online game server, which can't be had): RoomHandlers, the
 // lobby and the game rooms: joining (op 255: the lobby, or a room to create, join or match), leaving (op 254),
 // the members' properties (op 251), the events the clients raise (op 253, relayed by the Others/All/targets rules
-// with the sender's actor number), and the chat outside rooms (op 66).
+// with the sender's actor number), the chat outside rooms (op 66) and the character update sent with each join and
+// leave (op 77).
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -96,6 +97,12 @@ namespace GameServer
 			LeaveRoom(p);
 			p.InLobby = true;
 			p.Respond(LiteCodes.OpJoin, new Dictionary<byte, object> { { 5, (short)0 } });
+			return "join lobby '" + name + "' -> " + SendRoomList(p) + " rooms";
+		}
+
+		// Event 6 (every room) and event 8 (open matching rooms) to a peer in the lobby; the count of rooms.
+		static int SendRoomList(Peer p)
+		{
 			Hashtable list = new Hashtable();
 			short matching = 0;
 			foreach (Room room in State.Rooms)
@@ -108,7 +115,7 @@ namespace GameServer
 			Hashtable count = new Hashtable();
 			count[(byte)1] = matching;
 			p.Event(8, new Dictionary<byte, object> { { LiteCodes.KeyData, count } });
-			return "join lobby '" + name + "' -> " + list.Count + " rooms";
+			return list.Count;
 		}
 
 		static Room FindMatching(short zone)
@@ -117,13 +124,17 @@ namespace GameServer
 				&& string.IsNullOrEmpty(r.Password) && r.Members.Count < Room.MaxUsers);
 		}
 
-		// op 254: leaves the room (the others get event 254) or the lobby; {} always (the client waits for it).
+		// op 254: {} always (the client waits for it). From a room: the others get event 254 and the player is back in
+		// the lobby (the client clears its room list and shows it again), with events 6 and 8. From the lobby: out.
 		public static string Leave(Peer p)
 		{
-			string was = p.Room != null ? "room '" + p.Room.NameId + "'" : p.InLobby ? "the lobby" : "nothing";
+			bool fromRoom = p.Room != null;
+			string was = fromRoom ? "room '" + p.Room.NameId + "'" : p.InLobby ? "the lobby" : "nothing";
 			LeaveRoom(p);
-			p.InLobby = false;
+			p.InLobby = fromRoom;
 			p.Respond(LiteCodes.OpLeave, null);
+			if (fromRoom)
+				return "leave " + was + " -> the lobby, " + SendRoomList(p) + " rooms";
 			return "leave " + was;
 		}
 
@@ -167,6 +178,13 @@ namespace GameServer
 				if (peer.InLobby)
 					peer.Event(code, new Dictionary<byte, object> { { LiteCodes.KeyData, rooms } });
 			}
+		}
+
+		// op 77 (UpdateCharacter, sent with each join and leave, no parameters): an empty answer, ReturnCode 0.
+		public static string UpdateCharacter(Peer p)
+		{
+			p.Respond(77, null);
+			return "update character";
 		}
 
 		// op 251: {249:{(int)actor: {1:name, 2:class, 3:level}}} for every member of the room.
@@ -239,6 +257,10 @@ namespace GameServer
 			int master = int.MaxValue;
 			foreach (Peer member in room.Members)
 				master = Math.Min(master, member.Actor);
+			// event 34 (kick) {4:(short)actor}, from the room master: that member leaves the room after the relay
+			Peer banned = null;
+			if (code == 34 && p.Actor == master)
+				banned = room.Members.Find(m => m != p && m.Actor == Param.ToShort(Param.At(data, 4)));
 			int sent = 0;
 			foreach (Peer member in room.Members)
 			{
@@ -255,6 +277,14 @@ namespace GameServer
 					continue;
 				member.Event(code, new Dictionary<byte, object> { { LiteCodes.KeyData, data }, { LiteCodes.KeyActorNr, p.Actor } });
 				sent++;
+			}
+			if (banned != null)
+			{
+				// the kicked player goes back to the lobby: event 254 to the others, the room list to it
+				LeaveRoom(banned);
+				banned.InLobby = true;
+				SendRoomList(banned);
+				return "event 34 (kick actor " + Param.ToShort(Param.At(data, 4)) + ") -> " + sent + " members, back to the lobby";
 			}
 			if (Quiet(code))
 				return "";

@@ -1,0 +1,193 @@
+using System.Collections.Generic;
+using System.Threading;
+using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.Lite;
+using UnityEngine;
+using Xunit;
+
+// Multiplayer rooms: netPeer (joined as the title joins it) and a second player on the same stand-in server.
+public class RoomTests
+{
+	// The second player: netPeer is one per process, so this one speaks the Photon stand-in directly.
+	sealed class OtherPlayer : IPhotonPeerListener
+	{
+		public readonly LitePeer Peer;
+		public readonly List<EventData> Events = new List<EventData>();
+		public OperationResponse Joined;
+
+		public OtherPlayer(int port)
+		{
+			Peer = new LitePeer(this, ConnectionProtocol.Tcp);
+			Peer.Connect("127.0.0.1:" + port, "Lite");
+			for (int i = 0; i < 400 && Peer.PeerState != PeerStateValue.Connected; ++i)
+			{
+				Peer.Service();
+				Thread.Sleep(5);
+			}
+			Peer.OpCustom(21, new Dictionary<byte, object> { { 2, "other@example.com" }, { 3, "pass" } }, true);
+			Peer.OpCustom(22, new Dictionary<byte, object> { { 2, "other@example.com" }, { 3, "pass" } }, true);
+		}
+
+		public void Join(string room, bool create, string password)
+		{
+			Hashtable props = new Hashtable();
+			props[(byte)1] = "Other";
+			props[(byte)2] = (byte)2;
+			props[(byte)3] = (byte)1;
+			Peer.OpCustom(255, new Dictionary<byte, object>
+			{
+				{ 242, "lobby" }, { 255, room }, { 2, create }, { 3, password }, { 5, (short)101 }, { 249, props }
+			}, true);
+		}
+
+		// An event to every member of the room, as the host sends start (11) and kick (34).
+		public void Raise(byte code, Hashtable data)
+		{
+			Peer.OpCustom(253, new Dictionary<byte, object> { { 244, code }, { 245, data }, { 246, (byte)ReceiverGroup.All } }, true);
+		}
+
+		public EventData Last(byte code)
+		{
+			return Events.FindLast(delegate (EventData e) { return e.Code == code; });
+		}
+
+		public void DebugReturn(DebugLevel level, string message) { }
+		public void OnStatusChanged(StatusCode statusCode) { }
+		public void OnEvent(EventData eventData) { Events.Add(eventData); }
+		public void OnOperationResponse(OperationResponse r)
+		{
+			if (r.OperationCode == 255 && r.Parameters.ContainsKey(254))
+				Joined = r;
+		}
+	}
+
+	static OtherPlayer s_other;
+
+	// Frames until the condition holds; the other player is served each frame too.
+	static void Until(System.Func<bool> done)
+	{
+		for (int i = 0; i < 400 && !done(); ++i)
+		{
+			EngineLoop.Step();
+			if (s_other != null)
+				s_other.Peer.Service();
+			Thread.Sleep(5);
+		}
+		Assert.True(done(), "status " + netPeer._status);
+	}
+
+	// netPeer logged in with a chosen character, in the lobby; and the other player logged in.
+	static netPeer InLobby(GameServerProcess server)
+	{
+		s_other = null;
+		Stage.Reset();
+		Stage.UIScene();
+		Stage.Prefab<GameObject>("_gProto");
+		Stage.Prefab<GameObject>("_gManagerGame");
+		netPeer net = Stage.Prefab<GameObject>("_gNet").GetComponent<netPeer>();
+		net._serverAddress = "127.0.0.1:" + server.Port;
+		Until(delegate { return netPeer._status == ClientStatus._connectSuccess; });
+		int error;
+		net._accountID = "host@example.com";
+		net._accountPW = "pass1234";
+		net.SendCreateAccount("host@example.com", "pass1234", false, out error);
+		Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
+		net.SendCreateChar("Host", 1);
+		Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
+		net.SendChooseChar(0);
+		Until(delegate { return netPeer._status == ClientStatus._chooseCharSuccess; });
+		net.SendJoinLobby();
+		Until(delegate { return netPeer._status == ClientStatus._inLobby; });
+		s_other = new OtherPlayer(server.Port);
+		return net;
+	}
+
+	// netPeer in a room the other player created (and joined from its room list); the other player is the host.
+	static netPeer InOthersRoom(GameServerProcess server, string password)
+	{
+		netPeer net = InLobby(server);
+		s_other.Join("Hunt", true, password);
+		Until(delegate { return s_other.Joined != null && net._gameRoomList.Count == 1; });
+		Assert.Equal(password.Length > 0, net._gameRoomList[0]._reqPassword);
+		net.SendJoinFromLobby(false, net._gameRoomList[0]._nameId, password, 0, net._gameRoomList[0]._zoneId, 0, 0, 0);
+		Until(delegate { return netPeer._status == ClientStatus._inGame1 && net._players.Count == 2; });
+		return net;
+	}
+
+	[Fact]
+	public void ACreatedRoomIsListedAndJoinedAndTheMembersSeeEachOther()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = InLobby(server);
+			net.SendJoinFromLobby(true, "Hunt", "", 4, 101, 0, 0, 0);
+			Until(delegate { return netPeer._status == ClientStatus._inGame1 && netPeer._localPlayer != null; });
+			Assert.Equal(netPeer._localPlayer._id, netPeer._roomMasterID);
+
+			// The other player sees the room in the lobby's list (event 6) and joins it by its "name^id".
+			s_other.Peer.OpJoin("lobby");
+			Until(delegate { return s_other.Last(6) != null; });
+			Hashtable rooms = (Hashtable)s_other.Last(6)[245];
+			Assert.Single(rooms.Keys);
+			foreach (string nameId in rooms.Keys)
+				s_other.Join(nameId, false, "");
+			Until(delegate { return net._players.Count == 2 && s_other.Joined != null; });
+			Assert.True(net.IsMasterClientPlayer());
+		}
+	}
+
+	[Fact]
+	public void AWrongPasswordIsRefusedAndTheRightOneJoins()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = InLobby(server);
+			s_other.Join("Locked", true, "1234");
+			Until(delegate { return net._gameRoomList.Count == 1; });
+			Assert.True(net._gameRoomList[0]._reqPassword);
+
+			net.SendJoinFromLobby(false, net._gameRoomList[0]._nameId, "9999", 0, net._gameRoomList[0]._zoneId, 0, 0, 0);
+			Until(delegate { return netPeer._status == ClientStatus._inLobby; });
+			Assert.Empty(net._players);
+
+			net.SendJoinFromLobby(false, net._gameRoomList[0]._nameId, "1234", 0, net._gameRoomList[0]._zoneId, 0, 0, 0);
+			Until(delegate { return netPeer._status == ClientStatus._inGame1 && net._players.Count == 2; });
+		}
+	}
+
+	[Fact]
+	public void TheHostStartsOnceTheOthersAreReadyAndEveryoneGetsTheSeed()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = InOthersRoom(server, "");
+			Assert.False(net.IsMasterClientPlayer());
+
+			net.SendGameReady(true, 0);
+			Until(delegate { return s_other.Last(9) != null; });
+			Assert.True((bool)((Hashtable)s_other.Last(9)[245])[(byte)1]);
+
+			// The host's start (event 11) carries no seed; the server gives every member the same one.
+			s_other.Raise(11, new Hashtable());
+			Until(delegate { return netPeer._status == ClientStatus._tryloadGameData && s_other.Last(11) != null; });
+			Assert.Equal((byte)((Hashtable)s_other.Last(11)[245])[(byte)1], (byte)net._rndSeed);
+		}
+	}
+
+	[Fact]
+	public void AKickedPlayerLeavesTheRoomAndIsBackInTheLobby()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = InOthersRoom(server, "");
+			Hashtable ban = new Hashtable();
+			ban[(byte)4] = (short)netPeer._localPlayer._id;
+			s_other.Raise(34, ban);
+
+			// The host sees the kicked player leave (event 254); the kicked one gets the room list again.
+			Until(delegate { return s_other.Last(254) != null && net._gameRoomList.Count == 1; });
+			Assert.Equal(ClientStatus._tryLeaveGame, netPeer._status);
+			Assert.Equal(new int[] { 1 }, (int[])s_other.Last(254)[252]);
+		}
+	}
+}
