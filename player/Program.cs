@@ -3,7 +3,7 @@
 // Application.Quit or the end of the script (Script.cs); then the application quits. Debug writes to
 // standard output; the player's own lines begin with "player:".
 //
-//   dotnet run --project player -- [--frames N] [--script FILE] [--host NAME=URL]... [--data DIR]
+//   dotnet run --project player -- [--frames N] [--script FILE] [--host NAME=URL]... [--data DIR] [--network wifi|carrier|none]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +23,10 @@ namespace Player
 		// The fixed addresses that the scripts name; by default they serve the folder web/ beside the player,
 		// which the build fills (Player.csproj): asset/ and asset2/ (bundles), notice/ (Assets/Notice/).
 		static readonly string[] s_webHosts = { "down.example", "203.0.113.10", "203.0.113.11" };
+
+		// --network: the device's connection (Application.internetReachability, LAN by default), in the order of
+		// NetworkReachability (wifi is the local area network).
+		static readonly string[] s_networks = { "none", "carrier", "wifi" };
 
 		static int s_frame;
 		static int s_maxFrames;
@@ -55,6 +59,11 @@ namespace Player
 					script = args[++i];
 				else if (args[i] == "--data" && value != null)
 					data = args[++i];
+				else if (args[i] == "--network" && Array.IndexOf(s_networks, value) >= 0)
+				{
+					StandInSettings.InternetReachability = (NetworkReachability)Array.IndexOf(s_networks, value);
+					++i;
+				}
 				else if (args[i] == "--host" && value != null && value.IndexOf('=') > 0)
 				{
 					hosts[value.Substring(0, value.IndexOf('='))] = value.Substring(value.IndexOf('=') + 1);
@@ -63,7 +72,7 @@ namespace Player
 				else
 				{
 					Console.WriteLine("player: error: bad option " + args[i]);
-					Console.WriteLine("usage: dotnet run --project player -- [--frames N] [--script FILE] [--host NAME=URL]... [--data DIR]");
+					Console.WriteLine("usage: dotnet run --project player -- [--frames N] [--script FILE] [--host NAME=URL]... [--data DIR] [--network wifi|carrier|none]");
 					return 2;
 				}
 			}

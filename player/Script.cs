@@ -2,16 +2,23 @@
 //   wait N          runs N frames
 //   tap NAME        presses and releases, over two frames, the centre of the rect that the named button's own
 //                   hit test reads (BtnBase.IsInside: _CurPS, plus _CurVP unless _RParentOMe, less _CircleX/Y,
-//                   y flipped by YInv; or the centre of its first collider as Camera.main sees it)
+//                   y flipped by YInv; or the centre of its first collider as Camera.main sees it); for an active
+//                   object that is no button, the centre of its collider (else its position) as the camera that
+//                   renders it shows it (the highest depth among those whose culling mask holds its layer)
+//   drag NAME DX DY N  presses at NAME's tap point, moves DX, DY pixels (y up) over 10 frames, holds N frames, lifts
+//   pause N         the app goes to the background (OnApplicationPause(true)) for N seconds, runs no frames, and
+//                   comes back (OnApplicationPause(false))
 //   text NAME TEXT  taps the named btn_input's (or btn_lobbyText's) text field (the rect it hands GUI.TextField), which focuses it,
 //                   then types TEXT on the keyboard in the next frame
 //   key NAME        presses a KeyCode for one frame and releases it the next (Escape is the Back key)
 //   dump            prints each active object's path and components; a button (BtnBase) is marked (shown) when it is
 //                   initialised (_init) and its IsShow() is true, as the GUI draws and presses it, else (hidden): the
-//                   lobby's buttons are all active, the frame on screen shows its own
+//                   lobby's buttons are all active, the frame on screen shows its own. Under a shown script, the
+//                   texts its OnGUI drew in the last frame (GUI.TextsDrawnBy: labels and the texts of the textures drawn)
 // A press is a touch (the game reads touches) and, as on a phone, the mouse that Unity makes of it (the GUI
 // reads that). A line that names nothing prints an error and the script goes on.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -53,10 +60,34 @@ namespace Player
 			}
 			if (command == "tap" && name.Length > 0 && rest.Length == 0)
 			{
-				Component button = FindButton("BtnBase", name);
-				if (button == null)
-					return "no active button " + name;
-				Press(HitPoint(button));
+				Vector2 p;
+				string error = TapPoint(name, out p);
+				if (error == null)
+					Press(p);
+				return error;
+			}
+			if (command == "drag" && name.Length > 0)
+			{
+				string[] n = rest.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+				float dx, dy;
+				int hold;
+				if (n.Length != 3 || !float.TryParse(n[0], out dx) || !float.TryParse(n[1], out dy) || !int.TryParse(n[2], out hold) || hold < 0)
+					return "drag takes NAME DX DY N";
+				Vector2 p;
+				string error = TapPoint(name, out p);
+				if (error == null)
+					Drag(p, new Vector2(dx, dy), hold);
+				return error;
+			}
+			if (command == "pause" && rest.Length == 0)
+			{
+				int seconds;
+				if (!int.TryParse(name, out seconds) || seconds < 0)
+					return "pause takes a number of seconds";
+				// The home button: the app goes to the background, runs no frames, and comes back.
+				EngineLoop.Pause(true);
+				System.Threading.Thread.Sleep(seconds * 1000);
+				EngineLoop.Pause(false);
 				return null;
 			}
 			if (command == "text" && name.Length > 0)
@@ -86,7 +117,7 @@ namespace Player
 				Dump();
 				return null;
 			}
-			return "unknown step (wait N, tap NAME, text NAME TEXT, key NAME, dump)";
+			return "unknown step (wait N, tap NAME, drag NAME DX DY N, pause N, text NAME TEXT, key NAME, dump)";
 		}
 
 		// The next word of rest; rest keeps what follows the one blank after it.
@@ -114,6 +145,31 @@ namespace Player
 			Input.SetTouches();
 		}
 
+		// A finger pressed at p, moved by d over DragFrames frames, held there for hold frames, then lifted.
+		const int DragFrames = 10;
+
+		static void Drag(Vector2 p, Vector2 d, int hold)
+		{
+			Console.WriteLine("player: drag from (" + p.x + ", " + p.y + ") by (" + d.x + ", " + d.y + ")");
+			Input.SetMouseButton(0, true);
+			for (int i = 0; i <= DragFrames + hold + 1; ++i)
+			{
+				Vector2 at = p + d * (Math.Min(i, DragFrames) / (float)DragFrames);
+				TouchPhase phase = i == 0 ? TouchPhase.Began : i <= DragFrames ? TouchPhase.Moved : TouchPhase.Stationary;
+				if (i == DragFrames + hold + 1)
+				{
+					phase = TouchPhase.Ended;
+					Input.SetMouseButton(0, false);
+				}
+				Input.SetMousePosition(new Vector3(at.x, at.y, 0f));
+				Input.SetTouches(NewTouch(at, phase));
+				if (!Program.Frame())
+					break;
+			}
+			Input.SetMouseButton(0, false);
+			Input.SetTouches();
+		}
+
 		static Touch NewTouch(Vector2 p, TouchPhase phase)
 		{
 			Touch t = new Touch();
@@ -124,7 +180,48 @@ namespace Player
 			return t;
 		}
 
-		// Buttons ----------------------------------------------------------------------------
+		// Buttons and objects -----------------------------------------------------------------
+		// Where a finger taps NAME: the centre of an active button's hit rect, else the screen point of an
+		// active object as the camera that renders it shows it.
+		static string TapPoint(string name, out Vector2 p)
+		{
+			p = Vector2.zero;
+			Component button = FindButton("BtnBase", name);
+			if (button != null)
+			{
+				p = HitPoint(button);
+				return null;
+			}
+			GameObject go = null;
+			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+				if (((GameObject)o).name == name && ((GameObject)o).activeInHierarchy)
+					go = (GameObject)o;
+			if (go == null)
+				return "no active button or object " + name;
+			Collider collider = go.GetComponent<Collider>();
+			Vector3 world = collider != null ? collider.bounds.center : go.transform.position;
+			Camera camera = null;
+			Vector3 s = Vector3.zero;
+			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Camera)))
+			{
+				Camera c = (Camera)o;
+				if (!c.enabled || !c.gameObject.activeInHierarchy || (c.cullingMask & (1 << go.layer)) == 0)
+					continue;
+				// The camera drawn last (the highest depth) among those that show the point on screen.
+				Vector3 cs = c.WorldToScreenPoint(world);
+				if (cs.z > 0f && cs.x >= 0f && cs.x <= Screen.width && cs.y >= 0f && cs.y <= Screen.height && (camera == null || c.depth > camera.depth))
+				{
+					camera = c;
+					s = cs;
+				}
+			}
+			if (camera == null)
+				return "no camera shows " + name;
+			Console.WriteLine("player: " + name + " seen by camera " + Path(camera.gameObject));
+			p = new Vector2(s.x, s.y);
+			return null;
+		}
+
 		// The active component of that class (or a subclass) on an object of that name: the last one shown, or
 		// the first when none is.
 		static Component FindButton(string className, string name)
@@ -198,26 +295,92 @@ namespace Player
 		}
 
 		// dump --------------------------------------------------------------------------------
+		static string Path(GameObject go)
+		{
+			StringBuilder path = new StringBuilder(go.name);
+			for (Transform t = go.transform.parent; t != null; t = t.parent)
+				path.Insert(0, t.name + "/");
+			return path.ToString();
+		}
+
 		static void Dump()
 		{
-			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+			Type button = Type.GetType("BtnBase, Assembly-CSharp");
+			UnityEngine.Object[] objects = UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
+			// The texts that a shown script holds in its textures (its TextEffectEle* renders, its captions); the
+			// texts that its OnGUI drew on the screen are printed under it only when no shown script holds them.
+			Dictionary<Component, List<string>> held = new Dictionary<Component, List<string>>();
+			HashSet<string> printed = new HashSet<string>();
+			foreach (UnityEngine.Object o in objects)
+				foreach (Component c in ((GameObject)o).GetComponents(typeof(Component)))
+					if (c is MonoBehaviour && Shown(button, c))
+					{
+						held[c] = new List<string>();
+						foreach (FieldInfo f in Fields(c.GetType()))
+							HeldTexts(f.GetValue(c), held[c], 0);
+						printed.UnionWith(held[c]);
+					}
+			foreach (UnityEngine.Object o in objects)
 			{
 				GameObject go = (GameObject)o;
-				StringBuilder line = new StringBuilder(go.name);
-				for (Transform t = go.transform.parent; t != null; t = t.parent)
-					line.Insert(0, t.name + "/");
-				line.Insert(0, "player: dump: ");
+				StringBuilder line = new StringBuilder("player: dump: " + Path(go));
 				line.Append(" :");
-				Type button = Type.GetType("BtnBase, Assembly-CSharp");
+				StringBuilder texts = new StringBuilder();
 				foreach (Component c in go.GetComponents(typeof(Component)))
 					if (!(c is Transform))
 					{
 						line.Append(' ').Append(c.GetType().Name);
 						if (button != null && button.IsInstanceOfType(c))
-							line.Append((bool)Get(c, "_init") && (bool)button.GetMethod("IsShow").Invoke(c, null) ? " (shown)" : " (hidden)");
+							line.Append(Shown(button, c) ? " (shown)" : " (hidden)");
+						if (!held.ContainsKey(c))
+							continue;
+						foreach (string text in GUI.TextsDrawnBy((MonoBehaviour)c))
+							if (printed.Add(text))
+								held[c].Add(text);
+						foreach (string text in held[c])
+							texts.Append("\nplayer: dump:     text \"").Append(text.Replace("\n", "\\n")).Append('"');
 					}
-				Console.WriteLine(line);
+				Console.WriteLine(line.ToString() + texts);
 			}
+		}
+
+		// Is the script on screen: a button initialised and shown, or any other script?
+		static bool Shown(Type button, Component c)
+		{
+			if (button == null || !button.IsInstanceOfType(c))
+				return true;
+			return (bool)Get(c, "_init") && (bool)button.GetMethod("IsShow").Invoke(c, null);
+		}
+
+		// The texts of the textures in a field's value: a texture, an array or list of them, or a text element
+		// (TextEffectEle*) that holds its render.
+		static void HeldTexts(object value, List<string> texts, int depth)
+		{
+			if (value is Texture)
+			{
+				foreach (string text in GUI.TextsDrawnInto((Texture)value))
+					if (!texts.Contains(text))
+						texts.Add(text);
+			}
+			else if (value is System.Collections.IList && depth < 2)
+			{
+				foreach (object e in (System.Collections.IList)value)
+					HeldTexts(e, texts, depth + 1);
+			}
+			else if (value != null && value.GetType().Name.StartsWith("TextEffectEle") && depth < 2)
+			{
+				foreach (FieldInfo f in Fields(value.GetType()))
+					HeldTexts(f.GetValue(value), texts, depth + 1);
+			}
+		}
+
+		// The instance fields of a class and its base classes.
+		static List<FieldInfo> Fields(Type type)
+		{
+			List<FieldInfo> fields = new List<FieldInfo>();
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+			return fields;
 		}
 	}
 }

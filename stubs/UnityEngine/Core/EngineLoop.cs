@@ -179,6 +179,7 @@ namespace UnityEngine
 			foreach (Event e in events)
 			{
 				Event.current = e;
+				GUI.BeginScript(null, e.type == EventType.Repaint);
 				foreach (MonoBehaviour mb in Behaviours())
 				{
 					if (!Running(mb))
@@ -186,9 +187,11 @@ namespace UnityEngine
 					// Each script's OnGUI starts from the identity matrix and white, as in Unity.
 					GUI.matrix = Matrix4x4.identity;
 					GUI.color = Color.white;
+					GUI.BeginScript(mb, false);
 					Call(mb, "OnGUI");
 				}
 			}
+			GUI.BeginScript(null, false);
 		}
 
 		static Event NewEvent(List<Event> events, EventType type, Vector2 mouse)

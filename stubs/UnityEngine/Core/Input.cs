@@ -165,6 +165,8 @@ namespace UnityEngine
 		Backspace = 8,
 		Return = 13,
 		Escape = 27,
-		S = 115
+		S = 115,
+		X = 120,
+		Z = 122
 	}
 }

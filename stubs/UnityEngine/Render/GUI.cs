@@ -1,5 +1,6 @@
-// Stand-in for Unity's engine: UnityEngine.GUI and ScaleMode. Drawing calls draw nothing; the GUI state (matrix,
-// colour, depth, skin) is held, and text fields take keyboard focus and typed characters as Unity's IMGUI does.
+// Stand-in for Unity's engine: UnityEngine.GUI and ScaleMode. Drawing calls draw no pixels but keep the texts drawn
+// (below); the GUI state (matrix, colour, depth, skin) is held, and text fields take keyboard focus and typed
+// characters as Unity's IMGUI does.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -68,6 +69,7 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend)
 		{
 			Begin();
+			DrawnTexture(image);
 			if (Event.current != null && Event.current.type == EventType.Repaint && image == null)
 				Debug.LogWarning("null texture passed to GUI.DrawTexture");
 		}
@@ -75,11 +77,69 @@ namespace UnityEngine
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
 		{
 			Begin();
+			DrawnTexture(image);
 		}
 
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend)
 		{
 			Begin();
+			DrawnTexture(image);
+		}
+
+		// The texts drawn ----------------------------------------------------------------------
+		// No pixels here: a render texture keeps the texts drawn into it (until it is cleared), and the screen
+		// keeps, for each script, the texts its OnGUI drew in the last repaint: its labels and the texts of the
+		// textures it drew.
+		static Dictionary<MonoBehaviour, List<string>> s_screenTexts = new Dictionary<MonoBehaviour, List<string>>();
+		static MonoBehaviour s_script;
+
+		// The texts that this script's OnGUI drew on the screen in the last repaint.
+		public static string[] TextsDrawnBy(MonoBehaviour script)
+		{
+			List<string> texts;
+			return s_screenTexts.TryGetValue(script, out texts) ? texts.ToArray() : new string[0];
+		}
+
+		// The texts drawn into this texture.
+		public static string[] TextsDrawnInto(Texture texture)
+		{
+			return texture == null || texture.m_texts == null ? new string[0] : texture.m_texts.ToArray();
+		}
+
+		// The frame loop names the script whose OnGUI runs, and clears the screen's texts when a repaint begins.
+		internal static void BeginScript(MonoBehaviour script, bool repaint)
+		{
+			if (repaint && script == null)
+				s_screenTexts.Clear();
+			s_script = script;
+		}
+
+		internal static void DrawnText(string text)
+		{
+			List<string> target = TextTarget();
+			if (target != null && !string.IsNullOrEmpty(text) && !target.Contains(text))
+				target.Add(text);
+		}
+
+		internal static void DrawnTexture(Texture image)
+		{
+			if (image != null && image.m_texts != null && image != RenderTexture.active)
+				foreach (string text in image.m_texts.ToArray())
+					DrawnText(text);
+		}
+
+		// The active render texture, else the screen of the script drawing in the repaint.
+		static List<string> TextTarget()
+		{
+			RenderTexture rt = RenderTexture.active;
+			if (rt != null)
+				return rt.m_texts ?? (rt.m_texts = new List<string>());
+			if (s_script == null || Event.current == null || Event.current.type != EventType.Repaint)
+				return null;
+			List<string> texts;
+			if (!s_screenTexts.TryGetValue(s_script, out texts))
+				s_screenTexts[s_script] = texts = new List<string>();
+			return texts;
 		}
 
 		// Keyboard focus ------------------------------------------------------------------------
@@ -247,6 +307,8 @@ namespace UnityEngine
 			s_nextControlName = null;
 			s_hasFocus = false;
 			s_namedFields.Clear();
+			s_screenTexts.Clear();
+			s_script = null;
 		}
 	}
 

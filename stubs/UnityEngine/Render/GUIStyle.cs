@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine: UnityEngine.GUIStyle, GUIStyleState, TextAnchor, FontStyle and ImagePosition
-// (a style's settings; drawing with it draws nothing, measuring text estimates it from the font size).
+// (a style's settings; drawing with it draws no pixels but keeps the text drawn (GUI.cs), measuring text estimates
+// it from the font size).
 using System;
 using System.Text;
 
@@ -64,6 +65,7 @@ namespace UnityEngine
 
 		public void Draw(Rect position, string text, bool isHover, bool isActive, bool on, bool hasKeyboardFocus)
 		{
+			GUI.DrawnText(text);
 		}
 
 		// The size the content takes. There are no glyphs here, so the text is measured as a font of this size

@@ -6,6 +6,8 @@ namespace UnityEngine
 		// A blank placeholder texture is 1x1 unless it is made with a size.
 		internal int m_width = 1;
 		internal int m_height = 1;
+		// The texts drawn into it (GUI.cs), in place of its pixels.
+		[System.NonSerialized] internal System.Collections.Generic.List<string> m_texts;
 
 		internal Texture()
 		{
