@@ -95,6 +95,8 @@ public class gamemenu_slot : WinBase
 
 	void AddItem(menuType type)
 	{
-		CreateItemBtnV(this, _prefabItem, type, _PosSize.width, _itemH, ref _curY, 0, _ay, ref _itemID, _itemX, _itemY, gu._colorWhite, ref _listItemBtn);
+		ItemBtnBase item = CreateItemBtnV(this, _prefabItem, type, _PosSize.width, _itemH, ref _curY, 0, _ay, ref _itemID, _itemX, _itemY, gu._colorWhite, ref _listItemBtn);
+		// Named after its language key ("gamemenu_option", ...), so that the entries can be told apart.
+		item.name = gamemenu_slot_item._textKey + type.ToString().ToLower();
 	}
 }

@@ -4,7 +4,8 @@ using UnityEngine;
 /// One entry of the game menu (gamemenu_slot): its icon and name. A tap opens what it names and
 /// slides the menu out:
 /// options (option_win), help (help_win in the lobby, gamehelp_win in a game), coupon
-/// (coupon_win), back to the lobby (the game is left as from the revival window's out button),
+/// (coupon_win, of the type whose code goes to the server; no opener button, which only a notice
+/// item is), back to the lobby (the game is left as from the revival window's out button),
 /// quit (game_quit).
 /// </summary>
 public class gamemenu_slot_item : ItemBtnBase
@@ -94,7 +95,7 @@ public class gamemenu_slot_item : ItemBtnBase
 		case gamemenu_slot.menuType.Option:		man.CreateWin_Option();				break;
 		case gamemenu_slot.menuType.Help:		man.CreateWin_Help();				break;
 		case gamemenu_slot.menuType.GameHelp:	man.CreateWin_GameHelp();			break;
-		case gamemenu_slot.menuType.Coupon:		man.CreateWin_Coupon(0, this);		break;
+		case gamemenu_slot.menuType.Coupon:		man.CreateWin_Coupon((int)COUPON_TYPE.GAMEPROTO, null);	break;
 		case gamemenu_slot.menuType.Lobby:
 			// Leaves the game the way the revival window's out button does: netPeerSend loads the
 			// lobby.

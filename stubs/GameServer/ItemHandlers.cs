@@ -165,11 +165,31 @@ namespace GameServer
 			return "purchase step " + step + " '" + sku + "' -> 100 (no purchase)";
 		}
 
-		// op 69 {1:type, 2:code}: {3:(byte)0}, the client's "no such coupon".
+		// op 69 {1:type, 2:code}: a code of State.Coupons that the account has not used gets {3:(byte)1}, then its items
+		// (op 30 ok=10 each, the client's "arrived"); a code it has used gets {3:(byte)100}; any other code (a text
+		// code reaches the server as the client process's own string hash) gets {3:(byte)0}, "no such coupon".
 		public static string Coupon(Peer p, Dictionary<byte, object> q)
 		{
-			p.Respond(69, new Dictionary<byte, object> { { 3, (byte)0 } });
-			return "coupon " + Param.Int(q, 2) + " -> 0";
+			int code = Param.Int(q, 2);
+			short[] reward;
+			if (!State.Coupons.TryGetValue(code, out reward))
+			{
+				p.Respond(69, new Dictionary<byte, object> { { 3, (byte)0 } });
+				return "coupon " + code + " -> 0 (unknown)";
+			}
+			if (!p.Account.UsedCoupons.Add(code))
+			{
+				p.Respond(69, new Dictionary<byte, object> { { 3, (byte)100 } });
+				return "coupon " + code + " -> 100 (already used)";
+			}
+			p.Respond(69, new Dictionary<byte, object> { { 3, (byte)1 } });
+			for (int i = 0; i < reward.Length; i += 2)
+			{
+				Item item = NewItem(p.Account, p.Char != null ? p.Char.Id : 0, reward[i]);
+				item.Count = reward[i + 1];
+				p.Respond(30, NewItemReply(p.Account, item, 10));
+			}
+			return "coupon " + code + " -> 1 (" + reward.Length / 2 + " items)";
 		}
 	}
 }

@@ -18,6 +18,14 @@ namespace GameServer
 		public static readonly List<Room> Rooms = new List<Room>();
 		public static readonly Random Random = new Random();
 
+		// The coupons (op 69): code -> pairs of item proto id (the game's item table, _gProto.json) and count. The
+		// client sends a numeric code as its number.
+		public static readonly Dictionary<int, short[]> Coupons = new Dictionary<int, short[]>
+		{
+			{ 11111, new short[] { 20001, 3 } },				// 3 HP potions
+			{ 22222, new short[] { 20001, 2, 20002, 2 } },		// 2 HP and 2 MP potions
+		};
+
 		public static long NextCharId = 1;
 		public static long NextItemId = 1;
 		public static int NextRoomId = 1;
@@ -61,6 +69,7 @@ namespace GameServer
 		public byte EventBits;
 		public readonly List<Character> Chars = new List<Character>();
 		public readonly List<Item> Items = new List<Item>();
+		public readonly HashSet<int> UsedCoupons = new HashSet<int>();
 		public Peer Online;
 
 		public Item FindItem(long id)

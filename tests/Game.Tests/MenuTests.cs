@@ -1,0 +1,129 @@
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The game menu (gamemenu_win) and what its entries open: options, coupon, quit.
+public class MenuTests
+{
+	static void Setup()
+	{
+		Stage.Reset();
+		Stage.UIScene();
+		Stage.Prefab<GameObject>("_gProto");
+		Stage.Prefab<GameObject>("_gManagerGame");
+	}
+
+	// A finger pressed at (x, y) of the GUI (top left origin), held, then lifted there.
+	static void Tap(float x, float y)
+	{
+		Touch t = new Touch();
+		t.fingerId = 1;
+		t.position = new Vector2(x, Screen.height - y);
+		TouchPhase[] phases = { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended };
+		foreach (TouchPhase phase in phases)
+		{
+			t.phase = phase;
+			Input.SetTouches(t);
+			EngineLoop.Step();
+		}
+		Input.SetTouches();
+		Stage.Frames(3);
+	}
+
+	static void TapCentre(BtnBase button)
+	{
+		Tap(button._CurPS.x + button._CurPS.width / 2f, button._CurPS.y + button._CurPS.height / 2f);
+	}
+
+	// The game menu opened as the Back key opens it, and one of its entries tapped.
+	static void TapMenuEntry(string name)
+	{
+		UIManagerGame._this.CreateWin_GameMenu();
+		Stage.Frames(30);
+		foreach (gamemenu_slot_item item in UIManagerGame._this._winGameMenu.GetComponentsInChildren<gamemenu_slot_item>())
+		{
+			if (item.name == name)
+				TapCentre(item);
+		}
+		Stage.Frames(20);
+	}
+
+	[Fact]
+	public void TheDPadSliderMovedIsInTheSavedDataOnceTheOptionsClose()
+	{
+		Setup();
+		SaveData._isOk = false;
+		SaveData._dPad = 32;
+		TapMenuEntry("gamemenu_option");
+		option_win win = UIManagerGame._this._winOption;
+		Assert.Equal(2, win._qSet2);
+		// The slider's right end: the last of its 5 steps.
+		Rect r = win._dpad._CurPS;
+		Tap(r.x + r.width - 2f, r.y + r.height / 2f);
+		Assert.Equal(4, win._qSet2);
+
+		// Back closes the options; the next start reads the device's save data afresh.
+		Assert.True(UIManagerGame._this.CloseWin(true));
+		SaveData._isOk = false;
+		SaveData._dPad = 0;
+		Assert.True(SaveData.Load());
+		Assert.Equal((byte)64, SaveData._dPad);
+	}
+
+	static void Until(System.Func<bool> done)
+	{
+		for (int i = 0; i < 400 && !done(); ++i)
+		{
+			EngineLoop.Step();
+			Thread.Sleep(5);
+		}
+		Assert.True(done());
+	}
+
+	static string CouponAnswer(string code)
+	{
+		TapMenuEntry("gamemenu_coupon");
+		coupon_win win = UIManagerGame._this._winCoupon;
+		win._coupon._text = code;
+		TapCentre(win.GetComponentInChildren<coupon_btn_ok>());
+		Until(delegate { return UIManagerGame._this._winCoupon == null && UIManagerGame._this._messagePopup != null; });
+		string text = UIManagerGame._this._messagePopup._msgRT._text;
+		UIManagerGame._this._messagePopup.CloseWinImm();
+		Stage.Frames(2);
+		BtnBase._lockButton = null;
+		return text;
+	}
+
+	[Fact]
+	public void TheServerAnswersACouponCodeByWhatItIsAndAValidOneGivesItsItems()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			Setup();
+			netPeer net = Stage.Prefab<GameObject>("_gNet").GetComponent<netPeer>();
+			net._serverAddress = "127.0.0.1:" + server.Port;
+			Until(delegate { return netPeer._status == ClientStatus._connectSuccess; });
+			int error;
+			net._accountID = "tester@example.com";
+			net._accountPW = "pass1234";
+			Assert.True(net.SendCreateAccount("tester@example.com", "pass1234", false, out error));
+			Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
+
+			Assert.Equal("@coupon_msg_5", CouponAnswer("11111"));
+			Until(delegate { return net._listItemData.Count == 1; });
+			Assert.Equal(20001, net._listItemData[0]._protoID);
+			Assert.Equal(3, net._listItemData[0]._count);
+			Assert.Equal("@coupon_msg_2", CouponAnswer("11111"));
+			Assert.Equal("@coupon_msg_1", CouponAnswer("12345"));
+		}
+	}
+
+	[Fact]
+	public void TheMenusQuitEndsTheApplication()
+	{
+		Setup();
+		TapMenuEntry("gamemenu_quit");
+		Stage.Frames(30);
+		Assert.True(EngineLoop.quitRequested);
+	}
+}
