@@ -179,7 +179,7 @@ public partial class netPeer : MonoBehaviour, ExitGames.Client.Photon.IPhotonPee
 		long idxVal = 1;
 		long newVal = cd._mission_field[idx] | (idxVal << idx2);
 
-		protoMission pm = gProto._this.GetProtoMission( id );
+		protoMission pm = gProto._this.GetProtoMission( id, false );
 		// Missions in this proto ID range are always sent, even when the bit is already set; all
 		// others are skipped if already complete.
 		if (pm._protoID >= 1000 && pm._protoID < _playerAliveUpdateTimeMS) { }

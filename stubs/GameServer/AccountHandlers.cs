@@ -92,10 +92,12 @@ namespace GameServer
 			{
 				{ 1, (byte)1 },
 				{ 9, account.Gold }, { 10, account.Cash },
-				{ 11, account.Coin }, { 12, 1f }, { 13, account.IntoDS }, { 14, 1f },
-				{ 15, account.IntoIW }, { 16, 1f }, { 25, account.IntoMP }, { 26, 1f },
+				// the rates first: they count in the refills due
+				{ 12, MissionHandlers.Rate(account, 0) }, { 14, MissionHandlers.Rate(account, 1) },
+				{ 16, MissionHandlers.Rate(account, 2) }, { 26, MissionHandlers.Rate(account, 3) },
+				{ 11, account.Coin }, { 13, account.IntoDS }, { 15, account.IntoIW }, { 25, account.IntoMP },
 				{ 17, account.CreationTime }, { 18, account.LastLogout }, { 19, account.ExecCount },
-				{ 20, account.TutorialStep }, { 21, account.EventBits }, { 22, (byte)0 }, { 24, account.TutorialClass },
+				{ 20, account.TutorialStep }, { 21, EventBits(account) }, { 22, (byte)0 }, { 24, account.TutorialClass },
 				{ 27, 1f }, { 28, 1f }, { 29, 1f }, { 30, 1f }, { 31, 1f },
 				{ 32, 0 }
 			};
@@ -111,6 +113,18 @@ namespace GameServer
 			for (int i = 0; i < count; i++)
 				p.Respond(38, ItemHandlers.Row(account.Items[i]));
 			return "login '" + id + "' -> 1, " + account.Chars.Count + " characters, " + count + " items";
+		}
+
+		// Key 21: bit 0 while a sale runs (State.Sales), the two bits of each one that doesn't set as if bought.
+		static byte EventBits(Account account)
+		{
+			int bits = account.EventBits | (State.Sales.Length > 0 ? 1 : 0);
+			for (int e = 1; e <= 3; e++)
+			{
+				if (Array.IndexOf(State.Sales, e) < 0)
+					bits |= 3 << (2 * e - 1);
+			}
+			return (byte)bits;
 		}
 
 		static void Logout(Peer p)

@@ -50,6 +50,7 @@ namespace GameServer
 			c.Class = classId;
 			c.Name = name;
 			c.CreationTime = DateTime.Now.Ticks;
+			MissionHandlers.GiveEventMissions(c);
 			p.Account.Chars.Add(c);
 			short[] starter = s_starterItems[classId];
 			p.Respond(25, new Dictionary<byte, object> { { 1, (short)starter.Length } });

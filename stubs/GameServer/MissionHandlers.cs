@@ -2,10 +2,12 @@
 // missions (ops 45, 46), the refill timers (ops 48, 49, 50, 71), the solo game's start, deaths, rebirths and result
 // (ops 51, 53, 56, 54) and the ranks (ops 60, 61, 62).
 //
-// Rewards are the game's data (on the client), so the stand-in gives none: a mission pays 0, a kill gives no exp
-// and drops nothing, a result brings no reward message.
+// A mission pays its reward from the game's data (GameData); a kill gives no exp and drops nothing, a result brings
+// no reward message. A game's start spends a coin or ticket as the client does, and the counts refill by the
+// periods passed since.
 using System;
 using System.Collections.Generic;
+using System.Text.Json;
 
 namespace GameServer
 {
@@ -30,31 +32,170 @@ namespace GameServer
 			return "mission " + id + " = " + c.MissionValue[slot];
 		}
 
-		// op 46 {1:(short)missionId}: its bit set, its slot freed; {1:(short)id, 2:(int)0} (no reward amount).
+		// op 46 {1:(short)missionId}: {1:(short)id, 2:(int)reward}, the reward of the character's class paid from the
+		// data (an item as op 30 ok=3 after it); its bit set, its slot freed. Refused, with no reply, as the client
+		// checks (missionData.CalcComplete, netPeer.SendMissionComplete): one not finished, or one claimed before
+		// that is not a daily one (protos 1000-1999).
 		public static string MissionComplete(Peer p, Dictionary<byte, object> q)
 		{
 			Character c = p.Char;
 			short id = Param.Short(q, 1);
-			if (c == null)
-				return null;
-			if (id >= 1 && id <= 64 * c.MissionField.Length)
-				c.MissionField[(id - 1) >> 6] |= 1L << ((id - 1) & 63);
+			JsonElement? found = GameData.Mission(id);
+			if (c == null || found == null || id > 64 * c.MissionField.Length)
+				return "mission " + id + ": no such mission";
+			JsonElement m = found.Value;
+			int proto = GameData.Int(m, "_protoID");
+			long bit = 1L << ((id - 1) & 63);
+			if ((c.MissionField[(id - 1) >> 6] & bit) != 0 && (proto < 1000 || proto >= 2000))
+				return "mission " + id + " refused: claimed before";
 			int slot = Array.IndexOf(c.MissionId, id);
+			bool done = GameData.Str(m, "_missionType") == "levelUp" ? c.Level >= GameData.Int(m, "_requireValue1", 1)
+				: slot >= 0 && c.MissionValue[slot] >= GameData.Int(m, "_requireValue2", 1);
+			if (!done)
+				return "mission " + id + " refused: not finished";
+			c.MissionField[(id - 1) >> 6] |= bit;
 			if (slot >= 0)
 			{
 				c.MissionId[slot] = 0;
 				c.MissionValue[slot] = 0;
 			}
-			p.Respond(46, new Dictionary<byte, object> { { 1, id }, { 2, 0 } });
-			return "mission " + id + " complete";
+			int reward = GameData.Int(m, "_rewardClass" + c.Class);
+			if (reward == 0)
+				reward = GameData.Int(m, "_rewardClass1");
+			string type = GameData.Str(m, "_rewardType", "none");
+			Pay(p, type, reward);
+			p.Respond(46, new Dictionary<byte, object> { { 1, id }, { 2, reward } });
+			if (type == "item")
+				p.Respond(30, ItemHandlers.NewItemReply(p.Account, ItemHandlers.NewItem(p.Account, c.Id, (short)reward), 3));
+			return "mission " + id + " complete -> " + type + " " + reward;
 		}
 
-		// ops 48 coins, 49 DS, 50 IW, 71 multiplayer tickets: {1:(short)count}. The client spends them without
-		// telling the server, so the count sent is the account's, which stays full: a refill fills up.
-		public static string Refill(Peer p, byte code)
+		static void Pay(Peer p, string type, int reward)
 		{
 			Account a = p.Account;
-			short count = code == 48 ? a.Coin : code == 49 ? a.IntoDS : code == 50 ? a.IntoIW : a.IntoMP;
+			switch (type)
+			{
+				case "gold": a.Gold += reward; break;
+				case "cash": a.Cash += reward; break;
+				case "exp": p.Char.Exp += reward; break;
+				case "skillPoint": p.Char.SkillPoint += (short)reward; break;
+				case "coin": Add(a, 0, reward); break;
+				case "intoDS": Add(a, 1, reward); break;
+				case "intoIW": Add(a, 2, reward); break;
+				case "intoMP": Add(a, 3, reward); break;
+			}
+		}
+
+		// A new character's Event missions (the review mission 2042) are the server's to give: each is ready to claim.
+		public static void GiveEventMissions(Character c)
+		{
+			int slot = 0;
+			for (int id = 1; GameData.Mission(id) != null && slot < Character.MissionSlots; id++)
+			{
+				JsonElement m = GameData.Mission(id).Value;
+				if (GameData.Str(m, "_missionType") != "Event")
+					continue;
+				c.MissionId[slot] = (short)id;
+				c.MissionValue[slot++] = GameData.Int(m, "_requireValue2", 1);
+			}
+		}
+
+		// The refills, by index 0 coins, 1 DS, 2 IW, 3 multiplayer tickets: the count at which each stops and the
+		// minutes of one (netPeer: 10, 30, 60, 30). MinuteMs is the length of a minute (--refill-minute-ms).
+		static readonly short[] s_cap = { 6, 3, 5, 3 };
+		static readonly int[] s_minutes = { 10, 30, 60, 30 };
+		public static int MinuteMs = 60000;
+
+		static ref short Count(Account a, int r)
+		{
+			if (r == 0)
+				return ref a.Coin;
+			if (r == 1)
+				return ref a.IntoDS;
+			if (r == 2)
+				return ref a.IntoIW;
+			return ref a.IntoMP;
+		}
+
+		// The periods passed since the count fell below its cap, or since its last refill, each adding one.
+		static void Settle(Account a, int r)
+		{
+			ref short n = ref Count(a, r);
+			long period = (long)s_minutes[r] * MinuteMs;
+			long passed = (State.NowMs - a.RefillFrom[r]) / period;
+			if (n >= s_cap[r] || passed <= 0)
+				return;
+			n = (short)Math.Min(s_cap[r], n + passed);
+			a.RefillFrom[r] += passed * period;
+		}
+
+		static void Add(Account a, int r, int amount)
+		{
+			Settle(a, r);
+			Count(a, r) += (short)amount;
+		}
+
+		// netPeer.UseCoin, UseIntoDS, UseIntoIW, UseIntoMP: more than needed takes it, else the count goes to 0 (a
+		// ticket at 0 is paid in cash, or MP in coins); falling below the cap starts the refill period now.
+		static void Spend(Account a, int r, int need)
+		{
+			Settle(a, r);
+			ref short n = ref Count(a, r);
+			bool full = n >= s_cap[r];
+			if (n > need)
+			{
+				n -= (short)need;
+			}
+			else
+			{
+				if (n == 0 && r == 1)
+					a.Cash = Math.Max(0, a.Cash - GameData.Int("_DSNeedCash"));
+				else if (n == 0 && r == 2)
+					a.Cash = Math.Max(0, a.Cash - GameData.Int("_IWNeedCash"));
+				else if (n == 0 && r == 3)
+					Spend(a, 0, GameData.Int("_MPNeedCoin"));
+				n = 0;
+			}
+			if (full && n < s_cap[r])
+				a.RefillFrom[r] = State.NowMs;
+		}
+
+		// The login's rates (keys 12, 14, 16, 26): 1 when full, else the share of the running period passed.
+		public static float Rate(Account a, int r)
+		{
+			Settle(a, r);
+			if (Count(a, r) >= s_cap[r])
+				return 1f;
+			return (float)(State.NowMs - a.RefillFrom[r]) / ((long)s_minutes[r] * MinuteMs);
+		}
+
+		// A game's start in zone level protoId spends as the client does: solo (op 51) a DS or IW ticket in those
+		// zones, else the level's coins (SendGameStartSolo); a room (event 11) the level's coins, as a multiplayer
+		// ticket where the zone is played by several (netPeer.OnEvent 11).
+		public static void SpendOnStart(Account a, int protoId, bool solo)
+		{
+			JsonElement zone, level;
+			if (!GameData.ZoneLevel(protoId, out zone, out level))
+				return;
+			string zoneType = GameData.Str(zone, "_zoneType");
+			string playType = GameData.Str(zone, "_playType");
+			int need = GameData.Int(level, "_needCoin");
+			if (solo && zoneType == "DS")
+				Spend(a, 1, 1);
+			else if (solo && zoneType == "IW")
+				Spend(a, 2, 1);
+			else if (solo || need > 0 && playType != "both" && playType != "multi")
+				Spend(a, 0, need);
+			else if (need > 0)
+				Spend(a, 3, 1);
+		}
+
+		// ops 48 coins, 49 DS, 50 IW, 71 multiplayer tickets: {1:(short)count}, refilled by the periods passed.
+		public static string Refill(Peer p, byte code)
+		{
+			int r = code == 48 ? 0 : code == 49 ? 1 : code == 50 ? 2 : 3;
+			Settle(p.Account, r);
+			short count = Count(p.Account, r);
 			p.Respond(code, new Dictionary<byte, object> { { 1, count } });
 			return "refill -> " + count;
 		}
@@ -62,6 +203,7 @@ namespace GameServer
 		// op 51 {1:(short)zone}: {100:(int)gameKey}.
 		public static string GameStart(Peer p, Dictionary<byte, object> q)
 		{
+			SpendOnStart(p.Account, Param.Short(q, 1), true);
 			p.GameKey = State.NextGameKey++;
 			p.GameStartMs = State.NowMs;
 			p.Respond(51, new Dictionary<byte, object> { { 100, p.GameKey } });

@@ -3,6 +3,7 @@
 // tolerant readers of request values.
 //
 //   dotnet run --project stubs/GameServer -- --port 5055      (--port 0 takes a free port)
+//   --refill-minute-ms N: the length in ms of a minute of the refill periods (default 60000), for tests
 //
 // It prints "GameServer listening on 127.0.0.1:PORT" once ready, then one line per operation. It speaks the wire
 // format of stubs/Photon (ExitGames.Client.Photon.Protocol): Hello -> Welcome (peer id, server time), then
@@ -36,7 +37,13 @@ namespace GameServer
 					i++;
 					continue;
 				}
-				Console.Error.WriteLine("usage: GameServer [--port N]   (default 5055; 0 takes a free port)");
+				if (args[i] == "--refill-minute-ms" && i + 1 < args.Length && int.TryParse(args[i + 1], out value) && value > 0)
+				{
+					MissionHandlers.MinuteMs = value;
+					i++;
+					continue;
+				}
+				Console.Error.WriteLine("usage: GameServer [--port N] [--refill-minute-ms N]   (port default 5055, 0 takes a free one)");
 				return 2;
 			}
 

@@ -185,8 +185,9 @@ namespace GameServer
 		// op 253 {244:code, 245:data, [252:int[] targets], [246:(byte)receivers]}: event {245:data, 254:sender} to
 		// the targets if given, else to everyone (246 = 1), the lowest actor (2) or the others (absent). On the way:
 		// events 1 and 3 (chat) get the sender's name as key 2; event 11 (game start) gets 1:(byte)seed; 10, 11,
-		// 13, 14, 15 keep the room's slots, playing flag and zone; event 22 (result) is answered, once per game,
-		// with op 54 {1:(short)s, 2:(byte)0} to every member instead; event 2 (a command for the server) stops here.
+		// 13, 14, 15 keep the room's slots, playing flag and zone, and at 11 each member pays for it; event 22
+		// (result) is answered, once per game, with op 54 {1:(short)s, 2:(byte)0} to every member instead; event 2
+		// (a command for the server) stops here.
 		public static string RaiseEvent(Peer p, Dictionary<byte, object> q)
 		{
 			byte code = Param.Byte(q, LiteCodes.KeyCode);
@@ -211,6 +212,8 @@ namespace GameServer
 					room.Playing = true;
 					room.ResultSent = false;
 					room.StartedMs = State.NowMs;
+					foreach (Peer member in room.Members)
+						MissionHandlers.SpendOnStart(member.Account, room.Zone, false);
 					NotifyLobby(room, 7, false);
 					break;
 				case 13:

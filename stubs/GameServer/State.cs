@@ -23,6 +23,10 @@ namespace GameServer
 		public static int NextRoomId = 1;
 		public static int NextGameKey = 1;
 
+		// The shop events (sales) running, the stand-in's own list: event windows 1-3 (netPeer.IsShopEvent, from
+		// levels 1, 30 and 40).
+		public static readonly int[] Sales = { 1, 2, 3 };
+
 		// The one server clock (Welcome, Pong, play times): ms since the process started.
 		public static int NowMs
 		{
@@ -53,12 +57,13 @@ namespace GameServer
 		public short IntoDS = 3;
 		public short IntoIW = 5;
 		public short IntoMP = 3;
+		public readonly long[] RefillFrom = new long[4];	// server ms: the start of the running refill period of each count
 		public long CreationTime;
 		public long LastLogout;
 		public int ExecCount;
 		public byte TutorialStep;
 		public byte TutorialClass = 0x07;
-		public byte EventBits;
+		public byte EventBits;								// events bought (op 58)
 		public readonly List<Character> Chars = new List<Character>();
 		public readonly List<Item> Items = new List<Item>();
 		public Peer Online;

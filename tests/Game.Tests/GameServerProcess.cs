@@ -12,12 +12,12 @@ sealed class GameServerProcess : IDisposable
 	{
 	}
 
-	// port 0: a free one.
-	public GameServerProcess(int port)
+	// port 0: a free one; options: more of the server's options.
+	public GameServerProcess(int port, string options = "")
 	{
 		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
 		string dll = Path.Combine(Stage.Repo, "stubs", "GameServer", "bin", config, "net10.0", "GameServer.dll");
-		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port);
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port + " " + options);
 		info.RedirectStandardOutput = true;
 		info.UseShellExecute = false;
 		m_process = Process.Start(info);

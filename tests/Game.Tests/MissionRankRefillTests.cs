@@ -1,0 +1,78 @@
+using Xunit;
+
+// Missions, ranks and refills through netPeer against the stand-in game server, with a chosen character.
+public class MissionRankRefillTests
+{
+	static netPeer Hero(int port)
+	{
+		netPeer net = ServerTests.Connect(port);
+		int error;
+		net._accountID = "tester@example.com";
+		net._accountPW = "pass1234";
+		net.SendCreateAccount("tester@example.com", "pass1234", false, out error);
+		ServerTests.Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
+		net.SendCreateChar("Hero", 1);
+		ServerTests.Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
+		net.SendChooseChar(0);
+		ServerTests.Until(delegate { return netPeer._status == ClientStatus._chooseCharSuccess; });
+		return net;
+	}
+
+	[Fact]
+	public void AFinishedMissionPaysItsRewardFromTheDataAndOneNotFinishedIsRefused()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Hero(server.Port);
+			long gold = net._gold;
+			int cash = net._cash;
+			// 1001 wants level 5 (gold); 2042, the review mission, is the server's to give, ready to claim (cash).
+			protoMission level5 = gProto._this.GetProtoMission(1001);
+			protoMission review = gProto._this.GetProtoMission(2042);
+			Assert.True(net.SendMissionComplete(level5._id));
+			Assert.True(net.SendMissionComplete(review._id));
+			ServerTests.Until(delegate { return net._cash == cash + review._rewardClass1; });
+			Assert.Equal(gold, net._gold);
+			Assert.True(net.GetCurCharData().IsMissionComplete(review._id));
+			Assert.False(net.GetCurCharData().IsMissionComplete(level5._id));
+		}
+	}
+
+	[Fact]
+	public void TheRankListBringsARowForEachCharacter()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Hero(server.Port);
+			net.SendReqMyRank();
+			net.SendReqRankList(1);
+			ServerTests.Until(delegate { return net._reqRank1List == 2; });
+			Assert.Equal(1, net._myRank1);
+			Assert.Single(net._listRank1Data);
+			Assert.Equal("Hero", net._listRank1Data[0]._charName);
+		}
+	}
+
+	[Fact]
+	public void ACoinSpentAtAGameStartComesBackAfterItsPeriod()
+	{
+		// A minute of 50 ms: the coin's 10 minutes are 500 ms.
+		using (GameServerProcess server = new GameServerProcess(0, "--refill-minute-ms 50"))
+		{
+			netPeer net = Hero(server.Port);
+			Assert.Equal(6, net._coin);
+			net.SendGameStartSolo(101, false);
+			ServerTests.Until(delegate { return net._gameKey != 0; });
+			Assert.Equal(5, net._coin);
+			Assert.NotEqual(0, netPeer._curCoinTime);
+			// The client's own timer, brought forward to now, asks for the refill (op 48): none before the period.
+			int now = netPeer._curCoinTime = netPeer._sysTickCount;
+			// (the answer unchanged, it asks again 2 s later)
+			ServerTests.Until(delegate { return netPeer._curCoinTime > now + 1000; });
+			Assert.Equal(5, net._coin);
+			System.Threading.Thread.Sleep(550);
+			netPeer._curCoinTime = netPeer._sysTickCount;
+			ServerTests.Until(delegate { return net._coin == 6; });
+		}
+	}
+}
