@@ -483,7 +483,8 @@ public enum uiBlendType
     Normal = None,
     Light,
     Detail,
-    LightDetail
+    LightDetail,
+    Add
 }
 
 public enum wwwLoadType

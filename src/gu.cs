@@ -1748,7 +1748,7 @@ public class gu
 		// Name
 		if (type != itemDrawType.Icon)
 		{
-			if ((type != itemDrawType.Reward && type != itemDrawType.MissionReward) || (item._proto._itemType & (itemType.cash | itemType.gold)) == 0)
+			if ((type != itemDrawType.Reward && type != itemDrawType.MissionReward) || (item._proto._itemType & (itemType.supplyBox | itemType.cash)) == 0)
 			{
 				if (type == itemDrawType.Shop || (item._proto._itemType == itemType.supplyBox && item._proto._rewardType != itemRewardType.gacha))
 					drawTexture(uiMgr._iconTextBGTex, r, color, alpha, viewport);
@@ -1760,7 +1760,7 @@ public class gu
 
 		if (type != itemDrawType.Icon)
 		{
-			if ((type != itemDrawType.Reward && type != itemDrawType.MissionReward) || (item._proto._itemType & (itemType.cash | itemType.gold)) == 0)
+			if ((type != itemDrawType.Reward && type != itemDrawType.MissionReward) || (item._proto._itemType & (itemType.supplyBox | itemType.cash)) == 0)
 			{
 				if (item._itemNameEx != null)
 				{

@@ -179,7 +179,7 @@ public class mission_slot_btn : BtnBasePressAnim
 			_curColor = gu._tmpC;
 		}
 		
-		if(_blendType != uiBlendType.Normal)
+		if(_blendType != uiBlendType.Add)
 		{
 			gu._setMtrlUI = null;
 		}

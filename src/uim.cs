@@ -154,7 +154,7 @@ public class uim : MonoBehaviour
 		if ( vol && _volumeDown <= 0 ) SetAudioListenerVolumeFadeIn( _audioDefFadeSpeed );
 	}
 
-	public void VolumeUp( bool force = true )
+	public void VolumeUp( bool force = false )
 	{
 		if ( force ) _volumeDown = 1;
 		_volumeDown--;

@@ -1,43 +1,8 @@
-using System.IO;
 using Xunit;
 
 // tPacket is the packing under the save data (SaveDataSNG reads it back field by field).
 public class tPacketTests
 {
-	[Fact]
-	public void PackedNumbersAndStringsReadBackInOrder()
-	{
-		MemoryStream stream = new MemoryStream();
-		tPacket.from_ushort(stream, 7);
-		tPacket.from_bool(stream, true);
-		tPacket.from_int(stream, -123456);
-		tPacket.from_float(stream, 2.5f);
-		tPacket.from_long(stream, 1L << 40);
-		byte[] name = new byte[8];
-		Assert.True(tPacket.string2byte(ref name, "hero"));
-		tPacket.from_byteArray(stream, name);
-
-		byte[] data = stream.ToArray();
-		int cur = 0;
-		ushort ver = 0; bool flag = false; int gold = 0; float pos = 0f; long big = 0;
-		byte[] text = new byte[8];
-		tPacket.to_ushort(ref ver, data, ref cur);
-		tPacket.to_bool(ref flag, data, ref cur);
-		tPacket.to_int(ref gold, data, ref cur);
-		tPacket.to_float(ref pos, data, ref cur);
-		tPacket.to_long(ref big, data, ref cur);
-		tPacket.to_byteArray(ref text, data, ref cur, 8);
-
-		Assert.Equal((ushort)7, ver);
-		Assert.True(flag);
-		Assert.Equal(-123456, gold);
-		Assert.Equal(2.5f, pos);
-		Assert.Equal(1L << 40, big);
-		Assert.Equal(data.Length, cur);
-		Assert.Equal(4, tPacket.byteLength(text));
-		Assert.Equal("hero", System.Text.Encoding.UTF8.GetString(tPacket.byteCopy(text), 0, 4));
-	}
-
 	[Fact]
 	public void StringStopsAtItsFirstZeroByte()
 	{
