@@ -7,7 +7,9 @@ public class SceneTests
 	public void LoadingASceneByNameRunsFromCreateToItsEndAndLoadsThatScene()
 	{
 		Stage.Reset();
-		Stage.UIScene();
+		SceneBase scene = Stage.UIScene();
+		// The lobby's world map reads its layouts from UIRes2.
+		Stage.Bundle(scene, "UIRes2");
 		// What the title has made before the lobby is loaded (scene_firstLoading, bundleLoader).
 		Stage.Prefab<GameObject>("_gProto");
 		Stage.Prefab<GameObject>("_gNet");

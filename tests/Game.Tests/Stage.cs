@@ -46,6 +46,20 @@ static class Stage
 		return scene;
 	}
 
+	// An asset bundle loaded as the title downloads it (wwwManager.wwwLoad), from the web folder that the player's build fills.
+	public static void Bundle(MonoBehaviour mono, string name)
+	{
+		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+		StandInSettings.Hosts["down.example"] = "file://" + Path.Combine(Repo, "player", "bin", config, "net10.0", "web") + "/";
+		wwwManager.LoadBundleInfo();
+		assetBundleName bundle = new assetBundleName();
+		bundle._name = name;
+		mono.StartCoroutine(wwwManager.wwwLoad(bundle, true));
+		for (int i = 0; i < 100 && wwwManager.GetBundleInfo(name)._curLoad != 2; ++i)
+			EngineLoop.Step();
+		Assert.Equal(2, wwwManager.GetBundleInfo(name)._curLoad);
+	}
+
 	public static T Prefab<T>(string path) where T : UnityEngine.Object
 	{
 		return (T)UnityEngine.Object.Instantiate(Resources.Load(path, typeof(T)));

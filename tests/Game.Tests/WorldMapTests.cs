@@ -1,0 +1,69 @@
+using UnityEngine;
+using Xunit;
+
+// The lobby's world map and the zone choice, with a character of the stand-in game server.
+public class WorldMapTests
+{
+	// A logged-in account with a chosen character, and the lobby loaded (its map reads UIRes2).
+	static netPeer Lobby(int port)
+	{
+		netPeer net = ServerTests.Connect(port);
+		Stage.Bundle(SceneBase._base, "UIRes2");
+		int error;
+		net._accountID = "tester@example.com";
+		net._accountPW = "pass1234";
+		net.SendCreateAccount("tester@example.com", "pass1234", false, out error);
+		ServerTests.Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
+		net.SendCreateChar("Hero", 1);
+		ServerTests.Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
+		net.SendChooseChar(0);
+		ServerTests.Until(delegate { return netPeer._status != ClientStatus._tryChooseChar; });
+		Application.LoadLevel("scene_lobby");
+		ServerTests.Until(delegate { return scene_lobby._this != null && scene_lobby._this._listZoneProtoID.Count > 0; });
+		return net;
+	}
+
+	// A touch pressed at p (screen pixels, y up) and released on the next frame, as the player's tap does.
+	static void Tap(Vector2 p)
+	{
+		Touch t = new Touch();
+		t.position = p;
+		t.tapCount = 1;
+		t.phase = TouchPhase.Began;
+		Input.SetMousePosition(p);
+		Input.SetTouches(t);
+		Input.SetMouseButton(0, true);
+		EngineLoop.Step();
+		t.phase = TouchPhase.Ended;
+		Input.SetTouches(t);
+		Input.SetMouseButton(0, false);
+		EngineLoop.Step();
+		Input.SetTouches();
+	}
+
+	[Fact]
+	public void AZoneIconTappedOnTheMapAndItsSelectButtonSendOp51AndLoadTheZone()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Lobby(server.Port);
+			netPeer._soloPlay = true;
+			int coin = net._coin;
+			scene_lobby._this.ShowFrame(frameType.ZoneSelect);
+			ServerTests.Until(delegate { return ScenePlant._plant != null && ScenePlant._plant._objs != null; });
+
+			// The map's own ray test picks the icon under the finger.
+			SimplePlaneObj icon = ScenePlant._plant._objs[0];
+			Vector3 s = Camera.main.WorldToScreenPoint(icon.collider.bounds.center);
+			Tap(new Vector2(s.x, s.y));
+			ServerTests.Until(delegate { return scene_lobby._this._zoneSelWin != null && scene_lobby._this._zoneSelWin._btn._init; });
+			Assert.Equal(101, scene_lobby._this._zoneSelWin._obj._proto._zoneID);
+
+			BtnBase select = scene_lobby._this._zoneSelWin._btn;
+			Tap(new Vector2(select._CurPS.center.x, Screen.height - select._CurPS.center.y));
+			ServerTests.Until(delegate { return Application.loadedLevelName == "zone_001"; });
+			Assert.Equal(101, net._curZoneProtoID);
+			Assert.Equal(coin - 1, net._coin);
+		}
+	}
+}
