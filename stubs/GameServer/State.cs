@@ -18,10 +18,22 @@ namespace GameServer
 		public static readonly List<Room> Rooms = new List<Room>();
 		public static readonly Random Random = new Random();
 
+		// The coupons (op 69): code -> pairs of item proto id (the game's item table, _gProto.json) and count. The
+		// client sends a numeric code as its number.
+		public static readonly Dictionary<int, short[]> Coupons = new Dictionary<int, short[]>
+		{
+			{ 11111, new short[] { 20001, 3 } },				// 3 HP potions
+			{ 22222, new short[] { 20001, 2, 20002, 2 } },		// 2 HP and 2 MP potions
+		};
+
 		public static long NextCharId = 1;
 		public static long NextItemId = 1;
 		public static int NextRoomId = 1;
 		public static int NextGameKey = 1;
+
+		// The shop events (sales) running, the stand-in's own list: event windows 1-3 (netPeer.IsShopEvent, from
+		// levels 1, 30 and 40).
+		public static readonly int[] Sales = { 1, 2, 3 };
 
 		// The one server clock (Welcome, Pong, play times): ms since the process started.
 		public static int NowMs
@@ -53,14 +65,16 @@ namespace GameServer
 		public short IntoDS = 3;
 		public short IntoIW = 5;
 		public short IntoMP = 3;
+		public readonly long[] RefillFrom = new long[4];	// server ms: the start of the running refill period of each count
 		public long CreationTime;
 		public long LastLogout;
 		public int ExecCount;
 		public byte TutorialStep;
 		public byte TutorialClass = 0x07;
-		public byte EventBits;
+		public byte EventBits;								// events bought (op 58)
 		public readonly List<Character> Chars = new List<Character>();
 		public readonly List<Item> Items = new List<Item>();
+		public readonly HashSet<int> UsedCoupons = new HashSet<int>();
 		public Peer Online;
 
 		public Item FindItem(long id)
