@@ -1884,6 +1884,9 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
                         scene_lobby._this._winGamePassword != null &&
                         scene_lobby._this._winGamePassword._FadeCross == 0)
                     {
+                        // The join failed: the row waits for nothing, so it does not take the lock (which
+                        // would turn Back into the waiting message).
+                        scene_lobby._this._winGamePassword._call._IsPressedPassword = 0;
                         scene_lobby._this._winGamePassword.CloseWin();//팝업이 열림 상태면 닫음
                     }
 
