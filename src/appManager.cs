@@ -76,7 +76,7 @@ public class appManager : MonoBehaviour
 	[NonSerialized]
 	public int				_continueNumber = _continueMaxNumber;
 	[NonSerialized]
-	public float			_resultUITime = float.MaxValue;
+	public float			_resultUITime = 0.0f;
 	/// <summary>
 	/// float.MaxValue means no rebirth window is pending. SetPlayerRebirthInfo sets it to 0 to
 	/// start the countdown.
@@ -627,7 +627,7 @@ public class appManager : MonoBehaviour
 		}
 
 		// 부활 확인_
-		if (netPeer._appPause == false && _myPlayer != null && _rebirthUITime != float.MaxValue) {
+		if (netPeer._appPause == false && _myPlayer == null && _rebirthUITime != float.MaxValue) {
 			_rebirthUITime = float.MaxValue;
 			// 주인공 사라졌는지 체크
 			if (_isEndGame != 0 && UIManagerGame._this._winGameRebirth != null) {

@@ -41,7 +41,7 @@ namespace GameServer
 
 	// A new account's figures are the stand-in's own fixed defaults: 10000 gold, 100 cash, full refills (6 coins,
 	// 3 DS tickets, 5 IW tickets, 3 multiplayer tickets: the counts at which the client stops its refill timers),
-	// the tutorial marked done for classes 1-3 (0x07) and no daily gift pending.
+	// no class's tutorial done yet and no daily gift pending.
 	sealed class Account
 	{
 		public string Id;
@@ -57,7 +57,7 @@ namespace GameServer
 		public long LastLogout;
 		public int ExecCount;
 		public byte TutorialStep;
-		public byte TutorialClass = 0x07;
+		public byte TutorialClass;
 		public byte EventBits;
 		public readonly List<Character> Chars = new List<Character>();
 		public readonly List<Item> Items = new List<Item>();

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine: UnityEngine.Physics (ray and overlap tests against the shapes of the enabled colliders of the active
-// scene objects; no simulation: bodies do not move, collide or send trigger messages).
+// scene objects; the fixed step moves each non-kinematic body by the velocity the scripts set, and a body that moves down
+// stops on the first collider without a body below it; nothing else collides and no trigger messages are sent).
 using System;
 using System.Collections.Generic;
 
@@ -89,6 +90,37 @@ namespace UnityEngine
 				}
 			}
 			return found;
+		}
+
+		// The fixed step (after FixedUpdate): each active non-kinematic body moves by its velocity; going down, it
+		// stops on the top of a collider (one without a body, on a layer that collides with the body's own).
+		internal static void Step(float dt)
+		{
+			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody)))
+			{
+				Rigidbody body = (Rigidbody)o;
+				Vector3 v = body.velocity;
+				if (body.isKinematic || v == Vector3.zero)
+					continue;
+				Transform t = body.transform;
+				Vector3 pos = t.position + v * dt;
+				if (v.y < 0f)
+				{
+					Vector3 from = new Vector3(pos.x, t.position.y + 0.01f, pos.z);
+					float best = 0.01f - v.y * dt;
+					foreach (Collider c in Colliders(-1))
+					{
+						RaycastHit h;
+						if (c.GetComponent<Rigidbody>() == null && !GetIgnoreLayerCollision(c.gameObject.layer, body.gameObject.layer)
+							&& c.RaycastShape(from, Vector3.down, best, out h))
+						{
+							best = h.distance;
+							pos.y = h.point.y;
+						}
+					}
+				}
+				t.position = pos;
+			}
 		}
 
 		// Overlaps -------------------------------------------------------------------------

@@ -56,6 +56,7 @@ namespace UnityEngine
 			{
 				Time.fixedTime += Time.fixedDeltaTime;
 				Send("FixedUpdate");
+				Physics.Step(Time.fixedDeltaTime);
 			}
 			Send("Update");
 			RunInvokes();
