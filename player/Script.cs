@@ -307,8 +307,9 @@ namespace Player
 		{
 			Type button = Type.GetType("BtnBase, Assembly-CSharp");
 			UnityEngine.Object[] objects = UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
-			// The texts that a shown script holds in its textures (its TextEffectEle* renders, its captions); the
-			// texts that its OnGUI drew on the screen are printed under it only when no shown script holds them.
+			// The texts of the textures that a shown script holds (its TextEffectEle* renders, its captions) and that
+			// were drawn on the screen; the texts that its OnGUI drew are printed under it when no shown script
+			// holds them.
 			Dictionary<Component, List<string>> held = new Dictionary<Component, List<string>>();
 			HashSet<string> printed = new HashSet<string>();
 			foreach (UnityEngine.Object o in objects)
@@ -358,7 +359,7 @@ namespace Player
 		{
 			if (value is Texture)
 			{
-				foreach (string text in GUI.TextsDrawnInto((Texture)value))
+				foreach (string text in GUI.TextsShownIn((Texture)value))
 					if (!texts.Contains(text))
 						texts.Add(text);
 			}

@@ -91,6 +91,7 @@ namespace UnityEngine
 		// keeps, for each script, the texts its OnGUI drew in the last repaint: its labels and the texts of the
 		// textures it drew.
 		static Dictionary<MonoBehaviour, List<string>> s_screenTexts = new Dictionary<MonoBehaviour, List<string>>();
+		static HashSet<Texture> s_screenTextures = new HashSet<Texture>();
 		static MonoBehaviour s_script;
 
 		// The texts that this script's OnGUI drew on the screen in the last repaint.
@@ -100,17 +101,22 @@ namespace UnityEngine
 			return s_screenTexts.TryGetValue(script, out texts) ? texts.ToArray() : new string[0];
 		}
 
-		// The texts drawn into this texture.
-		public static string[] TextsDrawnInto(Texture texture)
+		// The texts drawn into this texture, when it was drawn on the screen in the last repaint.
+		public static string[] TextsShownIn(Texture texture)
 		{
-			return texture == null || texture.m_texts == null ? new string[0] : texture.m_texts.ToArray();
+			if (texture == null || texture.m_texts == null || !s_screenTextures.Contains(texture))
+				return new string[0];
+			return texture.m_texts.ToArray();
 		}
 
 		// The frame loop names the script whose OnGUI runs, and clears the screen's texts when a repaint begins.
 		internal static void BeginScript(MonoBehaviour script, bool repaint)
 		{
 			if (repaint && script == null)
+			{
 				s_screenTexts.Clear();
+				s_screenTextures.Clear();
+			}
 			s_script = script;
 		}
 
@@ -123,9 +129,12 @@ namespace UnityEngine
 
 		internal static void DrawnTexture(Texture image)
 		{
-			if (image != null && image.m_texts != null && image != RenderTexture.active)
-				foreach (string text in image.m_texts.ToArray())
-					DrawnText(text);
+			if (image == null || image.m_texts == null || image == RenderTexture.active)
+				return;
+			if (RenderTexture.active == null && Event.current != null && Event.current.type == EventType.Repaint)
+				s_screenTextures.Add(image);
+			foreach (string text in image.m_texts.ToArray())
+				DrawnText(text);
 		}
 
 		// The active render texture, else the screen of the script drawing in the repaint.
@@ -177,10 +186,10 @@ namespace UnityEngine
 		// The characters are shown masked; the text itself is returned.
 		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style)
 		{
-			return DoTextField(position, password, maxLength, false);
+			return DoTextField(position, password, maxLength, false, maskChar);
 		}
 
-		static string DoTextField(Rect position, string text, int maxLength, bool multiline)
+		static string DoTextField(Rect position, string text, int maxLength, bool multiline, char maskChar = '\0')
 		{
 			Begin();
 			if (text == null)
@@ -210,7 +219,7 @@ namespace UnityEngine
 			else if (e.type == EventType.KeyDown && focused)
 			{
 				char c = e.character;
-				if (c == '\b')
+				if (c == '\b' || e.keyCode == KeyCode.Backspace)
 				{
 					if (text.Length > 0)
 						text = text.Substring(0, text.Length - 1);
@@ -232,6 +241,8 @@ namespace UnityEngine
 					e.Use();
 				}
 			}
+			else if (e.type == EventType.Repaint)
+				DrawnText(maskChar == '\0' ? text : new string(maskChar, text.Length));
 			return text;
 		}
 
@@ -308,6 +319,7 @@ namespace UnityEngine
 			s_hasFocus = false;
 			s_namedFields.Clear();
 			s_screenTexts.Clear();
+			s_screenTextures.Clear();
 			s_script = null;
 		}
 	}
