@@ -4,21 +4,25 @@
 // character row of the lists (op 28).
 using System;
 using System.Collections.Generic;
+using System.Text.Json;
 
 namespace GameServer
 {
 	static class CharacterHandlers
 	{
-		// The items a new character of class 1, 2, 3 gets (op 30 ok=2): the stand-in's own choice of proto ids. The
-		// client drops an item whose proto id its item table (gProto) lacks, and its create frame then waits, so
-		// these ids must be in that table.
-		static readonly short[][] s_starterItems =
+		// The items a new character of class 1, 2, 3 gets (op 30 ok=2): the items of the game's data marked _provide,
+		// of its class or of every class (class 0).
+		static List<short> Starter(byte classId)
 		{
-			new short[0],
-			new short[] { 10101 },
-			new short[] { 10201 },
-			new short[] { 10301 }
-		};
+			List<short> starter = new List<short>();
+			foreach (JsonElement proto in ItemData.All())
+			{
+				int protoClass = ItemData.Int(proto, "_class");
+				if (ItemData.Int(proto, "_provide") != 0 && (protoClass == 0 || protoClass == classId))
+					starter.Add((short)ItemData.Int(proto, "_protoID"));
+			}
+			return starter;
+		}
 
 		// op 25 {2:name, 3:class 1-3}: 25 {1:(short)K}, the new row 28, then K x op 30 with ok=2. -2 = the name is
 		// taken, -1 = no name or no such class. The stand-in charges nothing for a character.
@@ -27,7 +31,7 @@ namespace GameServer
 			string name = Param.Str(q, 2);
 			byte classId = Param.Byte(q, 3);
 			short result = 0;
-			if (string.IsNullOrEmpty(name) || classId < 1 || classId >= s_starterItems.Length)
+			if (string.IsNullOrEmpty(name) || classId < 1 || classId > 3)
 			{
 				result = -1;
 			}
@@ -51,15 +55,15 @@ namespace GameServer
 			c.Name = name;
 			c.CreationTime = DateTime.Now.Ticks;
 			p.Account.Chars.Add(c);
-			short[] starter = s_starterItems[classId];
-			p.Respond(25, new Dictionary<byte, object> { { 1, (short)starter.Length } });
+			List<short> starter = Starter(classId);
+			p.Respond(25, new Dictionary<byte, object> { { 1, (short)starter.Count } });
 			p.Respond(28, Row(c));
 			foreach (short protoId in starter)
 			{
 				Item item = ItemHandlers.NewItem(p.Account, c.Id, protoId);
 				p.Respond(30, ItemHandlers.NewItemReply(p.Account, item, 2));
 			}
-			return "create character '" + name + "' class " + classId + " -> id " + c.Id + ", " + starter.Length + " items";
+			return "create character '" + name + "' class " + classId + " -> id " + c.Id + ", " + starter.Count + " items";
 		}
 
 		// op 26 {2:(byte)index}: {1:1} and its items go, or {1:0} for no such index.

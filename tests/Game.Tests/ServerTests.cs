@@ -5,7 +5,7 @@ using Xunit;
 // netPeer against the stand-in game server, joined as the title joins it (the _gNet prefab, its own Update connects).
 public class ServerTests
 {
-	static netPeer Connect(int port)
+	internal static netPeer Connect(int port)
 	{
 		Stage.Reset();
 		Stage.UIScene();
@@ -19,7 +19,7 @@ public class ServerTests
 	}
 
 	// Frames until the condition holds (the peer's replies arrive on the network's time).
-	static void Until(System.Func<bool> done)
+	internal static void Until(System.Func<bool> done)
 	{
 		for (int i = 0; i < 400 && !done(); ++i)
 		{

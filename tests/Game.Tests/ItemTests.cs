@@ -1,0 +1,158 @@
+using Xunit;
+
+// The item jobs through netPeer against the stand-in game server, whose prices, sales and rewards come from the
+// game's data (_gProto): a new character of class 1 gets the data's 11 starter items (_provide) and is chosen.
+public class ItemTests
+{
+	static netPeer Start(GameServerProcess server)
+	{
+		netPeer net = ServerTests.Connect(server.Port);
+		int error;
+		net._accountID = "tester@example.com";
+		net._accountPW = "pass1234";
+		net.SendCreateAccount("tester@example.com", "pass1234", false, out error);
+		ServerTests.Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
+		net.SendCreateChar("Hero", 1);
+		ServerTests.Until(delegate { return netPeer._status != ClientStatus._tryCreateChar && net._listItemData.Count == 11; });
+		net.SendChooseChar(0);
+		ServerTests.Until(delegate { return netPeer._status == ClientStatus._chooseCharSuccess; });
+		return net;
+	}
+
+	static itemData Find(netPeer net, int protoId)
+	{
+		return net._listItemData.Find(delegate (itemData i) { return i._protoID == protoId; });
+	}
+
+	[Fact]
+	public void AnEquipmentSentByOp43IsRestoredAtTheNextLogin()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Start(server);
+			long weapon = Find(net, 10101)._itemID;
+			net.SendAvatarEquip(7, weapon);
+			int error;
+			net.SendLogin(false, "tester@example.com", "pass1234", 0, false, out error);
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._charList; });
+			Assert.Equal(weapon, net._listCharData[0]._avatar_equip[7]);
+		}
+	}
+
+	[Fact]
+	public void BuyingTakesTheDataPriceAndUsingGivesTheItemsValue()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Start(server);
+			// 20401: a coin item of 5 cash that gives 3 coins.
+			net.SendCreateItem(20401);
+			ServerTests.Until(delegate { return Find(net, 20401) != null; });
+			Assert.Equal(95, net._cash);
+			short coins = net._coin;
+			net.SendUseItem(Find(net, 20401)._itemID);
+			ServerTests.Until(delegate { return Find(net, 20401) == null; });
+			Assert.Equal(coins + 3, net._coin);
+
+			// A potion's count goes down on the client as on the server.
+			net.SendUseItem(Find(net, 20001)._itemID);
+			ServerTests.Until(delegate { return Find(net, 20001) == null; });
+		}
+	}
+
+	[Fact]
+	public void SellingPaysTheSalePriceAndAnEquippedItemIsRefused()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Start(server);
+			long weapon = Find(net, 10101)._itemID;
+			net.SendAvatarEquip(7, weapon);
+			net.SendDeleteItem(weapon);
+			// 11101 sells for 30, times the sell table's 0.1 at strengthen 0.
+			net.SendDeleteItem(Find(net, 11101)._itemID);
+			ServerTests.Until(delegate { return Find(net, 11101) == null; });
+			Assert.Equal(10003L, net._gold);
+			Assert.NotNull(Find(net, 10101));
+		}
+	}
+
+	[Fact]
+	public void DisassemblingGivesTheMaterialsOfItsTable()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Start(server);
+			itemData material = Find(net, 20101);
+			net.SendDisasmItem(Find(net, 11101)._itemID, 0, 0, 0, 0);
+			ServerTests.Until(delegate { return material._count == 2; });
+		}
+	}
+
+	[Fact]
+	public void AnUpgradeChargesItsStepAndGivesItsStats()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Start(server);
+			itemData weapon = Find(net, 10101);
+			net.SendUpgradeItem(weapon._itemID, 2);
+			ServerTests.Until(delegate { return net._gold == 9900; });
+			net.SendUpgradeItem(weapon._itemID, 100);
+			ServerTests.Until(delegate { return weapon._strengthen == 1; });
+			Assert.Equal(5, weapon._exValue1);
+		}
+	}
+
+	[Fact]
+	public void ASkillLevelSpendsItsCostAndTooFewPointsAreRefused()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Start(server);
+			itemData skill = Find(net, 30101);
+			net.SendSkillLevel(skill._itemID, 1);
+			ServerTests.Until(delegate { return skill._exValue1 == 1; });
+			Assert.Equal(9900L, net._gold);
+			// The second step asks a skill point, which a new character lacks.
+			net.SendSkillLevel(skill._itemID, 1);
+			// A purchase after it (1000 gold) shows its reply came.
+			net.SendCreateItem(10102);
+			ServerTests.Until(delegate { return Find(net, 10102) != null; });
+			Assert.Equal(1, skill._exValue1);
+			Assert.Equal(8900L, net._gold);
+		}
+	}
+
+	[Fact]
+	public void AnUnpaidInAppPurchaseGrantsNothing()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Start(server);
+			int items = net._listItemData.Count;
+			googleBilling.Init();
+			// As gameStoreBuy_buy buys a paid item: step 1, and the screen locked until billing answers.
+			net.SendItemStep(1, "gem001");
+			googleBilling.InAppPayBtnStartRelease(0);
+			Assert.True(BtnBase._lockWin);
+			ServerTests.Until(delegate { return !BtnBase._lockWin; });
+			Assert.Equal(100, net._cash);
+			Assert.Equal(items, net._listItemData.Count);
+		}
+	}
+
+	[Fact]
+	public void AGachaBoxGivesTheDrawsOfItsTable()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Start(server);
+			net.SendCreateItem(20201);
+			ServerTests.Until(delegate { return Find(net, 20201) != null; });
+			net.SendUseItem(Find(net, 20201)._itemID);
+			ServerTests.Until(delegate { return net._gachaRewardItem.Count == 1; });
+			Assert.Contains(net._gachaRewardItem[0]._protoID, new[] { 10102, 11701, 20001 });
+		}
+	}
+}
