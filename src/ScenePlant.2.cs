@@ -196,7 +196,7 @@ public class ScenePlant : SceneControl
 
 	public void SetShow(bool show)
 	{
-		if (_control != null)
+		if (_controlSNG != null)
 		{
 			_controlSNG.SetShow(show);
 		}

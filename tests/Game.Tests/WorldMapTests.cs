@@ -49,6 +49,8 @@ public class WorldMapTests
 			netPeer net = Lobby(server.Port);
 			netPeer._soloPlay = true;
 			int coin = net._coin;
+			// As btn_singleZone does.
+			netPeer._status = ClientStatus._mapSelect;
 			scene_lobby._this.ShowFrame(frameType.ZoneSelect);
 			ServerTests.Until(delegate { return ScenePlant._plant != null && ScenePlant._plant._objs != null; });
 
@@ -64,6 +66,34 @@ public class WorldMapTests
 			ServerTests.Until(delegate { return Application.loadedLevelName == "zone_001"; });
 			Assert.Equal(101, net._curZoneProtoID);
 			Assert.Equal(coin - 1, net._coin);
+		}
+	}
+
+	[Fact]
+	public void DSWithoutTicketsAsksForGemsAndTheirUseStartsTheDSZone()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Lobby(server.Port);
+			netPeer._soloPlay = true;
+			// DS is open from level 10 (gProto._dsLimitLevel); the tickets are spent.
+			net.GetCurCharData()._level = 10;
+			// As btn_singleDS does.
+			netPeer._status = ClientStatus._gameDS;
+			scene_lobby._this.ShowFrame(frameType.GameDS);
+			btn_zoneSelect_select2 start = Object.FindObjectOfType<btn_zoneSelect_select2>();
+			ServerTests.Until(delegate { return start._init && scene_lobby._this._gameDS.IsShow() == 1; });
+			// The frame slides in.
+			Stage.Frames(60);
+			net._intoDS = 0;
+
+			Tap(new Vector2(start._CurPS.center.x, Screen.height - start._CurPS.center.y));
+			ServerTests.Until(delegate { return UIManagerGame._this._winNeedGem != null && UIManagerGame._this._winNeedGem._init; });
+			BtnBase use = UIManagerGame._this._winNeedGem.GetComponentInChildren<needGem_btn_use>();
+			ServerTests.Until(delegate { return use._init; });
+			Tap(new Vector2(use._CurPS.center.x, Screen.height - use._CurPS.center.y));
+			ServerTests.Until(delegate { return Application.loadedLevelName == "zone_ds_001"; });
+			Assert.Equal(1001, net._curZoneProtoID);
 		}
 	}
 }
