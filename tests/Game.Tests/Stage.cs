@@ -55,8 +55,12 @@ static class Stage
 		assetBundleName bundle = new assetBundleName();
 		bundle._name = name;
 		mono.StartCoroutine(wwwManager.wwwLoad(bundle, true));
-		for (int i = 0; i < 100 && wwwManager.GetBundleInfo(name)._curLoad != 2; ++i)
+		// The download runs in the background (WWW): frames on its time.
+		for (int i = 0; i < 400 && wwwManager.GetBundleInfo(name)._curLoad != 2; ++i)
+		{
 			EngineLoop.Step();
+			System.Threading.Thread.Sleep(5);
+		}
 		Assert.Equal(2, wwwManager.GetBundleInfo(name)._curLoad);
 	}
 
