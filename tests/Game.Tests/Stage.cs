@@ -55,7 +55,7 @@ static class Stage
 		assetBundleName bundle = new assetBundleName();
 		bundle._name = name;
 		mono.StartCoroutine(wwwManager.wwwLoad(bundle, true));
-		// The download runs in the background (WWW): frames on its time.
+		// The file is read on the WWW's own time.
 		for (int i = 0; i < 400 && wwwManager.GetBundleInfo(name)._curLoad != 2; ++i)
 		{
 			EngineLoop.Step();
