@@ -1,7 +1,7 @@
 // The start: what Unity's player does for the game's scripts, and no more. It fills the device's host table,
 // loads scene_first and runs the engine stand-in's frame loop at the game's frame rate until the frame limit,
-// Application.Quit or the end of the script (Script.cs); then the application quits. Debug writes to
-// standard output; the player's own lines begin with "player:".
+// Application.Quit or the end of the script (Script.cs; "--script -" reads it from standard input as it arrives);
+// then the application quits. Debug writes to standard output; the player's own lines begin with "player:".
 //
 //   dotnet run --project player -- [--frames N] [--script FILE] [--host NAME=URL]... [--data DIR] [--network wifi|carrier|none]
 using System;
@@ -77,7 +77,7 @@ namespace Player
 				}
 			}
 			string[] lines = null;
-			if (script != null)
+			if (script != null && script != "-")
 			{
 				if (!File.Exists(script))
 				{
@@ -104,10 +104,13 @@ namespace Player
 			Assembly.Load("Plugins");
 
 			Application.LoadLevel("scene_first");
-			if (lines != null)
+			if (script != null)
 			{
 				s_maxFrames = frames >= 0 ? frames : int.MaxValue;
-				Script.Run(lines);
+				if (lines != null)
+					Script.Run(lines);
+				else
+					Script.RunInput();
 				for (int i = 0; i < FramesAfterScript && Frame(); ++i)
 				{
 				}

@@ -1,4 +1,5 @@
-// The player's script: it stands in for the touch screen, one line a step ('#' starts a comment line).
+// The player's script: it stands in for the touch screen, one line a step ('#' starts a comment line), from a file or
+// from standard input as it arrives (--script -).
 //   wait N          runs N frames
 //   tap NAME        presses and releases, over two frames, the centre of the rect that the named button's own
 //                   hit test reads (BtnBase.IsInside: _CurPS, plus _CurVP unless _RParentOMe, less _CircleX/Y,
@@ -29,18 +30,43 @@ namespace Player
 	{
 		public static void Run(string[] lines)
 		{
-			for (int n = 0; n < lines.Length; ++n)
+			for (int n = 0; n < lines.Length && Program.running; ++n)
+				Line(lines[n], n + 1);
+		}
+
+		// The script from standard input (--script -): each line runs as it arrives, and the frames run while
+		// none is waiting, until the input ends.
+		public static void RunInput()
+		{
+			System.Collections.Concurrent.BlockingCollection<string> lines = new System.Collections.Concurrent.BlockingCollection<string>();
+			System.Threading.Thread reader = new System.Threading.Thread(delegate()
 			{
-				string line = lines[n].Trim();
-				if (line.Length == 0 || line[0] == '#')
-					continue;
-				if (!Program.running)
-					return;
-				Console.WriteLine("player: frame " + Program.frame + ": " + line);
-				string error = Do(line);
-				if (error != null)
-					Console.WriteLine("player: error: line " + (n + 1) + ": " + error);
+				string l;
+				while ((l = Console.In.ReadLine()) != null)
+					lines.Add(l);
+				lines.CompleteAdding();
+			});
+			reader.IsBackground = true;
+			reader.Start();
+			string line;
+			for (int n = 1; Program.running && !lines.IsCompleted; )
+			{
+				if (lines.TryTake(out line))
+					Line(line, n++);
+				else
+					Program.Frame();
 			}
+		}
+
+		static void Line(string line, int n)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line[0] == '#')
+				return;
+			Console.WriteLine("player: frame " + Program.frame + ": " + line);
+			string error = Do(line);
+			if (error != null)
+				Console.WriteLine("player: error: line " + n + ": " + error);
 		}
 
 		static string Do(string line)
