@@ -9,7 +9,7 @@
 //   drag NAME DX DY N  presses at NAME's tap point, moves DX, DY pixels (y up) over 10 frames, holds N frames, lifts
 //   pause N         the app goes to the background (OnApplicationPause(true)) for N seconds, runs no frames, and
 //                   comes back (OnApplicationPause(false))
-//   text NAME TEXT  taps the named btn_input's (or btn_lobbyText's) text field (the rect it hands GUI.TextField), which focuses it,
+//   text NAME TEXT  taps the named btn_input's (btn_lobbyText's, coupon_btn_input's) text field (the rect it hands GUI.TextField), which focuses it,
 //                   then types TEXT on the keyboard in the next frame
 //   key NAME        presses a KeyCode for one frame and releases it the next (Escape is the Back key)
 //   dump            prints each active object's path and components; a button (BtnBase) is marked (shown) when it is
@@ -118,7 +118,7 @@ namespace Player
 			}
 			if (command == "text" && name.Length > 0)
 			{
-				Component field = FindButton("btn_input", name) ?? FindButton("btn_lobbyText", name);
+				Component field = FindButton("btn_input", name) ?? FindButton("btn_lobbyText", name) ?? FindButton("coupon_btn_input", name);
 				if (field == null)
 					return "no active text field " + name;
 				Press(FieldPoint(field));
