@@ -1,6 +1,7 @@
 // Stand-in game server (a plain stand-in for the online game server, which can't be had): AccountHandlers, the
-// connection's start and end, account creation (op 21), login (op 22, then the character and item lists) and the
-// resume request (op 13, always refused).
+// connection's start and end, account creation (op 21), login (op 22: on the first connection a redirect, op 4, to
+// this same server; then the character and item lists), the daily gift (op 59) and the resume of a lost session
+// (op 13).
 using System;
 using System.Collections.Generic;
 
@@ -8,27 +9,50 @@ namespace GameServer
 {
 	static class AccountHandlers
 	{
-		// The version push (op 2): major "0" never asks for an update, whatever the client's version or locale.
+		// The version push (op 2): version 1.0, minor 0 (the client's own, Assets/Resources/_gNet.json), no
+		// forced minor update, no store or review page.
 		public static void Connected(Peer p)
 		{
 			State.Peers.Add(p);
-			p.Respond(2, new Dictionary<byte, object> { { 1, "0" }, { 4, "" }, { 5, "" } });
+			p.Respond(2, new Dictionary<byte, object> { { 1, "1.0" }, { 4, "" }, { 5, "" }, { 10, "0" }, { 11, (byte)0 } });
 		}
 
+		// A logged-in connection that ends is kept for op 13.
 		public static void Disconnected(Peer p)
 		{
 			RoomHandlers.LeaveRoom(p);
 			p.InLobby = false;
+			if (p.Account != null && p.Account.Online == p)
+				State.Lost[p.Id] = new LostSession { Account = p.Account, Char = p.Char, LastSeq = p.LastSeq };
 			Logout(p);
 			State.Peers.Remove(p);
 		}
 
-		// op 13 {1:int oldPeerId}: the stand-in keeps no session across connections, so it answers "cannot
-		// resume" (2 = 0); the client then disconnects with its message.
+		// op 13 {1:int oldPeerId}: 2 = 1 and 199 = the last sequence number the old connection sent, when it ended
+		// logged in (one still open is closed) and its account is not online since; else 2 = 0 (the client then
+		// disconnects with its message).
 		public static string Reconnect(Peer p, Dictionary<byte, object> q)
 		{
-			p.Respond(13, new Dictionary<byte, object> { { 2, (byte)0 } });
-			return "reconnect of peer " + Param.Int(q, 1) + " -> refused";
+			int id = Param.Int(q, 1);
+			Peer open = State.Peers.Find(delegate (Peer x) { return x.Id == id && x != p; });
+			if (open != null)
+			{
+				Disconnected(open);
+				open.Close();
+			}
+			LostSession lost;
+			if (!State.Lost.TryGetValue(id, out lost) || lost.Account.Online != null)
+			{
+				p.Respond(13, new Dictionary<byte, object> { { 2, (byte)0 } });
+				return "reconnect of peer " + id + " -> refused";
+			}
+			State.Lost.Remove(id);
+			p.Account = lost.Account;
+			p.Char = lost.Char;
+			p.LastSeq = lost.LastSeq;
+			p.Account.Online = p;
+			p.Respond(13, new Dictionary<byte, object> { { 2, (byte)1 }, { 199, lost.LastSeq } });
+			return "reconnect of peer " + id + " '" + p.Account.Id + "' -> 1, last " + lost.LastSeq;
 		}
 
 		// op 21 {2:id, 3:pw, 6:ticks, 7:country}: 1 = made (the client then logs in by itself), 0 = empty id or
@@ -72,6 +96,15 @@ namespace GameServer
 				p.Respond(22, new Dictionary<byte, object> { { 1, (byte)2 } });
 				return "login '" + id + "' -> 2 (wrong password)";
 			}
+			// The first server's login sends the client on to the game server, here this same one (op 4); the
+			// client logs in there with key 33. The account's connection meanwhile hears of the try (op 24).
+			if (!q.ContainsKey(33))
+			{
+				if (account.Online != null && account.Online != p)
+					account.Online.Respond(24, null);
+				p.Respond(4, new Dictionary<byte, object> { { 1, 1 }, { 2, "127.0.0.1" }, { 3, (short)Program.Port } });
+				return "login '" + id + "' -> op 4 (to 127.0.0.1:" + Program.Port + ")";
+			}
 			if (account.Online != null && account.Online != p)
 			{
 				Peer old = account.Online;
@@ -81,6 +114,11 @@ namespace GameServer
 				Logout(old);
 			}
 			RoomHandlers.LeaveRoom(p);
+			foreach (KeyValuePair<int, LostSession> lost in new List<KeyValuePair<int, LostSession>>(State.Lost))
+			{
+				if (lost.Value.Account == account)
+					State.Lost.Remove(lost.Key);
+			}
 			p.Char = null;
 			p.Account = account;
 			account.Online = p;
@@ -95,7 +133,7 @@ namespace GameServer
 				{ 11, account.Coin }, { 12, 1f }, { 13, account.IntoDS }, { 14, 1f },
 				{ 15, account.IntoIW }, { 16, 1f }, { 25, account.IntoMP }, { 26, 1f },
 				{ 17, account.CreationTime }, { 18, account.LastLogout }, { 19, account.ExecCount },
-				{ 20, account.TutorialStep }, { 21, account.EventBits }, { 22, (byte)0 }, { 24, account.TutorialClass },
+				{ 20, account.TutorialStep }, { 21, account.EventBits }, { 22, DailyGift(account) }, { 24, account.TutorialClass },
 				{ 27, 1f }, { 28, 1f }, { 29, 1f }, { 30, 1f }, { 31, 1f },
 				{ 32, 0 }
 			};
@@ -111,6 +149,42 @@ namespace GameServer
 			for (int i = 0; i < count; i++)
 				p.Respond(38, ItemHandlers.Row(account.Items[i]));
 			return "login '" + id + "' -> 1, " + account.Chars.Count + " characters, " + count + " items";
+		}
+
+		// Login key 22: the days of gifts taken (low 7 bits), and 0x80 while today's is not taken.
+		static byte DailyGift(Account account)
+		{
+			int days = Math.Min(account.GiftDays, 127);
+			return (byte)(account.GiftDay != DateTime.Today.Ticks && GameData.DailyGifts.Count > 0 ? days | 0x80 : days);
+		}
+
+		// op 59: today's gift, the game data's list for the next day (the last one once all are taken): 59
+		// {1:(byte)n}, then the n rewards that their chances give, each a new item (op 30 ok=9); {1:0} when today's
+		// is taken.
+		public static string DailyGiftReq(Peer p)
+		{
+			Account account = p.Account;
+			if ((DailyGift(account) & 0x80) == 0)
+			{
+				p.Respond(59, new Dictionary<byte, object> { { 1, (byte)0 } });
+				return "daily gift -> 0 (taken today)";
+			}
+			Reward[] rewards = GameData.DailyGifts[Math.Min(account.GiftDays, GameData.DailyGifts.Count - 1)];
+			List<Item> items = new List<Item>();
+			foreach (Reward r in rewards)
+			{
+				if (State.Random.NextDouble() >= r.Chance)
+					continue;
+				Item item = ItemHandlers.NewItem(account, p.Char != null ? p.Char.Id : 0, r.ProtoId);
+				item.Count = r.Count;
+				items.Add(item);
+			}
+			account.GiftDay = DateTime.Today.Ticks;
+			account.GiftDays++;
+			p.Respond(59, new Dictionary<byte, object> { { 1, (byte)items.Count } });
+			foreach (Item item in items)
+				p.Respond(30, ItemHandlers.NewItemReply(account, item, 9));
+			return "daily gift day " + account.GiftDays + " -> " + items.Count + " items";
 		}
 
 		static void Logout(Peer p)

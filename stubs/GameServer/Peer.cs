@@ -24,6 +24,7 @@ namespace GameServer
 		public Hashtable Props;
 		public int GameKey;
 		public int GameStartMs;
+		public byte LastSeq = 255;	// the last key 199 it sent (255: none yet)
 
 		readonly TcpClient m_client;
 		readonly NetworkStream m_stream;

@@ -24,6 +24,9 @@ namespace GameServer
 	{
 		static int s_nextPeerId;
 
+		// The port it listens on: op 4 sends the client to this server's own address.
+		public static int Port;
+
 		static int Main(string[] args)
 		{
 			int port = 5055;
@@ -50,7 +53,8 @@ namespace GameServer
 				Console.Error.WriteLine("GameServer: cannot listen on 127.0.0.1:" + port + ": " + e.Message);
 				return 1;
 			}
-			Console.WriteLine("GameServer listening on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+			Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			Console.WriteLine("GameServer listening on 127.0.0.1:" + Port);
 			while (true)
 			{
 				TcpClient client = listener.AcceptTcpClient();
@@ -133,6 +137,10 @@ namespace GameServer
 		static void Dispatch(Peer peer, byte code, Dictionary<byte, object> q)
 		{
 			string summary;
+			// the client's sequence number (key 199, in the event's data for op 253): op 13 returns the last one
+			object seq = Param.At(q, 199) ?? Param.At(Param.At(q, LiteCodes.KeyData) as Hashtable, 199);
+			if (seq != null)
+				peer.LastSeq = Param.ToByte(seq);
 			try
 			{
 				if (peer.Account == null && code != 13 && code != 21 && code != 22)
@@ -157,6 +165,7 @@ namespace GameServer
 				case 13: return AccountHandlers.Reconnect(peer, q);
 				case 21: return AccountHandlers.CreateAccount(peer, q);
 				case 22: return AccountHandlers.Login(peer, q);
+				case 24: return "duplicate login warning seen";
 
 				case 25: return CharacterHandlers.CreateChar(peer, q);
 				case 26: return CharacterHandlers.DeleteChar(peer, q);
@@ -165,6 +174,7 @@ namespace GameServer
 				case 44: return CharacterHandlers.QuickSlot(peer, q);
 				case 57: return CharacterHandlers.Tutorial(peer, q);
 				case 58: return CharacterHandlers.EventBits(peer, q);
+				case 59: return AccountHandlers.DailyGiftReq(peer);
 				case 74: return CharacterHandlers.CharStat(peer, q);
 
 				case 30: return ItemHandlers.CreateItem(peer, q);

@@ -15,6 +15,8 @@ namespace GameServer
 
 		public static readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
 		public static readonly List<Peer> Peers = new List<Peer>();
+		// Connections that ended while logged in, by peer id: op 13 of the same client takes the session over.
+		public static readonly Dictionary<int, LostSession> Lost = new Dictionary<int, LostSession>();
 		public static readonly List<Room> Rooms = new List<Room>();
 		public static readonly Random Random = new Random();
 
@@ -41,7 +43,7 @@ namespace GameServer
 
 	// A new account's figures are the stand-in's own fixed defaults: 10000 gold, 100 cash, full refills (6 coins,
 	// 3 DS tickets, 5 IW tickets, 3 multiplayer tickets: the counts at which the client stops its refill timers),
-	// the tutorial marked done for classes 1-3 (0x07) and no daily gift pending.
+	// the tutorial marked done for classes 1-3 (0x07) and no daily gift taken yet.
 	sealed class Account
 	{
 		public string Id;
@@ -59,6 +61,8 @@ namespace GameServer
 		public byte TutorialStep;
 		public byte TutorialClass = 0x07;
 		public byte EventBits;
+		public int GiftDays;		// daily gifts taken
+		public long GiftDay;		// the day (DateTime.Today.Ticks) of the last one
 		public readonly List<Character> Chars = new List<Character>();
 		public readonly List<Item> Items = new List<Item>();
 		public Peer Online;
@@ -102,6 +106,13 @@ namespace GameServer
 		public readonly float[] Abilities = new float[7];	// move speed, attack speed, critical, accuracy, freeze, infection, luck
 		public readonly short[] AvatarProtos = new short[8];
 		public short Satellite;
+	}
+
+	sealed class LostSession
+	{
+		public Account Account;
+		public Character Char;
+		public byte LastSeq;
 	}
 
 	sealed class Item
