@@ -673,6 +673,9 @@ public partial class netPeer : MonoBehaviour, ExitGames.Client.Photon.IPhotonPee
 		_saveID = null;
 		_curPeerID = null;
 		_msgPopupID = -1;
+		// The reloaded lobby waits on the Connect frame: from here a fresh peer is tried every 5 s
+		// while disconnected.
+		_retryConnectAdvTime = 0f;
 		_leaveLoadLobby = false;
 		_sceneLoad_EndGame = false;
 		_sceneLoad_LeaveGameRoom_JoingLobby = 0;
