@@ -4,6 +4,9 @@
 // (op 13).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json;
 
 namespace GameServer
 {
@@ -130,15 +133,18 @@ namespace GameServer
 			{
 				{ 1, (byte)1 },
 				{ 9, account.Gold }, { 10, account.Cash },
-				{ 11, account.Coin }, { 12, 1f }, { 13, account.IntoDS }, { 14, 1f },
-				{ 15, account.IntoIW }, { 16, 1f }, { 25, account.IntoMP }, { 26, 1f },
+				// the rates first: they count in the refills due
+				{ 12, MissionHandlers.Rate(account, 0) }, { 14, MissionHandlers.Rate(account, 1) },
+				{ 16, MissionHandlers.Rate(account, 2) }, { 26, MissionHandlers.Rate(account, 3) },
+				{ 11, account.Coin }, { 13, account.IntoDS }, { 15, account.IntoIW }, { 25, account.IntoMP },
 				{ 17, account.CreationTime }, { 18, account.LastLogout }, { 19, account.ExecCount },
-				{ 20, account.TutorialStep }, { 21, account.EventBits }, { 22, DailyGift(account) }, { 24, account.TutorialClass },
+				{ 20, account.TutorialStep }, { 21, EventBits(account) }, { 22, DailyGift(account) }, { 24, account.TutorialClass },
 				{ 27, 1f }, { 28, 1f }, { 29, 1f }, { 30, 1f }, { 31, 1f },
 				{ 32, 0 }
 			};
-			if (account.Country != null)
-				reply[7] = account.Country;
+			// the country the client found (op 21/22 key 7), else the one of this machine's region: a loopback
+			// connection has no address to look up
+			reply[7] = account.Country ?? RegionInfo.CurrentRegion.TwoLetterISORegionName + " : " + RegionInfo.CurrentRegion.EnglishName;
 			p.Respond(22, reply);
 
 			p.Respond(27, new Dictionary<byte, object> { { 1, (byte)account.Chars.Count } });
@@ -155,12 +161,11 @@ namespace GameServer
 		static byte DailyGift(Account account)
 		{
 			int days = Math.Min(account.GiftDays, 127);
-			return (byte)(account.GiftDay != DateTime.Today.Ticks && GameData.DailyGifts.Count > 0 ? days | 0x80 : days);
+			return (byte)(account.GiftDay != DateTime.Today.Ticks && GameData.List("_protoDailyGift").Any() ? days | 0x80 : days);
 		}
 
-		// op 59: today's gift, the game data's list for the next day (the last one once all are taken): 59
-		// {1:(byte)n}, then the n rewards that their chances give, each a new item (op 30 ok=9); {1:0} when today's
-		// is taken.
+		// op 59: today's gift, the game data's rewards for the next day (the last day's once all are taken): 59
+		// {1:(byte)n}, then the n rewards that their chances give (ok=9); {1:0} when today's is taken.
 		public static string DailyGiftReq(Peer p)
 		{
 			Account account = p.Account;
@@ -169,22 +174,31 @@ namespace GameServer
 				p.Respond(59, new Dictionary<byte, object> { { 1, (byte)0 } });
 				return "daily gift -> 0 (taken today)";
 			}
-			Reward[] rewards = GameData.DailyGifts[Math.Min(account.GiftDays, GameData.DailyGifts.Count - 1)];
-			List<Item> items = new List<Item>();
-			foreach (Reward r in rewards)
+			List<JsonElement> days = GameData.List("_protoDailyGift").ToList();
+			List<JsonElement> rewards = new List<JsonElement>();
+			foreach (JsonElement r in days[Math.Min(account.GiftDays, days.Count - 1)].GetProperty("_itemReward").EnumerateArray())
 			{
-				if (State.Random.NextDouble() >= r.Chance)
-					continue;
-				Item item = ItemHandlers.NewItem(account, p.Char != null ? p.Char.Id : 0, r.ProtoId);
-				item.Count = r.Count;
-				items.Add(item);
+				if (State.Random.NextDouble() < r.GetProperty("_itemPer").GetDouble())
+					rewards.Add(r);
 			}
 			account.GiftDay = DateTime.Today.Ticks;
 			account.GiftDays++;
-			p.Respond(59, new Dictionary<byte, object> { { 1, (byte)items.Count } });
-			foreach (Item item in items)
-				p.Respond(30, ItemHandlers.NewItemReply(account, item, 9));
-			return "daily gift day " + account.GiftDays + " -> " + items.Count + " items";
+			p.Respond(59, new Dictionary<byte, object> { { 1, (byte)rewards.Count } });
+			foreach (JsonElement r in rewards)
+				ItemHandlers.Grant(p, GameData.Int(r, "_itemID"), (short)GameData.Int(r, "_itemNum"), 9);
+			return "daily gift day " + account.GiftDays + " -> " + rewards.Count + " rewards";
+		}
+
+		// Key 21: bit 0 while a sale runs (State.Sales), the two bits of each one that doesn't set as if bought.
+		static byte EventBits(Account account)
+		{
+			int bits = account.EventBits | (State.Sales.Length > 0 ? 1 : 0);
+			for (int e = 1; e <= 3; e++)
+			{
+				if (Array.IndexOf(State.Sales, e) < 0)
+					bits |= 3 << (2 * e - 1);
+			}
+			return (byte)bits;
 		}
 
 		static void Logout(Peer p)
