@@ -25,7 +25,8 @@ public class RoomTests
 				Thread.Sleep(5);
 			}
 			Peer.OpCustom(21, new Dictionary<byte, object> { { 2, "other@example.com" }, { 3, "pass" } }, true);
-			Peer.OpCustom(22, new Dictionary<byte, object> { { 2, "other@example.com" }, { 3, "pass" } }, true);
+			// the login on the game server (key 33), as after the first server's op 4
+			Peer.OpCustom(22, new Dictionary<byte, object> { { 2, "other@example.com" }, { 3, "pass" }, { 33, 0L } }, true);
 		}
 
 		public void Join(string room, bool create, string password)

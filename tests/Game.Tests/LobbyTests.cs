@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using Xunit;
+
+// The lobby's own jobs against the stand-in game server: resume after a time-out, the notice window, the daily
+// gift, deleting a character and the lobby chat.
+public class LobbyTests
+{
+	// netPeer logged in (through the server's op 4 to its game server) with one character.
+	static netPeer LoggedIn(GameServerProcess server)
+	{
+		netPeer net = ServerTests.Connect(server.Port);
+		int error;
+		net._accountID = "tester@example.com";
+		net._accountPW = "pass1234";
+		net.SendCreateAccount("tester@example.com", "pass1234", false, out error);
+		ServerTests.Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
+		net.SendCreateChar("Hero", 1);
+		ServerTests.Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
+		return net;
+	}
+
+	[Fact]
+	public void AfterATimeOutTheClientResumesItsSessionOnTheServerThatOp4Named()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = LoggedIn(server);
+			// The connection is lost and the peer reports the time-out: the client builds a new peer to the
+			// game server and asks for its old session (op 13).
+			netPeer.GetPeer().Disconnect();
+			net.OnStatusChanged(StatusCode.TimeoutDisconnect);
+			// The resume is done when the saved peer id is cleared (op 13 with ok=1).
+			System.Reflection.FieldInfo saved = typeof(netPeer).GetField("_savePeerID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			ServerTests.Until(delegate { return netPeer.GetPeer().PeerState == PeerStateValue.Connected && (int)saved.GetValue(net) == -1; });
+			// The session goes on: the server takes the new connection as logged in.
+			net.SendJoinLobby();
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._inLobby; });
+		}
+	}
+
+	[Fact]
+	public void TheNoticeWindowListsItsBannersAndClosesOnBack()
+	{
+		Stage.Reset();
+		Stage.UIScene();
+		Stage.Prefab<GameObject>("_gProto");
+		Stage.Prefab<GameObject>("_gManagerGame");
+		wwwView_win win = Stage.Prefab<wwwView_win>("win/wwwView_win1");
+		banner_item banner = new banner_item();
+		banner._url = wwwView_slot_item._couponURL;
+		wwwView_win._banner = new List<banner_item> { banner };
+		Stage.Frames(3);
+		Assert.Single(win._slot._listItemBtn);
+
+		win.CloseWin();
+		Stage.Frames(60);
+		Assert.True(win == null);
+	}
+
+	[Fact]
+	public void TheDaysGiftIsGivenOnceADay()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = LoggedIn(server);
+			Assert.Equal(0x80, net._daily_gift);
+			Assert.True(net.SendReqDailyGift());
+			// Day 1 of the game data: proto 20301.
+			ServerTests.Until(delegate { return net._resultRewardItem.Count == 1; });
+			Assert.Equal(20301, net._resultRewardItem[0]._protoID);
+
+			int error;
+			net.SendLogin(true, "tester@example.com", "pass1234", 0, false, out error);
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._charList; });
+			Assert.Equal(1, net._daily_gift);
+			Assert.False(net.SendReqDailyGift());
+		}
+	}
+
+	[Fact]
+	public void ADeletedCharacterIsGoneFromTheNextList()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = LoggedIn(server);
+			net.SendDeleteChar(0);
+			ServerTests.Until(delegate { return net._charNum == 0; });
+
+			int error;
+			net.SendLogin(true, "tester@example.com", "pass1234", 0, false, out error);
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._charList || netPeer._status == ClientStatus._charCreate; });
+			Assert.Empty(net._listCharData);
+		}
+	}
+
+	[Fact]
+	public void ALobbyLineComesBackFromTheServerAndLocalCommandsAndEmptyLinesSendNothing()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = LoggedIn(server);
+			net.SendChooseChar(0);
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._chooseCharSuccess; });
+			net.SendJoinLobby();
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._inLobby; });
+			netPeer._listChat.Clear();
+
+			net.SendChatMessage("hello");
+			ServerTests.Until(delegate { return netPeer._listChat.Exists(delegate (chatData c) { return c._chat.Contains("hello"); }); });
+
+			bool fps = constDef.showFPS;
+			net.SendChatMessage("");
+			Stage.Frames(40);
+			net.SendChatMessage("/fps");
+			Assert.Equal(!fps, constDef.showFPS);
+			constDef.showFPS = fps;
+			Stage.Frames(40);
+			Assert.Single(netPeer._listChat);
+		}
+	}
+}
