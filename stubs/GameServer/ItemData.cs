@@ -58,6 +58,16 @@ namespace GameServer
 			return s_protos.Values;
 		}
 
+		// gProto's fields (the missions, zones and costs are read from them too).
+		public static JsonElement Fields
+		{
+			get
+			{
+				Load();
+				return s_fields;
+			}
+		}
+
 		public static IEnumerable<JsonElement> Array(JsonElement e, string name)
 		{
 			JsonElement list;

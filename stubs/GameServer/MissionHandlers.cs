@@ -2,8 +2,8 @@
 // missions (ops 45, 46), the refill timers (ops 48, 49, 50, 71), the solo game's start, deaths, rebirths and result
 // (ops 51, 53, 56, 54) and the ranks (ops 60, 61, 62).
 //
-// A mission pays its reward from the game's data (GameData); a kill gives no exp and drops nothing, a result brings
-// no reward message. A game's start spends a coin or ticket as the client does, and the counts refill by the
+// A mission pays its reward from the game's data (ItemData.Fields); a kill gives no exp and drops nothing, a result
+// brings no reward message. A game's start spends a coin or ticket as the client does, and the counts refill by the
 // periods passed since.
 using System;
 using System.Collections.Generic;
@@ -40,17 +40,17 @@ namespace GameServer
 		{
 			Character c = p.Char;
 			short id = Param.Short(q, 1);
-			JsonElement? found = GameData.Mission(id);
+			JsonElement? found = Mission(id);
 			if (c == null || found == null || id > 64 * c.MissionField.Length)
 				return "mission " + id + ": no such mission";
 			JsonElement m = found.Value;
-			int proto = GameData.Int(m, "_protoID");
+			int proto = ItemData.Int(m, "_protoID");
 			long bit = 1L << ((id - 1) & 63);
 			if ((c.MissionField[(id - 1) >> 6] & bit) != 0 && (proto < 1000 || proto >= 2000))
 				return "mission " + id + " refused: claimed before";
 			int slot = Array.IndexOf(c.MissionId, id);
-			bool done = GameData.Str(m, "_missionType") == "levelUp" ? c.Level >= GameData.Int(m, "_requireValue1", 1)
-				: slot >= 0 && c.MissionValue[slot] >= GameData.Int(m, "_requireValue2", 1);
+			bool done = ItemData.Str(m, "_missionType") == "levelUp" ? c.Level >= ItemData.Int(m, "_requireValue1", 1)
+				: slot >= 0 && c.MissionValue[slot] >= ItemData.Int(m, "_requireValue2", 1);
 			if (!done)
 				return "mission " + id + " refused: not finished";
 			c.MissionField[(id - 1) >> 6] |= bit;
@@ -59,10 +59,10 @@ namespace GameServer
 				c.MissionId[slot] = 0;
 				c.MissionValue[slot] = 0;
 			}
-			int reward = GameData.Int(m, "_rewardClass" + c.Class);
+			int reward = ItemData.Int(m, "_rewardClass" + c.Class);
 			if (reward == 0)
-				reward = GameData.Int(m, "_rewardClass1");
-			string type = GameData.Str(m, "_rewardType", "none");
+				reward = ItemData.Int(m, "_rewardClass1");
+			string type = ItemData.Str(m, "_rewardType", "none");
 			Pay(p, type, reward);
 			p.Respond(46, new Dictionary<byte, object> { { 1, id }, { 2, reward } });
 			if (type == "item")
@@ -90,14 +90,49 @@ namespace GameServer
 		public static void GiveEventMissions(Character c)
 		{
 			int slot = 0;
-			for (int id = 1; GameData.Mission(id) != null && slot < Character.MissionSlots; id++)
+			for (int id = 1; Mission(id) != null && slot < Character.MissionSlots; id++)
 			{
-				JsonElement m = GameData.Mission(id).Value;
-				if (GameData.Str(m, "_missionType") != "Event")
+				JsonElement m = Mission(id).Value;
+				if (ItemData.Str(m, "_missionType") != "Event")
 					continue;
 				c.MissionId[slot] = (short)id;
-				c.MissionValue[slot++] = GameData.Int(m, "_requireValue2", 1);
+				c.MissionValue[slot++] = ItemData.Int(m, "_requireValue2", 1);
 			}
+		}
+
+		// The mission of the client's sequential id (gProto.Awake: by _protoID, those of type none skipped).
+		static JsonElement? Mission(int id)
+		{
+			List<JsonElement> missions = new List<JsonElement>();
+			foreach (JsonElement m in ItemData.Array(ItemData.Fields, "_protoMission"))
+			{
+				if (ItemData.Str(m, "_missionType", "none") != "none")
+					missions.Add(m);
+			}
+			missions.Sort((a, b) => ItemData.Int(a, "_protoID").CompareTo(ItemData.Int(b, "_protoID")));
+			return id >= 1 && id <= missions.Count ? missions[id - 1] : (JsonElement?)null;
+		}
+
+		// The zone that holds the level protoId (gProto.GetProtoZone), and that level.
+		static bool ZoneLevel(int protoId, out JsonElement zone, out JsonElement level)
+		{
+			foreach (string list in new[] { "_protoZone", "_protoZoneDS", "_protoZoneIW" })
+			{
+				foreach (JsonElement z in ItemData.Array(ItemData.Fields, list))
+				{
+					foreach (JsonElement l in ItemData.Array(z, "_level"))
+					{
+						if (ItemData.Int(l, "_protoID") == protoId)
+						{
+							zone = z;
+							level = l;
+							return true;
+						}
+					}
+				}
+			}
+			zone = level = default(JsonElement);
+			return false;
 		}
 
 		// The refills, by index 0 coins, 1 DS, 2 IW, 3 multiplayer tickets: the count at which each stops and the
@@ -149,11 +184,11 @@ namespace GameServer
 			else
 			{
 				if (n == 0 && r == 1)
-					a.Cash = Math.Max(0, a.Cash - GameData.Int("_DSNeedCash"));
+					a.Cash = Math.Max(0, a.Cash - ItemData.Int(ItemData.Fields, "_DSNeedCash"));
 				else if (n == 0 && r == 2)
-					a.Cash = Math.Max(0, a.Cash - GameData.Int("_IWNeedCash"));
+					a.Cash = Math.Max(0, a.Cash - ItemData.Int(ItemData.Fields, "_IWNeedCash"));
 				else if (n == 0 && r == 3)
-					Spend(a, 0, GameData.Int("_MPNeedCoin"));
+					Spend(a, 0, ItemData.Int(ItemData.Fields, "_MPNeedCoin"));
 				n = 0;
 			}
 			if (full && n < s_cap[r])
@@ -175,11 +210,11 @@ namespace GameServer
 		public static void SpendOnStart(Account a, int protoId, bool solo)
 		{
 			JsonElement zone, level;
-			if (!GameData.ZoneLevel(protoId, out zone, out level))
+			if (!ZoneLevel(protoId, out zone, out level))
 				return;
-			string zoneType = GameData.Str(zone, "_zoneType");
-			string playType = GameData.Str(zone, "_playType");
-			int need = GameData.Int(level, "_needCoin");
+			string zoneType = ItemData.Str(zone, "_zoneType");
+			string playType = ItemData.Str(zone, "_playType");
+			int need = ItemData.Int(level, "_needCoin");
 			if (solo && zoneType == "DS")
 				Spend(a, 1, 1);
 			else if (solo && zoneType == "IW")
