@@ -222,19 +222,26 @@ namespace Player
 			return null;
 		}
 
-		// The active component of that class (or a subclass) on an object of that name: the last one shown, or
-		// the first when none is.
+		// The active component of that class (or a subclass) on an object of that name: the last one shown and
+		// enabled (of rows alike, the one that takes a tap), else the last one shown, or the first when none is.
 		static Component FindButton(string className, string name)
 		{
 			Type type = Type.GetType(className + ", Assembly-CSharp");
 			if (type == null)
 				return null;
 			Component found = null;
+			int foundRank = -1;
 			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(type))
 			{
 				Component c = (Component)o;
-				if (c.gameObject.name == name && (found == null || (bool)type.GetMethod("IsShow").Invoke(c, null)))
+				if (c.gameObject.name != name)
+					continue;
+				int rank = (bool)type.GetMethod("IsShow").Invoke(c, null) ? ((bool)Get(c, "_Enable") ? 2 : 1) : 0;
+				if (found == null || (rank > 0 && rank >= foundRank))
+				{
 					found = c;
+					foundRank = rank;
+				}
 			}
 			return found;
 		}

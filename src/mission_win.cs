@@ -261,6 +261,17 @@ public class mission_win : WinBaseGUI
 
 		if (_deferredDrawCount > 0) return;
 
+		// The popup of a mission's reward was closed (missionData.RewardOk): the lists are made again, so
+		// the mission moves to the complete tab.
+		if (missionData._rewardUICorrect)
+		{
+			missionData._rewardUICorrect = false;
+			gProto._this.DeleteMissionListAll();
+			missionData.ReloadAll(netPeer._this.GetCurCharData(), netPeer._this._listMissionData);
+			for (int i = 0, iMax = netPeer._this._listMissionData.Count; i < iMax; i++)
+				gProto._this.AddMissionList(netPeer._this._listMissionData[i], i == iMax - 1 ? 1 : 0);
+		}
+
 		if (_firstUpdate == false)
 		{
 			_firstUpdate = true;

@@ -9,11 +9,12 @@ namespace GameServer
 {
 	static class AccountHandlers
 	{
-		// The version push (op 2): major "0" never asks for an update, whatever the client's version or locale.
+		// The version push (op 2): major "0" never asks for an update, whatever the client's version or locale; the
+		// store page (4, the update page, and the review page where 5 is empty) is the stand-in's own placeholder.
 		public static void Connected(Peer p)
 		{
 			State.Peers.Add(p);
-			p.Respond(2, new Dictionary<byte, object> { { 1, "0" }, { 4, "" }, { 5, "" } });
+			p.Respond(2, new Dictionary<byte, object> { { 1, "0" }, { 4, "http://store.example/app" }, { 5, "" } });
 		}
 
 		public static void Disconnected(Peer p)
