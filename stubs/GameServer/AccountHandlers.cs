@@ -12,12 +12,13 @@ namespace GameServer
 {
 	static class AccountHandlers
 	{
-		// The version push (op 2): version 1.0, minor 0 (the client's own, Assets/Resources/_gNet.json), no
-		// forced minor update, no store or review page.
+		// The version push (op 2): version 1.0, minor 0 (the client's own, Assets/Resources/_gNet.json), no forced
+		// minor update; the store page (4, the update page, and the review page where 5 is empty) is the stand-in's
+		// own placeholder.
 		public static void Connected(Peer p)
 		{
 			State.Peers.Add(p);
-			p.Respond(2, new Dictionary<byte, object> { { 1, "1.0" }, { 4, "" }, { 5, "" }, { 10, "0" }, { 11, (byte)0 } });
+			p.Respond(2, new Dictionary<byte, object> { { 1, "1.0" }, { 4, "http://store.example/app" }, { 5, "" }, { 10, "0" }, { 11, (byte)0 } });
 		}
 
 		// A logged-in connection that ends is kept for op 13.
