@@ -162,7 +162,7 @@ namespace GameServer
 		static byte DailyGift(Account account)
 		{
 			int days = Math.Min(account.GiftDays, 127);
-			return (byte)(account.GiftDay != DateTime.Today.Ticks && GameData.List("_protoDailyGift").Any() ? days | 0x80 : days);
+			return (byte)(account.GiftDay != DateTime.Today.Ticks && ItemData.Array(ItemData.Fields, "_protoDailyGift").Any() ? days | 0x80 : days);
 		}
 
 		// op 59: today's gift, the game data's rewards for the next day (the last day's once all are taken): 59
@@ -175,7 +175,7 @@ namespace GameServer
 				p.Respond(59, new Dictionary<byte, object> { { 1, (byte)0 } });
 				return "daily gift -> 0 (taken today)";
 			}
-			List<JsonElement> days = GameData.List("_protoDailyGift").ToList();
+			List<JsonElement> days = ItemData.Array(ItemData.Fields, "_protoDailyGift").ToList();
 			List<JsonElement> rewards = new List<JsonElement>();
 			foreach (JsonElement r in days[Math.Min(account.GiftDays, days.Count - 1)].GetProperty("_itemReward").EnumerateArray())
 			{
@@ -186,7 +186,7 @@ namespace GameServer
 			account.GiftDays++;
 			p.Respond(59, new Dictionary<byte, object> { { 1, (byte)rewards.Count } });
 			foreach (JsonElement r in rewards)
-				ItemHandlers.Grant(p, GameData.Int(r, "_itemID"), (short)GameData.Int(r, "_itemNum"), 9);
+				ItemHandlers.Grant(p, ItemData.Int(r, "_itemID"), (short)ItemData.Int(r, "_itemNum"), 9);
 			return "daily gift day " + account.GiftDays + " -> " + rewards.Count + " rewards";
 		}
 
