@@ -164,9 +164,9 @@ public class RoomTests
 			netPeer net = InOthersRoom(server, "");
 			Assert.False(net.IsMasterClientPlayer());
 
+			// (the ready state sent on joining, false, may come first)
 			net.SendGameReady(true, 0);
-			Until(delegate { return s_other.Last(9) != null; });
-			Assert.True((bool)((Hashtable)s_other.Last(9)[245])[(byte)1]);
+			Until(delegate { return s_other.Last(9) != null && (bool)((Hashtable)s_other.Last(9)[245])[(byte)1]; });
 
 			// The host's start (event 11) carries no seed; the server gives every member the same one.
 			s_other.Raise(11, new Hashtable());
