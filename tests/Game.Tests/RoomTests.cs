@@ -25,7 +25,8 @@ public class RoomTests
 				Thread.Sleep(5);
 			}
 			Peer.OpCustom(21, new Dictionary<byte, object> { { 2, "other@example.com" }, { 3, "pass" } }, true);
-			Peer.OpCustom(22, new Dictionary<byte, object> { { 2, "other@example.com" }, { 3, "pass" } }, true);
+			// the login on the game server (key 33), as after the first server's op 4
+			Peer.OpCustom(22, new Dictionary<byte, object> { { 2, "other@example.com" }, { 3, "pass" }, { 33, 0L } }, true);
 		}
 
 		public void Join(string room, bool create, string password)
@@ -163,9 +164,9 @@ public class RoomTests
 			netPeer net = InOthersRoom(server, "");
 			Assert.False(net.IsMasterClientPlayer());
 
+			// (the ready state sent on joining, false, may come first)
 			net.SendGameReady(true, 0);
-			Until(delegate { return s_other.Last(9) != null; });
-			Assert.True((bool)((Hashtable)s_other.Last(9)[245])[(byte)1]);
+			Until(delegate { return s_other.Last(9) != null && (bool)((Hashtable)s_other.Last(9)[245])[(byte)1]; });
 
 			// The host's start (event 11) carries no seed; the server gives every member the same one.
 			s_other.Raise(11, new Hashtable());
