@@ -14,8 +14,10 @@
 //   key NAME        presses a KeyCode for one frame and releases it the next (Escape is the Back key)
 //   dump            prints each active object's path and components; a button (BtnBase) is marked (shown) when it is
 //                   initialised (_init) and its IsShow() is true, as the GUI draws and presses it, else (hidden): the
-//                   lobby's buttons are all active, the frame on screen shows its own. Under a shown script, the
-//                   texts its OnGUI drew in the last frame (GUI.TextsDrawnBy: labels and the texts of the textures drawn)
+//                   lobby's buttons are all active, the frame on screen shows its own. Under a shown script, a line
+//                   text "..." for each text it shows: those of the textures it holds that the last frame drew on the
+//                   screen (its TextEffectEle* renders, its caption), then those its OnGUI drew (labels, text
+//                   fields) that no shown script holds
 // A press is a touch (the game reads touches) and, as on a phone, the mouse that Unity makes of it (the GUI
 // reads that). A line that names nothing prints an error and the script goes on.
 using System;
