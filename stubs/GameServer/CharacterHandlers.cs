@@ -12,6 +12,8 @@ namespace GameServer
 	{
 		// The items a new character of class 1, 2, 3 gets (op 30 ok=2): the items of the game's data marked _provide,
 		// of its class or of every class (class 0).
+		static readonly string[] s_avatarTypes = { "avatarHed", "avatarHar", "avatarCot", "avatarPan", "avatarFot", "avatarGlv", "avatarRing", "avatarWep" };
+
 		static List<short> Starter(byte classId)
 		{
 			List<short> starter = new List<short>();
@@ -62,6 +64,11 @@ namespace GameServer
 			foreach (short protoId in starter)
 			{
 				Item item = ItemHandlers.NewItem(p.Account, c.Id, protoId);
+				// The client wears a new character's avatar items (netPeer.EquipItem with createChar): so does its
+				// row here (op 43's slots: head, hair, coat, pants, foot, glove, ring, weapon).
+				int slot = Array.IndexOf(s_avatarTypes, ItemData.Str(ItemData.Proto(protoId).Value, "_itemType"));
+				if (slot >= 0)
+					c.Avatar[slot] = item.Id;
 				p.Respond(30, ItemHandlers.NewItemReply(p.Account, item, 2));
 			}
 			return "create character '" + name + "' class " + classId + " -> id " + c.Id + ", " + starter.Count + " items";

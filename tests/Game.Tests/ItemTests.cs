@@ -30,12 +30,15 @@ public class ItemTests
 		using (GameServerProcess server = new GameServerProcess())
 		{
 			netPeer net = Start(server);
+			// The new character wears its starter weapon; the weapon slot is emptied, the ring slot takes it.
 			long weapon = Find(net, 10101)._itemID;
-			net.SendAvatarEquip(7, weapon);
+			net.SendAvatarEquip(7, 0);
+			net.SendAvatarEquip(6, weapon);
 			int error;
 			net.SendLogin(false, "tester@example.com", "pass1234", 0, false, out error);
 			ServerTests.Until(delegate { return netPeer._status == ClientStatus._charList; });
-			Assert.Equal(weapon, net._listCharData[0]._avatar_equip[7]);
+			Assert.Equal(0L, net._listCharData[0]._avatar_equip[7]);
+			Assert.Equal(weapon, net._listCharData[0]._avatar_equip[6]);
 		}
 	}
 
@@ -66,13 +69,13 @@ public class ItemTests
 		using (GameServerProcess server = new GameServerProcess())
 		{
 			netPeer net = Start(server);
-			long weapon = Find(net, 10101)._itemID;
-			net.SendAvatarEquip(7, weapon);
-			net.SendDeleteItem(weapon);
-			// 11101 sells for 30, times the sell table's 0.1 at strengthen 0.
-			net.SendDeleteItem(Find(net, 11101)._itemID);
-			ServerTests.Until(delegate { return Find(net, 11101) == null; });
-			Assert.Equal(10003L, net._gold);
+			// The starter weapon is worn; 11102 is bought (300 gold) and sells for 30 times the sell table's 0.1.
+			net.SendDeleteItem(Find(net, 10101)._itemID);
+			net.SendCreateItem(11102);
+			ServerTests.Until(delegate { return Find(net, 11102) != null; });
+			net.SendDeleteItem(Find(net, 11102)._itemID);
+			ServerTests.Until(delegate { return Find(net, 11102) == null; });
+			Assert.Equal(9703L, net._gold);
 			Assert.NotNull(Find(net, 10101));
 		}
 	}
@@ -84,7 +87,9 @@ public class ItemTests
 		{
 			netPeer net = Start(server);
 			itemData material = Find(net, 20101);
-			net.SendDisasmItem(Find(net, 11101)._itemID, 0, 0, 0, 0);
+			net.SendCreateItem(11102);
+			ServerTests.Until(delegate { return Find(net, 11102) != null; });
+			net.SendDisasmItem(Find(net, 11102)._itemID, 0, 0, 0, 0);
 			ServerTests.Until(delegate { return material._count == 2; });
 		}
 	}
