@@ -150,7 +150,7 @@ namespace GameServer
 				peer.LastSeq = Param.ToByte(seq);
 			try
 			{
-				if (peer.Account == null && code != 13 && code != 21 && code != 22)
+				if (peer.Account == null && code != 3 && code != 13 && code != 21 && code != 22)
 					summary = "not logged in: ignored";
 				else
 					summary = Handle(peer, code, q);
@@ -169,6 +169,7 @@ namespace GameServer
 		{
 			switch (code)
 			{
+				case 3: return "heartbeat";
 				case 13: return AccountHandlers.Reconnect(peer, q);
 				case 21: return AccountHandlers.CreateAccount(peer, q);
 				case 22: return AccountHandlers.Login(peer, q);
