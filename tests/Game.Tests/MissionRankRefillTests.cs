@@ -1,6 +1,6 @@
 using Xunit;
 
-// Missions, ranks and refills through netPeer against the stand-in game server, with a chosen character.
+// Missions, ranks, the sales and refills through netPeer against the stand-in game server, with a chosen character.
 public class MissionRankRefillTests
 {
 	static netPeer Hero(int port)
@@ -50,6 +50,21 @@ public class MissionRankRefillTests
 			Assert.Equal(1, net._myRank1);
 			Assert.Single(net._listRank1Data);
 			Assert.Equal("Hero", net._listRank1Data[0]._charName);
+		}
+	}
+
+	[Fact]
+	public void ARunningSaleOpensItsEventWindow()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Hero(server.Port);
+			// The login's key 21: the sales of the stand-in run; a level 1 character has the first.
+			Assert.True(net.IsShopEvent(1));
+			UIManagerGame._this.CreateWin_Event(null);
+			Stage.Frames(3);
+			Assert.True(UIManagerGame._this._winEvent1);
+			Assert.NotNull(UIManagerGame._this._winEvent1.GetComponentInChildren<btn_event_buy>());
 		}
 	}
 
