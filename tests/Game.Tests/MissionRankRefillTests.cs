@@ -71,8 +71,8 @@ public class MissionRankRefillTests
 	[Fact]
 	public void ACoinSpentAtAGameStartComesBackAfterItsPeriod()
 	{
-		// A minute of 50 ms: the coin's 10 minutes are 500 ms.
-		using (GameServerProcess server = new GameServerProcess(0, "--refill-minute-ms 50"))
+		// A minute of 200 ms: the coin's 10 minutes are 2 s.
+		using (GameServerProcess server = new GameServerProcess(0, "--refill-minute-ms 200"))
 		{
 			netPeer net = Hero(server.Port);
 			Assert.Equal(6, net._coin);
@@ -85,7 +85,7 @@ public class MissionRankRefillTests
 			// (the answer unchanged, it asks again 2 s later)
 			ServerTests.Until(delegate { return netPeer._curCoinTime > now + 1000; });
 			Assert.Equal(5, net._coin);
-			System.Threading.Thread.Sleep(550);
+			System.Threading.Thread.Sleep(2100);
 			netPeer._curCoinTime = netPeer._sysTickCount;
 			ServerTests.Until(delegate { return net._coin == 6; });
 		}
