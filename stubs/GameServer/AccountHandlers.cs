@@ -155,7 +155,8 @@ namespace GameServer
 			p.Respond(37, new Dictionary<byte, object> { { 8, (byte)count } });
 			for (int i = 0; i < count; i++)
 				p.Respond(38, ItemHandlers.Row(account.Items[i]));
-			return "login '" + id + "' -> 1, " + account.Chars.Count + " characters, " + count + " items";
+			return "login '" + id + "' -> 1, " + account.Chars.Count + " characters, " + count + " items; coins " + account.Coin
+				+ " (rate " + reply[12] + ")";
 		}
 
 		// Login key 22: the days of gifts taken (low 7 bits), and 0x80 while today's is not taken.

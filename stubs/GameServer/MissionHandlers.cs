@@ -242,7 +242,9 @@ namespace GameServer
 			p.GameKey = State.NextGameKey++;
 			p.GameStartMs = State.NowMs;
 			p.Respond(51, new Dictionary<byte, object> { { 100, p.GameKey } });
-			return "solo game zone " + Param.Short(q, 1) + " -> key " + p.GameKey;
+			Account a = p.Account;
+			return "solo game zone " + Param.Short(q, 1) + " -> key " + p.GameKey + "; coins " + a.Coin + ", DS " + a.IntoDS + ", IW "
+				+ a.IntoIW;
 		}
 
 		// op 53 {4:charId, 13-15:pos, 26:killer, ...}: those echoed, with 32:(short)0 exp and no drop.
