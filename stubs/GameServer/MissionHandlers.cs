@@ -1,9 +1,9 @@
 // Stand-in game server (a plain stand-in for the online game server, which can't be had): MissionHandlers,
-// missions (ops 45, 46), the refill timers (ops 48, 49, 50, 71), the solo game's start, deaths, rebirths and result
-// (ops 51, 53, 56, 54) and the ranks (ops 60, 61, 62).
+// missions (ops 45, 46), the refill timers (ops 48, 49, 50, 71), the solo game's start, deaths, pick-ups, rebirths,
+// result and cards (ops 51, 53, 55, 56, 54, 42) and the ranks (ops 60, 61, 62).
 //
-// A mission pays its reward from the game's data (GameData); a kill gives no exp and drops nothing, a result brings
-// no reward message. A game's start spends a coin or ticket as the client does, and the counts refill by the
+// A mission pays its reward from the game's data (GameData), and so do a kill (its exp and drop), a pick-up, the result
+// and its cards (op 42), and a rebirth costs the cash the data asks. A game's start spends a coin or ticket as the client does, and the counts refill by the
 // periods passed since.
 using System;
 using System.Collections.Generic;
@@ -204,29 +204,145 @@ namespace GameServer
 		public static string GameStart(Peer p, Dictionary<byte, object> q)
 		{
 			SpendOnStart(p.Account, Param.Short(q, 1), true);
+			p.GameZone = Param.Short(q, 1);
+			p.Drops.Clear();
 			p.GameKey = State.NextGameKey++;
 			p.GameStartMs = State.NowMs;
 			p.Respond(51, new Dictionary<byte, object> { { 100, p.GameKey } });
 			return "solo game zone " + Param.Short(q, 1) + " -> key " + p.GameKey;
 		}
 
-		// op 53 {4:charId, 13-15:pos, 26:killer, ...}: those echoed, with 32:(short)0 exp and no drop.
+		// op 53 {3:mob proto, 4:charId, 13-15:pos, 26:killer, [36:reward table]}: those echoed with 32:(short)exp (the
+		// exp table's _baseExp at the zone's base level times the mob's _expWeight; none for a player), 24:(byte)1 when
+		// the character reaches its next level, and a drop drawn from the table in 36 (_rItemArray): 36:(short)table,
+		// 37:(int)(index << 24 | drop id << 16), kept for its pick-up (op 55).
 		public static string CharDeath(Peer p, Dictionary<byte, object> q)
 		{
-			p.Respond(53, new Dictionary<byte, object>
+			Dictionary<byte, object> r = new Dictionary<byte, object>
 			{
 				{ 4, Param.Short(q, 4) }, { 13, Param.Short(q, 13) }, { 14, Param.Short(q, 14) }, { 15, Param.Short(q, 15) },
-				{ 26, Param.Short(q, 26) }, { 32, (short)0 }
-			});
-			return "solo death of " + Param.Short(q, 4) + " -> no exp, no drop";
+				{ 26, Param.Short(q, 26) }
+			};
+			JsonElement? mob = Find("_protoMob", Param.Short(q, 3));
+			int exp = 0;
+			if (mob != null && GameData.Str(mob.Value, "_objType", "_mob") != "_player" && Param.Short(q, 26) < 10000)
+			{
+				JsonElement zone, level;
+				int baseLevel = GameData.ZoneLevel(p.GameZone, out zone, out level) ? GameData.Int(level, "_baseLevel", 1) : 1;
+				JsonElement? row = At("_protoExp", baseLevel - 1);
+				exp = row == null ? 0 : (int)Math.Round(GameData.Int(row.Value, "_baseExp") * Num(mob.Value, "_expWeight", 1));
+			}
+			r[32] = (short)exp;
+			if (GainExp(p.Char, exp))
+				r[24] = (byte)1;
+			string drop = "no drop";
+			short table = Param.Short(q, 36);
+			int index;
+			short count;
+			int proto = Draw(table, out index, out count);
+			if (proto != 0)
+			{
+				byte id = ++p.LastDrop == 0 ? ++p.LastDrop : p.LastDrop;
+				p.Drops[id] = new KeyValuePair<int, short>(proto, count);
+				r[36] = table;
+				r[37] = index << 24 | id << 16;
+				drop = "drop " + id + ": " + count + " x " + proto;
+			}
+			p.Respond(53, r);
+			return "solo death of " + Param.Short(q, 4) + " -> " + exp + " exp, " + drop;
 		}
 
-		// op 54 {100:gameKey}: {1:(short)play time in s, 2:(byte)0 rewards}.
+		// Adds exp to the character; true when it reaches the next level of the exp table (its _needExp summed up to
+		// the level, as gProto sums them), which it then takes.
+		static bool GainExp(Character c, int exp)
+		{
+			if (c == null || exp <= 0)
+				return false;
+			c.Exp += exp;
+			int total = 0;
+			for (int i = 0; i < c.Level; i++)
+			{
+				JsonElement? row = At("_protoExp", i);
+				if (row == null)
+					return false;
+				total += GameData.Int(row.Value, "_needExp");
+			}
+			if (c.Exp < total || c.Level >= GameData.Int("_maxLevel"))
+				return false;
+			c.Level++;
+			return true;
+		}
+
+		// op 55 {12:(byte)drop id}: a drop of this game picked up: gold (_rewardType gold) as 40 {24:(long)gold,
+		// 27:(int)amount}, an item as 30/33 with ok=4; nothing for an unknown id.
+		public static string PickUp(Peer p, Dictionary<byte, object> q)
+		{
+			byte id = Param.Byte(q, 12);
+			KeyValuePair<int, short> drop;
+			if (!p.Drops.TryGetValue(id, out drop))
+				return "pick-up " + id + ": no such drop";
+			p.Drops.Remove(id);
+			return "pick-up " + id + ": " + Give(p, drop.Key, drop.Value, 40, 4);
+		}
+
+		// Gold goes to the account as op goldCode {24, 27}; an item through ItemHandlers.Grant with ok.
+		static string Give(Peer p, int proto, short count, byte goldCode, byte ok)
+		{
+			JsonElement? item = ItemData.Proto(proto);
+			if (item != null && ItemData.Str(item.Value, "_rewardType") == "gold")
+			{
+				p.Account.Gold += count;
+				p.Respond(goldCode, new Dictionary<byte, object> { { 24, p.Account.Gold }, { 27, (int)count } });
+				return count + " gold";
+			}
+			ItemHandlers.Grant(p, proto, count, ok);
+			return count + " x item " + proto;
+		}
+
+		// op 54 {100:gameKey}: {1:(short)play time in s, 2:(byte)rewards, 3:(byte)0}, then the rewards: one draw of the
+		// level's _rewardItemAdd table (gold as op 41, an item as 30/33 ok=9); then op 42 with three cards of that
+		// table {34-36:(long)(count << 32 | table << 16 | index)} for the picks of op 42.
 		public static string GameResult(Peer p, Dictionary<byte, object> q)
 		{
 			short seconds = PlaySeconds(p.GameStartMs);
-			p.Respond(54, Result(seconds));
-			return "solo game result -> " + seconds + " s, no reward";
+			JsonElement zone, level;
+			short table = GameData.ZoneLevel(p.GameZone, out zone, out level) ? (short)GameData.Int(level, "_rewardItemAdd") : (short)0;
+			int index;
+			short count;
+			int proto = Draw(table, out index, out count);
+			Dictionary<byte, object> r = Result(seconds);
+			r[2] = (byte)(proto != 0 ? 1 : 0);
+			r[3] = (byte)0;
+			p.Respond(54, r);
+			string reward = proto != 0 ? Give(p, proto, count, 41, 9) : "no reward";
+			p.Dice.Clear();
+			Dictionary<byte, object> dice = new Dictionary<byte, object>();
+			for (int i = 0; i < 3 && table != 0; i++)
+			{
+				proto = Draw(table, out index, out count);
+				if (proto == 0)
+					break;
+				p.Dice.Add(new KeyValuePair<int, short>(proto, count));
+				dice[(byte)(34 + i)] = (long)count << 32 | (long)table << 16 | (long)index;
+			}
+			if (dice.Count > 0)
+				p.Respond(42, dice);
+			return "solo game result -> " + seconds + " s, " + reward + ", " + dice.Count + " cards";
+		}
+
+		// op 42 {33:(byte)picks before}: one of the dealt cards, at random; the second pick costs _rewardNeedCash2
+		// cash, later ones _rewardNeedCash3. Nothing when no card is left or the cash is short.
+		public static string PickCard(Peer p, Dictionary<byte, object> q)
+		{
+			int before = Param.Byte(q, 33);
+			int cash = before == 0 ? 0 : GameData.Int(before == 1 ? "_rewardNeedCash2" : "_rewardNeedCash3");
+			if (p.Dice.Count == 0 || p.Account.Cash < cash)
+				return "card pick " + before + ": refused";
+			p.Account.Cash -= cash;
+			int n = State.Random.Next(p.Dice.Count);
+			KeyValuePair<int, short> card = p.Dice[n];
+			p.Dice.RemoveAt(n);
+			return "card pick " + before + " (" + cash + " cash): " + Give(p, card.Key, card.Value, 41, 5);
 		}
 
 		public static short PlaySeconds(int startMs)
@@ -239,15 +355,91 @@ namespace GameServer
 			return new Dictionary<byte, object> { { 1, seconds }, { 2, (byte)0 } };
 		}
 
-		// op 56 {4, 11, 13, 14, 15:short, 31:byte}: echoed.
+		// op 56 {4, 11, 13, 14, 15:short, 31:byte continues used}: echoed, for the cash the rebirth window asks
+		// (UIManagerGame.CreateWin_GameRebirth: _DSContinueCash, _IWContinueCash, else the _continueNeedCash row of
+		// the zone's level by the continues used); 100 is the free rebirth of a cleared game. Nothing when the cash
+		// is short.
 		public static string CharRebirth(Peer p, Dictionary<byte, object> q)
 		{
+			int used = Param.Byte(q, 31);
+			int cash = 0;
+			JsonElement zone, level;
+			if (used < 100 && GameData.ZoneLevel(p.GameZone, out zone, out level))
+			{
+				string type = GameData.Str(zone, "_zoneType");
+				List<JsonElement> rows = new List<JsonElement>(GameData.List("_continueNeedCash"));
+				int row = Math.Min(GameData.Int(level, "_baseLevel", 1) / 10, rows.Count - 1);
+				if (type == "DS" || type == "IW")
+					cash = GameData.Int(type == "DS" ? "_DSContinueCash" : "_IWContinueCash");
+				else if (row >= 0)
+					cash = GameData.Int(rows[row], used == 0 ? "_1" : used == 1 ? "_2" : "_3");
+			}
+			if (p.Account.Cash < cash)
+				return "solo rebirth of " + Param.Short(q, 4) + ": " + cash + " cash asked, " + p.Account.Cash + " held";
+			p.Account.Cash -= cash;
 			p.Respond(56, new Dictionary<byte, object>
 			{
 				{ 4, Param.Short(q, 4) }, { 11, Param.Short(q, 11) }, { 13, Param.Short(q, 13) }, { 14, Param.Short(q, 14) },
-				{ 15, Param.Short(q, 15) }, { 31, Param.Byte(q, 31) }
+				{ 15, Param.Short(q, 15) }, { 31, (byte)used }
 			});
-			return "solo rebirth of " + Param.Short(q, 4);
+			return "solo rebirth of " + Param.Short(q, 4) + " for " + cash + " cash";
+		}
+
+		// The entry of a gProto list with that _protoID, or the n-th entry.
+		static JsonElement? Find(string list, int protoId)
+		{
+			foreach (JsonElement e in GameData.List(list))
+			{
+				if (GameData.Int(e, "_protoID") == protoId)
+					return e;
+			}
+			return null;
+		}
+
+		static JsonElement? At(string list, int n)
+		{
+			foreach (JsonElement e in GameData.List(list))
+			{
+				if (n-- == 0)
+					return e;
+			}
+			return null;
+		}
+
+		static double Num(JsonElement e, string name, double def)
+		{
+			JsonElement v;
+			return e.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number ? v.GetDouble() : def;
+		}
+
+		// One draw of the _rItemArray table of that type, by each entry's _itemPer: its proto id, index and count;
+		// 0 when there is no such table.
+		static int Draw(int type, out int index, out short count)
+		{
+			index = 0;
+			count = 0;
+			if (type == 0)
+				return 0;
+			foreach (JsonElement table in GameData.List("_rItemArray"))
+			{
+				if (GameData.Int(table, "_type") != type)
+					continue;
+				List<JsonElement> items = new List<JsonElement>(ItemData.Array(table, "_item"));
+				double pick = 0;
+				foreach (JsonElement item in items)
+					pick += Num(item, "_itemPer", 0);
+				pick *= State.Random.NextDouble();
+				for (index = 0; index < items.Count; index++)
+				{
+					pick -= Num(items[index], "_itemPer", 0);
+					if (pick < 0 || index == items.Count - 1)
+					{
+						count = (short)GameData.Int(items[index], "_itemNum", 1);
+						return GameData.Int(items[index], "_itemID");
+					}
+				}
+			}
+			return 0;
 		}
 
 		// op 60: {1:(short)rank 1, 2:(short)rank 2} of the chosen character (0 = none).

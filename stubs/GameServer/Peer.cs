@@ -24,6 +24,10 @@ namespace GameServer
 		public Hashtable Props;
 		public int GameKey;
 		public int GameStartMs;
+		public short GameZone;												// the solo game's zone level (op 51)
+		public byte LastDrop;
+		public readonly Dictionary<byte, KeyValuePair<int, short>> Drops = new Dictionary<byte, KeyValuePair<int, short>>();	// drop id -> proto, count
+		public readonly List<KeyValuePair<int, short>> Dice = new List<KeyValuePair<int, short>>();	// the result's cards
 
 		readonly TcpClient m_client;
 		readonly NetworkStream m_stream;

@@ -193,6 +193,8 @@ namespace GameServer
 				case 52: return "solo game end";
 				case 53: return MissionHandlers.CharDeath(peer, q);
 				case 54: return MissionHandlers.GameResult(peer, q);
+				case 55: return MissionHandlers.PickUp(peer, q);
+				case 42: return MissionHandlers.PickCard(peer, q);
 				case 56: return MissionHandlers.CharRebirth(peer, q);
 				case 60: return MissionHandlers.MyRank(peer);
 				case 61:

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine: UnityEngine.Physics (ray and overlap tests against the shapes of the enabled colliders of the active
-// scene objects; the fixed step moves each non-kinematic body by the velocity the scripts set, and a body that moves down
+// scene objects; the fixed step moves each non-kinematic body by the velocity the scripts set, less its drag, and a body that moves down
 // stops on the first collider without a body below it; nothing else collides and no trigger messages are sent).
 using System;
 using System.Collections.Generic;
@@ -99,7 +99,9 @@ namespace UnityEngine
 			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody)))
 			{
 				Rigidbody body = (Rigidbody)o;
-				Vector3 v = body.velocity;
+				// Drag damps the velocity, as PhysX does, before the body moves.
+				Vector3 v = body.velocity * Mathf.Clamp01(1f - body.drag * dt);
+				body.velocity = v;
 				if (body.isKinematic || v == Vector3.zero)
 					continue;
 				Transform t = body.transform;
