@@ -2,8 +2,8 @@
 // missions (ops 45, 46), the refill timers (ops 48, 49, 50, 71), the solo game's start, deaths, pick-ups, rebirths,
 // result and cards (ops 51, 53, 55, 56, 54, 42) and the ranks (ops 60, 61, 62).
 //
-// A mission pays its reward from the game's data (GameData), and so do a kill (its exp and drop), a pick-up, the result
-// and its cards (op 42), and a rebirth costs the cash the data asks. A game's start spends a coin or ticket as the client does, and the counts refill by the
+// A mission pays its reward from the game's data (ItemData.Fields), and so do a kill (its exp and drop), a pick-up, the
+// result and its cards (op 42); a rebirth costs the cash the data asks. A game's start spends a coin or ticket as the client does, and the counts refill by the
 // periods passed since.
 using System;
 using System.Collections.Generic;
@@ -40,17 +40,17 @@ namespace GameServer
 		{
 			Character c = p.Char;
 			short id = Param.Short(q, 1);
-			JsonElement? found = GameData.Mission(id);
+			JsonElement? found = Mission(id);
 			if (c == null || found == null || id > 64 * c.MissionField.Length)
 				return "mission " + id + ": no such mission";
 			JsonElement m = found.Value;
-			int proto = GameData.Int(m, "_protoID");
+			int proto = ItemData.Int(m, "_protoID");
 			long bit = 1L << ((id - 1) & 63);
 			if ((c.MissionField[(id - 1) >> 6] & bit) != 0 && (proto < 1000 || proto >= 2000))
 				return "mission " + id + " refused: claimed before";
 			int slot = Array.IndexOf(c.MissionId, id);
-			bool done = GameData.Str(m, "_missionType") == "levelUp" ? c.Level >= GameData.Int(m, "_requireValue1", 1)
-				: slot >= 0 && c.MissionValue[slot] >= GameData.Int(m, "_requireValue2", 1);
+			bool done = ItemData.Str(m, "_missionType") == "levelUp" ? c.Level >= ItemData.Int(m, "_requireValue1", 1)
+				: slot >= 0 && c.MissionValue[slot] >= ItemData.Int(m, "_requireValue2", 1);
 			if (!done)
 				return "mission " + id + " refused: not finished";
 			c.MissionField[(id - 1) >> 6] |= bit;
@@ -59,10 +59,10 @@ namespace GameServer
 				c.MissionId[slot] = 0;
 				c.MissionValue[slot] = 0;
 			}
-			int reward = GameData.Int(m, "_rewardClass" + c.Class);
+			int reward = ItemData.Int(m, "_rewardClass" + c.Class);
 			if (reward == 0)
-				reward = GameData.Int(m, "_rewardClass1");
-			string type = GameData.Str(m, "_rewardType", "none");
+				reward = ItemData.Int(m, "_rewardClass1");
+			string type = ItemData.Str(m, "_rewardType", "none");
 			Pay(p, type, reward);
 			p.Respond(46, new Dictionary<byte, object> { { 1, id }, { 2, reward } });
 			if (type == "item")
@@ -90,14 +90,49 @@ namespace GameServer
 		public static void GiveEventMissions(Character c)
 		{
 			int slot = 0;
-			for (int id = 1; GameData.Mission(id) != null && slot < Character.MissionSlots; id++)
+			for (int id = 1; Mission(id) != null && slot < Character.MissionSlots; id++)
 			{
-				JsonElement m = GameData.Mission(id).Value;
-				if (GameData.Str(m, "_missionType") != "Event")
+				JsonElement m = Mission(id).Value;
+				if (ItemData.Str(m, "_missionType") != "Event")
 					continue;
 				c.MissionId[slot] = (short)id;
-				c.MissionValue[slot++] = GameData.Int(m, "_requireValue2", 1);
+				c.MissionValue[slot++] = ItemData.Int(m, "_requireValue2", 1);
 			}
+		}
+
+		// The mission of the client's sequential id (gProto.Awake: by _protoID, those of type none skipped).
+		static JsonElement? Mission(int id)
+		{
+			List<JsonElement> missions = new List<JsonElement>();
+			foreach (JsonElement m in ItemData.Array(ItemData.Fields, "_protoMission"))
+			{
+				if (ItemData.Str(m, "_missionType", "none") != "none")
+					missions.Add(m);
+			}
+			missions.Sort((a, b) => ItemData.Int(a, "_protoID").CompareTo(ItemData.Int(b, "_protoID")));
+			return id >= 1 && id <= missions.Count ? missions[id - 1] : (JsonElement?)null;
+		}
+
+		// The zone that holds the level protoId (gProto.GetProtoZone), and that level.
+		static bool ZoneLevel(int protoId, out JsonElement zone, out JsonElement level)
+		{
+			foreach (string list in new[] { "_protoZone", "_protoZoneDS", "_protoZoneIW" })
+			{
+				foreach (JsonElement z in ItemData.Array(ItemData.Fields, list))
+				{
+					foreach (JsonElement l in ItemData.Array(z, "_level"))
+					{
+						if (ItemData.Int(l, "_protoID") == protoId)
+						{
+							zone = z;
+							level = l;
+							return true;
+						}
+					}
+				}
+			}
+			zone = level = default(JsonElement);
+			return false;
 		}
 
 		// The refills, by index 0 coins, 1 DS, 2 IW, 3 multiplayer tickets: the count at which each stops and the
@@ -149,11 +184,11 @@ namespace GameServer
 			else
 			{
 				if (n == 0 && r == 1)
-					a.Cash = Math.Max(0, a.Cash - GameData.Int("_DSNeedCash"));
+					a.Cash = Math.Max(0, a.Cash - ItemData.Int(ItemData.Fields, "_DSNeedCash"));
 				else if (n == 0 && r == 2)
-					a.Cash = Math.Max(0, a.Cash - GameData.Int("_IWNeedCash"));
+					a.Cash = Math.Max(0, a.Cash - ItemData.Int(ItemData.Fields, "_IWNeedCash"));
 				else if (n == 0 && r == 3)
-					Spend(a, 0, GameData.Int("_MPNeedCoin"));
+					Spend(a, 0, ItemData.Int(ItemData.Fields, "_MPNeedCoin"));
 				n = 0;
 			}
 			if (full && n < s_cap[r])
@@ -175,11 +210,11 @@ namespace GameServer
 		public static void SpendOnStart(Account a, int protoId, bool solo)
 		{
 			JsonElement zone, level;
-			if (!GameData.ZoneLevel(protoId, out zone, out level))
+			if (!ZoneLevel(protoId, out zone, out level))
 				return;
-			string zoneType = GameData.Str(zone, "_zoneType");
-			string playType = GameData.Str(zone, "_playType");
-			int need = GameData.Int(level, "_needCoin");
+			string zoneType = ItemData.Str(zone, "_zoneType");
+			string playType = ItemData.Str(zone, "_playType");
+			int need = ItemData.Int(level, "_needCoin");
 			if (solo && zoneType == "DS")
 				Spend(a, 1, 1);
 			else if (solo && zoneType == "IW")
@@ -225,12 +260,12 @@ namespace GameServer
 			};
 			JsonElement? mob = Find("_protoMob", Param.Short(q, 3));
 			int exp = 0;
-			if (mob != null && GameData.Str(mob.Value, "_objType", "_mob") != "_player" && Param.Short(q, 26) < 10000)
+			if (mob != null && ItemData.Str(mob.Value, "_objType", "_mob") != "_player" && Param.Short(q, 26) < 10000)
 			{
 				JsonElement zone, level;
-				int baseLevel = GameData.ZoneLevel(p.GameZone, out zone, out level) ? GameData.Int(level, "_baseLevel", 1) : 1;
-				JsonElement? row = At("_protoExp", baseLevel - 1);
-				exp = row == null ? 0 : (int)Math.Round(GameData.Int(row.Value, "_baseExp") * Num(mob.Value, "_expWeight", 1));
+				int baseLevel = ZoneLevel(p.GameZone, out zone, out level) ? ItemData.Int(level, "_baseLevel", 1) : 1;
+				JsonElement? row = ItemData.At(ItemData.Fields, "_protoExp", baseLevel - 1);
+				exp = row == null ? 0 : (int)Math.Round(ItemData.Int(row.Value, "_baseExp") * ItemData.Num(mob.Value, "_expWeight", 1));
 			}
 			r[32] = (short)exp;
 			if (GainExp(p.Char, exp))
@@ -262,12 +297,12 @@ namespace GameServer
 			int total = 0;
 			for (int i = 0; i < c.Level; i++)
 			{
-				JsonElement? row = At("_protoExp", i);
+				JsonElement? row = ItemData.At(ItemData.Fields, "_protoExp", i);
 				if (row == null)
 					return false;
-				total += GameData.Int(row.Value, "_needExp");
+				total += ItemData.Int(row.Value, "_needExp");
 			}
-			if (c.Exp < total || c.Level >= GameData.Int("_maxLevel"))
+			if (c.Exp < total || c.Level >= ItemData.Int(ItemData.Fields, "_maxLevel"))
 				return false;
 			c.Level++;
 			return true;
@@ -306,7 +341,7 @@ namespace GameServer
 		{
 			short seconds = PlaySeconds(p.GameStartMs);
 			JsonElement zone, level;
-			short table = GameData.ZoneLevel(p.GameZone, out zone, out level) ? (short)GameData.Int(level, "_rewardItemAdd") : (short)0;
+			short table = ZoneLevel(p.GameZone, out zone, out level) ? (short)ItemData.Int(level, "_rewardItemAdd") : (short)0;
 			int index;
 			short count;
 			int proto = Draw(table, out index, out count);
@@ -335,7 +370,7 @@ namespace GameServer
 		public static string PickCard(Peer p, Dictionary<byte, object> q)
 		{
 			int before = Param.Byte(q, 33);
-			int cash = before == 0 ? 0 : GameData.Int(before == 1 ? "_rewardNeedCash2" : "_rewardNeedCash3");
+			int cash = before == 0 ? 0 : ItemData.Int(ItemData.Fields, before == 1 ? "_rewardNeedCash2" : "_rewardNeedCash3");
 			if (p.Dice.Count == 0 || p.Account.Cash < cash)
 				return "card pick " + before + ": refused";
 			p.Account.Cash -= cash;
@@ -364,15 +399,15 @@ namespace GameServer
 			int used = Param.Byte(q, 31);
 			int cash = 0;
 			JsonElement zone, level;
-			if (used < 100 && GameData.ZoneLevel(p.GameZone, out zone, out level))
+			if (used < 100 && ZoneLevel(p.GameZone, out zone, out level))
 			{
-				string type = GameData.Str(zone, "_zoneType");
-				List<JsonElement> rows = new List<JsonElement>(GameData.List("_continueNeedCash"));
-				int row = Math.Min(GameData.Int(level, "_baseLevel", 1) / 10, rows.Count - 1);
+				string type = ItemData.Str(zone, "_zoneType");
+				List<JsonElement> rows = new List<JsonElement>(ItemData.Array(ItemData.Fields, "_continueNeedCash"));
+				int row = Math.Min(ItemData.Int(level, "_baseLevel", 1) / 10, rows.Count - 1);
 				if (type == "DS" || type == "IW")
-					cash = GameData.Int(type == "DS" ? "_DSContinueCash" : "_IWContinueCash");
+					cash = ItemData.Int(ItemData.Fields, type == "DS" ? "_DSContinueCash" : "_IWContinueCash");
 				else if (row >= 0)
-					cash = GameData.Int(rows[row], used == 0 ? "_1" : used == 1 ? "_2" : "_3");
+					cash = ItemData.Int(rows[row], used == 0 ? "_1" : used == 1 ? "_2" : "_3");
 			}
 			if (p.Account.Cash < cash)
 				return "solo rebirth of " + Param.Short(q, 4) + ": " + cash + " cash asked, " + p.Account.Cash + " held";
@@ -385,31 +420,15 @@ namespace GameServer
 			return "solo rebirth of " + Param.Short(q, 4) + " for " + cash + " cash";
 		}
 
-		// The entry of a gProto list with that _protoID, or the n-th entry.
+		// The entry of a gProto list with that _protoID.
 		static JsonElement? Find(string list, int protoId)
 		{
-			foreach (JsonElement e in GameData.List(list))
+			foreach (JsonElement e in ItemData.Array(ItemData.Fields, list))
 			{
-				if (GameData.Int(e, "_protoID") == protoId)
+				if (ItemData.Int(e, "_protoID") == protoId)
 					return e;
 			}
 			return null;
-		}
-
-		static JsonElement? At(string list, int n)
-		{
-			foreach (JsonElement e in GameData.List(list))
-			{
-				if (n-- == 0)
-					return e;
-			}
-			return null;
-		}
-
-		static double Num(JsonElement e, string name, double def)
-		{
-			JsonElement v;
-			return e.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number ? v.GetDouble() : def;
 		}
 
 		// One draw of the _rItemArray table of that type, by each entry's _itemPer: its proto id, index and count;
@@ -420,22 +439,22 @@ namespace GameServer
 			count = 0;
 			if (type == 0)
 				return 0;
-			foreach (JsonElement table in GameData.List("_rItemArray"))
+			foreach (JsonElement table in ItemData.Array(ItemData.Fields, "_rItemArray"))
 			{
-				if (GameData.Int(table, "_type") != type)
+				if (ItemData.Int(table, "_type") != type)
 					continue;
 				List<JsonElement> items = new List<JsonElement>(ItemData.Array(table, "_item"));
 				double pick = 0;
 				foreach (JsonElement item in items)
-					pick += Num(item, "_itemPer", 0);
+					pick += ItemData.Num(item, "_itemPer", 0);
 				pick *= State.Random.NextDouble();
 				for (index = 0; index < items.Count; index++)
 				{
-					pick -= Num(items[index], "_itemPer", 0);
+					pick -= ItemData.Num(items[index], "_itemPer", 0);
 					if (pick < 0 || index == items.Count - 1)
 					{
-						count = (short)GameData.Int(items[index], "_itemNum", 1);
-						return GameData.Int(items[index], "_itemID");
+						count = (short)ItemData.Int(items[index], "_itemNum", 1);
+						return ItemData.Int(items[index], "_itemID");
 					}
 				}
 			}
