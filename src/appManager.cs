@@ -627,7 +627,7 @@ public class appManager : MonoBehaviour
 		}
 
 		// 부활 확인_
-		if (netPeer._appPause == false && _myPlayer == null && _rebirthUITime != float.MaxValue) {
+		if (netPeer._appPause == false && _myPlayer != null && _rebirthUITime != float.MaxValue) {
 			_rebirthUITime = float.MaxValue;
 			// 주인공 사라졌는지 체크
 			if (_isEndGame != 0 && UIManagerGame._this._winGameRebirth != null) {

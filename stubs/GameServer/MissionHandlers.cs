@@ -308,7 +308,7 @@ namespace GameServer
 			return true;
 		}
 
-		// op 55 {12:(byte)drop id}: a drop of this game picked up: gold (_rewardType gold) as 40 {24:(long)gold,
+		// op 55 {12:(byte)drop id}: a drop of this game picked up: gold (_itemType gold) as 40 {24:(long)gold,
 		// 27:(int)amount}, an item as 30/33 with ok=4; nothing for an unknown id.
 		public static string PickUp(Peer p, Dictionary<byte, object> q)
 		{
@@ -324,7 +324,7 @@ namespace GameServer
 		static string Give(Peer p, int proto, short count, byte goldCode, byte ok)
 		{
 			JsonElement? item = ItemData.Proto(proto);
-			if (item != null && ItemData.Str(item.Value, "_rewardType") == "gold")
+			if (item != null && ItemData.Str(item.Value, "_itemType") == "gold")
 			{
 				p.Account.Gold += count;
 				p.Respond(goldCode, new Dictionary<byte, object> { { 24, p.Account.Gold }, { 27, (int)count } });
