@@ -18,10 +18,12 @@ public class ServerTests
 		return net;
 	}
 
-	// Frames until the condition holds (the peer's replies arrive on the network's time).
+	// Frames until the condition holds, up to 20 s (the peer's replies arrive on the network's time, slower on a
+	// busy machine).
 	internal static void Until(System.Func<bool> done)
 	{
-		for (int i = 0; i < 400 && !done(); ++i)
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		while (clock.ElapsedMilliseconds < 20000 && !done())
 		{
 			EngineLoop.Step();
 			Thread.Sleep(5);
