@@ -24,6 +24,10 @@ namespace GameServer
 		public Hashtable Props;
 		public int GameKey;
 		public int GameStartMs;
+		public short GameZone;												// the solo game's zone level (op 51)
+		public byte LastDrop;
+		public readonly Dictionary<byte, KeyValuePair<int, short>> Drops = new Dictionary<byte, KeyValuePair<int, short>>();	// drop id -> proto, count
+		public readonly List<KeyValuePair<int, short>> Dice = new List<KeyValuePair<int, short>>();	// the result's cards
 		public byte LastSeq = 255;	// the last key 199 it sent (255: none yet)
 
 		readonly TcpClient m_client;

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Missions, ranks and refills through netPeer against the stand-in game server, with a chosen character.
+// Missions, ranks, the sales and refills through netPeer against the stand-in game server, with a chosen character.
 public class MissionRankRefillTests
 {
 	static netPeer Hero(int port)
@@ -54,10 +54,25 @@ public class MissionRankRefillTests
 	}
 
 	[Fact]
+	public void ARunningSaleOpensItsEventWindow()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Hero(server.Port);
+			// The login's key 21: the sales of the stand-in run; a level 1 character has the first.
+			Assert.True(net.IsShopEvent(1));
+			UIManagerGame._this.CreateWin_Event(null);
+			Stage.Frames(3);
+			Assert.True(UIManagerGame._this._winEvent1);
+			Assert.NotNull(UIManagerGame._this._winEvent1.GetComponentInChildren<btn_event_buy>());
+		}
+	}
+
+	[Fact]
 	public void ACoinSpentAtAGameStartComesBackAfterItsPeriod()
 	{
-		// A minute of 50 ms: the coin's 10 minutes are 500 ms.
-		using (GameServerProcess server = new GameServerProcess(0, "--refill-minute-ms 50"))
+		// A minute of 200 ms: the coin's 10 minutes are 2 s.
+		using (GameServerProcess server = new GameServerProcess(0, "--refill-minute-ms 200"))
 		{
 			netPeer net = Hero(server.Port);
 			Assert.Equal(6, net._coin);
@@ -70,7 +85,7 @@ public class MissionRankRefillTests
 			// (the answer unchanged, it asks again 2 s later)
 			ServerTests.Until(delegate { return netPeer._curCoinTime > now + 1000; });
 			Assert.Equal(5, net._coin);
-			System.Threading.Thread.Sleep(550);
+			System.Threading.Thread.Sleep(2100);
 			netPeer._curCoinTime = netPeer._sysTickCount;
 			ServerTests.Until(delegate { return net._coin == 6; });
 		}

@@ -18,12 +18,11 @@ public class ServerTests
 		return net;
 	}
 
-	// Frames until the condition holds, up to 20 s (the peer's replies arrive on the network's time, slower on a
-	// busy machine).
+	// Frames until the condition holds, for up to 15 s (the peer's replies arrive on the network's time).
 	internal static void Until(System.Func<bool> done)
 	{
 		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-		while (clock.ElapsedMilliseconds < 20000 && !done())
+		while (!done() && clock.ElapsedMilliseconds < 15000)
 		{
 			EngineLoop.Step();
 			Thread.Sleep(5);
