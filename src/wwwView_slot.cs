@@ -40,6 +40,14 @@ public class wwwView_slot : WinBase
 		_win = (wwwView_win)_Parent;
 	}
 
+	// The banners keep their own rect (_ignUpdateCurPS): the list sets it each frame, as lobby_slot does for
+	// its items.
+	void LateUpdate()
+	{
+		foreach (ItemBtnBase it in _listItemBtn)
+			it.SetCurPS(ref it._CurPS, it._PosSize);
+	}
+
 	/// <summary>
 	/// Adds one banner at the end of the list; a banner without an image takes the list width
 	/// as its height.

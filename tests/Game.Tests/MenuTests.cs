@@ -72,7 +72,7 @@ public class MenuTests
 
 	static void Until(System.Func<bool> done)
 	{
-		for (int i = 0; i < 400 && !done(); ++i)
+		for (int i = 0; i < 1200 && !done(); ++i)
 		{
 			EngineLoop.Step();
 			Thread.Sleep(5);

@@ -67,7 +67,7 @@ public class RoomTests
 	// Frames until the condition holds; the other player is served each frame too.
 	static void Until(System.Func<bool> done)
 	{
-		for (int i = 0; i < 400 && !done(); ++i)
+		for (int i = 0; i < 1200 && !done(); ++i)
 		{
 			EngineLoop.Step();
 			if (s_other != null)

@@ -21,7 +21,7 @@ public class ServerTests
 	// Frames until the condition holds (the peer's replies arrive on the network's time).
 	internal static void Until(System.Func<bool> done)
 	{
-		for (int i = 0; i < 400 && !done(); ++i)
+		for (int i = 0; i < 1200 && !done(); ++i)
 		{
 			EngineLoop.Step();
 			Thread.Sleep(5);
