@@ -101,8 +101,10 @@ namespace GameServer
 				return "login '" + id + "' -> 2 (wrong password)";
 			}
 			// The first server's login sends the client on to the game server, here this same one (op 4); the
-			// client logs in there with key 33. The account's connection meanwhile hears of the try (op 24).
-			if (!q.ContainsKey(33))
+			// client logs in there with key 33. The account's connection meanwhile hears of the try (op 24). Op 4
+			// carries the port as a short: on a port above 32767 there is no address to send, and the login is
+			// answered here.
+			if (!q.ContainsKey(33) && Program.Port <= short.MaxValue)
 			{
 				if (account.Online != null && account.Online != p)
 					account.Online.Respond(24, null);

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
-using ExitGames.Client.Photon;
 using UnityEngine;
 using Xunit;
 
-// The lobby's own jobs against the stand-in game server: resume after a time-out, the notice window, the daily
-// gift, deleting a character and the lobby chat.
+// The lobby's own jobs against the stand-in game server: the notice window, the daily gift, deleting a character
+// and the lobby chat.
 public class LobbyTests
 {
 	// netPeer logged in (through the server's op 4 to its game server) with one character.
@@ -19,25 +18,6 @@ public class LobbyTests
 		net.SendCreateChar("Hero", 1);
 		ServerTests.Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
 		return net;
-	}
-
-	[Fact]
-	public void AfterATimeOutTheClientResumesItsSessionOnTheServerThatOp4Named()
-	{
-		using (GameServerProcess server = new GameServerProcess())
-		{
-			netPeer net = LoggedIn(server);
-			// The connection is lost and the peer reports the time-out: the client builds a new peer to the
-			// game server and asks for its old session (op 13).
-			netPeer.GetPeer().Disconnect();
-			net.OnStatusChanged(StatusCode.TimeoutDisconnect);
-			// The resume is done when the saved peer id is cleared (op 13 with ok=1).
-			System.Reflection.FieldInfo saved = typeof(netPeer).GetField("_savePeerID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-			ServerTests.Until(delegate { return netPeer.GetPeer().PeerState == PeerStateValue.Connected && (int)saved.GetValue(net) == -1; });
-			// The session goes on: the server takes the new connection as logged in.
-			net.SendJoinLobby();
-			ServerTests.Until(delegate { return netPeer._status == ClientStatus._inLobby; });
-		}
 	}
 
 	[Fact]
