@@ -1,4 +1,3 @@
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -70,23 +69,13 @@ public class MenuTests
 		Assert.Equal((byte)64, SaveData._dPad);
 	}
 
-	static void Until(System.Func<bool> done)
-	{
-		for (int i = 0; i < 400 && !done(); ++i)
-		{
-			EngineLoop.Step();
-			Thread.Sleep(5);
-		}
-		Assert.True(done());
-	}
-
 	static string CouponAnswer(string code)
 	{
 		TapMenuEntry("gamemenu_coupon");
 		coupon_win win = UIManagerGame._this._winCoupon;
 		win._coupon._text = code;
 		TapCentre(win.GetComponentInChildren<coupon_btn_ok>());
-		Until(delegate { return UIManagerGame._this._winCoupon == null && UIManagerGame._this._messagePopup != null; });
+		ServerTests.Until(delegate { return UIManagerGame._this._winCoupon == null && UIManagerGame._this._messagePopup != null; });
 		string text = UIManagerGame._this._messagePopup._msgRT._text;
 		UIManagerGame._this._messagePopup.CloseWinImm();
 		Stage.Frames(2);
@@ -99,18 +88,15 @@ public class MenuTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			Setup();
-			netPeer net = Stage.Prefab<GameObject>("_gNet").GetComponent<netPeer>();
-			net._serverAddress = "127.0.0.1:" + server.Port;
-			Until(delegate { return netPeer._status == ClientStatus._connectSuccess; });
+			netPeer net = ServerTests.Connect(server.Port);
 			int error;
 			net._accountID = "tester@example.com";
 			net._accountPW = "pass1234";
 			Assert.True(net.SendCreateAccount("tester@example.com", "pass1234", false, out error));
-			Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
 
 			Assert.Equal("@coupon_msg_5", CouponAnswer("11111"));
-			Until(delegate { return net._listItemData.Count == 1; });
+			ServerTests.Until(delegate { return net._listItemData.Count == 1; });
 			Assert.Equal(20001, net._listItemData[0]._protoID);
 			Assert.Equal(3, net._listItemData[0]._count);
 			Assert.Equal("@coupon_msg_2", CouponAnswer("11111"));
