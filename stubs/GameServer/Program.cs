@@ -50,15 +50,27 @@ namespace GameServer
 				return 2;
 			}
 
-			TcpListener listener = new TcpListener(IPAddress.Loopback, port);
-			try
+			// Op 4 sends the port as a short, so port 0 takes a free one below 32768 (the system's own free ports lie
+			// above it, and the client would get a negative one).
+			TcpListener listener = null;
+			Random random = new Random();
+			for (int tries = 1; listener == null; tries++)
 			{
-				listener.Start();
-			}
-			catch (SocketException e)
-			{
-				Console.Error.WriteLine("GameServer: cannot listen on 127.0.0.1:" + port + ": " + e.Message);
-				return 1;
+				int p = port != 0 ? port : random.Next(1024, 32768);
+				listener = new TcpListener(IPAddress.Loopback, p);
+				try
+				{
+					listener.Start();
+				}
+				catch (SocketException e)
+				{
+					listener = null;
+					if (port != 0 || tries == 100)
+					{
+						Console.Error.WriteLine("GameServer: cannot listen on 127.0.0.1:" + p + ": " + e.Message);
+						return 1;
+					}
+				}
 			}
 			Port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			Console.WriteLine("GameServer listening on 127.0.0.1:" + Port);
