@@ -244,7 +244,9 @@ namespace GameServer
 			p.GameKey = State.NextGameKey++;
 			p.GameStartMs = State.NowMs;
 			p.Respond(51, new Dictionary<byte, object> { { 100, p.GameKey } });
-			return "solo game zone " + Param.Short(q, 1) + " -> key " + p.GameKey;
+			Account a = p.Account;
+			return "solo game zone " + Param.Short(q, 1) + " -> key " + p.GameKey + "; coins " + a.Coin + ", DS " + a.IntoDS + ", IW "
+				+ a.IntoIW;
 		}
 
 		// op 53 {3:mob proto, 4:charId, 13-15:pos, 26:killer, [36:reward table]}: those echoed with 32:(short)exp (the
