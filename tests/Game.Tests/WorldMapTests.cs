@@ -5,7 +5,7 @@ using Xunit;
 public class WorldMapTests
 {
 	// A logged-in account with a chosen character, and the lobby loaded (its map reads UIRes2).
-	static netPeer Lobby(int port)
+	internal static netPeer Lobby(int port)
 	{
 		netPeer net = ServerTests.Connect(port);
 		Stage.Bundle(SceneBase._base, "UIRes2");
@@ -24,7 +24,7 @@ public class WorldMapTests
 	}
 
 	// A touch pressed at p (screen pixels, y up) and released on the next frame, as the player's tap does.
-	static void Tap(Vector2 p)
+	internal static void Tap(Vector2 p)
 	{
 		Touch t = new Touch();
 		t.position = p;

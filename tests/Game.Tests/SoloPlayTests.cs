@@ -1,0 +1,79 @@
+using UnityEngine;
+using Xunit;
+
+// A solo game of zone_001 started from the lobby (op 51), against the stand-in game server.
+public class SoloPlayTests
+{
+	static netPeer Zone(GameServerProcess server)
+	{
+		netPeer net = WorldMapTests.Lobby(server.Port);
+		// What the title downloads for the zones.
+		foreach (string bundle in new string[] { "UIRes", "sound", "effect" })
+			Stage.Bundle(SceneBase._base, bundle);
+		netPeer._soloPlay = true;
+		// As btn_singleZone, zoneSelect_win and its select button do.
+		netPeer._status = ClientStatus._mapSelect;
+		scene_lobby._this.ShowFrame(frameType.ZoneSelect);
+		ServerTests.Until(delegate { return ScenePlant._plant != null && ScenePlant._plant._objs != null; });
+		scene_lobby._this._protoZoneInGame = gProto._this.GetProtoZone(101);
+		net.SendGameStartSolo(101, false);
+		ServerTests.Until(delegate { return Application.loadedLevelName == "zone_001"; });
+		ServerTests.Until(delegate { return SceneGame._game != null && SceneGame._game._appManager != null && SceneGame._game._appManager._myPlayer != null; });
+		return net;
+	}
+
+	static void Tap(BtnBase button)
+	{
+		ServerTests.Until(delegate { return button._init; });
+		WorldMapTests.Tap(new Vector2(button._CurPS.center.x, Screen.height - button._CurPS.center.y));
+	}
+
+	static charBase Mob()
+	{
+		return SceneGame._listChar.Find(delegate (charBase c) { return !c.IsPlayer() && c._isAppear && !c._isDeath; });
+	}
+
+	[Fact]
+	public void AMobTakesThePlayerAsTargetAndTheAttackButtonDamagesIt()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			Zone(server);
+			charBase player = SceneGame._game._appManager._myPlayer;
+			ServerTests.Until(delegate { return Mob() != null && Mob()._targetObj == player && (Mob().transform.position - player.transform.position).magnitude < 2f; });
+			charBase mob = Mob();
+			BtnBase attack = GameObject.Find("btn_attack").GetComponent<game_btn>();
+			ServerTests.Until(delegate { Tap(attack); return mob._stat1._curHP < mob._stat1._maxHP; });
+		}
+	}
+
+	[Fact]
+	public void ADeadPlayerIsRevivedForTheCashItsWindowAsks()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Zone(server);
+			int cash = net._cash;
+			SceneGame._game._appManager._myPlayer.ManagedCharDeath(true);
+			// The window opens once the dead hero is gone; the first continue costs _continueNeedCash[0]._1.
+			ServerTests.Until(delegate { return UIManagerGame._this._winGameRebirth != null; });
+			Tap(UIManagerGame._this._winGameRebirth.GetComponentInChildren<gameRebirth_btn_rebirth>());
+			ServerTests.Until(delegate { return net._cash != cash; });
+			Assert.Equal(cash - gProto._this._continueNeedCash[0]._1, net._cash);
+			ServerTests.Until(delegate { return SceneGame._game._appManager._myPlayer != null && !SceneGame._game._appManager._myPlayer._isDeath; });
+		}
+	}
+
+	[Fact]
+	public void TheResultBringsTheLevelsRewardAndItsCards()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Zone(server);
+			net.SendGameResultSolo(SceneGame._game._appManager._appAdvTime);
+			// One draw of the level's _rewardItemAdd table, then three cards of it (op 42) in their window.
+			ServerTests.Until(delegate { return net._resultRewardCount == 1 && net._resultRewardCur == 1 && UIManagerGame._this._winGameResultItem != null; });
+			Assert.Equal(3, net._diceItem.Count);
+		}
+	}
+}
