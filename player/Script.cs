@@ -6,6 +6,7 @@
 //                   y flipped by YInv; or the centre of its first collider as Camera.main sees it); for an active
 //                   object that is no button, the centre of its collider (else its position) as the camera that
 //                   renders it shows it (the highest depth among those whose culling mask holds its layer)
+//                   NAME#k names the k-th (from 1) of the shown ones of that name, top to bottom then left to right
 //   drag NAME DX DY N  presses at NAME's tap point, moves DX, DY pixels (y up) over 10 frames, holds N frames, lifts
 //   pause N         the app goes to the background (OnApplicationPause(true)) for N seconds, runs no frames, and
 //                   comes back (OnApplicationPause(false))
@@ -211,9 +212,15 @@ namespace Player
 		// Buttons and objects -----------------------------------------------------------------
 		// Where a finger taps NAME: the centre of an active button's hit rect, else the screen point of an
 		// active object as the camera that renders it shows it.
+		// NAME#k: the k-th (from 1) of the shown buttons, else active objects, of that name, as the screen
+		// reads them (top to bottom, then left to right), as rows alike in a list.
 		static string TapPoint(string name, out Vector2 p)
 		{
 			p = Vector2.zero;
+			int hash = name.LastIndexOf('#');
+			int k;
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k) && k > 0)
+				return NthPoint(name.Substring(0, hash), k, out p);
 			Component button = FindButton("BtnBase", name);
 			if (button != null)
 			{
@@ -226,6 +233,36 @@ namespace Player
 					go = (GameObject)o;
 			if (go == null)
 				return "no active button or object " + name;
+			return ObjectPoint(go, out p);
+		}
+
+		static string NthPoint(string name, int k, out Vector2 p)
+		{
+			p = Vector2.zero;
+			List<Vector2> points = new List<Vector2>();
+			Type type = Type.GetType("BtnBase, Assembly-CSharp");
+			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(type))
+				if (((Component)o).gameObject.name == name && (bool)type.GetMethod("IsShow").Invoke(o, null))
+					points.Add(HitPoint((Component)o));
+			if (points.Count == 0)
+				foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+				{
+					Vector2 q;
+					if (((GameObject)o).name == name && ((GameObject)o).activeInHierarchy && ObjectPoint((GameObject)o, out q) == null)
+						points.Add(q);
+				}
+			points.Sort(delegate(Vector2 a, Vector2 b) { return a.y != b.y ? b.y.CompareTo(a.y) : a.x.CompareTo(b.x); });
+			if (points.Count < k)
+				return points.Count + " shown " + name;
+			p = points[k - 1];
+			return null;
+		}
+
+		// Where the camera that renders go shows the centre of its collider, else its position.
+		static string ObjectPoint(GameObject go, out Vector2 p)
+		{
+			p = Vector2.zero;
+			string name = go.name;
 			Collider collider = go.GetComponent<Collider>();
 			Vector3 world = collider != null ? collider.bounds.center : go.transform.position;
 			Camera camera = null;
