@@ -341,9 +341,14 @@ namespace GameServer
 		// table {34-36:(long)(count << 32 | table << 16 | index)} for the picks of op 42.
 		public static string GameResult(Peer p, Dictionary<byte, object> q)
 		{
-			short seconds = PlaySeconds(p.GameStartMs);
+			return "solo game result -> " + Reward(p, PlaySeconds(p.GameStartMs), p.GameZone);
+		}
+
+		// op 54 and the rewards of the zone level's table, for a solo game or each member of a room (event 22).
+		public static string Reward(Peer p, short seconds, int zoneLevel)
+		{
 			JsonElement zone, level;
-			short table = ZoneLevel(p.GameZone, out zone, out level) ? (short)ItemData.Int(level, "_rewardItemAdd") : (short)0;
+			short table = ZoneLevel(zoneLevel, out zone, out level) ? (short)ItemData.Int(level, "_rewardItemAdd") : (short)0;
 			int index;
 			short count;
 			int proto = Draw(table, out index, out count);
@@ -364,7 +369,7 @@ namespace GameServer
 			}
 			if (dice.Count > 0)
 				p.Respond(42, dice);
-			return "solo game result -> " + seconds + " s, " + reward + ", " + dice.Count + " cards";
+			return seconds + " s, " + reward + ", " + dice.Count + " cards";
 		}
 
 		// op 42 {33:(byte)picks before}: one of the dealt cards, at random; the second pick costs _rewardNeedCash2

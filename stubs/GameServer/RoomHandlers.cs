@@ -204,7 +204,7 @@ namespace GameServer
 		// the targets if given, else to everyone (246 = 1), the lowest actor (2) or the others (absent). On the way:
 		// events 1 and 3 (chat) get the sender's name as key 2; event 11 (game start) gets 1:(byte)seed; 10, 11,
 		// 13, 14, 15 keep the room's slots, playing flag and zone, and at 11 each member pays for it; event 22
-		// (result) is answered, once per game, with op 54 {1:(short)s, 2:(byte)0} to every member instead; event 2
+		// (result) is answered, once per game, with op 54 and its rewards to every member instead; event 2
 		// (a command for the server) stops here.
 		public static string RaiseEvent(Peer p, Dictionary<byte, object> q)
 		{
@@ -250,9 +250,10 @@ namespace GameServer
 						return "event 22 (result): answered already";
 					room.ResultSent = true;
 					short seconds = MissionHandlers.PlaySeconds(room.StartedMs);
+					string rewards = "";
 					foreach (Peer member in room.Members)
-						member.Respond(54, MissionHandlers.Result(seconds));
-					return "event 22 (result) -> op 54 to " + room.Members.Count + " members, " + seconds + " s, no reward";
+						rewards += "; " + MissionHandlers.Reward(member, seconds, room.Zone);
+					return "event 22 (result) -> op 54 to " + room.Members.Count + " members" + rewards;
 			}
 
 			int[] targets = Param.At(q, LiteCodes.KeyTargetActors) as int[];
