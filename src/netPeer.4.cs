@@ -1062,6 +1062,7 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
                             UIManagerGame._this.DestroyWin_WaitingMessage();
                         }
                     }
+                    BtnBase.UnlockButton();
                     BtnBase.UnLockWin();
                 }
                 break;
