@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 // The item jobs through netPeer against the stand-in game server, whose prices, sales and rewards come from the
@@ -148,8 +149,12 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void AGachaBoxGivesTheDrawsOfItsTable()
+	public void AGachaBoxGivesADrawOfItsTableThatTheWindowShowsAndKeeps()
 	{
+		Stage.Reset();
+		Stage.UIScene();
+		Stage.Prefab<GameObject>("_gProto");
+		Stage.Prefab<GameObject>("_gManagerGame");
 		using (GameServerProcess server = new GameServerProcess())
 		{
 			netPeer net = Start(server);
@@ -157,7 +162,19 @@ public class ItemTests
 			ServerTests.Until(delegate { return Find(net, 20201) != null; });
 			net.SendUseItem(Find(net, 20201)._itemID);
 			ServerTests.Until(delegate { return net._gachaRewardItem.Count == 1; });
-			Assert.Contains(net._gachaRewardItem[0]._protoID, new[] { 10102, 11701, 20001 });
+			itemData drawn = net._gachaRewardItem[0];
+			Assert.Contains(drawn._protoID, new[] { 10102, 11701, 20001 });
+			// The window's 3D draw (sceneGacha) ends by showing the item; closing keeps it and resets the gacha.
+			UIManagerGame._this.CreateWin_InvenGacha(Find(net, 20201), null);
+			gacha_win win = UIManagerGame._this._winInvenGacha;
+			for (int i = 0; i < 900 && (win._curItem._item == null || !win._curItem._Show); ++i)
+				EngineLoop.Step();
+			Assert.True(win._curItem._Show);
+			Assert.Same(drawn, win._curItem._item);
+			win.CloseWinFadeOut();
+			Stage.Frames(120);
+			Assert.Empty(net._gachaRewardItem);
+			Assert.Contains(drawn, net._listItemData);
 		}
 	}
 }
