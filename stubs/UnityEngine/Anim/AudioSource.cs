@@ -70,15 +70,6 @@ namespace UnityEngine
 			m_playing = false;
 		}
 
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-		{
-			if (clip == null || !isActiveAndEnabled)
-				return;
-			float end = AudioListener.clock + clip.length;
-			if (end > m_oneShotEnd)
-				m_oneShotEnd = end;
-		}
-
 		// Unity plays the clip at the point from a temporary object; here nothing is heard, so nothing is made.
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
 		{

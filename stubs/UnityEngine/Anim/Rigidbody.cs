@@ -8,7 +8,6 @@ namespace UnityEngine
 		float m_mass = 1f;
 		float m_drag;
 		bool m_isKinematic;
-		bool m_useGravity = true;
 		[NonSerialized] Vector3 m_velocity;
 		[NonSerialized] Vector3 m_angularVelocity;
 
@@ -46,22 +45,11 @@ namespace UnityEngine
 			set { m_isKinematic = value; }
 		}
 
-		public bool useGravity
-		{
-			get { return m_useGravity; }
-			set { m_useGravity = value; }
-		}
-
 		// A sleeping body is at rest: its velocities are zeroed, as PhysX does.
 		public void Sleep()
 		{
 			m_velocity = Vector3.zero;
 			m_angularVelocity = Vector3.zero;
-		}
-
-		// Nothing sleeps or wakes without a simulation.
-		public void WakeUp()
-		{
 		}
 	}
 }

@@ -85,11 +85,6 @@ namespace UnityEngine
 			s_touches = new List<Touch>(touches);
 		}
 
-		public static void SetAxis(string axisName, float value)
-		{
-			s_axes[axisName] = value;
-		}
-
 		// Text typed on the keyboard during the next frame: it reaches the focused text field.
 		public static void TypeText(string text)
 		{

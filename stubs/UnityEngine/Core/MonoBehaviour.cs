@@ -12,8 +12,6 @@ namespace UnityEngine
 		[NonSerialized] internal List<Coroutine> m_coroutines = new List<Coroutine>();
 		[NonSerialized] internal List<EngineLoop.Invocation> m_invokes = new List<EngineLoop.Invocation>();
 
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			Coroutine co = new Coroutine(this, routine);
@@ -53,26 +51,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time)
 		{
 			m_invokes.Add(new EngineLoop.Invocation(methodName, Time.time + time, -1f));
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			m_invokes.Add(new EngineLoop.Invocation(methodName, Time.time + time, repeatRate));
-		}
-
-		public void CancelInvoke()
-		{
-			m_invokes.Clear();
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			m_invokes.RemoveAll(delegate(EngineLoop.Invocation i) { return i.method == methodName; });
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return m_invokes.Exists(delegate(EngineLoop.Invocation i) { return i.method == methodName; });
 		}
 
 		public static void print(object message)

@@ -100,24 +100,9 @@ namespace UnityEngine
 			return localToWorldMatrix.MultiplyPoint3x4(p);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p)
-		{
-			return worldToLocalMatrix.MultiplyPoint3x4(p);
-		}
-
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
-		}
-
 		public Vector3 InverseTransformDirection(Vector3 d)
 		{
 			return Quaternion.Inverse(rotation) * d;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			localPosition += m_localRotation * translation;
 		}
 
 		public void Rotate(Vector3 eulerAngles)
@@ -220,12 +205,6 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			return m_children[index];
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_children.ToArray())
-				c.SetParent(null, true);
 		}
 
 		public bool IsChildOf(Transform p)

@@ -91,17 +91,6 @@ namespace UnityEngine
 			set { s_backgroundLoadingPriority = value; }
 		}
 
-		// Paths ----------------------------------------------------------------------------
-		public static string dataPath
-		{
-			get { return StandInSettings.AssetsPath; }
-		}
-
-		public static string persistentDataPath
-		{
-			get { return StandInSettings.PersistentDataPath; }
-		}
-
 		public static string streamingAssetsPath
 		{
 			get { return Path.Combine(StandInSettings.AssetsPath, "StreamingAssets"); }

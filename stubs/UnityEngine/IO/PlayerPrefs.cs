@@ -51,40 +51,6 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Values[key] = value;
-			Save();
-		}
-
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-		}
-
-		public static void SetString(string key, string value)
-		{
-			Values[key] = value ?? "";
-			Save();
-		}
-
 		public static bool HasKey(string key)
 		{
 			return Values.ContainsKey(key);
@@ -94,12 +60,6 @@ namespace UnityEngine
 		{
 			if (Values.Remove(key))
 				Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
 		}
 
 		public static void Save()

@@ -37,11 +37,6 @@ namespace UnityEngine
 			return (float)Math.Acos(f);
 		}
 
-		public static float Atan(float f)
-		{
-			return (float)Math.Atan(f);
-		}
-
 		public static float Atan2(float y, float x)
 		{
 			return (float)Math.Atan2(y, x);
@@ -175,21 +170,6 @@ namespace UnityEngine
 			return (float)Math.Floor(f);
 		}
 
-		public static int FloorToInt(float f)
-		{
-			return (int)Math.Floor(f);
-		}
-
-		public static float Ceil(float f)
-		{
-			return (float)Math.Ceiling(f);
-		}
-
-		public static int CeilToInt(float f)
-		{
-			return (int)Math.Ceiling(f);
-		}
-
 		public static float Sign(float f)
 		{
 			return f >= 0f ? 1f : -1f;
@@ -239,37 +219,6 @@ namespace UnityEngine
 			return from + (to - from) * Clamp01(t);
 		}
 
-		public static float InverseLerp(float from, float to, float value)
-		{
-			if (from < to)
-			{
-				if (value < from)
-				{
-					return 0f;
-				}
-				if (value > to)
-				{
-					return 1f;
-				}
-				value -= from;
-				value /= to - from;
-				return value;
-			}
-			if (from <= to)
-			{
-				return 0f;
-			}
-			if (value < to)
-			{
-				return 1f;
-			}
-			if (value > from)
-			{
-				return 0f;
-			}
-			return 1f - (value - to) / (from - to);
-		}
-
 		public static float LerpAngle(float a, float b, float t)
 		{
 			float delta = Repeat(b - a, 360f);
@@ -298,16 +247,6 @@ namespace UnityEngine
 		{
 			t = Repeat(t, length * 2f);
 			return length - Abs(t - length);
-		}
-
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f)
-			{
-				delta -= 360f;
-			}
-			return delta;
 		}
 
 		public static bool Approximately(float a, float b)

@@ -34,17 +34,6 @@ namespace UnityEngine
 			set { m_Distance = value; }
 		}
 
-		// Signed distance: positive on the side the normal points to.
-		public float GetDistanceToPoint(Vector3 inPt)
-		{
-			return Vector3.Dot(m_Normal, inPt) + m_Distance;
-		}
-
-		public bool GetSide(Vector3 inPt)
-		{
-			return Vector3.Dot(m_Normal, inPt) + m_Distance > 0f;
-		}
-
 		// enter is the distance along the ray to the plane; false when the ray is parallel to the
 		// plane or the plane lies behind the origin (enter is then 0 or negative).
 		public bool Raycast(Ray ray, out float enter)

@@ -240,17 +240,6 @@ namespace UnityEngine
 			return Normalize(result);
 		}
 
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f)
-			{
-				return to;
-			}
-			float t = Mathf.Min(1f, maxDegreesDelta / angle);
-			return SlerpUnclamped(from, to, t);
-		}
-
 		// Angle in degrees between the two rotations, 0..180.
 		public static float Angle(Quaternion a, Quaternion b)
 		{
