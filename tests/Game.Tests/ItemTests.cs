@@ -5,21 +5,6 @@ using Xunit;
 // game's data (_gProto): a new character of class 1 gets the data's 11 starter items (_provide) and is chosen.
 public class ItemTests
 {
-	static netPeer Start(GameServerProcess server)
-	{
-		netPeer net = ServerTests.Connect(server.Port);
-		int error;
-		net._accountID = "tester@example.com";
-		net._accountPW = "pass1234";
-		net.SendCreateAccount("tester@example.com", "pass1234", false, out error);
-		ServerTests.Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
-		net.SendCreateChar("Hero", 1);
-		ServerTests.Until(delegate { return netPeer._status != ClientStatus._tryCreateChar && net._listItemData.Count == 11; });
-		net.SendChooseChar(0);
-		ServerTests.Until(delegate { return netPeer._status == ClientStatus._chooseCharSuccess; });
-		return net;
-	}
-
 	static itemData Find(netPeer net, int protoId)
 	{
 		return net._listItemData.Find(delegate (itemData i) { return i._protoID == protoId; });
@@ -30,7 +15,7 @@ public class ItemTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = Start(server);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			// The new character wears its starter weapon; the weapon slot is emptied, the ring slot takes it.
 			long weapon = Find(net, 10101)._itemID;
 			net.SendAvatarEquip(7, 0);
@@ -48,7 +33,7 @@ public class ItemTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = Start(server);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			// 20401: a coin item of 5 cash that gives 3 coins.
 			net.SendCreateItem(20401);
 			ServerTests.Until(delegate { return Find(net, 20401) != null; });
@@ -69,7 +54,7 @@ public class ItemTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = Start(server);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			// The starter weapon is worn; 11102 is bought (300 gold) and sells for 30 times the sell table's 0.1.
 			net.SendDeleteItem(Find(net, 10101)._itemID);
 			net.SendCreateItem(11102);
@@ -86,7 +71,7 @@ public class ItemTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = Start(server);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			itemData material = Find(net, 20101);
 			net.SendCreateItem(11102);
 			ServerTests.Until(delegate { return Find(net, 11102) != null; });
@@ -100,7 +85,7 @@ public class ItemTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = Start(server);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			itemData weapon = Find(net, 10101);
 			net.SendUpgradeItem(weapon._itemID, 2);
 			ServerTests.Until(delegate { return net._gold == 9900; });
@@ -115,7 +100,7 @@ public class ItemTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = Start(server);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			itemData skill = Find(net, 30101);
 			net.SendSkillLevel(skill._itemID, 1);
 			ServerTests.Until(delegate { return skill._exValue1 == 1; });
@@ -135,7 +120,7 @@ public class ItemTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = Start(server);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			int items = net._listItemData.Count;
 			googleBilling.Init();
 			// As gameStoreBuy_buy buys a paid item: step 1, and the screen locked until billing answers.
@@ -157,7 +142,7 @@ public class ItemTests
 		Stage.Prefab<GameObject>("_gManagerGame");
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = Start(server);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			net.SendCreateItem(20201);
 			ServerTests.Until(delegate { return Find(net, 20201) != null; });
 			net.SendUseItem(Find(net, 20201)._itemID);

@@ -6,20 +6,6 @@ using Xunit;
 // and the lobby chat.
 public class LobbyTests
 {
-	// netPeer logged in (through the server's op 4 to its game server) with one character.
-	static netPeer LoggedIn(GameServerProcess server)
-	{
-		netPeer net = ServerTests.Connect(server.Port);
-		int error;
-		net._accountID = "tester@example.com";
-		net._accountPW = "pass1234";
-		net.SendCreateAccount("tester@example.com", "pass1234", false, out error);
-		ServerTests.Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
-		net.SendCreateChar("Hero", 1);
-		ServerTests.Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
-		return net;
-	}
-
 	[Fact]
 	public void TheNoticeWindowListsItsBannersAndClosesOnBack()
 	{
@@ -44,7 +30,7 @@ public class LobbyTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = LoggedIn(server);
+			netPeer net = ServerTests.Hero(server.Port, false);
 			Assert.Equal(0x80, net._daily_gift);
 			Assert.True(net.SendReqDailyGift());
 			// Day 1 of the game data: proto 20301.
@@ -64,7 +50,7 @@ public class LobbyTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = LoggedIn(server);
+			netPeer net = ServerTests.Hero(server.Port, false);
 			net.SendDeleteChar(0);
 			ServerTests.Until(delegate { return net._charNum == 0; });
 
@@ -80,7 +66,7 @@ public class LobbyTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = LoggedIn(server);
+			netPeer net = ServerTests.Hero(server.Port, false);
 			net.SendChooseChar(0);
 			ServerTests.Until(delegate { return netPeer._status == ClientStatus._chooseCharSuccess; });
 			net.SendJoinLobby();

@@ -3,27 +3,12 @@ using Xunit;
 // Missions, ranks, the sales and refills through netPeer against the stand-in game server, with a chosen character.
 public class MissionRankRefillTests
 {
-	static netPeer Hero(int port)
-	{
-		netPeer net = ServerTests.Connect(port);
-		int error;
-		net._accountID = "tester@example.com";
-		net._accountPW = "pass1234";
-		net.SendCreateAccount("tester@example.com", "pass1234", false, out error);
-		ServerTests.Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
-		net.SendCreateChar("Hero", 1);
-		ServerTests.Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
-		net.SendChooseChar(0);
-		ServerTests.Until(delegate { return netPeer._status == ClientStatus._chooseCharSuccess; });
-		return net;
-	}
-
 	[Fact]
 	public void AFinishedMissionPaysItsRewardFromTheDataAndOneNotFinishedIsRefused()
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = Hero(server.Port);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			long gold = net._gold;
 			int cash = net._cash;
 			// 1001 wants level 5 (gold); 2042, the review mission, is the server's to give, ready to claim (cash).
@@ -43,7 +28,7 @@ public class MissionRankRefillTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = Hero(server.Port);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			net.SendReqMyRank();
 			net.SendReqRankList(1);
 			ServerTests.Until(delegate { return net._reqRank1List == 2; });
@@ -58,7 +43,7 @@ public class MissionRankRefillTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = Hero(server.Port);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			// The login's key 21: the sales of the stand-in run; a level 1 character has the first.
 			Assert.True(net.IsShopEvent(1));
 			UIManagerGame._this.CreateWin_Event(null);
@@ -74,7 +59,7 @@ public class MissionRankRefillTests
 		// A minute of 200 ms: the coin's 10 minutes are 2 s.
 		using (GameServerProcess server = new GameServerProcess(0, "--refill-minute-ms 200"))
 		{
-			netPeer net = Hero(server.Port);
+			netPeer net = ServerTests.Hero(server.Port, true);
 			Assert.Equal(6, net._coin);
 			net.SendGameStartSolo(101, false);
 			ServerTests.Until(delegate { return net._gameKey != 0; });

@@ -18,6 +18,25 @@ public class ServerTests
 		return net;
 	}
 
+	// A new account (tester@example.com) with one character, Hero of class 1, chosen if asked.
+	internal static netPeer Hero(int port, bool choose)
+	{
+		netPeer net = Connect(port);
+		int error;
+		net._accountID = "tester@example.com";
+		net._accountPW = "pass1234";
+		net.SendCreateAccount("tester@example.com", "pass1234", false, out error);
+		Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
+		net.SendCreateChar("Hero", 1);
+		Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
+		if (choose)
+		{
+			net.SendChooseChar(0);
+			Until(delegate { return netPeer._status != ClientStatus._tryChooseChar; });
+		}
+		return net;
+	}
+
 	// Frames until the condition holds, for up to 15 s (the peer's replies arrive on the network's time).
 	internal static void Until(System.Func<bool> done)
 	{

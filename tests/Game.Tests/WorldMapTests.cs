@@ -7,17 +7,8 @@ public class WorldMapTests
 	// A logged-in account with a chosen character, and the lobby loaded (its map reads UIRes2).
 	internal static netPeer Lobby(int port)
 	{
-		netPeer net = ServerTests.Connect(port);
+		netPeer net = ServerTests.Hero(port, true);
 		Stage.Bundle(SceneBase._base, "UIRes2");
-		int error;
-		net._accountID = "tester@example.com";
-		net._accountPW = "pass1234";
-		net.SendCreateAccount("tester@example.com", "pass1234", false, out error);
-		ServerTests.Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
-		net.SendCreateChar("Hero", 1);
-		ServerTests.Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
-		net.SendChooseChar(0);
-		ServerTests.Until(delegate { return netPeer._status != ClientStatus._tryChooseChar; });
 		Application.LoadLevel("scene_lobby");
 		ServerTests.Until(delegate { return scene_lobby._this != null && scene_lobby._this._listZoneProtoID.Count > 0; });
 		return net;
