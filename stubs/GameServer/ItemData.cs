@@ -125,28 +125,29 @@ namespace GameServer
 			return v != null ? v.Value.GetDouble() : 1;
 		}
 
-		// One draw from the reward table of that type (_rItemArray, by each entry's _itemPer): the proto id
-		// and count, or 0 when there is no such table.
-		public static int Draw(int type, out short count)
+		// One draw from the reward table of that type (_rItemArray, by each entry's _itemPer): the proto id, its
+		// index in the table and count, or 0 when there is no such table.
+		public static int Draw(int type, out int index, out short count)
 		{
 			Load();
+			index = 0;
 			count = 0;
 			foreach (JsonElement table in Array(s_fields, "_rItemArray"))
 			{
 				if (Int(table, "_type") != type)
 					continue;
 				List<JsonElement> items = new List<JsonElement>(Array(table, "_item"));
-				double sum = 0;
+				double pick = 0;
 				foreach (JsonElement item in items)
-					sum += Num(item, "_itemPer");
-				double pick = State.Random.NextDouble() * sum;
-				foreach (JsonElement item in items)
+					pick += Num(item, "_itemPer");
+				pick *= State.Random.NextDouble();
+				for (index = 0; index < items.Count; index++)
 				{
-					pick -= Num(item, "_itemPer");
-					if (pick < 0 || item.Equals(items[items.Count - 1]))
+					pick -= Num(items[index], "_itemPer");
+					if (pick < 0 || index == items.Count - 1)
 					{
-						count = (short)Int(item, "_itemNum", 1);
-						return Int(item, "_itemID");
+						count = (short)Int(items[index], "_itemNum", 1);
+						return Int(items[index], "_itemID");
 					}
 				}
 			}

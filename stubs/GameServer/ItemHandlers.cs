@@ -197,7 +197,7 @@ namespace GameServer
 				for (int i = 0; i < draws; i++)
 				{
 					short count;
-					int reward = ItemData.Draw(DisasmTable(proto.Value), out count);
+					int reward = ItemData.Draw(DisasmTable(proto.Value), out _, out count);
 					if (reward != 0)
 						rewards.Add(new KeyValuePair<int, short>(reward, count));
 				}
@@ -382,7 +382,7 @@ namespace GameServer
 				for (int i = 0; i < value; i++)
 				{
 					short count;
-					int reward = ItemData.Draw(ItemData.Int(proto.Value, "_packID"), out count);
+					int reward = ItemData.Draw(ItemData.Int(proto.Value, "_packID"), out _, out count);
 					if (reward != 0)
 						Grant(p, reward, count, 7);
 				}

@@ -276,7 +276,7 @@ namespace GameServer
 			short table = Param.Short(q, 36);
 			int index;
 			short count;
-			int proto = Draw(table, out index, out count);
+			int proto = ItemData.Draw(table, out index, out count);
 			if (proto != 0)
 			{
 				byte id = ++p.LastDrop == 0 ? ++p.LastDrop : p.LastDrop;
@@ -351,7 +351,7 @@ namespace GameServer
 			short table = ZoneLevel(zoneLevel, out zone, out level) ? (short)ItemData.Int(level, "_rewardItemAdd") : (short)0;
 			int index;
 			short count;
-			int proto = Draw(table, out index, out count);
+			int proto = ItemData.Draw(table, out index, out count);
 			Dictionary<byte, object> r = Result(seconds);
 			r[2] = (byte)(proto != 0 ? 1 : 0);
 			r[3] = (byte)0;
@@ -361,7 +361,7 @@ namespace GameServer
 			Dictionary<byte, object> dice = new Dictionary<byte, object>();
 			for (int i = 0; i < 3 && table != 0; i++)
 			{
-				proto = Draw(table, out index, out count);
+				proto = ItemData.Draw(table, out index, out count);
 				if (proto == 0)
 					break;
 				p.Dice.Add(new KeyValuePair<int, short>(proto, count));
@@ -436,36 +436,6 @@ namespace GameServer
 					return e;
 			}
 			return null;
-		}
-
-		// One draw of the _rItemArray table of that type, by each entry's _itemPer: its proto id, index and count;
-		// 0 when there is no such table.
-		static int Draw(int type, out int index, out short count)
-		{
-			index = 0;
-			count = 0;
-			if (type == 0)
-				return 0;
-			foreach (JsonElement table in ItemData.Array(ItemData.Fields, "_rItemArray"))
-			{
-				if (ItemData.Int(table, "_type") != type)
-					continue;
-				List<JsonElement> items = new List<JsonElement>(ItemData.Array(table, "_item"));
-				double pick = 0;
-				foreach (JsonElement item in items)
-					pick += ItemData.Num(item, "_itemPer", 0);
-				pick *= State.Random.NextDouble();
-				for (index = 0; index < items.Count; index++)
-				{
-					pick -= ItemData.Num(items[index], "_itemPer", 0);
-					if (pick < 0 || index == items.Count - 1)
-					{
-						count = (short)ItemData.Int(items[index], "_itemNum", 1);
-						return ItemData.Int(items[index], "_itemID");
-					}
-				}
-			}
-			return 0;
 		}
 
 		// op 60: {1:(short)rank 1, 2:(short)rank 2} of the chosen character (0 = none).
