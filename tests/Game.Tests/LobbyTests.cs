@@ -2,10 +2,29 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The lobby's own jobs against the stand-in game server: the notice window, the daily gift, deleting a character
-// and the lobby chat.
+// The lobby's own jobs against the stand-in game server: the reconnect, the notice window, the daily gift, deleting a
+// character and the lobby chat.
 public class LobbyTests
 {
+	[Fact]
+	public void AfterTheServerDropsTheMessageLeadsToTheConnectFrameAndTheRetryConnectsAgain()
+	{
+		GameServerProcess server = new GameServerProcess();
+		int port = server.Port;
+		ServerTests.Connect(port);
+		// The lobby's world map reads its layouts from UIRes2.
+		Stage.Bundle(SceneBase._base, "UIRes2");
+		server.Dispose();
+		ServerTests.Until(delegate { return UIManagerGame._this._messagePopup != null && UIManagerGame._this._messagePopup._init; });
+		Assert.Equal(ClientStatus._disconnected, netPeer._status);
+		// The tap on the message reloads the lobby, which waits on its Connect frame.
+		MenuTests.TapCentre(UIManagerGame._this._messagePopup);
+		ServerTests.Until(delegate { return scene_lobby._this != null && scene_lobby._curFrameType == frameType.Connect; });
+		// The server is back: the client's own retry connects again, with no tap.
+		using (server = new GameServerProcess(port))
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._connectSuccess; });
+	}
+
 	[Fact]
 	public void TheNoticeWindowListsItsBannersAndClosesOnBack()
 	{

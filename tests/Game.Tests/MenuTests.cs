@@ -29,7 +29,7 @@ public class MenuTests
 		Stage.Frames(3);
 	}
 
-	static void TapCentre(BtnBase button)
+	internal static void TapCentre(BtnBase button)
 	{
 		Tap(button._CurPS.x + button._CurPS.width / 2f, button._CurPS.y + button._CurPS.height / 2f);
 	}
