@@ -10,7 +10,7 @@
 //   drag NAME DX DY N  presses at NAME's tap point, moves DX, DY pixels (y up) over 10 frames, holds N frames, lifts
 //   pause N         the app goes to the background (OnApplicationPause(true)) for N seconds, runs no frames, and
 //                   comes back (OnApplicationPause(false))
-//   text NAME TEXT  taps the named btn_input's (btn_lobbyText's, coupon_btn_input's) text field (the rect it hands GUI.TextField), which focuses it,
+//   text NAME TEXT  taps the named btn_input's (btn_lobbyText's, coupon_btn_input's, the zone's chat_win's) text field (the rect it hands GUI.TextField), which focuses it,
 //                   then types TEXT on the keyboard in the next frame
 //   key NAME        presses a KeyCode for one frame and releases it the next (Escape is the Back key)
 //   dump            prints each active object's path and components; a button (BtnBase) is marked (shown) when it is
@@ -18,7 +18,7 @@
 //                   lobby's buttons are all active, the frame on screen shows its own. Under a shown script, a line
 //                   text "..." for each text it shows: those of the textures it holds that the last frame drew on the
 //                   screen (its TextEffectEle* renders, its caption), then those its OnGUI drew (labels, text
-//                   fields) that no shown script holds
+//                   fields) that no shown script holds; a body (Rigidbody) ends its line with its position
 // A press is a touch (the game reads touches) and, as on a phone, the mouse that Unity makes of it (the GUI
 // reads that). A line that names nothing prints an error and the script goes on.
 using System;
@@ -122,9 +122,10 @@ namespace Player
 			if (command == "text" && name.Length > 0)
 			{
 				Component field = FindButton("btn_input", name) ?? FindButton("btn_lobbyText", name) ?? FindButton("coupon_btn_input", name);
-				if (field == null)
+				Component chat = field == null ? FindButton("chat_win", name) : null;
+				if (field == null && chat == null)
 					return "no active text field " + name;
-				Press(FieldPoint(field));
+				Press(field != null ? FieldPoint(field) : ChatLine(chat));
 				Input.TypeText(rest);
 				Program.Frame();
 				return null;
@@ -354,6 +355,13 @@ namespace Player
 			return new Vector2(r.x + r.width * 0.5f, Screen.height - (r.y + r.height * 0.5f));
 		}
 
+		// The zone's chat_win: its text line is the bottom line (_lineH) of its rect, there while the window is open.
+		static Vector2 ChatLine(Component chat)
+		{
+			Rect r = (Rect)Get(chat, "_CurPS");
+			return new Vector2(r.x + r.width * 0.5f, Screen.height - (r.y + r.height - (float)Get(chat, "_lineH") * 0.5f));
+		}
+
 		// A field of the object's class or a base class (an instance or a static one).
 		static object Get(object obj, string fieldName)
 		{
@@ -413,6 +421,9 @@ namespace Player
 						foreach (string text in held[c])
 							texts.Append("\nplayer: dump:     text \"").Append(text.Replace("\n", "\\n")).Append('"');
 					}
+				// a body (a character, a mob) shows where it stands
+				if (go.GetComponent(typeof(Rigidbody)) != null)
+					line.Append(" at ").Append(go.transform.position.ToString());
 				Console.WriteLine(line.ToString() + texts);
 			}
 		}

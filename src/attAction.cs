@@ -477,7 +477,11 @@ public class attAction : MonoBehaviour
 
         _moveRigid = _obj._moveRigid;
         _id = _genID++;
-        _hashCode = _name.GetHashCode();
+        // The hash goes to the other clients (attacks, deaths), so every process must compute the same one; the
+        // runtime's string hash differs from process to process.
+        _hashCode = 0;
+        foreach (char c in _name)
+            _hashCode = _hashCode * 31 + c;
 
         if (_trigger.Length > 0)
         {

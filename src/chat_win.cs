@@ -216,7 +216,9 @@ public class chat_win : WinBaseGUI
 		ps.height = _lineH;
 		TextInput(Draw, ps, _textMax, false, _fontSize, ref _text, true, TextAnchor.MiddleLeft, gu._colorWhite);
 
-		// Enter ends the line and sends it.
+		// Enter ends the line and sends it: a line feed the keyboard put in the text, or the Return key.
+		if (Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Return && _text.IndexOf('\n') == -1)
+			_text += '\n';
 		int findEnter = _text.IndexOf('\n');
 		if (findEnter != -1)
 		{

@@ -145,9 +145,11 @@ namespace GameServer
 				{ 27, 1f }, { 28, 1f }, { 29, 1f }, { 30, 1f }, { 31, 1f },
 				{ 32, 0 }
 			};
-			// the country the client found (op 21/22 key 7), else the one of this machine's region: a loopback
-			// connection has no address to look up
-			reply[7] = account.Country ?? RegionInfo.CurrentRegion.TwoLetterISORegionName + " : " + RegionInfo.CurrentRegion.EnglishName;
+			// the country the client found (op 21/22 key 7), else the region of this machine's locale (LANG): a
+			// loopback connection has no address to look up. A locale with no region (C, the invariant culture) is
+			// an unknown place, named as the client's own lookup names one ("Unknown : Unknown", netPeer.getGeoIP).
+			reply[7] = account.Country ?? (CultureInfo.CurrentCulture.Name.Length == 0 ? "Unknown : Unknown"
+				: RegionInfo.CurrentRegion.TwoLetterISORegionName + " : " + RegionInfo.CurrentRegion.EnglishName);
 			p.Respond(22, reply);
 
 			p.Respond(27, new Dictionary<byte, object> { { 1, (byte)account.Chars.Count } });

@@ -260,38 +260,52 @@ namespace GameServer
 				{ 4, Param.Short(q, 4) }, { 13, Param.Short(q, 13) }, { 14, Param.Short(q, 14) }, { 15, Param.Short(q, 15) },
 				{ 26, Param.Short(q, 26) }
 			};
-			JsonElement? mob = Find("_protoMob", Param.Short(q, 3));
-			int exp = 0;
-			if (mob != null && ItemData.Str(mob.Value, "_objType", "_mob") != "_player" && Param.Short(q, 26) < 10000)
-			{
-				JsonElement zone, level;
-				int baseLevel = ZoneLevel(p.GameZone, out zone, out level) ? ItemData.Int(level, "_baseLevel", 1) : 1;
-				JsonElement? row = ItemData.At(ItemData.Fields, "_protoExp", baseLevel - 1);
-				exp = row == null ? 0 : (int)Math.Round(ItemData.Int(row.Value, "_baseExp") * ItemData.Num(mob.Value, "_expWeight", 1));
-			}
+			int exp = KillExp(p.GameZone, Param.Short(q, 3), Param.Short(q, 26));
 			r[32] = (short)exp;
 			if (GainExp(p.Char, exp))
 				r[24] = (byte)1;
-			string drop = "no drop";
+			string drop;
 			short table = Param.Short(q, 36);
-			int index;
-			short count;
-			int proto = ItemData.Draw(table, out index, out count);
-			if (proto != 0)
+			int key = Drop(table, ref p.LastDrop, p.Drops, out drop);
+			if (key != 0)
 			{
-				byte id = ++p.LastDrop == 0 ? ++p.LastDrop : p.LastDrop;
-				p.Drops[id] = new KeyValuePair<int, short>(proto, count);
 				r[36] = table;
-				r[37] = index << 24 | id << 16;
-				drop = "drop " + id + ": " + count + " x " + proto;
+				r[37] = key;
 			}
 			p.Respond(53, r);
 			return "solo death of " + Param.Short(q, 4) + " -> " + exp + " exp, " + drop;
 		}
 
+		// The exp of a kill in the zone (its proto id): none for a player or a killer id from 10000.
+		public static int KillExp(short zoneProto, short mobProto, short killer)
+		{
+			JsonElement? mob = Find("_protoMob", mobProto);
+			if (mob == null || ItemData.Str(mob.Value, "_objType", "_mob") == "_player" || killer >= 10000)
+				return 0;
+			JsonElement zone, level;
+			int baseLevel = ZoneLevel(zoneProto, out zone, out level) ? ItemData.Int(level, "_baseLevel", 1) : 1;
+			JsonElement? row = ItemData.At(ItemData.Fields, "_protoExp", baseLevel - 1);
+			return row == null ? 0 : (int)Math.Round(ItemData.Int(row.Value, "_baseExp") * ItemData.Num(mob.Value, "_expWeight", 1));
+		}
+
+		// A drop drawn from the reward table, kept under a new id for its pick-up: key 37's value, 0 for none.
+		public static int Drop(short table, ref byte lastDrop, Dictionary<byte, KeyValuePair<int, short>> drops, out string drop)
+		{
+			drop = "no drop";
+			int index;
+			short count;
+			int proto = ItemData.Draw(table, out index, out count);
+			if (proto == 0)
+				return 0;
+			byte id = ++lastDrop == 0 ? ++lastDrop : lastDrop;
+			drops[id] = new KeyValuePair<int, short>(proto, count);
+			drop = "drop " + id + ": " + count + " x " + proto;
+			return index << 24 | id << 16;
+		}
+
 		// Adds exp to the character; true when it reaches the next level of the exp table (its _needExp summed up to
 		// the level, as gProto sums them), which it then takes.
-		static bool GainExp(Character c, int exp)
+		public static bool GainExp(Character c, int exp)
 		{
 			if (c == null || exp <= 0)
 				return false;
@@ -323,7 +337,7 @@ namespace GameServer
 		}
 
 		// Gold goes to the account as op goldCode {24, 27}; an item through ItemHandlers.Grant with ok.
-		static string Give(Peer p, int proto, short count, byte goldCode, byte ok)
+		public static string Give(Peer p, int proto, short count, byte goldCode, byte ok)
 		{
 			JsonElement? item = ItemData.Proto(proto);
 			if (item != null && ItemData.Str(item.Value, "_itemType") == "gold")

@@ -203,7 +203,8 @@ namespace GameServer
 		// op 253 {244:code, 245:data, [252:int[] targets], [246:(byte)receivers]}: event {245:data, 254:sender} to
 		// the targets if given, else to everyone (246 = 1), the lowest actor (2) or the others (absent). On the way:
 		// events 1 and 3 (chat) get the sender's name as key 2; event 11 (game start) gets 1:(byte)seed; 10, 11,
-		// 13, 14, 15 keep the room's slots, playing flag and zone, and at 11 each member pays for it; event 22
+		// 13, 14, 15 keep the room's slots, playing flag and zone, and at 11 each member pays for it; event 37 (a
+		// death) gets each member's exp and a drop, event 29 (its pick-up) gives the drop to the picker; event 22
 		// (result) is answered, once per game, with op 54 and its rewards to every member instead; event 2
 		// (a command for the server) stops here.
 		public static string RaiseEvent(Peer p, Dictionary<byte, object> q)
@@ -213,6 +214,8 @@ namespace GameServer
 			if (room == null)
 				return "event " + code + ": not in a room";
 			Hashtable data = Param.At(q, LiteCodes.KeyData) as Hashtable ?? new Hashtable();
+			string note = null;
+			List<Peer> levelUp = new List<Peer>();
 			switch (code)
 			{
 				case 1:
@@ -230,6 +233,7 @@ namespace GameServer
 					room.Playing = true;
 					room.ResultSent = false;
 					room.StartedMs = State.NowMs;
+					room.Drops.Clear();
 					foreach (Peer member in room.Members)
 						MissionHandlers.SpendOnStart(member.Account, room.Zone, false);
 					NotifyLobby(room, 7, false);
@@ -244,6 +248,34 @@ namespace GameServer
 					if (code == 14)
 						room.ResultSent = false;
 					NotifyLobby(room, 7, false);
+					break;
+				case 29:
+					// a pick-up of the game's drop: it goes to the picker (as op 55); the others get 13:(short)gold for gold
+					KeyValuePair<int, short> item;
+					if (!room.Drops.TryGetValue(Param.ToByte(Param.At(data, 12)), out item))
+						return "event 29 (pick-up): no such drop";
+					room.Drops.Remove(Param.ToByte(Param.At(data, 12)));
+					string given = MissionHandlers.Give(p, item.Key, item.Value, 40, 4);
+					if (given.EndsWith(" gold"))
+						data[(byte)13] = item.Value;
+					note = "event 29 (pick-up " + Param.ToByte(Param.At(data, 12)) + ": " + given + ")";
+					break;
+				case 37:
+					// a death: each member's exp (key 32 + its index; a level reached is event 24 {4:actor} from that
+					// member to all), and a drop of the room (36, 37)
+					int exp = MissionHandlers.KillExp(room.Zone, Param.ToShort(Param.At(data, 3)), Param.ToShort(Param.At(data, 26)));
+					for (int i = 0; i < room.Members.Count; i++)
+					{
+						data[(byte)(32 + i)] = (short)exp;
+						if (MissionHandlers.GainExp(room.Members[i].Char, exp))
+							levelUp.Add(room.Members[i]);
+					}
+					string drop;
+					int key = MissionHandlers.Drop(Param.ToShort(Param.At(data, 36)), ref room.LastDrop, room.Drops, out drop);
+					if (key != 0)
+						data[(byte)37] = key;
+					note = "event 37 (death of " + Param.ToShort(Param.At(data, 4)) + ") -> " + exp + " exp each, " + drop
+						+ (levelUp.Count > 0 ? ", " + levelUp.Count + " level up" : "");
 					break;
 				case 22:
 					if (room.ResultSent)
@@ -290,6 +322,15 @@ namespace GameServer
 				SendRoomList(banned);
 				return "event 34 (kick actor " + Param.ToShort(Param.At(data, 4)) + ") -> " + sent + " members, back to the lobby";
 			}
+			foreach (Peer up in levelUp)
+			{
+				Hashtable level = new Hashtable();
+				level[(byte)4] = (short)up.Actor;
+				foreach (Peer member in room.Members)
+					member.Event(24, new Dictionary<byte, object> { { LiteCodes.KeyData, level }, { LiteCodes.KeyActorNr, up.Actor } });
+			}
+			if (note != null)
+				return note;
 			if (Quiet(code))
 				return "";
 			return "event " + code + " -> " + sent + " members";

@@ -157,6 +157,8 @@ namespace GameServer
 		public bool Playing;
 		public bool ResultSent;
 		public int StartedMs;
+		public byte LastDrop;
+		public readonly Dictionary<byte, KeyValuePair<int, short>> Drops = new Dictionary<byte, KeyValuePair<int, short>>();	// the game's drops
 		public int NextActor = 1;
 		public readonly short[] Slots = new short[4];
 		public readonly List<Peer> Members = new List<Peer>();

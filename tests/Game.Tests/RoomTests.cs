@@ -200,6 +200,30 @@ public class RoomTests
 	}
 
 	[Fact]
+	public void AKillInAGameByTwoGivesEachMemberTheMobsExp()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = InOthersRoom(server, "");
+			s_other.Raise(11, new Hashtable());
+			Until(delegate { return netPeer._status == ClientStatus._tryloadGameData; });
+
+			// The death of a mob (proto 1001) that the other player manages: the server adds each member's exp
+			// (key 32 + the member's index), which netPeer counts for its own player.
+			Hashtable death = new Hashtable();
+			death[(byte)3] = (short)1001;
+			death[(byte)4] = (short)10000;
+			death[(byte)26] = (short)1;
+			death[(byte)13] = death[(byte)14] = death[(byte)15] = (short)0;
+			s_other.Raise(37, death);
+			Until(delegate { return s_other.Last(37) != null && net._getExp > 0; });
+			Hashtable got = (Hashtable)s_other.Last(37)[245];
+			Assert.Equal(got[(byte)32], got[(byte)33]);
+			Assert.Equal((short)got[(byte)33], net._getExp);
+		}
+	}
+
+	[Fact]
 	public void AKickedPlayerLeavesTheRoomAndIsBackInTheLobby()
 	{
 		using (GameServerProcess server = new GameServerProcess())
