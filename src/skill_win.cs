@@ -353,6 +353,7 @@ public class skill_win : WinBaseGUI {
 	void Start()
     {
 		Init_WinBaseGUI(false, true);
+		SetWinDrawFunc(DrawWinItem);
 
 		uim._this.ControlBtnHideVolumeDown(true, true);
 

@@ -61,6 +61,8 @@ namespace UnityEngine
 			Send("Update");
 			RunInvokes();
 			RunCoroutines(false);
+			// scripts made since the frame began start before LateUpdate, as in Unity
+			RunStarts();
 			Send("LateUpdate");
 			RenderLoop.RenderFrame();
 			SendGUI();
