@@ -31,6 +31,7 @@ public class MenuTests
 
 	internal static void TapCentre(BtnBase button)
 	{
+		Stage.Frames(5);
 		Tap(button._CurPS.x + button._CurPS.width / 2f, button._CurPS.y + button._CurPS.height / 2f);
 	}
 

@@ -25,6 +25,7 @@ public class SoloPlayTests
 	static void Tap(BtnBase button)
 	{
 		ServerTests.Until(delegate { return button._init; });
+		Stage.Frames(5);
 		WorldMapTests.Tap(new Vector2(button._CurPS.center.x, Screen.height - button._CurPS.center.y));
 	}
 
