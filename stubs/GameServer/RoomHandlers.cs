@@ -202,11 +202,11 @@ namespace GameServer
 
 		// op 253 {244:code, 245:data, [252:int[] targets], [246:(byte)receivers]}: event {245:data, 254:sender} to
 		// the targets if given, else to everyone (246 = 1), the lowest actor (2) or the others (absent). On the way:
-		// events 1 and 3 (chat) get the sender's name as key 2; event 11 (game start) gets 1:(byte)seed; 10, 11,
-		// 13, 14, 15 keep the room's slots, playing flag and zone, and at 11 each member pays for it; event 37 (a
-		// death) gets each member's exp and a drop, event 29 (its pick-up) gives the drop to the picker; event 22
-		// (result) is answered, once per game, with op 54 and its rewards to every member instead; event 2
-		// (a command for the server) stops here.
+		// events 1 and 3 (chat) get the sender's name as key 2 and go to the sender too; event 11 (game start) gets
+		// 1:(byte)seed; 10, 11, 13, 14, 15 keep the room's slots, playing flag and zone (15 goes to its sender too),
+		// and at 11 each member pays for it; event 37 (a death) gets each member's exp and a drop, event 29 (its
+		// pick-up) gives the drop to the picker; event 22 (result) is answered, once per game, with op 54 and its
+		// rewards to every member instead; event 2 (a command for the server) stops here.
 		public static string RaiseEvent(Peer p, Dictionary<byte, object> q)
 		{
 			byte code = Param.Byte(q, LiteCodes.KeyCode);
@@ -221,6 +221,8 @@ namespace GameServer
 				case 1:
 				case 3:
 					data[(byte)2] = SenderName(p);
+					// a team line is raised to the others: it comes back to its sender too, as a room line does
+					q[LiteCodes.KeyReceivers] = (byte)ReceiverGroup.All;
 					break;
 				case 2:
 					return "event 2 (command '" + (Param.At(data, 1) as string) + "'): not relayed";
@@ -245,6 +247,9 @@ namespace GameServer
 				case 14:
 				case 15:
 					room.Zone = Param.ToShort(Param.At(data, 1));
+					// the host's own room frame redraws its zone only when the event comes back to it
+					if (code == 15)
+						q[LiteCodes.KeyReceivers] = (byte)ReceiverGroup.All;
 					if (code == 14)
 						room.ResultSent = false;
 					NotifyLobby(room, 7, false);
