@@ -234,8 +234,7 @@ public class RoomTests
 			s_other.Raise(34, ban);
 
 			// The host sees the kicked player leave (event 254); the kicked one gets the room list again.
-			Until(delegate { return s_other.Last(254) != null && net._gameRoomList.Count == 1; });
-			Assert.Equal(ClientStatus._tryLeaveGame, netPeer._status);
+			Until(delegate { return s_other.Last(254) != null && netPeer._status == ClientStatus._tryLeaveGame && net._gameRoomList.Count == 1; });
 			Assert.Equal(new int[] { 1 }, (int[])s_other.Last(254)[252]);
 		}
 	}
