@@ -48,6 +48,25 @@ public class SoloPlayTests
 	}
 
 	[Fact]
+	public void ASkillOnItsQuickSlotTappedInTheZoneHitsAMob()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Zone(server);
+			charBase player = SceneGame._game._appManager._myPlayer;
+			// The class's skill of a new character, on the first skill slot (as the inventory's equip puts it).
+			itemData skill = net._listItemData.Find(delegate (itemData i) { return i._proto._itemType == itemType.skill; });
+			net.GetCurCharData()._quick_slot[(int)eQuickSlot.SKILL_1] = skill._itemID;
+			ServerTests.Until(delegate { return Mob() != null && (Mob().transform.position - player.transform.position).magnitude < 2f; });
+			charBase mob = Mob();
+			BtnBase button = GameObject.Find("btn_skill1").GetComponent<game_btn_item>();
+			ServerTests.Until(delegate { Tap(button); return mob._stat1._curHP < mob._stat1._maxHP; });
+			// The skill's own action hit it: its cool time runs.
+			Assert.True(skill._curCoolTime < float.MaxValue * 0.5f);
+		}
+	}
+
+	[Fact]
 	public void ADeadPlayerIsRevivedForTheCashItsWindowAsks()
 	{
 		using (GameServerProcess server = new GameServerProcess())
