@@ -340,23 +340,6 @@ namespace GameServer
 			return "upgrade " + upgrading + " of item " + id + " started for " + gold + " gold, " + cash + " cash, " + (material != null ? needNum : 0) + " x material " + needId;
 		}
 
-		// What using an item gives, by its _rewardType and _rewardValue (netPlayer.RecvUseItem adds the amount on
-		// the client): the account's gold, cash, coins, tickets; the character's skill points, exp, honor.
-		static void Reward(Peer p, string type, int value)
-		{
-			Account a = p.Account;
-			Character c = p.Char;
-			if (type == "gold") a.Gold += value;
-			else if (type == "cash") a.Cash += value;
-			else if (type == "coin") a.Coin += (short)value;
-			else if (type == "intoDS") a.IntoDS += (short)value;
-			else if (type == "intoIW") a.IntoIW += (short)value;
-			else if (type == "intoMP") a.IntoMP += (short)value;
-			else if (c != null && type == "skillPoint") c.SkillPoint += (short)value;
-			else if (c != null && type == "exp") c.Exp += value;
-			else if (c != null && type == "honor") c.Honor += value;
-		}
-
 		// op 36 {9:(long)itemId}: one used up; {6:(byte)1, 9, 7:(int)amount}, the amount the proto's
 		// _rewardValue gives. A gacha box (rewardType gacha) then gives _rewardValue draws of the reward table its
 		// _packID names, each as op 30/33 ok=7. {6:0} for an item the account lacks.
@@ -375,7 +358,7 @@ namespace GameServer
 			item.Count--;
 			if (item.Count <= 0)
 				p.Account.Items.Remove(item);
-			Reward(p, type, value);
+			MissionHandlers.Pay(p, type, value);
 			p.Respond(36, new Dictionary<byte, object> { { 6, (byte)1 }, { 9, id }, { 7, value } });
 			if (type == "gacha")
 			{

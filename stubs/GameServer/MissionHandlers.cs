@@ -70,15 +70,19 @@ namespace GameServer
 			return "mission " + id + " complete -> " + type + " " + reward;
 		}
 
-		static void Pay(Peer p, string type, int reward)
+		// A reward of the data's type (a mission's, op 46; a used item's, op 36): the account's gold, cash, and coins
+		// and tickets (their refill settled first); the chosen character's exp, skill points, honor.
+		public static void Pay(Peer p, string type, int reward)
 		{
 			Account a = p.Account;
+			Character c = p.Char;
 			switch (type)
 			{
 				case "gold": a.Gold += reward; break;
 				case "cash": a.Cash += reward; break;
-				case "exp": p.Char.Exp += reward; break;
-				case "skillPoint": p.Char.SkillPoint += (short)reward; break;
+				case "exp": if (c != null) c.Exp += reward; break;
+				case "skillPoint": if (c != null) c.SkillPoint += (short)reward; break;
+				case "honor": if (c != null) c.Honor += reward; break;
 				case "coin": Add(a, 0, reward); break;
 				case "intoDS": Add(a, 1, reward); break;
 				case "intoIW": Add(a, 2, reward); break;
