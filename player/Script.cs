@@ -8,6 +8,8 @@
 //                   renders it shows it (the highest depth among those whose culling mask holds its layer)
 //                   NAME#k names the k-th (from 1) of the shown ones of that name, top to bottom then left to right
 //   drag NAME DX DY N  presses at NAME's tap point, moves DX, DY pixels (y up) over 10 frames, holds N frames, lifts
+//   drag NAME DX DY N X Y  the same, pressed X, Y pixels right of and below the top left corner of the named
+//                   button's hit rect (a part of it that a finger takes, e.g. a list row's item icon)
 //   pause N         the app goes to the background (OnApplicationPause(true)) for N seconds, runs no frames, and
 //                   comes back (OnApplicationPause(false))
 //   text NAME TEXT  taps the named btn_input's (btn_lobbyText's, coupon_btn_input's) text field (the rect it hands GUI.TextField), which focuses it,
@@ -90,7 +92,8 @@ namespace Player
 			if (command == "tap" && name.Length > 0 && rest.Length == 0)
 			{
 				Vector2 p;
-				string error = TapPoint(name, out p);
+				Component button;
+				string error = TapPoint(name, out p, out button);
 				if (error == null)
 					Press(p);
 				return error;
@@ -100,10 +103,21 @@ namespace Player
 				string[] n = rest.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 				float dx, dy;
 				int hold;
-				if (n.Length != 3 || !float.TryParse(n[0], out dx) || !float.TryParse(n[1], out dy) || !int.TryParse(n[2], out hold) || hold < 0)
-					return "drag takes NAME DX DY N";
+				float x = 0f, y = 0f;
+				if ((n.Length != 3 && n.Length != 5) || !float.TryParse(n[0], out dx) || !float.TryParse(n[1], out dy) || !int.TryParse(n[2], out hold) || hold < 0
+					|| (n.Length == 5 && (!float.TryParse(n[3], out x) || !float.TryParse(n[4], out y))))
+					return "drag takes NAME DX DY N [X Y]";
 				Vector2 p;
-				string error = TapPoint(name, out p);
+				Component button;
+				string error = TapPoint(name, out p, out button);
+				if (error == null && n.Length == 5)
+				{
+					if (button == null || HasColliders(button))
+						return name + " has no hit rect";
+					// From the tap point (the rect's centre) to the point X, Y in from its top left corner.
+					Rect r = HitRect(button);
+					p += new Vector2(x - r.width * 0.5f, r.height * 0.5f - y);
+				}
 				if (error == null)
 					Drag(p, new Vector2(dx, dy), hold);
 				return error;
@@ -214,14 +228,14 @@ namespace Player
 		// active object as the camera that renders it shows it.
 		// NAME#k: the k-th (from 1) of the shown buttons, else active objects, of that name, as the screen
 		// reads them (top to bottom, then left to right), as rows alike in a list.
-		static string TapPoint(string name, out Vector2 p)
+		static string TapPoint(string name, out Vector2 p, out Component button)
 		{
 			p = Vector2.zero;
 			int hash = name.LastIndexOf('#');
 			int k;
 			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k) && k > 0)
-				return NthPoint(name.Substring(0, hash), k, out p);
-			Component button = FindButton("BtnBase", name);
+				return NthPoint(name.Substring(0, hash), k, out p, out button);
+			button = FindButton("BtnBase", name);
 			if (button != null)
 			{
 				p = HitPoint(button);
@@ -236,25 +250,27 @@ namespace Player
 			return ObjectPoint(go, out p);
 		}
 
-		static string NthPoint(string name, int k, out Vector2 p)
+		static string NthPoint(string name, int k, out Vector2 p, out Component button)
 		{
 			p = Vector2.zero;
-			List<Vector2> points = new List<Vector2>();
+			button = null;
+			List<KeyValuePair<Vector2, Component>> points = new List<KeyValuePair<Vector2, Component>>();
 			Type type = Type.GetType("BtnBase, Assembly-CSharp");
 			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(type))
 				if (((Component)o).gameObject.name == name && (bool)type.GetMethod("IsShow").Invoke(o, null))
-					points.Add(HitPoint((Component)o));
+					points.Add(new KeyValuePair<Vector2, Component>(HitPoint((Component)o), (Component)o));
 			if (points.Count == 0)
 				foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
 				{
 					Vector2 q;
 					if (((GameObject)o).name == name && ((GameObject)o).activeInHierarchy && ObjectPoint((GameObject)o, out q) == null)
-						points.Add(q);
+						points.Add(new KeyValuePair<Vector2, Component>(q, null));
 				}
-			points.Sort(delegate(Vector2 a, Vector2 b) { return a.y != b.y ? b.y.CompareTo(a.y) : a.x.CompareTo(b.x); });
+			points.Sort(delegate(KeyValuePair<Vector2, Component> a, KeyValuePair<Vector2, Component> b) { return a.Key.y != b.Key.y ? b.Key.y.CompareTo(a.Key.y) : a.Key.x.CompareTo(b.Key.x); });
 			if (points.Count < k)
 				return points.Count + " shown " + name;
-			p = points[k - 1];
+			p = points[k - 1].Key;
+			button = points[k - 1].Value;
 			return null;
 		}
 
@@ -311,16 +327,34 @@ namespace Player
 			return found;
 		}
 
+		static bool HasColliders(Component button)
+		{
+			GameObject[] colliders = (GameObject[])Get(button, "_ColliderObj");
+			return colliders != null && colliders.Length > 0 && colliders[0] != null && Camera.main != null;
+		}
+
 		// The centre of what BtnBase.IsInside tests, in Input's coordinates.
 		static Vector2 HitPoint(Component button)
 		{
-			GameObject[] colliders = (GameObject[])Get(button, "_ColliderObj");
-			if (colliders != null && colliders.Length > 0 && colliders[0] != null && Camera.main != null)
+			if (HasColliders(button))
 			{
-				Collider collider = colliders[0].GetComponent<Collider>();
-				Vector3 s = Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : colliders[0].transform.position);
+				GameObject collider0 = ((GameObject[])Get(button, "_ColliderObj"))[0];
+				Collider collider = collider0.GetComponent<Collider>();
+				Vector3 s = Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : collider0.transform.position);
 				return new Vector2(s.x, s.y);
 			}
+			Rect ps = HitRect(button);
+			// IsInside: x + _CircleX, then y + _CircleY flipped by YInv (UIElement._screenH - y), against ps.
+			float screenH = (float)Get(button, "_screenH");
+			if (screenH <= 0f)
+				screenH = Screen.height;
+			return new Vector2(ps.x + ps.width * 0.5f - (float)Get(button, "_CircleX"),
+				screenH - (ps.y + ps.height * 0.5f) - (float)Get(button, "_CircleY"));
+		}
+
+		// The rect that BtnBase.IsInside tests (GUI coordinates, y down): _CurPS, plus _CurVP unless _RParentOMe.
+		static Rect HitRect(Component button)
+		{
 			Rect ps = (Rect)Get(button, "_CurPS");
 			if (!(bool)Get(button, "_RParentOMe"))
 			{
@@ -328,12 +362,7 @@ namespace Player
 				ps.x += vp.x;
 				ps.y += vp.y;
 			}
-			// IsInside: x + _CircleX, then y + _CircleY flipped by YInv (UIElement._screenH - y), against ps.
-			float screenH = (float)Get(button, "_screenH");
-			if (screenH <= 0f)
-				screenH = Screen.height;
-			return new Vector2(ps.x + ps.width * 0.5f - (float)Get(button, "_CircleX"),
-				screenH - (ps.y + ps.height * 0.5f) - (float)Get(button, "_CircleY"));
+			return ps;
 		}
 
 		// The centre of the rect that btn_input / btn_lobbyText hands GUI.TextField (GUI coordinates, y down), in

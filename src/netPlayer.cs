@@ -713,9 +713,12 @@ public class netPlayer {
 			}
 
 		} else if (item._proto._rewardType==itemRewardType.hp) {
-			// HP and MP potions were already applied when they were sent; only the count goes down.
+			// HP and MP potions were already applied in SendUseItem, so this returns before
+			// DecItem.
+			return;
 
 		} else if (item._proto._rewardType==itemRewardType.mp) {
+			return;
 			
 		} else if (item._proto._rewardType==itemRewardType.gold) {
 			netPeer._this._gold+=value;

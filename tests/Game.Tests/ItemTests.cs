@@ -42,10 +42,6 @@ public class ItemTests
 			net.SendUseItem(Find(net, 20401)._itemID);
 			ServerTests.Until(delegate { return Find(net, 20401) == null; });
 			Assert.Equal(coins + 3, net._coin);
-
-			// A potion's count goes down on the client as on the server.
-			net.SendUseItem(Find(net, 20001)._itemID);
-			ServerTests.Until(delegate { return Find(net, 20001) == null; });
 		}
 	}
 

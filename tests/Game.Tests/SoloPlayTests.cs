@@ -48,6 +48,32 @@ public class SoloPlayTests
 	}
 
 	[Fact]
+	public void APotionOfTheItemQuickSlotHealsAndGoesDownByOneAsOnTheServer()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Zone(server);
+			// The starter HP potion is on quick slot 1; a second one bought stacks on it (op 33).
+			itemData potion = net.GetItem(net.GetCurCharData()._quick_slot[0]);
+			net.SendCreateItem(potion._protoID);
+			ServerTests.Until(delegate { return potion._count == 2; });
+			charBase hero = SceneGame._game._appManager._myPlayer;
+			hero._stat1.SetDamageValue(hero._stat1._maxHP * 0.5f, 0f, false);
+			float hp = hero._stat1._curHP;
+			BtnBase item1 = GameObject.Find("btn_item1").GetComponent<game_btn_item>();
+			ServerTests.Until(delegate { Tap(item1); return potion._count == 1; });
+			Assert.True(hero._stat1._curHP > hp);
+			// The server's answer (op 36) leaves the count that the use set.
+			for (int i = 0; i < 100; ++i)
+			{
+				EngineLoop.Step();
+				System.Threading.Thread.Sleep(5);
+			}
+			Assert.Equal(1, potion._count);
+		}
+	}
+
+	[Fact]
 	public void ADeadPlayerIsRevivedForTheCashItsWindowAsks()
 	{
 		using (GameServerProcess server = new GameServerProcess())
