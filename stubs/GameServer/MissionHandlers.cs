@@ -273,7 +273,8 @@ namespace GameServer
 				r[37] = key;
 			}
 			p.Respond(53, r);
-			return "solo death of " + Param.Short(q, 4) + " -> " + exp + " exp, " + drop;
+			return "solo death of " + Param.Short(q, 4) + " -> " + exp + " exp" + (r.ContainsKey(24) ? " (level " + p.Char.Level + ")" : "") + ", "
+				+ drop;
 		}
 
 		// The exp of a kill in the zone (its proto id): none for a player or a killer id from 10000.
@@ -362,7 +363,10 @@ namespace GameServer
 		public static string Reward(Peer p, short seconds, int zoneLevel)
 		{
 			JsonElement zone, level;
-			short table = ZoneLevel(zoneLevel, out zone, out level) ? (short)ItemData.Int(level, "_rewardItemAdd") : (short)0;
+			bool known = ZoneLevel(zoneLevel, out zone, out level);
+			if (known && ItemData.Str(zone, "_zoneType") == "DS")
+				return StageReward(p, seconds);
+			short table = known ? (short)ItemData.Int(level, "_rewardItemAdd") : (short)0;
 			int index;
 			short count;
 			int proto = ItemData.Draw(table, out index, out count);
@@ -384,6 +388,33 @@ namespace GameServer
 			if (dice.Count > 0)
 				p.Respond(42, dice);
 			return seconds + " s, " + reward + ", " + dice.Count + " cards";
+		}
+
+		// op 54 of a DS stage: the items of the stage's row (the character's DsCur) of its class's _protoRewardDS table at
+		// its level's ten (_level10 ... _level60), each by its _itemPer, as 30/33 ok=9; the stage counts done (the client
+		// counts it too). No cards.
+		static string StageReward(Peer p, short seconds)
+		{
+			Character c = p.Char;
+			List<KeyValuePair<int, short>> items = new List<KeyValuePair<int, short>>();
+			JsonElement? row = ItemData.At(ItemData.Fields, "_protoRewardDS" + c.Class, c.DsCur);
+			if (row != null)
+			{
+				foreach (JsonElement i in ItemData.Array(row.Value, "_level" + Math.Min(60, Math.Max(10, c.Level / 10 * 10))))
+				{
+					if (State.Random.NextDouble() < ItemData.Num(i, "_itemPer", 1))
+						items.Add(new KeyValuePair<int, short>(ItemData.Int(i, "_itemID"), (short)ItemData.Int(i, "_itemNum", 1)));
+				}
+			}
+			c.DsCur++;
+			Dictionary<byte, object> r = Result(seconds);
+			r[2] = (byte)items.Count;
+			r[3] = (byte)0;
+			p.Respond(54, r);
+			string given = "";
+			foreach (KeyValuePair<int, short> item in items)
+				given += ", " + Give(p, item.Key, item.Value, 41, 9);
+			return seconds + " s, DS stage " + c.DsCur + " cleared" + given;
 		}
 
 		// op 42 {33:(byte)picks before}: one of the dealt cards, at random; the second pick costs _rewardNeedCash2

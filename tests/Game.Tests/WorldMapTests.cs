@@ -60,13 +60,23 @@ public class WorldMapTests
 		}
 	}
 
+	static int Potions(netPeer net)
+	{
+		int n = 0;
+		foreach (itemData i in net._listItemData)
+			n += i._proto._protoID == 20001 ? i._count : 0;
+		return n;
+	}
+
 	[Fact]
-	public void DSWithoutTicketsAsksForGemsAndTheirUseStartsTheDSZone()
+	public void DSWithoutTicketsAsksForGemsTheirUseStartsTheDSZoneAndItsClearBringsTheStagesReward()
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
 			netPeer net = Lobby(server.Port);
 			netPeer._soloPlay = true;
+			foreach (string bundle in new string[] { "UIRes", "sound", "effect" })
+				Stage.Bundle(SceneBase._base, bundle);
 			// DS is open from level 10 (gProto._dsLimitLevel); the tickets are spent.
 			net.GetCurCharData()._level = 10;
 			// As btn_singleDS does.
@@ -85,6 +95,14 @@ public class WorldMapTests
 			Tap(new Vector2(use._CurPS.center.x, Screen.height - use._CurPS.center.y));
 			ServerTests.Until(delegate { return Application.loadedLevelName == "zone_ds_001"; });
 			Assert.Equal(1001, net._curZoneProtoID);
+
+			// Its clear brings the stage's reward (_protoRewardDS1, _level10: two HP potions), and the next stage.
+			ServerTests.Until(delegate { return SceneGame._game != null && SceneGame._game._appManager != null && SceneGame._game._appManager._myPlayer != null; });
+			int potions = Potions(net);
+			net.SendGameResultSolo(SceneGame._game._appManager._appAdvTime);
+			ServerTests.Until(delegate { return net._resultRewardCount == 1 && net._resultRewardCur == 1; });
+			Assert.Equal(1, net.GetCurCharData()._ds_cur);
+			Assert.Equal(potions + 2, Potions(net));
 		}
 	}
 }
