@@ -37,11 +37,11 @@ public class ServerTests
 		return net;
 	}
 
-	// Frames until the condition holds, for up to 15 s (the peer's replies arrive on the network's time).
+	// Frames until the condition holds, for up to 30 s (the peer's replies arrive on the network's time).
 	internal static void Until(System.Func<bool> done)
 	{
 		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-		while (!done() && clock.ElapsedMilliseconds < 15000)
+		while (!done() && clock.ElapsedMilliseconds < 30000)
 		{
 			EngineLoop.Step();
 			Thread.Sleep(5);

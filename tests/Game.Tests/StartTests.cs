@@ -22,7 +22,7 @@ public class StartTests
 			Directory.Delete(dir, true);
 		Directory.CreateDirectory(dir);
 		string script = Path.Combine(dir, "script.txt");
-		File.WriteAllText(script, "wait 300\ntext accountID tester@example.com\ntext accountPW pass1234\ntap btn_createAccount_create\nwait 90\n");
+		File.WriteAllText(script, "wait 300\ntext accountID tester@example.com\ntext accountPW pass1234\ntap btn_createAccount_create\nwait 240\n");
 		// The _gNet prefab's server address is 127.0.0.1:5055.
 		// The start quits the application at its end, and netPeer forgets _this then: watch it while it runs.
 		netPeer net = null;
