@@ -267,8 +267,9 @@ namespace GameServer
 		}
 
 		// op 35 {9:(long)itemId, 22:(byte)upgrading}: the step of the proto's _upgrade at the item's strengthen
-		// level. 1 and 11 start it, spending its material (_needItemID x _needItemNum), 2 the paid way (its _gold
-		// and _cash): {24, 25, 5:(byte)2}, or {5:0} when the item has no such step or its cost is short. 100 ends
+		// level. 1 and 2 start it, spending its material (_needItemID x _needItemNum); 2, also on a running one,
+		// is the paid way (its _gold and _cash); 11 speeds a running one up: {24, 25, 5:(byte)2}, or {5:0} when
+		// the item has no such step or its cost is short. 100 ends
 		// it: one strengthen level more and the step's values added to exValue1-4: {24, 25, 5:(byte)1, 9, 17-20}.
 		public static string Upgrade(Peer p, Dictionary<byte, object> q)
 		{
@@ -311,7 +312,7 @@ namespace GameServer
 			}
 			long gold = upgrading == 2 ? ItemData.Int(s, "_gold") : 0;
 			int cash = upgrading == 2 ? ItemData.Int(s, "_cash") : 0;
-			int needId = upgrading == 2 ? 0 : ItemData.Int(s, "_needItemID");
+			int needId = item.Upgrading != 0 ? 0 : ItemData.Int(s, "_needItemID");
 			int needNum = ItemData.Int(s, "_needItemNum");
 			Item material = null;
 			foreach (Item have in p.Account.Items)
