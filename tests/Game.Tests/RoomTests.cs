@@ -84,21 +84,7 @@ public class RoomTests
 	static netPeer InLobby(GameServerProcess server)
 	{
 		s_other = null;
-		Stage.Reset();
-		Stage.UIScene();
-		Stage.Prefab<GameObject>("_gProto");
-		Stage.Prefab<GameObject>("_gManagerGame");
-		netPeer net = Stage.Prefab<GameObject>("_gNet").GetComponent<netPeer>();
-		net._serverAddress = "127.0.0.1:" + server.Port;
-		Until(delegate { return netPeer._status == ClientStatus._connectSuccess; });
-		int error;
-		net._accountID = "host@example.com";
-		net._accountPW = "pass1234";
-		net.SendCreateAccount("host@example.com", "pass1234", false, out error);
-		Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
-		net.SendCreateChar("Host", 1);
-		Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
-		net.SendChooseChar(0);
+		netPeer net = ServerTests.Hero(server.Port, true);
 		Until(delegate { return netPeer._status == ClientStatus._chooseCharSuccess; });
 		net.SendJoinLobby();
 		Until(delegate { return netPeer._status == ClientStatus._inLobby; });
