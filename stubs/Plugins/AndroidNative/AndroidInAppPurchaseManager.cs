@@ -4,8 +4,6 @@
 // purchased. Purchase reports that the purchase dialog closed unpaid (IABHELPER_USER_CANCELLED, -1005) and grants nothing.
 // Consume of a product that is not owned reports ITEM_NOT_OWNED. As in the plug-in, where they come back from Java, the
 // answers arrive on a later frame (in this object's Update), never inside the call.
-// The only way to make it answer otherwise is a test's own call to AnswerNextPurchaseForTest: no setting, file, flag or
-// start option does, and nothing in the game or the start calls it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,7 +31,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	AndroidInventory m_inventory = new AndroidInventory();
 	bool m_inventoryLoaded;
 	bool m_retrieving;
-	BillingResult m_testPurchaseAnswer;
 	List<PendingAnswer> m_pending = new List<PendingAnswer>();
 
 	public AndroidInventory Inventory
@@ -79,15 +76,10 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
 	public void Purchase(string SKU, string DeveloperPayload)
 	{
-		BillingResult result = m_testPurchaseAnswer;
-		m_testPurchaseAnswer = null;
-		if (result == null)
-			result = new BillingResult(IABHELPER_USER_CANCELLED);
+		BillingResult result = new BillingResult(IABHELPER_USER_CANCELLED);
 		Debug.Log("AndroidInAppPurchaseManager: Purchase " + SKU + " -> response " + result.response);
 		Later(delegate
 		{
-			if (result.isSuccess && result.purchase != null)
-				m_inventory.AddPurchase(result.purchase);
 			Raise(ActionProductPurchased, result);
 		});
 	}
@@ -97,23 +89,8 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 		Debug.Log("AndroidInAppPurchaseManager: Consume " + SKU);
 		Later(delegate
 		{
-			GooglePurchaseTemplate purchase = m_inventory.GetPurchaseDetails(SKU);
-			if (purchase == null)
-			{
-				Raise(ActionProductConsumed, new BillingResult(BILLING_RESPONSE_RESULT_ITEM_NOT_OWNED));
-				return;
-			}
-			m_inventory.RemovePurchase(SKU);
-			Raise(ActionProductConsumed, new BillingResult(BILLING_RESPONSE_RESULT_OK, purchase));
+			Raise(ActionProductConsumed, new BillingResult(BILLING_RESPONSE_RESULT_ITEM_NOT_OWNED));
 		});
-	}
-
-	// FOR TESTS ONLY: the next Purchase answers with this result instead of the unpaid one (once; a successful
-	// result with a purchase also puts that purchase in the inventory, so Consume of it then succeeds).
-	// Nothing in the game or the start calls it.
-	public void AnswerNextPurchaseForTest(BillingResult result)
-	{
-		m_testPurchaseAnswer = result;
 	}
 
 	void Later(Action answer)
@@ -163,16 +140,6 @@ public class AndroidInventory
 	{
 		return null;
 	}
-
-	internal void AddPurchase(GooglePurchaseTemplate purchase)
-	{
-		m_purchases[purchase.SKU] = purchase;
-	}
-
-	internal void RemovePurchase(string SKU)
-	{
-		m_purchases.Remove(SKU);
-	}
 }
 
 public class BillingResult
@@ -180,14 +147,10 @@ public class BillingResult
 	int m_response;
 	GooglePurchaseTemplate m_purchase;
 
-	public BillingResult(int response) : this(response, null)
-	{
-	}
-
-	public BillingResult(int response, GooglePurchaseTemplate purchase)
+	// The stand-in's answers carry no purchase.
+	public BillingResult(int response)
 	{
 		m_response = response;
-		m_purchase = purchase;
 	}
 
 	public int response
