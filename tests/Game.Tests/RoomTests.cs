@@ -210,6 +210,32 @@ public class RoomTests
 	}
 
 	[Fact]
+	public void TheRowOfAMemberWhoLeavesClosesOnTheHostsList()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = InLobby(server);
+			Stage.Bundle(SceneBase._base, "UIRes2");
+			Application.LoadLevel("scene_lobby");
+			Until(delegate { return scene_lobby._this != null && scene_lobby._curFrameType == frameType.GameList; });
+			net.SendJoinFromLobby(true, "Hunt", "", 4, 101, 0, 0, 0);
+			Until(delegate { return netPeer._status == ClientStatus._inGame1 && netPeer._localPlayer != null; });
+			scene_lobby._this.ShowFrame(frameType.InGameRoom);
+			lobby_slot rows = scene_lobby._this._gameRoom;
+			Until(delegate { return rows._listItemBtn.Count == 1; });
+
+			s_other.Peer.OpJoin("lobby");
+			Until(delegate { return s_other.Last(6) != null; });
+			foreach (string nameId in ((Hashtable)s_other.Last(6)[245]).Keys)
+				s_other.Join(nameId, false, "");
+			Until(delegate { return rows._listItemBtn.Count == 2; });
+			// The leaving member's row slides out and closes (the list slides it along its scroll axis).
+			s_other.Peer.OpLeave();
+			Until(delegate { return net._players.Count == 1 && rows._listItemBtn.Count == 1; });
+		}
+	}
+
+	[Fact]
 	public void AKickedPlayerLeavesTheRoomAndIsBackInTheLobby()
 	{
 		using (GameServerProcess server = new GameServerProcess())
