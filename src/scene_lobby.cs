@@ -136,11 +136,6 @@ public class scene_lobby : SceneControl
 
 		wwwView_win.Clear();
 
-		// The lobby's chat lists draw their rows with the chat window's font sizes: the lobby makes
-		// its own, a root of this scene, and hides it.
-		if( chat_win._this == null )
-			((chat_win)Instantiate( ResourcesLoad( "prefab/chat_win", resLoadType.chat_win ) )).Init( null );
-
 		// The chat window is hidden only once it has finished initializing.
 		if( chat_win._this != null && chat_win._this._init )
 			chat_win._this.Hide( true );
