@@ -34,8 +34,9 @@ namespace GameServer
 
 		// op 46 {1:(short)missionId}: {1:(short)id, 2:(int)reward}, the reward of the character's class paid from the
 		// data (an item as op 30 ok=3 after it); its bit set, its slot freed. Refused, with no reply, as the client
-		// checks (missionData.CalcComplete, netPeer.SendMissionComplete): one not finished, or one claimed before
-		// that is not a daily one (protos 1000-1999).
+		// checks (missionData.CalcComplete, netPeer.SendMissionComplete): one not finished, one claimed before that
+		// is not a daily one (protos 1000-1999), or a daily one claimed within its period (netPeer: 6 h for 1000, a
+		// day for the others).
 		public static string MissionComplete(Peer p, Dictionary<byte, object> q)
 		{
 			Character c = p.Char;
@@ -46,14 +47,20 @@ namespace GameServer
 			JsonElement m = found.Value;
 			int proto = ItemData.Int(m, "_protoID");
 			long bit = 1L << ((id - 1) & 63);
-			if ((c.MissionField[(id - 1) >> 6] & bit) != 0 && (proto < 1000 || proto >= 2000))
+			bool daily = proto >= 1000 && proto < 2000;
+			if ((c.MissionField[(id - 1) >> 6] & bit) != 0 && !daily)
 				return "mission " + id + " refused: claimed before";
+			int claimed;
+			if (daily && c.DailyClaimMs.TryGetValue(id, out claimed) && State.NowMs - claimed < (proto == 1000 ? 360L : 1440L) * MinuteMs)
+				return "mission " + id + " refused: claimed in its period";
 			int slot = Array.IndexOf(c.MissionId, id);
 			bool done = ItemData.Str(m, "_missionType") == "levelUp" ? c.Level >= ItemData.Int(m, "_requireValue1", 1)
 				: slot >= 0 && c.MissionValue[slot] >= ItemData.Int(m, "_requireValue2", 1);
 			if (!done)
 				return "mission " + id + " refused: not finished";
 			c.MissionField[(id - 1) >> 6] |= bit;
+			if (daily)
+				c.DailyClaimMs[id] = State.NowMs;
 			if (slot >= 0)
 			{
 				c.MissionId[slot] = 0;
@@ -357,10 +364,28 @@ namespace GameServer
 
 		// op 54 {100:gameKey}: {1:(short)play time in s, 2:(byte)rewards, 3:(byte)0}, then the rewards: one draw of the
 		// level's _rewardItemAdd table (gold as op 41, an item as 30/33 ok=9); then op 42 with three cards of that
-		// table {34-36:(long)(count << 32 | table << 16 | index)} for the picks of op 42.
+		// table {34-36:(long)(count << 32 | table << 16 | index)} for the picks of op 42. The zone is marked cleared first.
 		public static string GameResult(Peer p, Dictionary<byte, object> q)
 		{
+			ZoneClear(p.Char, p.GameZone);
 			return "solo game result -> " + Reward(p, PlaySeconds(p.GameStartMs), p.GameZone);
+		}
+
+		// A solo clear in a dungeon zone marks it as the client does (netPeer.SendGameResultSolo, SendZoneComplete): the
+		// 3 bits of its icon in ZoneField (21 icons a long) take the level after the one marked, up to the zone's
+		// last of three (protoZone.GetLimitLevel), for the map of the next login (keys 35-38).
+		static void ZoneClear(Character c, int protoId)
+		{
+			JsonElement zone, level;
+			if (c == null || !ZoneLevel(protoId, out zone, out level) || ItemData.Str(zone, "_zoneType") != "dungeon")
+				return;
+			int icon = ItemData.Int(zone, "_iconID");
+			if (icon < 1 || icon > 21 * c.ZoneField.Length)
+				return;
+			int shift = (icon - 1) % 21 * 3;
+			int last = Math.Min(new List<JsonElement>(ItemData.Array(zone, "_level")).Count, 3) - 1;
+			long next = Math.Min(Math.Min(c.ZoneField[(icon - 1) / 21] >> shift & 7, last) + 1, 7);
+			c.ZoneField[(icon - 1) / 21] = c.ZoneField[(icon - 1) / 21] & ~(7L << shift) | next << shift;
 		}
 
 		// op 54 and the rewards of the zone level's table, for a solo game or each member of a room (event 22).
