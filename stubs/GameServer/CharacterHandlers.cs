@@ -27,13 +27,16 @@ namespace GameServer
 		}
 
 		// op 25 {2:name, 3:class 1-3}: 25 {1:(short)K}, the new row 28, then K x op 30 with ok=2. -2 = the name is
-		// taken, -1 = no name or no such class. The stand-in charges nothing for a character.
+		// taken, -1 = no name or no such class, or the gold or cash short. A character after the first costs its
+		// class's _classNGold and _classNCash of the data, as the client takes them (netPeer op 25).
 		public static string CreateChar(Peer p, Dictionary<byte, object> q)
 		{
 			string name = Param.Str(q, 2);
 			byte classId = Param.Byte(q, 3);
 			short result = 0;
-			if (string.IsNullOrEmpty(name) || classId < 1 || classId > 3)
+			long gold = p.Account.Chars.Count > 0 ? ItemData.Int(ItemData.Fields, "_class" + classId + "Gold") : 0;
+			int cash = p.Account.Chars.Count > 0 ? ItemData.Int(ItemData.Fields, "_class" + classId + "Cash") : 0;
+			if (string.IsNullOrEmpty(name) || classId < 1 || classId > 3 || p.Account.Gold < gold || p.Account.Cash < cash)
 			{
 				result = -1;
 			}
@@ -51,6 +54,8 @@ namespace GameServer
 				return "create character '" + name + "' class " + classId + " -> " + result;
 			}
 
+			p.Account.Gold -= gold;
+			p.Account.Cash -= cash;
 			Character c = new Character();
 			c.Id = State.NextCharId++;
 			c.Class = classId;
@@ -71,7 +76,8 @@ namespace GameServer
 					c.Avatar[slot] = item.Id;
 				p.Respond(30, ItemHandlers.NewItemReply(p.Account, item, 2));
 			}
-			return "create character '" + name + "' class " + classId + " -> id " + c.Id + ", " + starter.Count + " items";
+			return "create character '" + name + "' class " + classId + " -> id " + c.Id + ", " + starter.Count + " items, " + gold + " gold, " + cash
+				+ " cash";
 		}
 
 		// op 26 {2:(byte)index}: {1:1} and its items go, or {1:0} for no such index.
