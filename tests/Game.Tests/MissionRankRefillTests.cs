@@ -4,22 +4,54 @@ using Xunit;
 public class MissionRankRefillTests
 {
 	[Fact]
-	public void AFinishedMissionPaysItsRewardFromTheDataAndOneNotFinishedIsRefused()
+	public void AZonesClearFinishesItsMissionWhoseClaimPaysOnceASkillPointThatLearnsAStep()
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
+			netPeer net = SoloPlayTests.Zone(server);
+			charData hero = net.GetCurCharData();
+			// 103 asks for a clear of zone 10x (the code counts 100) and pays a skill point; claimed before it, it is refused.
+			protoMission clear = gProto._this.GetProtoMission(103);
+			net.SendMissionComplete(clear._id);
+			net.SendGameResultSolo(SceneGame._game._appManager._appAdvTime);
+			// The result's progress (op 45) finishes it.
+			missionData md = net._listMissionData.Find(delegate (missionData m) { return m._missionID == clear._id; });
+			ServerTests.Until(delegate { return md._isComplete == -1; });
+			Assert.True(net.SendMissionComplete(clear._id));
+			ServerTests.Until(delegate { return hero.IsMissionComplete(clear._id); });
+			Assert.Equal(1, hero._skillPoint);
+			Assert.False(net.SendMissionComplete(clear._id));
+			// The point learns the skill's mp step (op 34, track 2: 1 point).
+			itemData skill = net._listItemData.Find(delegate (itemData i) { return i._protoID == 30101; });
+			net.SendSkillLevel(skill._itemID, 2);
+			ServerTests.Until(delegate { return skill._exValue1 == 1 << 4; });
+			Assert.Equal(0, hero._skillPoint);
+		}
+	}
+
+	[Fact]
+	public void ADailyMissionFinishedByTheDaysPlayIsPaidOnceInItsPeriod()
+	{
+		// A minute of 1 ms: the daily mission's day is 1.44 s.
+		using (GameServerProcess server = new GameServerProcess(0, "--refill-minute-ms 1"))
+		{
 			netPeer net = ServerTests.Hero(server.Port, true);
-			long gold = net._gold;
-			int cash = net._cash;
-			// 1001 wants level 5 (gold); 2042, the review mission, is the server's to give, ready to claim (cash).
-			protoMission level5 = gProto._this.GetProtoMission(1001);
-			protoMission review = gProto._this.GetProtoMission(2042);
-			Assert.True(net.SendMissionComplete(level5._id));
-			Assert.True(net.SendMissionComplete(review._id));
-			ServerTests.Until(delegate { return net._cash == cash + review._rewardClass1; });
-			Assert.Equal(gold, net._gold);
-			Assert.True(net.GetCurCharData().IsMissionComplete(review._id));
-			Assert.False(net.GetCurCharData().IsMissionComplete(level5._id));
+			protoMission daily = gProto._this.GetProtoMission(1010);
+			int coin = net._coin;
+			// Three starts of zones that cost coins, as op 51's reply counts them (op 45).
+			for (int i = 0; i < 3; ++i)
+				missionData.MissionUpdate(missionType.dailyPlay, null, 0, 0, 0, 0);
+			net.SendMissionComplete(daily._id);
+			ServerTests.Until(delegate { return net._coin == coin + daily._rewardClass1; });
+			// Finished again in its day: refused, with no reply (the rank request after it shows it was read).
+			net.SendMissionValue(daily._id, 3);
+			net.SendMissionComplete(daily._id);
+			net.SendReqMyRank();
+			ServerTests.Until(delegate { return net._myRank1 == 1; });
+			Assert.Equal(coin + daily._rewardClass1, net._coin);
+			System.Threading.Thread.Sleep(1500);
+			net.SendMissionComplete(daily._id);
+			ServerTests.Until(delegate { return net._coin == coin + 2 * daily._rewardClass1; });
 		}
 	}
 

@@ -72,6 +72,28 @@ public class ServerTests
 	}
 
 	[Fact]
+	public void ACharacterAfterTheFirstCostsItsClassesGoldAndIsRefusedWhenItIsShort()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Hero(server.Port, false);
+			// Class 2 costs _class2Gold (5000) of the account's 10000: twice, then the gold is short.
+			long gold = net._gold;
+			net.SendCreateChar("Second", 2);
+			Until(delegate { return net._gold == gold - gProto._this._class2Gold; });
+			net.SendCreateChar("Third", 2);
+			Until(delegate { return net._gold == gold - 2 * gProto._this._class2Gold; });
+			net.SendCreateChar("Fourth", 2);
+			Until(delegate { return netPeer._status == ClientStatus._createCharFailed; });
+			int error;
+			net.SendLogin(false, "tester@example.com", "pass1234", 0, false, out error);
+			Until(delegate { return netPeer._status == ClientStatus._charList; });
+			Assert.Equal(3, net._listCharData.Count);
+			Assert.Equal(gold - 2 * gProto._this._class2Gold, net._gold);
+		}
+	}
+
+	[Fact]
 	public void AWrongPasswordGivesTheLoginFailedPath()
 	{
 		using (GameServerProcess server = new GameServerProcess())

@@ -4,7 +4,7 @@ using Xunit;
 // A solo game of zone_001 started from the lobby (op 51), against the stand-in game server.
 public class SoloPlayTests
 {
-	static netPeer Zone(GameServerProcess server)
+	internal static netPeer Zone(GameServerProcess server)
 	{
 		netPeer net = WorldMapTests.Lobby(server.Port);
 		// What the title downloads for the zones.
@@ -120,6 +120,11 @@ public class SoloPlayTests
 			// One draw of the level's _rewardItemAdd table, then three cards of it (op 42) in their window.
 			ServerTests.Until(delegate { return net._resultRewardCount == 1 && net._resultRewardCur == 1 && UIManagerGame._this._winGameResultItem != null; });
 			Assert.Equal(3, net._diceItem.Count);
+			// The clear of its first level is kept: the next login's map offers the second (zone icon 2 at 1).
+			int error;
+			net.SendLogin(false, "tester@example.com", "pass1234", 0, false, out error);
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._charList; });
+			Assert.Equal(1, net._listCharData[0].GetZoneIconInfo(gProto._this.GetProtoZone(101)._iconID));
 		}
 	}
 }
