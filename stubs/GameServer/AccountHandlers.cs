@@ -142,7 +142,9 @@ namespace GameServer
 				{ 11, account.Coin }, { 13, account.IntoDS }, { 15, account.IntoIW }, { 25, account.IntoMP },
 				{ 17, account.CreationTime }, { 18, account.LastLogout }, { 19, account.ExecCount },
 				{ 20, account.TutorialStep }, { 21, EventBits(account) }, { 22, DailyGift(account) }, { 24, account.TutorialClass },
-				{ 27, 1f }, { 28, 1f }, { 29, 1f }, { 30, 1f }, { 31, 1f },
+				{ 27, MissionHandlers.DailyRate(account, 1000) }, { 28, MissionHandlers.DailyRate(account, 1010) },
+				{ 29, MissionHandlers.DailyRate(account, 1020) }, { 30, MissionHandlers.DailyRate(account, 1030) },
+				{ 31, MissionHandlers.DailyRate(account, 1040) },
 				{ 32, 0 }
 			};
 			// the country the client found (op 21/22 key 7), else the region of this machine's locale (LANG): a

@@ -401,7 +401,8 @@ namespace GameServer
 
 		// op 69 {1:type, 2:code}: a code of State.Coupons that the account has not used gets {3:(byte)1}, then its items
 		// (op 30 ok=10 each, the client's "arrived"); a code it has used gets {3:(byte)100}; any other code (a text
-		// code reaches the server as the client process's own string hash) gets {3:(byte)0}, "no such coupon".
+		// code reaches the server as the client process's own string hash) gets {3:(byte)0}, "no such coupon"; before a
+		// login (the Connect frame's notice) a known code gets {3:(byte)102}, "can't be used now".
 		public static string Coupon(Peer p, Dictionary<byte, object> q)
 		{
 			int code = Param.Int(q, 2);
@@ -410,6 +411,11 @@ namespace GameServer
 			{
 				p.Respond(69, new Dictionary<byte, object> { { 3, (byte)0 } });
 				return "coupon " + code + " -> 0 (unknown)";
+			}
+			if (p.Account == null)
+			{
+				p.Respond(69, new Dictionary<byte, object> { { 3, (byte)102 } });
+				return "coupon " + code + " -> 102 (not logged in)";
 			}
 			if (!p.Account.UsedCoupons.Add(code))
 			{

@@ -50,8 +50,7 @@ namespace GameServer
 			bool daily = proto >= 1000 && proto < 2000;
 			if ((c.MissionField[(id - 1) >> 6] & bit) != 0 && !daily)
 				return "mission " + id + " refused: claimed before";
-			int claimed;
-			if (daily && c.DailyClaimMs.TryGetValue(id, out claimed) && State.NowMs - claimed < (proto == 1000 ? 360L : 1440L) * MinuteMs)
+			if (daily && DailyRate(p.Account, proto) < 1f)
 				return "mission " + id + " refused: claimed in its period";
 			int slot = Array.IndexOf(c.MissionId, id);
 			bool done = ItemData.Str(m, "_missionType") == "levelUp" ? c.Level >= ItemData.Int(m, "_requireValue1", 1)
@@ -60,7 +59,7 @@ namespace GameServer
 				return "mission " + id + " refused: not finished";
 			c.MissionField[(id - 1) >> 6] |= bit;
 			if (daily)
-				c.DailyClaimMs[id] = State.NowMs;
+				p.Account.DailyClaimMs[proto] = State.NowMs;
 			if (slot >= 0)
 			{
 				c.MissionId[slot] = 0;
@@ -207,6 +206,16 @@ namespace GameServer
 		}
 
 		// The login's rates (keys 12, 14, 16, 26): 1 when full, else the share of the running period passed.
+		// The share of a daily mission proto's period (netPeer: 6 h for 1000, a day for the others) passed since its last
+		// claim, 1 when it may be claimed again: the login's keys 27-31 (protos 1000-1040) and op 46.
+		public static float DailyRate(Account a, int proto)
+		{
+			int claimed;
+			if (!a.DailyClaimMs.TryGetValue(proto, out claimed))
+				return 1f;
+			return Math.Min(1f, (float)(State.NowMs - claimed) / ((proto == 1000 ? 360L : 1440L) * MinuteMs));
+		}
+
 		public static float Rate(Account a, int r)
 		{
 			Settle(a, r);

@@ -162,7 +162,7 @@ namespace GameServer
 				peer.LastSeq = Param.ToByte(seq);
 			try
 			{
-				if (peer.Account == null && code != 3 && code != 13 && code != 21 && code != 22)
+				if (peer.Account == null && code != 3 && code != 13 && code != 21 && code != 22 && code != 69)
 					summary = "not logged in: ignored";
 				else
 					summary = Handle(peer, code, q);

@@ -79,6 +79,7 @@ namespace GameServer
 		public readonly List<Character> Chars = new List<Character>();
 		public readonly List<Item> Items = new List<Item>();
 		public readonly HashSet<int> UsedCoupons = new HashSet<int>();
+		public readonly Dictionary<int, int> DailyClaimMs = new Dictionary<int, int>();	// server ms of each daily mission proto's last claim (the client times them by account)
 		public Peer Online;
 
 		public Item FindItem(long id)
@@ -111,7 +112,6 @@ namespace GameServer
 		public readonly long[] MissionField = new long[4];	// completed missions, one bit each (op 46)
 		public readonly short[] MissionId = new short[MissionSlots];	// missions in progress (op 45)
 		public readonly int[] MissionValue = new int[MissionSlots];
-		public readonly Dictionary<short, int> DailyClaimMs = new Dictionary<short, int>();	// server ms of each daily mission's last claim
 		public int DsCur;
 		public int IwCur;
 		public int Point1;									// rank 1 and rank 2 figures

@@ -32,8 +32,8 @@ public class MissionRankRefillTests
 	[Fact]
 	public void ADailyMissionFinishedByTheDaysPlayIsPaidOnceInItsPeriod()
 	{
-		// A minute of 1 ms: the daily mission's day is 1.44 s.
-		using (GameServerProcess server = new GameServerProcess(0, "--refill-minute-ms 1"))
+		// A minute of 3 ms: the daily mission's day is 4.32 s.
+		using (GameServerProcess server = new GameServerProcess(0, "--refill-minute-ms 3"))
 		{
 			netPeer net = ServerTests.Hero(server.Port, true);
 			protoMission daily = gProto._this.GetProtoMission(1010);
@@ -43,13 +43,20 @@ public class MissionRankRefillTests
 				missionData.MissionUpdate(missionType.dailyPlay, null, 0, 0, 0, 0);
 			net.SendMissionComplete(daily._id);
 			ServerTests.Until(delegate { return net._coin == coin + daily._rewardClass1; });
+			// The next login tells the client that its day runs (key 28), so the window offers no claim.
+			int error;
+			net.SendLogin(false, "tester@example.com", "pass1234", 0, false, out error);
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._charList; });
+			Assert.NotEqual(0, netPeer._daily2Time);
+			net.SendChooseChar(0);
+			ServerTests.Until(delegate { return netPeer._status != ClientStatus._tryChooseChar; });
 			// Finished again in its day: refused, with no reply (the rank request after it shows it was read).
 			net.SendMissionValue(daily._id, 3);
 			net.SendMissionComplete(daily._id);
 			net.SendReqMyRank();
 			ServerTests.Until(delegate { return net._myRank1 == 1; });
 			Assert.Equal(coin + daily._rewardClass1, net._coin);
-			System.Threading.Thread.Sleep(1500);
+			System.Threading.Thread.Sleep(4500);
 			net.SendMissionComplete(daily._id);
 			ServerTests.Until(delegate { return net._coin == coin + 2 * daily._rewardClass1; });
 		}
