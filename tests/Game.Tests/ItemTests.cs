@@ -96,14 +96,19 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void AnItemDraggedByItsIconOntoTheDisassembleButtonOpensItsWindowAndTheListScrolls()
+	public void AnItemDraggedOntoTheDisassembleButtonOpensItsWindowASecondDraggedOntoTheWindowJoinsItAndTheListScrolls()
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
 			netPeer net = WorldMapTests.Lobby(server.Port);
 			// The icons (UIRes), which the title loads before the login: the one read without them is read again.
 			Stage.Bundle(SceneBase._base, "UIRes");
+			// A second item to disassemble, bought in the store (an exp book).
+			net.SendCreateItem(20403);
+			ServerTests.Until(delegate { return UIManagerGame._this._messagePopup != null; });
+			UIManagerGame._this._messagePopup.CloseWinImm();
 			Find(net, 20101)._proto.FreeImage();
+			Find(net, 20403)._proto.FreeImage();
 			// The items tab: the starter material (20101) is a row whose icon is at its top left.
 			UIManagerGame._this.CreateWin_GameInven(1);
 			gameInven_slot_item row = null;
@@ -122,6 +127,18 @@ public class ItemTests
 			// Sideways first, so the list does not take it for a scroll; then onto the button.
 			Drag(icon, new Vector2(-60f, 0f), target - icon - new Vector2(-60f, 0f));
 			ServerTests.Until(delegate { return UIManagerGame._this._winInvenDisasm != null; });
+			Stage.Frames(30);
+
+			// A second row dragged onto the open window joins the first.
+			gameInven_slot_item book = null;
+			foreach (gameInven_slot_item r in Object.FindObjectsOfType<gameInven_slot_item>())
+				if (r._item != null && r._item._protoID == 20403 && r.IsShow())
+					book = r;
+			gameInvenDisasm_win disasm = UIManagerGame._this._winInvenDisasm;
+			icon = new Vector2(book._CurPS.x + 20f, Screen.height - book._CurPS.y - 20f);
+			target = new Vector2(disasm._CurPS.center.x, Screen.height - disasm._CurPS.center.y);
+			Drag(icon, new Vector2(-60f, 0f), target - icon - new Vector2(-60f, 0f));
+			Assert.Equal(2, disasm._disasmItems.Count);
 
 			// The list follows a finger moved up on it.
 			Assert.Equal(0f, row._parent._SmoothPosSize.y);
