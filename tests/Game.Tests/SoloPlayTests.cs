@@ -49,6 +49,20 @@ public class SoloPlayTests
 	}
 
 	[Fact]
+	public void TheJumpButtonLiftsThePlayer()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			Zone(server);
+			charBase player = SceneGame._game._appManager._myPlayer;
+			// After the zone's opening.
+			Stage.Frames(200);
+			Tap(GameObject.Find("btn_jump").GetComponent<game_btn>());
+			ServerTests.Until(delegate { return player.transform.position.y > 0.3f; });
+		}
+	}
+
+	[Fact]
 	public void APotionOfTheItemQuickSlotHealsAndGoesDownByOneAsOnTheServer()
 	{
 		using (GameServerProcess server = new GameServerProcess())
