@@ -484,7 +484,11 @@ public enum uiBlendType
     Light,
     Detail,
     LightDetail,
-    Add
+    Add,
+    Mul = 2,
+    Sub = 3,
+    Sub1 = 4,
+    Sub2 = 5
 }
 
 public enum wwwLoadType

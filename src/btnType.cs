@@ -5,6 +5,7 @@ public enum btnType
 {
 	None			= 0,
 	TYPE_BUTTON		= None,
+	TYPE_FIELD		= 1,
 	//--------------- gameInven_win
 	gameInven_slot_item		= 10,
 	gameInven_slot_btn		= 11,
