@@ -76,25 +76,6 @@ public class ItemTests
 		}
 	}
 
-	// A finger put down at p, moved by d1 then by d2 over 10 frames each (screen pixels, y up), then lifted
-	// unless held.
-	static void Drag(Vector2 p, Vector2 d1, Vector2 d2, bool hold = false)
-	{
-		Touch t = new Touch();
-		t.tapCount = 1;
-		for (int i = 0; i <= (hold ? 21 : 22); ++i)
-		{
-			t.position = p + d1 * Mathf.Min(i, 10) / 10f + d2 * Mathf.Clamp(i - 10, 0, 10) / 10f;
-			t.phase = i == 0 ? TouchPhase.Began : i == 22 ? TouchPhase.Ended : TouchPhase.Moved;
-			Input.SetMousePosition(t.position);
-			Input.SetMouseButton(0, i < 22);
-			Input.SetTouches(t);
-			EngineLoop.Step();
-		}
-		if (!hold)
-			Input.SetTouches();
-	}
-
 	[Fact]
 	public void AnItemDraggedByItsIconOntoTheDisassembleButtonOpensItsWindowAndTheListScrolls()
 	{
@@ -120,13 +101,13 @@ public class ItemTests
 			Vector2 icon = new Vector2(row._CurPS.x + 20f, Screen.height - row._CurPS.y - 20f);
 			Vector2 target = new Vector2(win._disasmBtn._CurPS.center.x, Screen.height - win._disasmBtn._CurPS.center.y);
 			// Sideways first, so the list does not take it for a scroll; then onto the button.
-			Drag(icon, new Vector2(-60f, 0f), target - icon - new Vector2(-60f, 0f));
+			Stage.Drag(icon, new Vector2(-60f, 0f), target - icon - new Vector2(-60f, 0f));
 			ServerTests.Until(delegate { return UIManagerGame._this._winInvenDisasm != null; });
 
 			// The list follows a finger moved up on it.
 			Assert.Equal(0f, row._parent._SmoothPosSize.y);
 			Rect list = row._parent._CurPS;
-			Drag(new Vector2(list.center.x, Screen.height - list.center.y), new Vector2(0f, 60f), Vector2.zero, true);
+			Stage.Drag(new Vector2(list.center.x, Screen.height - list.center.y), new Vector2(0f, 60f), Vector2.zero, true);
 			Assert.True(row._parent._SmoothPosSize.y < 0f);
 			Input.SetTouches();
 		}

@@ -18,7 +18,7 @@ public class LobbyTests
 		ServerTests.Until(delegate { return UIManagerGame._this._messagePopup != null && UIManagerGame._this._messagePopup._init; });
 		Assert.Equal(ClientStatus._disconnected, netPeer._status);
 		// The tap on the message reloads the lobby, which waits on its Connect frame.
-		MenuTests.TapCentre(UIManagerGame._this._messagePopup);
+		Stage.Tap(UIManagerGame._this._messagePopup);
 		ServerTests.Until(delegate { return scene_lobby._this != null && scene_lobby._curFrameType == frameType.Connect; });
 		// The server is back: the client's own retry connects again, with no tap.
 		using (server = new GameServerProcess(port))

@@ -12,29 +12,6 @@ public class MenuTests
 		Stage.Prefab<GameObject>("_gManagerGame");
 	}
 
-	// A finger pressed at (x, y) of the GUI (top left origin), held, then lifted there.
-	static void Tap(float x, float y)
-	{
-		Touch t = new Touch();
-		t.fingerId = 1;
-		t.position = new Vector2(x, Screen.height - y);
-		TouchPhase[] phases = { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended };
-		foreach (TouchPhase phase in phases)
-		{
-			t.phase = phase;
-			Input.SetTouches(t);
-			EngineLoop.Step();
-		}
-		Input.SetTouches();
-		Stage.Frames(3);
-	}
-
-	internal static void TapCentre(BtnBase button)
-	{
-		Stage.Frames(5);
-		Tap(button._CurPS.x + button._CurPS.width / 2f, button._CurPS.y + button._CurPS.height / 2f);
-	}
-
 	// The game menu opened as the Back key opens it, and one of its entries tapped.
 	static void TapMenuEntry(string name)
 	{
@@ -43,7 +20,7 @@ public class MenuTests
 		foreach (gamemenu_slot_item item in UIManagerGame._this._winGameMenu.GetComponentsInChildren<gamemenu_slot_item>())
 		{
 			if (item.name == name)
-				TapCentre(item);
+				Stage.Tap(item);
 		}
 		Stage.Frames(20);
 	}
@@ -59,7 +36,8 @@ public class MenuTests
 		Assert.Equal(2, win._qSet2);
 		// The slider's right end: the last of its 5 steps.
 		Rect r = win._dpad._CurPS;
-		Tap(r.x + r.width - 2f, r.y + r.height / 2f);
+		Stage.Tap(new Vector2(r.x + r.width - 2f, Screen.height - r.y - r.height / 2f));
+		Stage.Frames(3);
 		Assert.Equal(4, win._qSet2);
 
 		// Back closes the options; the next start reads the device's save data afresh.
@@ -75,7 +53,7 @@ public class MenuTests
 		TapMenuEntry("gamemenu_coupon");
 		coupon_win win = UIManagerGame._this._winCoupon;
 		win._coupon._text = code;
-		TapCentre(win.GetComponentInChildren<coupon_btn_ok>());
+		Stage.Tap(win.GetComponentInChildren<coupon_btn_ok>());
 		ServerTests.Until(delegate { return UIManagerGame._this._winCoupon == null && UIManagerGame._this._messagePopup != null; });
 		string text = UIManagerGame._this._messagePopup._msgRT._text;
 		UIManagerGame._this._messagePopup.CloseWinImm();

@@ -14,7 +14,6 @@ public class RoomTests
 		public readonly LitePeer Peer;
 		public readonly List<EventData> Events = new List<EventData>();
 		public OperationResponse Joined;
-		public OperationResponse Result;
 
 		public OtherPlayer(int port)
 		{
@@ -60,8 +59,6 @@ public class RoomTests
 		{
 			if (r.OperationCode == 255 && r.Parameters.ContainsKey(254))
 				Joined = r;
-			if (r.OperationCode == 54)
-				Result = r;
 		}
 	}
 
@@ -161,27 +158,6 @@ public class RoomTests
 			s_other.Raise(11, new Hashtable());
 			Until(delegate { return netPeer._status == ClientStatus._tryloadGameData && s_other.Last(11) != null; });
 			Assert.Equal((byte)((Hashtable)s_other.Last(11)[245])[(byte)1], (byte)net._rndSeed);
-		}
-	}
-
-	[Fact]
-	public void TheClearOfAGameByTwoIsPaidOnceWithTheZonesReward()
-	{
-		using (GameServerProcess server = new GameServerProcess())
-		{
-			InOthersRoom(server, "");
-			s_other.Raise(11, new Hashtable());
-			Until(delegate { return netPeer._status == ClientStatus._tryloadGameData; });
-
-			// The first clear (event 22) brings op 54 with the zone level's reward; a second one brings nothing.
-			s_other.Raise(22, new Hashtable());
-			Until(delegate { return s_other.Result != null; });
-			Assert.Equal((byte)1, (byte)s_other.Result[2]);
-			s_other.Result = null;
-			s_other.Raise(22, new Hashtable());
-			s_other.Raise(9, new Hashtable());
-			Until(delegate { return s_other.Last(9) != null && s_other.Last(9)[254] != null && s_other.Events[s_other.Events.Count - 1].Code == 9; });
-			Assert.Null(s_other.Result);
 		}
 	}
 

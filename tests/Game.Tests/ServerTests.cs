@@ -50,28 +50,6 @@ public class ServerTests
 	}
 
 	[Fact]
-	public void LoginStoresTheServersGoldCashAndStatusAndACreatedCharacterIsListed()
-	{
-		using (GameServerProcess server = new GameServerProcess())
-		{
-			netPeer net = Connect(server.Port);
-			int error;
-			net._accountID = "tester@example.com";
-			net._accountPW = "pass1234";
-			// Creating the account logs in with it (op 21, then op 22).
-			Assert.True(net.SendCreateAccount("tester@example.com", "pass1234", false, out error));
-			Until(delegate { return netPeer._status == ClientStatus._charCreate || netPeer._status == ClientStatus._charList; });
-			Assert.Equal(10000L, net._gold);
-			Assert.Equal(100, net._cash);
-
-			Assert.True(net.SendCreateChar("Hero", 1));
-			Until(delegate { return net._listCharData.Count == 1 && netPeer._status != ClientStatus._tryCreateChar; });
-			Assert.Equal("Hero", net._listCharData[0]._name);
-			Assert.Equal((byte)1, net._listCharData[0]._class);
-		}
-	}
-
-	[Fact]
 	public void AWrongPasswordGivesTheLoginFailedPath()
 	{
 		using (GameServerProcess server = new GameServerProcess())

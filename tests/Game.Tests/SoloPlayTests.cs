@@ -22,13 +22,6 @@ public class SoloPlayTests
 		return net;
 	}
 
-	static void Tap(BtnBase button)
-	{
-		ServerTests.Until(delegate { return button._init; });
-		Stage.Frames(5);
-		WorldMapTests.Tap(new Vector2(button._CurPS.center.x, Screen.height - button._CurPS.center.y));
-	}
-
 	static charBase Mob()
 	{
 		return SceneGame._listChar.Find(delegate (charBase c) { return !c.IsPlayer() && c._isAppear && !c._isDeath; });
@@ -44,7 +37,7 @@ public class SoloPlayTests
 			ServerTests.Until(delegate { return Mob() != null && Mob()._targetObj == player && (Mob().transform.position - player.transform.position).magnitude < 2f; });
 			charBase mob = Mob();
 			BtnBase attack = GameObject.Find("btn_attack").GetComponent<game_btn>();
-			ServerTests.Until(delegate { Tap(attack); return mob._stat1._curHP < mob._stat1._maxHP; });
+			ServerTests.Until(delegate { Stage.Tap(attack); return mob._stat1._curHP < mob._stat1._maxHP; });
 		}
 	}
 
@@ -62,7 +55,7 @@ public class SoloPlayTests
 			hero._stat1.SetDamageValue(hero._stat1._maxHP * 0.5f, 0f, false);
 			float hp = hero._stat1._curHP;
 			BtnBase item1 = GameObject.Find("btn_item1").GetComponent<game_btn_item>();
-			ServerTests.Until(delegate { Tap(item1); return potion._count == 1; });
+			ServerTests.Until(delegate { Stage.Tap(item1); return potion._count == 1; });
 			Assert.True(hero._stat1._curHP > hp);
 			// The server's answer (op 36) leaves the count that the use set.
 			for (int i = 0; i < 100; ++i)
@@ -87,7 +80,7 @@ public class SoloPlayTests
 			ServerTests.Until(delegate { return Mob() != null && (Mob().transform.position - player.transform.position).magnitude < 2f; });
 			charBase mob = Mob();
 			BtnBase button = GameObject.Find("btn_skill1").GetComponent<game_btn_item>();
-			ServerTests.Until(delegate { Tap(button); return mob._stat1._curHP < mob._stat1._maxHP; });
+			ServerTests.Until(delegate { Stage.Tap(button); return mob._stat1._curHP < mob._stat1._maxHP; });
 			// The skill's own action hit it: its cool time runs.
 			Assert.True(skill._curCoolTime < float.MaxValue * 0.5f);
 		}
@@ -103,7 +96,7 @@ public class SoloPlayTests
 			SceneGame._game._appManager._myPlayer.ManagedCharDeath(true);
 			// The window opens once the dead hero is gone; the first continue costs _continueNeedCash[0]._1.
 			ServerTests.Until(delegate { return UIManagerGame._this._winGameRebirth != null; });
-			Tap(UIManagerGame._this._winGameRebirth.GetComponentInChildren<gameRebirth_btn_rebirth>());
+			Stage.Tap(UIManagerGame._this._winGameRebirth.GetComponentInChildren<gameRebirth_btn_rebirth>());
 			ServerTests.Until(delegate { return net._cash != cash; });
 			Assert.Equal(cash - gProto._this._continueNeedCash[0]._1, net._cash);
 			ServerTests.Until(delegate { return SceneGame._game._appManager._myPlayer != null && !SceneGame._game._appManager._myPlayer._isDeath; });

@@ -64,6 +64,55 @@ static class Stage
 		Assert.Equal(2, wwwManager.GetBundleInfo(name)._curLoad);
 	}
 
+	// A tap: a finger put down at p (screen pixels, y up) and lifted on the next frame, with the mouse click that
+	// Unity makes of it.
+	public static void Tap(Vector2 p)
+	{
+		Touch t = new Touch();
+		t.position = p;
+		t.tapCount = 1;
+		t.phase = TouchPhase.Began;
+		Input.SetMousePosition(p);
+		Input.SetTouches(t);
+		Input.SetMouseButton(0, true);
+		EngineLoop.Step();
+		t.phase = TouchPhase.Ended;
+		Input.SetTouches(t);
+		Input.SetMouseButton(0, false);
+		EngineLoop.Step();
+		Input.SetTouches();
+	}
+
+	// A tap on the centre of a button's rect, once it is set up and still.
+	public static void Tap(BtnBase button)
+	{
+		ServerTests.Until(delegate { return button._init; });
+		Frames(5);
+		Tap(new Vector2(button._CurPS.center.x, Screen.height - button._CurPS.center.y));
+		Frames(3);
+	}
+
+	// A finger put down at p, moved by d1 then by d2 over 10 frames each (screen pixels, y up), then lifted
+	// unless held; each runs after every frame.
+	public static void Drag(Vector2 p, Vector2 d1, Vector2 d2, bool hold = false, Action each = null)
+	{
+		Touch t = new Touch();
+		t.tapCount = 1;
+		for (int i = 0; i <= (hold ? 21 : 22); ++i)
+		{
+			t.position = p + d1 * Mathf.Min(i, 10) / 10f + d2 * Mathf.Clamp(i - 10, 0, 10) / 10f;
+			t.phase = i == 0 ? TouchPhase.Began : i == 22 ? TouchPhase.Ended : TouchPhase.Moved;
+			Input.SetMousePosition(t.position);
+			Input.SetMouseButton(0, i < 22);
+			Input.SetTouches(t);
+			EngineLoop.Step();
+			if (each != null)
+				each();
+		}
+		if (!hold)
+			Input.SetTouches();
+	}
+
 	public static T Prefab<T>(string path) where T : UnityEngine.Object
 	{
 		return (T)UnityEngine.Object.Instantiate(Resources.Load(path, typeof(T)));

@@ -32,29 +32,16 @@ public class UITests
 		Vector2 inside = new Vector2(r.x + r.width / 2f, Screen.height - (r.y + r.height / 2f));
 		Vector2 release = releaseInside ? inside : new Vector2(inside.x, Screen.height - 1f);
 		int r1 = 0;
-		Touch t = new Touch();
-		t.fingerId = 1;
-		t.position = inside;
-		t.phase = TouchPhase.Began;
-		Input.SetTouches(t);
-		for (int i = 0; i < 20; ++i)
+		System.Action count = delegate
 		{
-			if (i == 3)
-			{
-				t.phase = TouchPhase.Ended;
-				t.position = release;
-				Input.SetTouches(t);
-			}
-			else if (i == 4)
-				Input.SetTouches();
-			else if (i > 0 && i < 3)
-			{
-				t.phase = TouchPhase.Stationary;
-				Input.SetTouches(t);
-			}
-			EngineLoop.Step();
 			if (button != null && button.GetBtnStat() == BtnStat.BtnStat_R1)
 				r1++;
+		};
+		Stage.Drag(inside, release - inside, Vector2.zero, false, count);
+		for (int i = 0; i < 15; ++i)
+		{
+			EngineLoop.Step();
+			count();
 		}
 		return r1;
 	}

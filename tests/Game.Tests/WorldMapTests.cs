@@ -14,24 +14,6 @@ public class WorldMapTests
 		return net;
 	}
 
-	// A touch pressed at p (screen pixels, y up) and released on the next frame, as the player's tap does.
-	internal static void Tap(Vector2 p)
-	{
-		Touch t = new Touch();
-		t.position = p;
-		t.tapCount = 1;
-		t.phase = TouchPhase.Began;
-		Input.SetMousePosition(p);
-		Input.SetTouches(t);
-		Input.SetMouseButton(0, true);
-		EngineLoop.Step();
-		t.phase = TouchPhase.Ended;
-		Input.SetTouches(t);
-		Input.SetMouseButton(0, false);
-		EngineLoop.Step();
-		Input.SetTouches();
-	}
-
 	[Fact]
 	public void AZoneIconTappedOnTheMapAndItsSelectButtonSendOp51AndLoadTheZone()
 	{
@@ -48,12 +30,12 @@ public class WorldMapTests
 			// The map's own ray test picks the icon under the finger.
 			SimplePlaneObj icon = ScenePlant._plant._objs[0];
 			Vector3 s = Camera.main.WorldToScreenPoint(icon.collider.bounds.center);
-			Tap(new Vector2(s.x, s.y));
+			Stage.Tap(new Vector2(s.x, s.y));
 			ServerTests.Until(delegate { return scene_lobby._this._zoneSelWin != null && scene_lobby._this._zoneSelWin._btn._init; });
 			Assert.Equal(101, scene_lobby._this._zoneSelWin._obj._proto._zoneID);
 
 			BtnBase select = scene_lobby._this._zoneSelWin._btn;
-			Tap(new Vector2(select._CurPS.center.x, Screen.height - select._CurPS.center.y));
+			Stage.Tap(select);
 			ServerTests.Until(delegate { return Application.loadedLevelName == "zone_001"; });
 			Assert.Equal(101, net._curZoneProtoID);
 			Assert.Equal(coin - 1, net._coin);
@@ -88,11 +70,11 @@ public class WorldMapTests
 			Stage.Frames(60);
 			net._intoDS = 0;
 
-			Tap(new Vector2(start._CurPS.center.x, Screen.height - start._CurPS.center.y));
+			Stage.Tap(start);
 			ServerTests.Until(delegate { return UIManagerGame._this._winNeedGem != null && UIManagerGame._this._winNeedGem._init; });
 			BtnBase use = UIManagerGame._this._winNeedGem.GetComponentInChildren<needGem_btn_use>();
 			ServerTests.Until(delegate { return use._init; });
-			Tap(new Vector2(use._CurPS.center.x, Screen.height - use._CurPS.center.y));
+			Stage.Tap(use);
 			ServerTests.Until(delegate { return Application.loadedLevelName == "zone_ds_001"; });
 			Assert.Equal(1001, net._curZoneProtoID);
 
