@@ -105,4 +105,39 @@ public class LobbyTests
 			Assert.Single(netPeer._listChat);
 		}
 	}
+
+	[Fact]
+	public void TheTutorialsEndTellsTheServerAndLeadsBackToTheCharacterChoice()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = ServerTests.Hero(server.Port, false);
+			// The next start: the login's character list, then the lobby on the character choice.
+			int error;
+			net.SendLogin(true, "tester@example.com", "pass1234", 0, false, out error);
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._charList; });
+			foreach (string bundle in new string[] { "UIRes2", "UIRes", "sound", "effect" })
+				Stage.Bundle(SceneBase._base, bundle);
+			Application.LoadLevel("scene_lobby");
+			btn_charChoose_choose choose = null;
+			ServerTests.Until(delegate { choose = Object.FindObjectOfType<btn_charChoose_choose>(); return choose != null && scene_lobby._curFrameType == frameType.CharChoose; });
+			// A new account has no tutorial done: the choice plays the tutorial zone.
+			Stage.Tap(choose);
+			ServerTests.Until(delegate { return Application.loadedLevelName == "zone_tutorial" && SceneGame._game != null && SceneGame._game._appManager != null && SceneGame._game._appManager._myPlayer != null; });
+			// Its guides' buttons tapped and its foes beaten: its end sends op 57 with the class's bit, then the character choice.
+			ServerTests.Until(delegate
+			{
+				if (UIManagerGame._this._winGuide != null && UIManagerGame._this._winGuide._focusBtn != null)
+					Stage.Tap(UIManagerGame._this._winGuide._focusBtn);
+				foreach (charBase c in SceneGame._listChar.ToArray())
+					if (!c.IsPlayer() && c._isAppear && !c._isDeath)
+						c.ManagedCharDeath(true);
+				return Application.loadedLevelName == "scene_lobby" && scene_lobby._this != null && scene_lobby._curFrameType == frameType.CharChoose;
+			});
+			net._tutorialClass = 0;
+			net.SendLogin(true, "tester@example.com", "pass1234", 0, false, out error);
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._charList; });
+			Assert.Equal(1, net._tutorialClass);
+		}
+	}
 }

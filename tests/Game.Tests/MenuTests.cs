@@ -91,4 +91,21 @@ public class MenuTests
 		Stage.Frames(30);
 		Assert.True(EngineLoop.quitRequested);
 	}
+
+	[Fact]
+	public void TheBackKeyClosesAPopupThenAWindowAndThenOpensTheGameMenu()
+	{
+		Setup();
+		UIManagerGame._this.CreateWin_GameHelp();
+		UIManagerGame._this.CreateWin_MessagePopup(false, "@sys_review", false);
+		Stage.Frames(30);
+		Stage.Key(KeyCode.Escape);
+		Assert.True(UIManagerGame._this._messagePopup == null);
+		Assert.True(UIManagerGame._this._winGameHelp != null);
+		Stage.Key(KeyCode.Escape);
+		Assert.True(UIManagerGame._this._winGameHelp == null);
+		Assert.True(UIManagerGame._this._winGameMenu == null);
+		Stage.Key(KeyCode.Escape);
+		Assert.True(UIManagerGame._this._winGameMenu != null);
+	}
 }

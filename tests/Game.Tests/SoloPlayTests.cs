@@ -115,4 +115,20 @@ public class SoloPlayTests
 			Assert.Equal(3, net._diceItem.Count);
 		}
 	}
+
+	[Fact]
+	public void TheGameMenusLobbyEntryEndsTheGameAndLeadsBackToTheMap()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			Zone(server);
+			// Once the zone has loaded, the Back key opens the game menu; its lobby entry ends the solo game (op 52)
+			// and the lobby shows the map.
+			ServerTests.Until(delegate { return scene_loading._this == null; });
+			Stage.Key(KeyCode.Escape);
+			gamemenu_slot_item lobby = System.Array.Find(UIManagerGame._this._winGameMenu.GetComponentsInChildren<gamemenu_slot_item>(), delegate (gamemenu_slot_item i) { return i.name == "gamemenu_lobby"; });
+			Stage.Tap(lobby);
+			ServerTests.Until(delegate { return Application.loadedLevelName == "scene_lobby" && scene_lobby._this != null && scene_lobby._curFrameType == frameType.ZoneSelect; });
+		}
+	}
 }

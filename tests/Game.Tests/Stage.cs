@@ -46,11 +46,17 @@ static class Stage
 		return scene;
 	}
 
-	// An asset bundle loaded as the title downloads it (wwwManager.wwwLoad), from the web folder that the player's build fills.
-	public static void Bundle(MonoBehaviour mono, string name)
+	// The web folder that the player's build fills, as the download host's url.
+	public static string Web()
 	{
 		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
-		StandInSettings.Hosts["down.example"] = "file://" + Path.Combine(Repo, "player", "bin", config, "net10.0", "web") + "/";
+		return "file://" + Path.Combine(Repo, "player", "bin", config, "net10.0", "web") + "/";
+	}
+
+	// An asset bundle loaded as the title downloads it (wwwManager.wwwLoad), from the web folder.
+	public static void Bundle(MonoBehaviour mono, string name)
+	{
+		StandInSettings.Hosts["down.example"] = Web();
 		wwwManager.LoadBundleInfo();
 		assetBundleName bundle = new assetBundleName();
 		bundle._name = name;
@@ -90,6 +96,15 @@ static class Stage
 		Frames(5);
 		Tap(new Vector2(button._CurPS.center.x, Screen.height - button._CurPS.center.y));
 		Frames(3);
+	}
+
+	// A key held for one frame and released on the next, then the frames that its effect takes.
+	public static void Key(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		EngineLoop.Step();
+		Input.SetKey(key, false);
+		Frames(40);
 	}
 
 	// A finger put down at p, moved by d1 then by d2 over 10 frames each (screen pixels, y up), then lifted

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 // The start (player/) as a user runs it, in this process so that netPeer can be read after it.
@@ -15,8 +16,7 @@ public class StartTests
 		SaveData._isOk = false;
 		netPeer._status = ClientStatus._disconnected;
 		scene_lobby._curFrameType = frameType.None;
-		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
-		string web = "file://" + Path.Combine(Stage.Repo, "player", "bin", config, "net10.0", "web") + "/";
+		string web = Stage.Web();
 		string dir = Path.Combine(Path.GetTempPath(), "game-start-" + Environment.ProcessId);
 		if (Directory.Exists(dir))
 			Directory.Delete(dir, true);
@@ -59,5 +59,27 @@ public class StartTests
 		Assert.True((object)net != null, "netPeer was not made");
 		Assert.Equal(10000L, gold);
 		Assert.True(loggedIn);
+	}
+
+	[Fact]
+	public void ADownloadWhoseHostIsDownOffersARetryThatDownloadsOnceTheHostIsBack()
+	{
+		Stage.Reset();
+		SaveData._isOk = false;
+		// As in a new process: other tests leave their bundles loaded.
+		wwwManager.LoadBundleInfo();
+		wwwManager.UnLoadBundleAll(true);
+		// A host that the device's table lacks is unreachable.
+		StandInSettings.Hosts.Remove("down.example");
+		Application.LoadLevel("scene_first");
+		reTry_win win = null;
+		// The window takes its buttons once it has faded in.
+		ServerTests.Until(delegate { win = UnityEngine.Object.FindObjectOfType<reTry_win>(); return win != null && win._FadeCross == fadeWin.FADE_MODE.None; });
+		Assert.Equal(2, win._type);
+
+		StandInSettings.Hosts["down.example"] = Stage.Web();
+		Stage.Tap(win.GetComponentInChildren<reTry_btn_continue>());
+		ServerTests.Until(delegate { return Application.loadedLevelName == "scene_title"; });
+		Assert.Equal(2, wwwManager.GetBundleInfo("UIRes")._curLoad);
 	}
 }
