@@ -22,13 +22,6 @@ public class SoloPlayTests
 		return net;
 	}
 
-	static void Tap(BtnBase button)
-	{
-		ServerTests.Until(delegate { return button._init; });
-		Stage.Frames(5);
-		WorldMapTests.Tap(new Vector2(button._CurPS.center.x, Screen.height - button._CurPS.center.y));
-	}
-
 	static charBase Mob()
 	{
 		return SceneGame._listChar.Find(delegate (charBase c) { return !c.IsPlayer() && c._isAppear && !c._isDeath; });
@@ -44,7 +37,7 @@ public class SoloPlayTests
 			ServerTests.Until(delegate { return Mob() != null && Mob()._targetObj == player && (Mob().transform.position - player.transform.position).magnitude < 2f; });
 			charBase mob = Mob();
 			BtnBase attack = GameObject.Find("btn_attack").GetComponent<game_btn>();
-			ServerTests.Until(delegate { Tap(attack); return mob._stat1._curHP < mob._stat1._maxHP; });
+			ServerTests.Until(delegate { Stage.Tap(attack); return mob._stat1._curHP < mob._stat1._maxHP; });
 		}
 	}
 
@@ -57,7 +50,7 @@ public class SoloPlayTests
 			charBase player = SceneGame._game._appManager._myPlayer;
 			// After the zone's opening.
 			Stage.Frames(200);
-			Tap(GameObject.Find("btn_jump").GetComponent<game_btn>());
+			Stage.Tap(GameObject.Find("btn_jump").GetComponent<game_btn>());
 			ServerTests.Until(delegate { return player.transform.position.y > 0.3f; });
 		}
 	}
@@ -76,7 +69,7 @@ public class SoloPlayTests
 			hero._stat1.SetDamageValue(hero._stat1._maxHP * 0.5f, 0f, false);
 			float hp = hero._stat1._curHP;
 			BtnBase item1 = GameObject.Find("btn_item1").GetComponent<game_btn_item>();
-			ServerTests.Until(delegate { Tap(item1); return potion._count == 1; });
+			ServerTests.Until(delegate { Stage.Tap(item1); return potion._count == 1; });
 			Assert.True(hero._stat1._curHP > hp);
 			// The server's answer (op 36) leaves the count that the use set.
 			for (int i = 0; i < 100; ++i)
@@ -101,7 +94,7 @@ public class SoloPlayTests
 			ServerTests.Until(delegate { return Mob() != null && (Mob().transform.position - player.transform.position).magnitude < 2f; });
 			charBase mob = Mob();
 			BtnBase button = GameObject.Find("btn_skill1").GetComponent<game_btn_item>();
-			ServerTests.Until(delegate { Tap(button); return mob._stat1._curHP < mob._stat1._maxHP; });
+			ServerTests.Until(delegate { Stage.Tap(button); return mob._stat1._curHP < mob._stat1._maxHP; });
 			// The skill's own action hit it: its cool time runs.
 			Assert.True(skill._curCoolTime < float.MaxValue * 0.5f);
 		}
@@ -117,7 +110,7 @@ public class SoloPlayTests
 			SceneGame._game._appManager._myPlayer.ManagedCharDeath(true);
 			// The window opens once the dead hero is gone; the first continue costs _continueNeedCash[0]._1.
 			ServerTests.Until(delegate { return UIManagerGame._this._winGameRebirth != null; });
-			Tap(UIManagerGame._this._winGameRebirth.GetComponentInChildren<gameRebirth_btn_rebirth>());
+			Stage.Tap(UIManagerGame._this._winGameRebirth.GetComponentInChildren<gameRebirth_btn_rebirth>());
 			ServerTests.Until(delegate { return net._cash != cash; });
 			Assert.Equal(cash - gProto._this._continueNeedCash[0]._1, net._cash);
 			ServerTests.Until(delegate { return SceneGame._game._appManager._myPlayer != null && !SceneGame._game._appManager._myPlayer._isDeath; });
@@ -139,6 +132,22 @@ public class SoloPlayTests
 			net.SendLogin(false, "tester@example.com", "pass1234", 0, false, out error);
 			ServerTests.Until(delegate { return netPeer._status == ClientStatus._charList; });
 			Assert.Equal(1, net._listCharData[0].GetZoneIconInfo(gProto._this.GetProtoZone(101)._iconID));
+		}
+	}
+
+	[Fact]
+	public void TheGameMenusLobbyEntryEndsTheGameAndLeadsBackToTheMap()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			Zone(server);
+			// Once the zone has loaded, the Back key opens the game menu; its lobby entry ends the solo game (op 52)
+			// and the lobby shows the map.
+			ServerTests.Until(delegate { return scene_loading._this == null; });
+			Stage.Key(KeyCode.Escape);
+			gamemenu_slot_item lobby = System.Array.Find(UIManagerGame._this._winGameMenu.GetComponentsInChildren<gamemenu_slot_item>(), delegate (gamemenu_slot_item i) { return i.name == "gamemenu_lobby"; });
+			Stage.Tap(lobby);
+			ServerTests.Until(delegate { return Application.loadedLevelName == "scene_lobby" && scene_lobby._this != null && scene_lobby._curFrameType == frameType.ZoneSelect; });
 		}
 	}
 }

@@ -46,11 +46,17 @@ static class Stage
 		return scene;
 	}
 
-	// An asset bundle loaded as the title downloads it (wwwManager.wwwLoad), from the web folder that the player's build fills.
-	public static void Bundle(MonoBehaviour mono, string name)
+	// The web folder that the player's build fills, as the download host's url.
+	public static string Web()
 	{
 		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
-		StandInSettings.Hosts["down.example"] = "file://" + Path.Combine(Repo, "player", "bin", config, "net10.0", "web") + "/";
+		return "file://" + Path.Combine(Repo, "player", "bin", config, "net10.0", "web") + "/";
+	}
+
+	// An asset bundle loaded as the title downloads it (wwwManager.wwwLoad), from the web folder.
+	public static void Bundle(MonoBehaviour mono, string name)
+	{
+		StandInSettings.Hosts["down.example"] = Web();
 		wwwManager.LoadBundleInfo();
 		assetBundleName bundle = new assetBundleName();
 		bundle._name = name;
@@ -62,6 +68,64 @@ static class Stage
 			System.Threading.Thread.Sleep(5);
 		}
 		Assert.Equal(2, wwwManager.GetBundleInfo(name)._curLoad);
+	}
+
+	// A tap: a finger put down at p (screen pixels, y up) and lifted on the next frame, with the mouse click that
+	// Unity makes of it.
+	public static void Tap(Vector2 p)
+	{
+		Touch t = new Touch();
+		t.position = p;
+		t.tapCount = 1;
+		t.phase = TouchPhase.Began;
+		Input.SetMousePosition(p);
+		Input.SetTouches(t);
+		Input.SetMouseButton(0, true);
+		EngineLoop.Step();
+		t.phase = TouchPhase.Ended;
+		Input.SetTouches(t);
+		Input.SetMouseButton(0, false);
+		EngineLoop.Step();
+		Input.SetTouches();
+	}
+
+	// A tap on the centre of a button's rect, once it is set up and still.
+	public static void Tap(BtnBase button)
+	{
+		ServerTests.Until(delegate { return button._init; });
+		Frames(5);
+		Tap(new Vector2(button._CurPS.center.x, Screen.height - button._CurPS.center.y));
+		Frames(3);
+	}
+
+	// A key held for one frame and released on the next, then the frames that its effect takes.
+	public static void Key(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		EngineLoop.Step();
+		Input.SetKey(key, false);
+		Frames(40);
+	}
+
+	// A finger put down at p, moved by d1 then by d2 over 10 frames each (screen pixels, y up), then lifted
+	// unless held; each runs after every frame.
+	public static void Drag(Vector2 p, Vector2 d1, Vector2 d2, bool hold = false, Action each = null)
+	{
+		Touch t = new Touch();
+		t.tapCount = 1;
+		for (int i = 0; i <= (hold ? 21 : 22); ++i)
+		{
+			t.position = p + d1 * Mathf.Min(i, 10) / 10f + d2 * Mathf.Clamp(i - 10, 0, 10) / 10f;
+			t.phase = i == 0 ? TouchPhase.Began : i == 22 ? TouchPhase.Ended : TouchPhase.Moved;
+			Input.SetMousePosition(t.position);
+			Input.SetMouseButton(0, i < 22);
+			Input.SetTouches(t);
+			EngineLoop.Step();
+			if (each != null)
+				each();
+		}
+		if (!hold)
+			Input.SetTouches();
 	}
 
 	public static T Prefab<T>(string path) where T : UnityEngine.Object
