@@ -141,4 +141,34 @@ public class SoloPlayTests
 			Assert.Equal(1, net._listCharData[0].GetZoneIconInfo(gProto._this.GetProtoZone(101)._iconID));
 		}
 	}
+
+	[Fact]
+	public void AFinishedMissionTappedInTheResultsMissionWindowIsClaimed()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = Zone(server);
+			charData hero = net.GetCurCharData();
+			net.SendGameResultSolo(SceneGame._game._appManager._appAdvTime);
+			// The zone's clear finishes mission 103; the cards given up bring the result screen.
+			int clear = gProto._this.GetProtoMission(103)._id;
+			missionData md = null;
+			ServerTests.Until(delegate {
+				md = net._listMissionData.Find(delegate (missionData m) { return m._missionID == clear; });
+				return md != null && md._isComplete == -1 && UIManagerGame._this._winGameResultItem != null;
+			});
+			UIManagerGame._this._winGameResultItem.CloseWin();
+			ServerTests.Until(delegate { return UIManagerGame._this._winGameResult != null; });
+			// As gameResult_btn_mission does: the missions over the result screen, whose row takes the tap (op 46).
+			UIManagerGame._this.CreateWin_Mission();
+			mission_slot_btn row = null;
+			ServerTests.Until(delegate {
+				mission_slot_item item = System.Array.Find(Object.FindObjectsOfType<mission_slot_item>(), delegate (mission_slot_item i) { return i._item == md; });
+				row = item != null ? item.GetComponentInChildren<mission_slot_btn>() : null;
+				return row != null && row.IsShow();
+			});
+			Tap(row);
+			ServerTests.Until(delegate { return hero.IsMissionComplete(md._missionID); });
+		}
+	}
 }
