@@ -205,7 +205,6 @@ namespace GameServer
 				a.RefillFrom[r] = State.NowMs;
 		}
 
-		// The login's rates (keys 12, 14, 16, 26): 1 when full, else the share of the running period passed.
 		// The share of a daily mission proto's period (netPeer: 6 h for 1000, a day for the others) passed since its last
 		// claim, 1 when it may be claimed again: the login's keys 27-31 (protos 1000-1040) and op 46.
 		public static float DailyRate(Account a, int proto)
@@ -216,6 +215,7 @@ namespace GameServer
 			return Math.Min(1f, (float)(State.NowMs - claimed) / ((proto == 1000 ? 360L : 1440L) * MinuteMs));
 		}
 
+		// The login's rates (keys 12, 14, 16, 26): 1 when full, else the share of the running period passed.
 		public static float Rate(Account a, int r)
 		{
 			Settle(a, r);

@@ -119,20 +119,17 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	}
 }
 
-// The purchases the store holds for this account.
+// The purchases the store holds for this account: none, as no purchase is ever made.
 public class AndroidInventory
 {
-	Dictionary<string, GooglePurchaseTemplate> m_purchases = new Dictionary<string, GooglePurchaseTemplate>();
-
 	public bool IsProductPurchased(string SKU)
 	{
-		return m_purchases.ContainsKey(SKU);
+		return false;
 	}
 
 	public GooglePurchaseTemplate GetPurchaseDetails(string SKU)
 	{
-		GooglePurchaseTemplate p;
-		return m_purchases.TryGetValue(SKU, out p) ? p : null;
+		return null;
 	}
 
 	// The stand-in store holds no product details (price, title).
@@ -145,7 +142,6 @@ public class AndroidInventory
 public class BillingResult
 {
 	int m_response;
-	GooglePurchaseTemplate m_purchase;
 
 	// The stand-in's answers carry no purchase.
 	public BillingResult(int response)
@@ -160,7 +156,7 @@ public class BillingResult
 
 	public GooglePurchaseTemplate purchase
 	{
-		get { return m_purchase; }
+		get { return null; }
 	}
 
 	public bool isSuccess
