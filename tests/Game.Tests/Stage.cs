@@ -22,6 +22,8 @@ static class Stage
 	public static void Reset()
 	{
 		EngineLoop.Reset();
+		// The game's time scale, which a test may leave paused (a message popup), starts at 1 in a new process.
+		gu.ResetTimeScale();
 		StandInSettings.AssetsPath = Path.Combine(Repo, "Assets");
 		// A new device storage for each test (PlayerPrefs keeps what it read of a folder); the last one goes.
 		if (s_data != null && Directory.Exists(s_data))

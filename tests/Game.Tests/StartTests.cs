@@ -14,6 +14,8 @@ public class StartTests
 		// As in a new process: the save data is read once a process, and the lobby picks its first frame from
 		// these; other tests leave them set.
 		SaveData._isOk = false;
+		// A save without one leaves the login type as it was, and the lobby then waits for a Google login.
+		SaveData._loginType = 0;
 		netPeer._status = ClientStatus._disconnected;
 		scene_lobby._curFrameType = frameType.None;
 		string web = Stage.Web();

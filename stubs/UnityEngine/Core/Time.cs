@@ -37,6 +37,7 @@ namespace UnityEngine
 			s_frameCount = 0;
 			fixedTime = 0f;
 			timeScale = 1f;
+			maximumDeltaTime = 1f / 3f;
 		}
 	}
 }
