@@ -391,10 +391,10 @@ namespace GameServer
 			int icon = ItemData.Int(zone, "_iconID");
 			if (icon < 1 || icon > 21 * c.ZoneField.Length)
 				return;
-			int shift = (icon - 1) % 21 * 3;
+			int at = (icon - 1) / 21, shift = (icon - 1) % 21 * 3;
 			int last = Math.Min(new List<JsonElement>(ItemData.Array(zone, "_level")).Count, 3) - 1;
-			long next = Math.Min(Math.Min(c.ZoneField[(icon - 1) / 21] >> shift & 7, last) + 1, 7);
-			c.ZoneField[(icon - 1) / 21] = c.ZoneField[(icon - 1) / 21] & ~(7L << shift) | next << shift;
+			long next = Math.Min(c.ZoneField[at] >> shift & 7, last) + 1;
+			c.ZoneField[at] = c.ZoneField[at] & ~(7L << shift) | next << shift;
 		}
 
 		// op 54 and the rewards of the zone level's table, for a solo game or each member of a room (event 22).
