@@ -96,6 +96,8 @@ public class charData
     {
         _level++;
         SetProto();
+        // The current character's level-up missions finish at the level they ask for.
+        missionData.MissionUpdateAll();
     }
 
     /// <summary>

@@ -107,6 +107,34 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void AfterSevenLobbyLinesTheCreateButtonStillOpensTheRoomsName()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = ServerTests.Hero(server.Port, true);
+			net.SendJoinLobby();
+			ServerTests.Until(delegate { return netPeer._status == ClientStatus._inLobby; });
+			Stage.Bundle(SceneBase._base, "UIRes2");
+			Application.LoadLevel("scene_lobby");
+			ServerTests.Until(delegate { return scene_lobby._this != null && scene_lobby._curFrameType == frameType.GameList; });
+			lobby_slot chat = scene_lobby._this._chatLobby;
+			// (one line a send period)
+			for (int i = 0; i < 7; ++i)
+			{
+				net.SendChatMessage("line " + i);
+				Stage.Frames(20);
+			}
+			ServerTests.Until(delegate { return chat._listItemBtn.Count >= 7; });
+			// The rows stay in the list's viewport, above the button, with the newest line in sight.
+			Stage.Frames(60);
+			ItemBtnBase last = chat._listItemBtn[chat._listItemBtn.Count - 1];
+			Assert.True(last._CurPS.yMax + last._CurVP.y <= chat._CurVP.yMax);
+			Stage.Tap(GameObject.Find("btn_GameCreate").GetComponent<BtnBase>());
+			ServerTests.Until(delegate { return scene_lobby._curFrameType == frameType.GameCreate2; });
+		}
+	}
+
+	[Fact]
 	public void TheTutorialsEndTellsTheServerAndLeadsBackToTheCharacterChoice()
 	{
 		using (GameServerProcess server = new GameServerProcess())

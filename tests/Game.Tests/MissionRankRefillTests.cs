@@ -30,6 +30,30 @@ public class MissionRankRefillTests
 	}
 
 	[Fact]
+	public void ALevelMissionIsClaimableAsSoonAsTheHeroReachesItsLevelInAZone()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			// The zone's second level (base level 5): each kill (op 53) brings the hero a level, with no reload of the list.
+			netPeer net = SoloPlayTests.Zone(server, 102);
+			charData hero = net.GetCurCharData();
+			// 101 asks for level 5.
+			protoMission level = gProto._this.GetProtoMission(101);
+			missionData md = net._listMissionData.Find(delegate (missionData m) { return m._missionID == level._id; });
+			ServerTests.Until(delegate
+			{
+				foreach (charBase c in SceneGame._listChar.ToArray())
+					if (!c.IsPlayer() && c._isAppear && !c._isDeath)
+						c.ManagedCharDeath(true);
+				return hero._level >= level._requireValue1;
+			});
+			Assert.Equal(-1, md._isComplete);
+			Assert.True(net.SendMissionComplete(level._id));
+			ServerTests.Until(delegate { return hero.IsMissionComplete(level._id); });
+		}
+	}
+
+	[Fact]
 	public void ADailyMissionFinishedByTheDaysPlayIsPaidOnceInItsPeriod()
 	{
 		// A minute of 3 ms: the daily mission's day is 4.32 s.

@@ -212,6 +212,42 @@ public class RoomTests
 	}
 
 	[Fact]
+	public void TheJoinerTapsTheHostsRowAndAfterItsInfoTheRoomChatTakesALine()
+	{
+		using (GameServerProcess server = new GameServerProcess())
+		{
+			netPeer net = InLobby(server);
+			Stage.Bundle(SceneBase._base, "UIRes2");
+			Application.LoadLevel("scene_lobby");
+			Until(delegate { return scene_lobby._this != null && scene_lobby._curFrameType == frameType.GameList; });
+			s_other.Join("Hunt", true, "");
+			Until(delegate { return net._gameRoomList.Count == 1; });
+			net.SendJoinFromLobby(false, net._gameRoomList[0]._nameId, "", 0, net._gameRoomList[0]._zoneId, 0, 0, 0);
+			Until(delegate { return netPeer._status == ClientStatus._inGame1 && net._players.Count == 2; });
+			scene_lobby._this.ShowFrame(frameType.InGameRoom);
+			lobby_slot rows = scene_lobby._this._gameRoom;
+			Until(delegate { return rows._listItemBtn.Count == 2 && rows._listItemBtn.TrueForAll(delegate (ItemBtnBase r) { return r._init; }); });
+			Stage.Frames(30);
+			// The joiner's rows lie below the info bar: the host's opens its info and leaves the bar folded.
+			slotItem_userList host = (slotItem_userList)rows._listItemBtn.Find(delegate (ItemBtnBase r) { return ((slotItem_userList)r)._player._id != netPeer._localPlayer._id; });
+			Stage.Tap(host);
+			Until(delegate { return scene_lobby._this._winUserInfo != null && scene_lobby._this._winUserInfo._FadeCross == fadeWin.FADE_MODE.None; });
+			Assert.Equal(-1, info_win._isShow);
+			Stage.Key(KeyCode.Escape);
+			Until(delegate { return scene_lobby._this._winUserInfo == null; });
+
+			// The room chat's field takes a line, which its send button sends to the room (event 1).
+			btn_lobbyText field = GameObject.Find("roomChatText").GetComponent<btn_lobbyText>();
+			Rect r = field._CurPS;
+			Stage.Tap(new Vector2(r.x + 40f, Screen.height - r.center.y));
+			Input.TypeText("hello");
+			Stage.Frames(3);
+			Stage.Tap(GameObject.Find("btn_roomChatSend").GetComponent<btn_lobbyChatSend>());
+			Until(delegate { return s_other.Last(1) != null; });
+		}
+	}
+
+	[Fact]
 	public void AKickedPlayerLeavesTheRoomAndIsBackInTheLobby()
 	{
 		using (GameServerProcess server = new GameServerProcess())

@@ -4,7 +4,7 @@ using Xunit;
 // A solo game of zone_001 started from the lobby (op 51), against the stand-in game server.
 public class SoloPlayTests
 {
-	internal static netPeer Zone(GameServerProcess server)
+	internal static netPeer Zone(GameServerProcess server, int level = 101)
 	{
 		netPeer net = WorldMapTests.Lobby(server.Port);
 		// What the title downloads for the zones.
@@ -15,8 +15,8 @@ public class SoloPlayTests
 		netPeer._status = ClientStatus._mapSelect;
 		scene_lobby._this.ShowFrame(frameType.ZoneSelect);
 		ServerTests.Until(delegate { return ScenePlant._plant != null && ScenePlant._plant._objs != null; });
-		scene_lobby._this._protoZoneInGame = gProto._this.GetProtoZone(101);
-		net.SendGameStartSolo(101, false);
+		scene_lobby._this._protoZoneInGame = gProto._this.GetProtoZone(level);
+		net.SendGameStartSolo(level, false);
 		ServerTests.Until(delegate { return Application.loadedLevelName == "zone_001"; });
 		ServerTests.Until(delegate { return SceneGame._game != null && SceneGame._game._appManager != null && SceneGame._game._appManager._myPlayer != null; });
 		return net;

@@ -91,12 +91,16 @@ static class Stage
 		Input.SetTouches();
 	}
 
-	// A tap on the centre of a button's rect, once it is set up and still.
+	// A tap on the centre of a button's rect as its hit test reads it (a row of a list with a viewport lies in the
+	// viewport), once it is set up and still.
 	public static void Tap(BtnBase button)
 	{
 		ServerTests.Until(delegate { return button._init; });
 		Frames(5);
-		Tap(new Vector2(button._CurPS.center.x, Screen.height - button._CurPS.center.y));
+		Vector2 c = button._CurPS.center;
+		if (button._UsingViewport && !button._RParentOMe)
+			c += new Vector2(button._CurVP.x, button._CurVP.y);
+		Tap(new Vector2(c.x, Screen.height - c.y));
 		Frames(3);
 	}
 
