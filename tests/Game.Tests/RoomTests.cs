@@ -89,6 +89,16 @@ public class RoomTests
 		return net;
 	}
 
+	// The same, with the lobby scene loaded on its GameList frame.
+	static netPeer InLobbyScene(GameServerProcess server)
+	{
+		netPeer net = InLobby(server);
+		Stage.Bundle(SceneBase._base, "UIRes2");
+		Application.LoadLevel("scene_lobby");
+		Until(delegate { return scene_lobby._this != null && scene_lobby._curFrameType == frameType.GameList; });
+		return net;
+	}
+
 	// netPeer in a room the other player created (and joined from its room list); the other player is the host.
 	static netPeer InOthersRoom(GameServerProcess server, string password)
 	{
@@ -190,10 +200,7 @@ public class RoomTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = InLobby(server);
-			Stage.Bundle(SceneBase._base, "UIRes2");
-			Application.LoadLevel("scene_lobby");
-			Until(delegate { return scene_lobby._this != null && scene_lobby._curFrameType == frameType.GameList; });
+			netPeer net = InLobbyScene(server);
 			net.SendJoinFromLobby(true, "Hunt", "", 4, 101, 0, 0, 0);
 			Until(delegate { return netPeer._status == ClientStatus._inGame1 && netPeer._localPlayer != null; });
 			scene_lobby._this.ShowFrame(frameType.InGameRoom);
@@ -216,10 +223,7 @@ public class RoomTests
 	{
 		using (GameServerProcess server = new GameServerProcess())
 		{
-			netPeer net = InLobby(server);
-			Stage.Bundle(SceneBase._base, "UIRes2");
-			Application.LoadLevel("scene_lobby");
-			Until(delegate { return scene_lobby._this != null && scene_lobby._curFrameType == frameType.GameList; });
+			netPeer net = InLobbyScene(server);
 			s_other.Join("Hunt", true, "");
 			Until(delegate { return net._gameRoomList.Count == 1; });
 			net.SendJoinFromLobby(false, net._gameRoomList[0]._nameId, "", 0, net._gameRoomList[0]._zoneId, 0, 0, 0);
