@@ -77,6 +77,7 @@ public class ActionMove
     public void SetEnd()
     {
         _advTime = 1.0f;
+        _start = 0.0f;
         _moveType = AttMoveType.Stop;
     }
 
