@@ -60,6 +60,8 @@ public class BtnLobbyBaseAnimFlash : BtnLobbyBaseAnim
 		if (_showDir != 2 && _frame.IsShow() > 0) {
 			_showDir = 1;
 			_setHide = false;
+			if (!_effEnable)
+				return;
 			// The texture is set again when the device reset flag is raised, since it is cleared
 			// whenever the panel hides.
 			if (_material.mainTexture == null || uim._resetDependentDevice)
@@ -76,7 +78,7 @@ public class BtnLobbyBaseAnimFlash : BtnLobbyBaseAnim
 			_showDir = 0;
 			_showAdv = 0.0f;
 			_setHide = true;
-			if (_effMtrl.enabled) {
+			if (_effEnable && _effMtrl.enabled) {
 				_effMtrl.enabled = false;
 				_material.mainTexture = null;
 			}
