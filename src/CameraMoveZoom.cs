@@ -709,10 +709,10 @@ public class CameraMoveZoom {
 		} else {
 			// camLim1_ and camLim2_ were already turned by the inverse yaw in Init, so only the
 			// position needs rotating before the clamp.
-			CorrPos_   = _camRotY * (_followerPos + _DragCurPos + _heightPos);
+			CorrPos_   = camRotIY_ * (_followerPos + _DragCurPos + _heightPos);
 			CorrPos_   = Vector3.Min(CorrPos_, camLim1_ *ratio2);
 			CorrPos_   = Vector3.Max(CorrPos_, camLim2_ *ratio2);
-			CorrPos_   = camRotIY_ * CorrPos_;
+			CorrPos_   = _camRotY * CorrPos_;
 		}
 
 		// pin to the area around the character
