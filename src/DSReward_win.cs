@@ -244,7 +244,7 @@ public class DSReward_win : WinBaseGUI
 			advY3 += _textInterval;
 		}
 
-		if (_msgRTtitle._rt != null)
+		if (_msgRTtitle != null && _msgRTtitle._rt != null)
 			gu.DrawTextureC(_msgRTtitle._rt, _CurPS.x + _titleX, _CurPS.y + _titleY, 1.0f, _CurColor, true, _UsingViewport);
 
 		// Undo the matrix that DrawSt set and restore the rect; DrawSt must run before this.
