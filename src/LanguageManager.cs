@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -176,7 +177,7 @@ public static class LanguageManager
 				array[1] = array[1].Replace("\\s", " ");
 				// A leading '~' marks where the value begins and is dropped. Text placed after it
 				// keeps its leading whitespace.
-				if (array[1][0] == '~')
+				if (array[1].Length > 0 && array[1][0] == '~')
 				{
 					array[1] = array[1].Substring(1);
 				}
@@ -222,7 +223,7 @@ public static class LanguageManager
 				{
 					array3[1] = array3[1].Substring(1);
 				}
-				languagePack.AddString(array2[0], array3[1], Convert.ToSingle(array3[0]));
+				languagePack.AddString(array2[0], array3[1], Convert.ToSingle(array3[0], CultureInfo.InvariantCulture));
 			}
 			else
 			{
@@ -282,11 +283,11 @@ public static class LanguageManager
 							// UIElement._UIscale. "Default" or "null" as the name leaves the font
 							// slot null.
 							string[] array8 = array7[1].Split(_splitChar2, 6);
-							gu._defFontScale = Convert.ToSingle(array8[0]);
-							gu._defFontAx = Convert.ToSingle(array8[1]) * UIElement._UIscale;
-							gu._defFontAy = Convert.ToSingle(array8[2]) * UIElement._UIscale;
-							gu._defFontEAx = Convert.ToSingle(array8[3]) * UIElement._UIscale;
-							gu._defFontEAy = Convert.ToSingle(array8[4]) * UIElement._UIscale;
+							gu._defFontScale = Convert.ToSingle(array8[0], CultureInfo.InvariantCulture);
+							gu._defFontAx = Convert.ToSingle(array8[1], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._defFontAy = Convert.ToSingle(array8[2], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._defFontEAx = Convert.ToSingle(array8[3], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._defFontEAy = Convert.ToSingle(array8[4], CultureInfo.InvariantCulture) * UIElement._UIscale;
 							if (array8[5] == "Default" || array8[5] == "null")
 							{
 								gu._defFont = null;
@@ -311,11 +312,11 @@ public static class LanguageManager
 						if (array7[1] != "null")
 						{
 							string[] array9 = array7[1].Split(_splitChar2, 6);
-							gu._font2Scale = Convert.ToSingle(array9[0]);
-							gu._font2Ax = Convert.ToSingle(array9[1]) * UIElement._UIscale;
-							gu._font2Ay = Convert.ToSingle(array9[2]) * UIElement._UIscale;
-							gu._font2EAx = Convert.ToSingle(array9[3]) * UIElement._UIscale;
-							gu._font2EAy = Convert.ToSingle(array9[4]) * UIElement._UIscale;
+							gu._font2Scale = Convert.ToSingle(array9[0], CultureInfo.InvariantCulture);
+							gu._font2Ax = Convert.ToSingle(array9[1], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font2Ay = Convert.ToSingle(array9[2], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font2EAx = Convert.ToSingle(array9[3], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font2EAy = Convert.ToSingle(array9[4], CultureInfo.InvariantCulture) * UIElement._UIscale;
 							if (array9[5] == "Default" || array9[5] == "null")
 							{
 								gu._font2 = null;
@@ -331,11 +332,11 @@ public static class LanguageManager
 						if (array7[1] != "null")
 						{
 							string[] array10 = array7[1].Split(_splitChar2, 6);
-							gu._font3Scale = Convert.ToSingle(array10[0]);
-							gu._font3Ax = Convert.ToSingle(array10[1]) * UIElement._UIscale;
-							gu._font3Ay = Convert.ToSingle(array10[2]) * UIElement._UIscale;
-							gu._font3EAx = Convert.ToSingle(array10[3]) * UIElement._UIscale;
-							gu._font3EAy = Convert.ToSingle(array10[4]) * UIElement._UIscale;
+							gu._font3Scale = Convert.ToSingle(array10[0], CultureInfo.InvariantCulture);
+							gu._font3Ax = Convert.ToSingle(array10[1], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font3Ay = Convert.ToSingle(array10[2], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font3EAx = Convert.ToSingle(array10[3], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font3EAy = Convert.ToSingle(array10[4], CultureInfo.InvariantCulture) * UIElement._UIscale;
 							if (array10[5] == "Default" || array10[5] == "null")
 							{
 								gu._font3 = null;
@@ -527,7 +528,6 @@ public static class LanguageManager
 				Color color = new Color(0.003921569f * (float)Convert.ToInt32(array5[5]), 0.003921569f * (float)Convert.ToInt32(array6[0]), 0.003921569f * (float)Convert.ToInt32(array6[1]), 0.003921569f * (float)Convert.ToInt32(array6[2]));
 				array6[3] = array6[3].Replace("\\n", "\n");
 				array6[3] = array6[3].Replace("\\s", " ");
-				// Only this path checks for empty text before testing for '~'.
 				if (array6[3].Length > 0 && array6[3][0] == '~')
 				{
 					array6[3] = array6[3].Substring(1);
