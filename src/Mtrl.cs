@@ -1113,9 +1113,8 @@ public class Mtrl {
 
 	/// <summary>
 	/// Ends a fade-out. Types that were swapped to a Transparent shader get _defShader back. Types
-	/// that already blend alpha only get their colour restored. Mobile bumped and specular types
-	/// get _defShader assigned even though Default2AlphadShader did not swap them, so a null
-	/// _defShader would be assigned there if no other effect had set it.
+	/// that already blend alpha only get their colour restored. Bumped and specular types were not
+	/// swapped by Default2AlphadShader, so they get _defShader only if another effect had set it.
 	/// </summary>
 	public void Alphad2DefaultShader()
 	{
@@ -1180,23 +1179,27 @@ public class Mtrl {
 		}
 		else if(this._shaderType == shaderType.BumpedDiffuse)
 		{
-			this._mtrl.shader = this._defShader;
+			if(this._defShader != null)
+				this._mtrl.shader = this._defShader;
 			this._mtrl.SetColor ("_Color", this._orgColor);
 		}
 		else if(this._shaderType == shaderType.BumpedDiffuse_Rim)
 		{
-			this._mtrl.shader = this._defShader;
+			if(this._defShader != null)
+				this._mtrl.shader = this._defShader;
 			this._mtrl.SetColor ("_Color", this._orgColor);
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
 		else if(this._shaderType == shaderType.BumpedSpecular)
 		{
-			this._mtrl.shader = this._defShader;
+			if(this._defShader != null)
+				this._mtrl.shader = this._defShader;
 			this._mtrl.SetColor ("_Color", this._orgColor);
 		}
 		else if(this._shaderType == shaderType.BumpedSpecular_Rim)
 		{
-			this._mtrl.shader = this._defShader;
+			if(this._defShader != null)
+				this._mtrl.shader = this._defShader;
 			this._mtrl.SetColor ("_Color", this._orgColor);
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
@@ -1234,29 +1237,35 @@ public class Mtrl {
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedDiffuse)
 		{
-			this._mtrl.shader = this._defShader;
+			if(this._defShader != null)
+				this._mtrl.shader = this._defShader;
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedDiffuse_Rim)
 		{
-			this._mtrl.shader = this._defShader;
+			if(this._defShader != null)
+				this._mtrl.shader = this._defShader;
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedSpecular)
 		{
-			this._mtrl.shader = this._defShader;
+			if(this._defShader != null)
+				this._mtrl.shader = this._defShader;
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedSpecular_Rim)
 		{
-			this._mtrl.shader = this._defShader;
+			if(this._defShader != null)
+				this._mtrl.shader = this._defShader;
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedSpecular1Light)
 		{
-			this._mtrl.shader = this._defShader;
+			if(this._defShader != null)
+				this._mtrl.shader = this._defShader;
 		}
 		else if(this._shaderType == shaderType.Mobile_BumpedSpecular1Light_Rim)
 		{
-			this._mtrl.shader = this._defShader;
+			if(this._defShader != null)
+				this._mtrl.shader = this._defShader;
 			this._mtrl.SetFloat ("_RimBright", this._orgRim);
 		}
 	}
