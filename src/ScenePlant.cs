@@ -361,6 +361,7 @@ public class PlantUndo
 		}
 		
 		undoObj	uObj = _listUndo[_curUndoPos-1];
+		int		undoAction = uObj._action;
 		
 		if(uObj._action == 0){
 			uObj._obj.SetDelete(true);
@@ -390,9 +391,11 @@ public class PlantUndo
 			uObj._obj._editBtn._obj = ScenePlant._plant._editObj;
 		}
 		
-		// Refunds the gold and stars of the object on the entry now being undone.
-		stat._gold += uObj._obj._proto._buyGold;
-		stat._star += uObj._obj._proto._buyStar;
+		// Refunds the gold and stars of the object on the entry now being undone, unless it was a move or hide.
+		if(undoAction != 1 && undoAction != 2){
+			stat._gold += uObj._obj._proto._buyGold;
+			stat._star += uObj._obj._proto._buyStar;
+		}
 		
 		Edit_ClearEndUndoData();
 		
