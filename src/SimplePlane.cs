@@ -59,8 +59,11 @@ public class SimplePlane : UnityEngine.MonoBehaviour
     // gizmos, not the mesh.
     this._mesh.triangles = this._Inv ? gu._face : SimplePlane._face;
     this._meshRenderer.material = this._Mtrl;
-    this._meshRenderer.material.mainTexture = this._Texture;
-    this._meshRenderer.material.renderQueue = this._RenderQueue;
+    if ((UnityEngine.Object)this._Mtrl != (UnityEngine.Object)null)
+    {
+      this._meshRenderer.material.mainTexture = this._Texture;
+      this._meshRenderer.material.renderQueue = this._RenderQueue;
+    }
     if (this._Collider)
     {
       this._meshCollider = this.gameObject.AddComponent<UnityEngine.MeshCollider>();
