@@ -170,7 +170,7 @@ public class SimplePlaneObj : MonoBehaviour {
 	}
 	public void DestoryZoneSelWin() {
 		_deferredCreateZoneSelWin = false;
-		if (scene_lobby._this._zoneSelWin != null && !scene_lobby._this._zoneSelWin._IsStClose) scene_lobby._this._zoneSelWin.CloseWin();
+		if (scene_lobby._this != null && scene_lobby._this._zoneSelWin != null && !scene_lobby._this._zoneSelWin._IsStClose) scene_lobby._this._zoneSelWin.CloseWin();
 	}
 	public void CreateHarvestBtn() {
 		if (_hide != 0) return;
@@ -289,8 +289,9 @@ public class SimplePlaneObj : MonoBehaviour {
 		_prevIdx = _curIdx;
 		// Normalized animation time maps to a frame, e.g. 0.5 with 4 frames gives frame 2; 1.0 is
 		// clamped to the last frame.
-		_curIdx = (int)(ds * _animLen);
-		if (_curIdx >= _animLen) _curIdx = _animLen-1;
+		int frame = (int)(ds * _animLen);
+		if (frame >= _animLen) frame = _animLen-1;
+		_curIdx = _animIdx[frame];
 	}
 
 	/// <summary>
