@@ -279,6 +279,7 @@ public class UIElement : MonoBehaviour
     }
     //----------------------    
     public void SetActiveRecursively(bool active){
+    	if(_child == null) return;
     	foreach(BtnBase child in _child){
     		child.gameObject.SetActive(active);	
     	}    	
@@ -869,6 +870,7 @@ public class UIElement : MonoBehaviour
         if(_Parent == null){          
         	_Parent = transform.parent.gameObject.GetComponent<UIElement>();        
         }
+        if(_Parent == null){return;}
         
         // Visibility is checked up to four ancestors, stopping at the first hidden one.
         _ParentHide = _Parent._Show?false:true;
