@@ -36,6 +36,7 @@ public class animatorBundle : MonoBehaviour {
 		string bundle = (_bundle != null && _bundle.Length > 0) ? _bundle : defBundle;
 
 		a.runtimeAnimatorController = (RuntimeAnimatorController)wwwManager.Load(bundle, anim, wwwLoadType.AnimatorController);
+		a.applyRootMotion = _applyRootMotion;
 		a.updateMode = _updateMode;
 		a.cullingMode = _cullingMode;
 	}

@@ -42,6 +42,8 @@ namespace UnityEngine
 			set { m_controller = value; }
 		}
 
+		public bool applyRootMotion { get; set; }
+
 		public float speed
 		{
 			get { return m_speed; }
