@@ -177,7 +177,7 @@ public class appGroup : MonoBehaviour
 			data.gameObject.SetActive(false);
 		}
 
-		this._evtKillAll = Int32.MaxValue;
+		this._evtKillAll = 0;
 		for (int i = 0, iMax = this._obj.Length; i < iMax; i++) {
 			if (this._obj[i]._proto != null && (this._obj[i]._proto._objType & objType.ai) != 0) {
 				this._mobCount++;
@@ -185,6 +185,9 @@ public class appGroup : MonoBehaviour
 			if (this._obj[i]._endEvent == AppearEndEvent.KillAll) {
 				this._evtKillAll++;
 			}
+		}
+		if (this._evtKillAll == 0) {
+			this._evtKillAll = Int32.MaxValue;
 		}
 
 		if (this._destroyWallName.Length > 0) {
