@@ -20,7 +20,7 @@ public class aroundColor : MonoBehaviour {
         if (gameObject.renderer != null) gameObject.renderer.enabled = false;
         col.isTrigger = true;
         // Loaded texture wins; the material texture is used only when nothing was loaded.
-        if (_aroundColorTex == null) _aroundColorTex = (Texture2D)renderer.material.mainTexture;
+        if (_aroundColorTex == null && renderer != null) _aroundColorTex = (Texture2D)renderer.material.mainTexture;
         enabled = false;
     }
 
