@@ -227,7 +227,7 @@ public class attAction : MonoBehaviour
         {
             // A combo step applies a received move at once only while it or its parent step is
             // playing; a non-combo action always does.
-            if (!_combo || (_combo && (_isPlay || _parentAction._isPlay)))
+            if (!_combo || (_combo && (_isPlay || (_parentAction != null && _parentAction._isPlay))))
                 return true;
         }
         return false;
@@ -549,9 +549,9 @@ public class attAction : MonoBehaviour
             else if (_attAnimName != null && _attAnimName.IsValid())
                 _footMoveData = gProto._this.GetFootMoveData(_attAnimName._name);
 
-            // Logging reads _attAnim.name, which is only set when the clip came from _attAnim.
+            // Logging uses _attAnim.name when set, else the bundle clip name.
             if (_footMoveData == null)
-                Debug.Log(_attAnim.name + " footMove를 찾을 수 없습니다.");
+                Debug.Log((_attAnim != null ? _attAnim.name : (_attAnimName != null ? _attAnimName._name : "")) + " footMove를 찾을 수 없습니다.");
         }
 
         // Resolve combo follow-ups by name from the manager's actions; each found follow-up

@@ -1346,7 +1346,7 @@ public class netCharInfo
                  att.IsRecvImmApply() == false &&
                  (att._combo == false ||
                   (att._combo &&
-                   att._parentAction._isPlay == false)) &&
+                   (att._parentAction == null || att._parentAction._isPlay == false))) &&
                  _obj.IsPlayer() && delta.sqrMagnitude > 1f)
         {
             // A player more than 1 unit off is sent to the spin command instead of attacking. The
