@@ -221,7 +221,7 @@ public class attActionManager : MonoBehaviour
         {
             if ((att._type & (AttackType.Attack | AttackType.Skill)) != 0)
             {
-                if (att._setPlay)
+                if (att._setPlay && att._air)
                 {
                     return att;
                 }
