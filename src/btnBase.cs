@@ -1681,7 +1681,7 @@ public class BtnBase : UIElement
 
         // It is passed PressSt false and Press true with finger 0, then given the parent's press
         // and finger ids, so the child continues the parent's existing press.
-        _BtnStat = SetButtonStat(HitType.HitType_YInv, Enable, _InternalPos, PressSt, PressED, tID);
+        _BtnStat = SetButtonStat(HitType.HitType_YInv, Enable, _InternalPos, PressED, PressSt, tID);
         _pressID = parentPressID;
         _fingerID = parentFingerID;
         ButtonUpdate(false);
