@@ -117,7 +117,7 @@ public class btn_nextFrameFlash : btn_nextFrame {
 
 		if (_type == LobbyBtnType._shop && !_setHide) {
 			if (scene_lobby._this._btn_gameEvent._Show ||
-				netPeer._this._tutorialStep != 0) {
+				(netPeer._this != null && netPeer._this._tutorialStep != 0)) {
 				_setHide = true;
 			}
 			else if (netPeer._this != null &&
