@@ -745,8 +745,8 @@ public class sndEle
 		if (_obj != null)
 		{
 			// The delay runs on the owner's time, scaled by _charSpdStiff, so slowed or stiffened
-			// characters also delay their sounds. With no owner the entry never plays and is never
-			// removed.
+			// characters also delay their sounds. With no owner the entry is removed without
+			// playing.
 			float deltaTime = fixedUpdate ? _obj.getFixedDeltaTime() : _obj.getDeltaTime();
 			deltaTime *= _obj._charSpdStiff;
 			_sndTime -= deltaTime;
@@ -764,6 +764,8 @@ public class sndEle
 				
 			}
 		}
+		else
+			return true;
 		return false;
 	}
 	public static void Play(charBase obj, AudioClip sndClip, float volume = 1f)
