@@ -789,12 +789,11 @@ public class charBase : MonoBehaviour
         for (int i = 0, iend = _moveTo.Length; i < iend; i++) {
             _moveTo[i] = m[i].position;
         }
-        // A negative w1 sets the state to -1, a pending start that Update turns into the first leg
+        // A nonzero w1 sets the state to -1, a pending start that Update turns into the first leg
         // after the wait; otherwise the path starts at leg 1.
-        _isMoveTo = (w1 >= 0) ? 1 : -1;
+        _isMoveTo = (w1 == 0) ? 1 : -1;
         _speedOfMoveTo = s;
-        // Only a zero wait starts moving now; a positive wait sets state 1 without starting a leg
-        // here.
+        // Only a zero wait starts moving now; any other wait leaves the first leg to Update.
         if (w1 == 0) {
             _inputDir = _moveRigid._movementDir = _moveRigid._facingDir = gu._v3zero;
             TraceTargetPos(_moveTo[_isMoveTo - 1], _speedOfMoveTo, true, true, navAppDec);
@@ -2346,7 +2345,7 @@ public class charBase : MonoBehaviour
         for (int i = 0, iend = _aud.Length; i < iend; i++) {
             _aud[i].volume = _audOrgVol[i];
             if (_audOrgVol[i] != -1 && SaveData._optEFS) {
-				_aud[i].volume = _audOrgVol[i] * _audFadeOut;
+				_aud[i].volume = _audOrgVol[i] * (_audFadeOut != float.MaxValue ? _audFadeOut : 1.0f);
             }
             else {
                 _aud[i].volume = 0;
@@ -2955,7 +2954,7 @@ public class charBase : MonoBehaviour
         // move.
         if (dist.y > -0.5f && dist.y < 0.5f) {
             fromPos.y += 0.25f;
-            if (!SceneGame._game._fallTypeMap && dist.sqrMagnitude < 3.0f * 3.0f && !Physics.Raycast(fromPos, dist.normalized, 3, 67110913)) {
+            if (!SceneGame._game._fallTypeMap && dist.sqrMagnitude < 3.0f * 3.0f && !Physics.Raycast(fromPos, -dist.normalized, 3, 67110913)) {
                 _navAppDec = navAppDec;
                 _navMoveType = -1;
                 _navMoveSpeed = moveSpeed;
