@@ -118,7 +118,7 @@ public class charMessage
 					{
 						// 近く過ぎると反応するので遠くでも反応するように
 						if(SceneGame._game._selectChar == null && cm._event != charMessageType.appearAfterTalkType3)continue; // 11/03 A
-						gu._tmpV3 = SceneGame._game._selectChar.transform.position - obj.transform.position;
+						gu._tmpV3 = SceneGame._game._selectChar == null ? Vector3.zero : (SceneGame._game._selectChar.transform.position - obj.transform.position);
 						// Appear-after-talk types other than type 3 need a selected character
 						// within 5 units (squared 25).
 						if(gu._tmpV3.sqrMagnitude > 5.0f * 5.0f && cm._event != charMessageType.appearAfterTalkType3)continue;
@@ -144,9 +144,9 @@ public class charMessage
 						{
 							if(cm._saveEvent == charMessageType.appearAfterTalkType3)
 							{
-								gu._tmpV3 = SceneGame._game._selectChar.transform.position - obj.transform.position;
+								gu._tmpV3 = SceneGame._game._selectChar == null ? Vector3.zero : (SceneGame._game._selectChar.transform.position - obj.transform.position);
 								// あまり近くなければ通常"現る"で出してしまう
-								if(gu._tmpV3.sqrMagnitude > 5.0f * 5.0f)
+								if(SceneGame._game._selectChar == null || gu._tmpV3.sqrMagnitude > 5.0f * 5.0f)
 								{
 									// Type 3 beyond 5 units shows a plain message instead of a
 									// dialogue with the player.
