@@ -502,7 +502,7 @@ public class dmgAction : MonoBehaviour
 		
 		// Numbers appear only when _recvAttackID from the last SetDamage differs from the
 		// attacker's current ID. This avoids showing the same hit twice.
-		if( _recvAttackID > 0 && _recvAttackID != coll._att._obj._moveRigid._curRecvAttackID )
+		if( _recvAttackID > 0 && (coll._att._obj._moveRigid == null || _recvAttackID != coll._att._obj._moveRigid._curRecvAttackID) )
 		{
 			if( coll._att._attWeight > 0f && ( attValue > 0f || (int)coll._infection == 0 ) )		// NanoPet 은 공격력이 없음
 			{
@@ -555,9 +555,11 @@ public class dmgAction : MonoBehaviour
 							throwDir = 1;
 						}else
 						{
-							// Unlike SetDamage, this reads the attacker's _moveRigid without a
-							// null check.
-							gu._tmpV3 = Quaternion.AngleAxis(-coll._att._obj._moveRigid._curAngle + _obj._moveRigid._curAngle, gu._v3up) * gu._v3forward;
+							// As in SetDamage, if the attacker has no rigid body, the target's
+							// own angle is used.
+							gu._tmpV3 = Quaternion.AngleAxis(coll._att._obj._moveRigid != null ?
+												-coll._att._obj._moveRigid._curAngle + _obj._moveRigid._curAngle :
+												_obj._moveRigid._curAngle, gu._v3up) * gu._v3forward;
 							if( gu._tmpV3.x < 0f ) // right
 							{
 								throwDir = 2;
