@@ -118,17 +118,17 @@ public class gProto : MonoBehaviour
 			protoIDA += 10000;
 		if( b._proto._itemType == itemType.supplyBox )
 			protoIDB += 10000;
-		// Header rows 10001 and 12101 get an extra offset so each header sorts ahead of the items
-		// in its own section. For example, the head header 10001 scores 10001 + 1000000 + 1000000
-		// = 2010001.
+		// Header rows 10001 and 12101 are title bars, which get no block offset below, so each
+		// scores exactly the base of its block and sorts ahead of the items in its own section:
+		// 10001 scores 1000000 (avatar parts), 12101 scores 2000000 (weapons).
 		if( protoIDA == 10001 )
-			protoIDA += 1000000;
+			protoIDA = 1000000;
 		if( protoIDA == 12101 )
-			protoIDA += 2000000;
+			protoIDA = 2000000;
 		if( protoIDB == 10001 )
-			protoIDB += 1000000;
+			protoIDB = 1000000;
 		if( protoIDB == 12101 )
-			protoIDB += 2000000;
+			protoIDB = 2000000;
 
 		// Avatar parts score one million or more, plus 10000 per slot in the order head, hair,
 		// coat, pants, foot, glove, ring. Weapons start at two million, so each slot forms its own
@@ -427,6 +427,7 @@ public class gProto : MonoBehaviour
 
 		// protoLevel Setting
 
+		if( Application.isPlaying )
 		{
 			// From level index 30 to the end of the table, base MP is reduced by a factor that
 			// rises linearly from 1% to 5% over 29 steps. For example, index 30 loses 1% and index
@@ -443,6 +444,7 @@ public class gProto : MonoBehaviour
 				++seq;
 			}
 		}
+		if( Application.isPlaying )
 		{
 			int stLevel = 30;
 			int seq = 0;

@@ -68,6 +68,12 @@ namespace UnityEngine
 			Debug.Log("Application.OpenURL: " + url);
 		}
 
+		// The player is always playing: there is no editor here.
+		public static bool isPlaying
+		{
+			get { return true; }
+		}
+
 		// Device ---------------------------------------------------------------------------
 		public static SystemLanguage systemLanguage
 		{
