@@ -625,7 +625,7 @@ public class gameInven_slot_cstat : gameInven_slot_item
         if (!Draw)
             return;
 
-        if (_l == null)
+        if (_l == null || _c == null)
             return;
 
         // The lower panel's height is fixed to _chatStatHeight2. _s keeps the texture's aspect by
