@@ -1252,8 +1252,16 @@ public class gameInven_win : WinBaseGUI
 						{
 							if (_dragItem._isEquip)
 							{
-								((gameInven_slot_item)_dragBtn)._isPressed = true;
-								UIManagerGame._this.CreateWin_MessagePopup(false, string.Format(LanguageManager.getText("inven_sell_msg4", true), 5) , true, false, ((gameInven_slot_item)_dragBtn).PressRelease, null, true, false, true, false);
+								if (_dragDir == 2)
+								{
+									((gameInven_btn_equip)_dragBtn)._isPressed = true;
+									UIManagerGame._this.CreateWin_MessagePopup(false, string.Format(LanguageManager.getText("inven_sell_msg4", true), 5) , true, false, ((gameInven_btn_equip)_dragBtn).PressRelease, null, true, false, true, false);
+								}
+								else
+								{
+									((gameInven_slot_item)_dragBtn)._isPressed = true;
+									UIManagerGame._this.CreateWin_MessagePopup(false, string.Format(LanguageManager.getText("inven_sell_msg4", true), 5) , true, false, ((gameInven_slot_item)_dragBtn).PressRelease, null, true, false, true, false);
+								}
 							}
 							else if (_dragItem._upgrading != 0)
 							{
