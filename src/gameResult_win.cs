@@ -78,7 +78,7 @@ public class gameResult_win : WinBaseGUI {
 	{
 		if (!_wasCreated)
 			return;
-		_wasCreated = true;
+		_wasCreated = false;
 
 		_msgZoneName.Destroy();
 		_msgClearTime.Destroy();
@@ -294,10 +294,9 @@ public class gameResult_win : WinBaseGUI {
 		// while shown.
 		if ((!_Show && _wasCreated) || uim._resetDependentDevice)
 		{
+			Destroy();
 			_wasCreated = false;
 			_wasCreated1 = false;
-			
-			Destroy();
 		}
 		if (_Show && !_wasCreated)
 		{
