@@ -51,6 +51,7 @@ public class game_condition : BtnBaseMeshSprite
 
   bool _alertReset;
   int _alertDir, _curSpr;
+  int _preAlertHPType;
   float _alertAdv;
   float _alertSpeed;
   Color _alertColor;
@@ -188,7 +189,9 @@ public class game_condition : BtnBaseMeshSprite
         _colorHealingMP.a = _advHealingMP;
       }
       bool alert = false;
-      int curHPType = stat._curAniHPType;
+      // Only 1 is forced below, so a 0 seen during the warning was set by stat_1 (a heal or a small
+      // hit) and replaces the saved type.
+      if(_alertDir == 0 || stat._curAniHPType == 0) _preAlertHPType = stat._curAniHPType;
       // Warning below 30% of max HP; once started the flash keeps cycling until HP recovers and a
       // fade-in ends.
       if(stat._curHP < stat._maxHP * _alertCrit) 
@@ -221,7 +224,7 @@ public class game_condition : BtnBaseMeshSprite
           if(_alertAdv > 1.1f) 
           {
             if(alert) _alertDir = 1;
-            else { stat._curAniHPType = curHPType; _alertDir = 0; _alertAdv = 0; }
+            else { stat._curAniHPType = _preAlertHPType; _alertDir = 0; _alertAdv = 0; }
           }
         }
         if(_alertDir != 0)
