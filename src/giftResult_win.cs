@@ -269,7 +269,7 @@ public class giftResult_win : WinBaseGUI
 			textY		+= _textInterval;
 		}
 		
-		if (_msgRTtitle._rt != null)
+		if (_msgRTtitle != null && _msgRTtitle._rt != null)
         {
             gu.DrawTextureC(_msgRTtitle._rt, _CurPS.x + _titleX, _CurPS.y + _titleY, 1.0f, _CurColor);
         }
