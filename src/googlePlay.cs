@@ -9,6 +9,8 @@ public class googlePlay
 
 	public static bool _isGoogleAchievementsUI;
 
+	static bool _isConnectRetried;
+
 	public googlePlay()
 	{
 	}
@@ -31,8 +33,12 @@ public class googlePlay
 														   LanguageManager.getText("sys_google_e2", true),
 														   true, false, null, null, true, false, true, false);
 				
-				// Any failure other than a required service update retries the connection at once.
-				SA_Singleton<GooglePlayConnection>.Instance.Connect();
+				// Any failure other than a required service update retries the connection once per connect request.
+				if(!_isConnectRetried)
+				{
+					_isConnectRetried = true;
+					SA_Singleton<GooglePlayConnection>.Instance.Connect();
+				}
 			}
 		}
 	}
@@ -43,6 +49,8 @@ public class googlePlay
 	{
 		// Handlers are removed before being added so repeated calls never attach them twice;
 		// removing a handler that is not attached does nothing.
+		_isConnectRetried = false;
+
 		GooglePlayConnection.ActionConnectionResultReceived -= onActionConnectionResultReceived;
 		GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
 		GooglePlayConnection.ActionPlayerDisconnected -= OnPlayerDisconnected;
