@@ -61,10 +61,10 @@ public class gotoStore_win : WinBaseGUI
 			_msgY2	= GetUIScale(_msgY2);
 		}
 
-		// The item detail window is toggled whenever it is shown in a state other than 1.
+		// The item detail window is toggled only when it is shown (state 1).
 		if(info_win._this != null)
 		{
-			if(info_win._isShow != 1)
+			if(info_win._isShow == 1)
 			{
 				info_win._this.Toggle();	// item detail info window off
 			}
