@@ -432,7 +432,7 @@ public class gu
 		_updateFrameInc++;
 
 		// _curFixedRate is 1/60 divided by the current step. For example, _lowFixedUpdate at 40 Hz
-		// gives 1.5.
+		// gives about 0.667.
 		if (Time.fixedDeltaTime != _curFixedUpdate)
 		{
 			Time.fixedDeltaTime  = _curFixedUpdate;
@@ -2551,7 +2551,7 @@ public class gu
         if (ed != len || st != -1)
         {
             st++;
-            str = new string(str.ToCharArray (), st, ed - st);
+            str = new string(str.ToCharArray (), st, ed > st ? ed - st : 0);
         }
         return str;
     }
