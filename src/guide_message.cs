@@ -324,7 +324,7 @@ public class guide_message : WinBaseGUI
 		if( !_IsStClose ){
 			// 
 			if( ( ( _message._keyPress && _BtnStat == BtnStat.BtnStat_P1 )
-			||  _advTime > _message._duration )
+			||  ( _advTime > _message._duration && ( !_message._keyPress || _message._duration > 0 ) ) )
 			&&  BtnBase._exclusiveButton == this
 			){
 
@@ -339,7 +339,7 @@ public class guide_message : WinBaseGUI
 				}
 			} else 
 			if( ( _message._keyPress && _BtnStat == BtnStat.BtnStat_P1 )
-			||  _advTime > _message._duration
+			||  ( _advTime > _message._duration && ( !_message._keyPress || _message._duration > 0 ) )
 			){
 				if( UIManagerGame._this._winGuide != null ){
 					if( _message._next )
