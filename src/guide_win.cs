@@ -338,10 +338,10 @@ public class guide_win : WinBaseGUI
 				{
 					if(_focusBaseBtn != null)
 					{
-						// Only the most recent message window takes input. This indexes the list,
-						// so at least one message must already have been created by the time the
-						// focus timer expires.
-						BtnBase._exclusiveButton = _msgWin[_msgWin.Count-1];
+						// Only the most recent message window takes input. When no message window
+						// has been created yet, the focus button takes input instead.
+						if(_msgWin.Count > 0)	BtnBase._exclusiveButton = _msgWin[_msgWin.Count-1];
+						else					BtnBase._exclusiveButton = _focusBtn;
 					}
 					else
 					{
