@@ -372,7 +372,7 @@ public class info_win : WinBase
 		// The window is flagged transparent only while _mono is exactly zero.
 		_Transp = _mono>0.0f ? false : true;
 		
-		if(!_isPressed && _BtnStat == BtnStat.BtnStat_P1)
+		if(_isShow != 0 && !_isPressed && _BtnStat == BtnStat.BtnStat_P1)
 		{
 			_isPressed = true;
 			SetFadeOut(_fadeSpeed, false);
@@ -412,14 +412,16 @@ public class info_win : WinBase
 		if(!_Show || _ParentHide || _CurColor.a <= 0.0f)
             return;
 
-		// Alpha is remapped to the range 0.4 to 1. Any visible bar is therefore drawn at least 40%
-		// opaque.
-		_CurColor.a = Mathf.Lerp(0.4f, 1.0f, _CurColor.a);
-		
 		if(Event.current.type != EventType.repaint && Event.current.type != EventType.layout)
             return;
 		
+		// Alpha is remapped to the range 0.4 to 1. Any visible bar is therefore drawn at least 40%
+		// opaque.
+		float orgAlpha = _CurColor.a;
+		_CurColor.a = Mathf.Lerp(0.4f, 1.0f, orgAlpha);
+		
 		DrawWinGUI();
+		_CurColor.a = orgAlpha;
 	}
 
 	public void DrawItem(bool Draw)
