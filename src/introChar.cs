@@ -412,13 +412,16 @@ public class introChar : introGuide
 		game_control._this._condition.SetChar(o);
 
 		netPeer._localPlayer = null;
-		netPeer._localPlayer = new netPlayer(SceneGame._game._appManager._myPlayer._charID, szName, true);
-		// Starting mental is three times the character's max MP.
-		netPeer._localPlayer._mental = o._stat1._maxMP * 3;
-		netPeer._localPlayer.SetMyCharBase(o);
+		if (o != null)
+		{
+			netPeer._localPlayer = new netPlayer(SceneGame._game._appManager._myPlayer._charID, szName, true);
+			// Starting mental is three times the character's max MP.
+			netPeer._localPlayer._mental = o._stat1._maxMP * 3;
+			netPeer._localPlayer.SetMyCharBase(o);
+		}
 
 		// use healpack
-		if (_hpRatio < 1)
+		if (_hpRatio < 1 && o != null)
 		{
 			o._stat1.SetDamageValue(o._stat1._maxHP - o._stat1._maxHP * _hpRatio, 0, false);
 			// A large decrease speed makes the HP bar jump to the new value at once.
