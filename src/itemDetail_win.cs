@@ -40,6 +40,8 @@ public class itemDetail_win :WinBaseGUI
 
 	// 개인 데이터
 	bool					_wasCreated;
+	bool					_titleShifted;
+	bool					_exShifted;
 	TextEffectEleRT 		_msgRTitem;
 	TextEffectEleRT 		_msgRTitemEx;
 	List<textRT>			_textRT;
@@ -358,8 +360,11 @@ public class itemDetail_win :WinBaseGUI
 					// keep their breaks and move the title up by _aY to fit.
 					if (_msgRTitem._text.Length < 20)
 						_msgRTitem._text = _msgRTitem._text.Replace('\n', ' ');
-					else
+					else if (!_titleShifted)
+					{
 						_titleY -= _aY;
+						_titleShifted = true;
+					}
 
 					_msgRTitem._fontSize = _titleFontSize1;
 				}
@@ -381,8 +386,11 @@ public class itemDetail_win :WinBaseGUI
 				{
 					if (_msgRTitemEx._text.Length < 20)
 						_msgRTitemEx._text = _msgRTitemEx._text.Replace('\n', ' ');
-					else
+					else if (!_exShifted)
+					{
 						_exY += _aY;
+						_exShifted = true;
+					}
 				}
 
 				makeTextEffect.Make(gameObject, _msgRTitemEx);
