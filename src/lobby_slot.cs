@@ -800,6 +800,7 @@ void CreateItem()
     }
     else if(_type == lobbySlotType.GameIW)
     {
+        _loadComplete = true;
     }
 }
 ////////////////////////////////////////////////////////////////////////////
@@ -996,17 +997,17 @@ public void AddItemChat3(chatData chat)
             }
         }
 
-        // The remaining rows move up one interval, and the smooth scroll values move by the same
+        // The remaining rows move up one interval plus the space, and the smooth scroll values move by the same
         // amount in the other direction, so the visible text does not jump.
         foreach(ItemBtnBase it in _listItemBtn)
         {
-            it._PosSize.y -= _ScrollIntervalV;
+            it._PosSize.y -= _ScrollIntervalV + _space;
         }
         
-        _LimitScrollV -= _ScrollIntervalV;
-        _SmoothScrollV += _ScrollIntervalV;
+        _LimitScrollV -= _ScrollIntervalV + _space;
+        _SmoothScrollV += _ScrollIntervalV + _space;
         
-        _SmoothPosSize.y += _ScrollIntervalV;
+        _SmoothPosSize.y += _ScrollIntervalV + _space;
         
         _cur -= _ScrollIntervalV + _space;
     }
