@@ -170,6 +170,7 @@ public class makeTextEffect : MonoBehaviour
 			if(ldata._ex)
 			{
 				textEle._fontSize = ldata._fontSize;
+				textEle._setFontSize = false;
 				textEle._fontType = ldata._fontType;
 				textEle._fontStyle = ldata._fontStyle;
 				textEle._fontShadow = ldata._fontShadow;
