@@ -113,7 +113,7 @@ public class meshSprite {
 
 
       // カラー
-      if (_oc != color) {
+      if (_oc != color || color != gu._colorWhite) {
         _oc = color;
         if (color != gu._colorWhite) {
           _meshRenderer.material.color = color;
@@ -223,7 +223,7 @@ public class meshSprite {
         }
 
         // カラー
-        if (_oc != color) {
+        if (_oc != color || color != gu._colorWhite) {
           _oc = color;
           if (color != gu._colorWhite) {
             _meshRenderer.material.color = color;
