@@ -249,14 +249,14 @@ public class missionData
                             else if (item._proto._missionType == missionType.zone || item._proto._missionType == missionType.zoneMulti || item._proto._missionType == missionType.zoneRaid)
                             {
                                 // 퀘스트를 위한 조건을 비교하고 fail처리를 한다.
-                                if (item._proto._requireValue3 != 0 && value1 > item._proto._requireValue3) { break; }
-                                if (item._proto._requireValue4 > 0 && value2 > item._proto._requireValue4) { break; }
+                                if (item._proto._requireValue3 != 0 && value1 > item._proto._requireValue3) { continue; }
+                                if (item._proto._requireValue4 > 0 && value2 > item._proto._requireValue4) { continue; }
                                 value = 1;
                             }
                             else if (item._proto._missionType == missionType.rank1 || item._proto._missionType == missionType.rank2)
                             {
                                 // 퀘스트를 위한 조건을 비교하고 fail처리를 한다.
-                                if (item._proto._requireValue1 != 0 && value1 < item._proto._requireValue1) { break; }
+                                if (item._proto._requireValue1 != 0 && value1 < item._proto._requireValue1) { continue; }
                                 value = 1;
                             }
                             else
