@@ -221,7 +221,10 @@ public class movableStru : struBase
         rigidbody.velocity = _obj.transform.rotation * (_bone.transform.localPosition - _oldPos);
         rigidbody.velocity *= (1 / gu._curFixedUpdate);
 
-        rigidbody.angularVelocity = _obj.transform.rotation * (_bone.transform.rotation.eulerAngles - _oldRot.eulerAngles) * gu._curFixedRate * 1.05f;
+        Vector3 newEuler = _bone.transform.rotation.eulerAngles;
+        Vector3 oldEuler = _oldRot.eulerAngles;
+        Vector3 deltaEuler = new Vector3(Mathf.DeltaAngle(oldEuler.x, newEuler.x), Mathf.DeltaAngle(oldEuler.y, newEuler.y), Mathf.DeltaAngle(oldEuler.z, newEuler.z));
+        rigidbody.angularVelocity = _obj.transform.rotation * deltaEuler * gu._curFixedRate * 1.05f;
 
         if(_animInv)
         {
@@ -251,7 +254,7 @@ public class movableStru : struBase
             {
                 transform.localPosition = -_bone.transform.localPosition + _orgPos;
                 if(_bone.transform.localRotation != gu._qIdentity || _orgRot != gu._qIdentity)
-                    transform.localRotation = Quaternion.Inverse(_bone.transform.localRotation * _orgRot);
+                    transform.localRotation = Quaternion.Inverse(_bone.transform.localRotation) * _orgRot;
             }
 
             rigidbody.velocity = gu._v3zero;

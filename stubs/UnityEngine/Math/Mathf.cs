@@ -229,6 +229,17 @@ namespace UnityEngine
 			return a + delta * Clamp01(t);
 		}
 
+		// The shortest signed difference from one angle to another, in degrees (-180 to 180).
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = Repeat(target - current, 360f);
+			if (delta > 180f)
+			{
+				delta -= 360f;
+			}
+			return delta;
+		}
+
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			if (Abs(target - current) <= maxDelta)
