@@ -15,7 +15,7 @@ public class moveController : MonoBehaviour
         if(obj._moveRigid == null)
             return;
 
-        Vector3 direction = gu._v3zero;
+        Vector3 direction = new Vector3(_movePad._MoveForce.x, _movePad._MoveForce.y, 0);
 
 		direction = Camera.main.transform.rotation * direction;
 		Quaternion rotFromCam = Quaternion.FromToRotation(Camera.main.transform.forward * -1, obj.transform.up);
