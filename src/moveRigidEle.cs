@@ -1179,7 +1179,7 @@ public class moveRigidEle {
             // Command 100 walks to the attack start point and returns, and starts the attack once
             // it arrives within 0.25 units (0.0625 squared) or times out.
             if (_listRActionAttack[0]._cmd == 100) {
-                if (_obj._isDmgAnimPlay && _obj.IsPlayer()) _listRActionAttack.RemoveAt(0);
+                if (_obj._isDmgAnimPlay && _obj.IsPlayer()) { _listRActionAttack.RemoveAt(0); return; }
                 else {
                     _listRActionAttack[0]._timeOut -= netPeer._fixedDeltaScaleTime;
                     Vector3 tmpV3  = _listRActionAttack[0]._posI - _obj.transform.position;
