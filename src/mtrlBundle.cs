@@ -33,9 +33,8 @@ public class mtrlBundle : MonoBehaviour
             // bundle is set; a null _bundle is not that empty string and is used as is.
             string bundleName = (_bundle != gu._strEmpty || bundleLoader._preLoadBundle == null) ? _bundle : bundleLoader._preLoadBundle;
 
-            // The base entry records _bundle in its element name while every other entry records
-            // bundleName, so the two differ when the preload bundle was chosen.
-            if(_value._base       != gu._strEmpty) bundleLoader.AddPreLoadName(new bundleEleName() {_bundle = _bundle, _name = _value._base      }, bundleName, wwwLoadType.Texture);
+            // Every entry records bundleName in its element name.
+            if(_value._base       != gu._strEmpty) bundleLoader.AddPreLoadName(new bundleEleName() {_bundle = bundleName, _name = _value._base      }, bundleName, wwwLoadType.Texture);
             if(_value._normalMap  != gu._strEmpty) bundleLoader.AddPreLoadName(new bundleEleName() {_bundle = bundleName, _name = _value._normalMap }, bundleName, wwwLoadType.Texture);
             if(_value._exValue._maskTex != gu._strEmpty) bundleLoader.AddPreLoadName(new bundleEleName() {_bundle = bundleName, _name = _value._exValue._maskTex     }, bundleName, wwwLoadType.Texture);
             if(_value._exValue._maskAdd != gu._strEmpty) bundleLoader.AddPreLoadName(new bundleEleName() {_bundle = bundleName, _name = _value._exValue._maskAdd     }, bundleName, wwwLoadType.Texture);
