@@ -1665,7 +1665,7 @@ public class netCharInfo
 
         recvExeTimeMS = (int)recv[(byte)8];
 
-        if (_moveRigid._deferredRecvEvtActionTime < recvSendTime)
+        if (_moveRigid._deferredRecvEvtActionTime < recvExeTimeMS)
         {
             _moveRigid._deferredRecvEvtActionPos = pos;
             _moveRigid._deferredRecvEvtActionTime = GetExeTimeMS(recvExeTimeMS);
