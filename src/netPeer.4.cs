@@ -389,8 +389,7 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
                             for (int i = 0, imax = _listRegSend.Count; i < imax; ++i)
                             {
                                 // When the confirmed index is found, only the entries after the
-                                // first entry at or above it are resent. This happens for each
-                                // matching i, so later matches resend overlapping tails.
+                                // first entry at or above it are resent, and the search then stops.
                                 if (_listRegSend[i]._idx >= recvid)
                                 {
                                     for (int J = i + 1; J < imax; ++J)
@@ -402,6 +401,7 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
                                         else if (_listRegSend[J]._type == 10) OpJoin(_listRegSend[J]._cmd, _listRegSend[J]._data, false);
                                         else if (_listRegSend[J]._type == 11) OpLeave(_listRegSend[J]._data, false);
                                     }
+                                    break;
                                 }
                             }
                         }
@@ -539,6 +539,7 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
                                         else if (_listRegSend[J]._type == 10) OpJoin(_listRegSend[J]._cmd, _listRegSend[J]._data, false);
                                         else if (_listRegSend[J]._type == 11) OpLeave(_listRegSend[J]._data, false);
                                     }
+                                    break;
                                 }
                             }
                         }
