@@ -358,11 +358,11 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
 	
 	public int					_debugRoomZoneID;
 
-	public string				_debugLoginIDPW		= "mibenor";
+	public string				_debugLoginIDPW		= string.Empty;
 	
 	public string				_debugRoomName		= "개발테스트-접속금지";
 
-	public string				_debugRoomPassword	= "123123";
+	public string				_debugRoomPassword	= string.Empty;
 
 	public int					_debugChooseCharIdx;
 	
