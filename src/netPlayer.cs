@@ -553,7 +553,7 @@ public class netPlayer {
 			return true;
 			
 		} else if (item._proto._rewardType==itemRewardType.hp) {
-			charBase obj = SceneGame._game._selectChar;
+			charBase obj = (SceneGame._game != null) ? SceneGame._game._selectChar : null;
 			if (SceneGame._game != null && obj != null && !obj._isDeath) {
 				stat_1 stat=obj._stat1;
 				// At over 99% HP a potion is refused unless the character is infected. The cool
