@@ -16,6 +16,9 @@ public class objVisible : MonoBehaviour
 		objVisible[] ary = FindObjectsOfType(typeof(objVisible)) as objVisible[];
 		foreach(objVisible val in ary)
 		{
+			if(val._mtrl == null)
+				continue;
+
 			for(int i = 0, max = val._mtrl.Length; i < max; ++i)
 			{
 				// Restoring the original shader first means the level switch below always starts
