@@ -92,7 +92,7 @@ public class popupMessage2 : MonoBehaviour {
 				_step ++;
 				_bg.Play(2); // Close
 				UIManagerGame._this.AudioPlay(_sndIdx);
-			} else {
+			} else if (enemy == null) {
 				_durTime = -1;
 			}
 		}
@@ -512,7 +512,7 @@ public class popupMessage2 : MonoBehaviour {
 				}
 			}
 		}
-		if (_stepDurTime == 0) {
+		if (_stepDurTime == 0 && _message.Length > 0) {
 			// Each paragraph shows for 2.5s plus 0.15s per character, e.g. 40 characters gives
 			// 8.5s.
 			_stepDurTime = _autoDurTime + 0.15f * _message[_step].Length;
