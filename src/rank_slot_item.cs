@@ -52,10 +52,10 @@ public class rank_slot_item : ItemBtnBase
 			_score = _item._point.ToString ();
 		} else if (_item._type == 2) {
 			// Type 2 packs two counts into _value: the upper 16 bits are shown before the slash
-			// and the low 19 bits after it.
+			// and the low 16 bits after it.
 			int killed = _item._value >> 16;
-			// The two masks overlap in bits 16-18, so a value of 1 << 16 gives "1/65536".
-			int kill = _item._value & 524287;
+			// The two fields do not overlap, so a value of 1 << 16 gives "1/0".
+			int kill = _item._value & 65535;
 			_score = killed.ToString () + "/" + kill.ToString ();
 		}
 	}
