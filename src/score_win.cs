@@ -152,7 +152,8 @@ public class score_win : WinBase {
 		if (!_Show)
 		{
 			_Show = true;
-			_effect.gameObject.SetActive(true);
+			if (_effect != null)
+				_effect.gameObject.SetActive(true);
 		}
 		// The badge and its effect stay hidden while any of these panels is open.
 		if ((UIManagerGame._this._winGameInven != null && UIManagerGame._this._winGameInven.IsShow()) ||
@@ -161,7 +162,7 @@ public class score_win : WinBase {
 			(UIManagerGame._this._winInvenUpgrade != null && UIManagerGame._this._winInvenUpgrade.IsShow()) ||
 			(UIManagerGame._this._winInvenGacha != null && UIManagerGame._this._winInvenGacha.IsShow()))
 		{
-			if (_Show)
+			if (_Show && _effect != null)
 			{
 				_effect.gameObject.SetActive(false);
 			}
