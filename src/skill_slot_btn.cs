@@ -189,7 +189,7 @@ public class skill_slot_btn : BtnBasePressAnim
         if (_able)
         {
             //자신 이전 레벨들 가능여부 판단
-            for (int n = 0; n <= _idx; n++)
+            for (int n = 0; n <= _idx && n < _parent._item._skillLevel.Length; n++)
             {
                 skillLevel sl = _parent._item._skillLevel[n];
                 if (_type == 1)
