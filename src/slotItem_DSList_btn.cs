@@ -137,7 +137,7 @@ public class slotItem_DSList_btn : btn_nextFrameFlash
             Destroy();
         }
 
-        // A level without rewards never creates _msgRT, but DrawButton still reads it.
+        // A level without rewards never creates _msgRT; DrawButton then draws no name or item.
         if (!_wasCreated && _parent._itemDS._level10.Length > 0)
         {
             // More than one reward shows a question-mark overlay; only the first reward is named
@@ -277,44 +277,47 @@ public class slotItem_DSList_btn : btn_nextFrameFlash
 
         var py = 0.0f;
 
-        x = gu.ScaleAxis(_CurPS.x, cx, cx, scale);
-        // Past 30% press the text uses the alternate offsets and is drawn at 85% size.
-        if (_pressRatio > 0.3f)
-        { gu.DrawTextureC(_msgRT[0]._rt, x, _CurPS.y + _textY2 + py, scale * 0.85f, _curColor * _CurColor, true, _UsingViewport, true); }
-        else
-        { gu.DrawTextureC(_msgRT[0]._rt, x, _CurPS.y + _textY + py, scale, _curColor * _CurColor, true, _UsingViewport, true); }
-        // The level label sits _textInterval below the name, on top of its own offset.
-        py += _textInterval;
-
-        if (_pressRatio > 0.3f)
-        { gu.DrawTextureC(_msgRT[1]._rt, x, _CurPS.y + _dayY2 + py, scale * 0.85f, _curColor * _CurColor, true, _UsingViewport, true); }
-        else
-        { gu.DrawTextureC(_msgRT[1]._rt, x, _CurPS.y + _dayY + py, scale, _curColor * _CurColor, true, _UsingViewport, true); }
-
-        // 아이템 이미지
-        gu._setMtrlUI = null;
-
-        x = gu.ScaleAxis(_CurPS.x, cx, cx, scale);
-        if (_pressRatio > 0.3f)
+        if (_msgRT != null && _protoItem != null)
         {
-            y = gu.ScaleAxis(_CurPS.y, _itemY2, cy, scale);
-            gu.DrawTextureC(_protoItem._img, x, y, scale * _itemScale2, _curColor * _CurColor, true, _UsingViewport, true);
+            x = gu.ScaleAxis(_CurPS.x, cx, cx, scale);
+            // Past 30% press the text uses the alternate offsets and is drawn at 85% size.
+            if (_pressRatio > 0.3f)
+            { gu.DrawTextureC(_msgRT[0]._rt, x, _CurPS.y + _textY2 + py, scale * 0.85f, _curColor * _CurColor, true, _UsingViewport, true); }
+            else
+            { gu.DrawTextureC(_msgRT[0]._rt, x, _CurPS.y + _textY + py, scale, _curColor * _CurColor, true, _UsingViewport, true); }
+            // The level label sits _textInterval below the name, on top of its own offset.
+            py += _textInterval;
 
-            if (_qm)
+            if (_pressRatio > 0.3f)
+            { gu.DrawTextureC(_msgRT[1]._rt, x, _CurPS.y + _dayY2 + py, scale * 0.85f, _curColor * _CurColor, true, _UsingViewport, true); }
+            else
+            { gu.DrawTextureC(_msgRT[1]._rt, x, _CurPS.y + _dayY + py, scale, _curColor * _CurColor, true, _UsingViewport, true); }
+
+            // 아이템 이미지
+            gu._setMtrlUI = null;
+
+            x = gu.ScaleAxis(_CurPS.x, cx, cx, scale);
+            if (_pressRatio > 0.3f)
             {
-                var adv = scale * _itemScale2;
-                gu.DrawTextureC(_questionTexture, x, y, adv, _curColor * _CurColor, true, _UsingViewport, true);
+                y = gu.ScaleAxis(_CurPS.y, _itemY2, cy, scale);
+                gu.DrawTextureC(_protoItem._img, x, y, scale * _itemScale2, _curColor * _CurColor, true, _UsingViewport, true);
+
+                if (_qm)
+                {
+                    var adv = scale * _itemScale2;
+                    gu.DrawTextureC(_questionTexture, x, y, adv, _curColor * _CurColor, true, _UsingViewport, true);
+                }
             }
-        }
-        else
-        {
-            y = gu.ScaleAxis(_CurPS.y, _itemY, cy, scale);
-            gu.DrawTextureC(_protoItem._img, x, y, scale * _itemScale, _curColor * _CurColor, true, _UsingViewport, true);
-            
-            if (_qm)
+            else
             {
-                var adv = scale * _itemScale;
-                gu.DrawTextureC(_questionTexture, x, y, adv, _curColor * _CurColor, true, _UsingViewport, true);
+                y = gu.ScaleAxis(_CurPS.y, _itemY, cy, scale);
+                gu.DrawTextureC(_protoItem._img, x, y, scale * _itemScale, _curColor * _CurColor, true, _UsingViewport, true);
+            
+                if (_qm)
+                {
+                    var adv = scale * _itemScale;
+                    gu.DrawTextureC(_questionTexture, x, y, adv, _curColor * _CurColor, true, _UsingViewport, true);
+                }
             }
         }
 
