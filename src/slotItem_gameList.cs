@@ -15,8 +15,9 @@ public class slotItem_gameList : slotItemBase
 	private			float			_dx, _dy;
 	private			int				_oldZoneID		= -1;
 	private			int				_oldActioCount	= -1;
+	private static	slotItem_gameList	_acidRow;
 					
-	public			void			UseAcid(){ netPeer._multiUseAcid = 1; }
+	public			void			UseAcid(){ netPeer._multiUseAcid = 1; _acidRow = this; }
 	
 	/// <summary>
 	/// Guarded so a repeated Start does not re-init; the quick-match bar takes its height from the
@@ -72,7 +73,7 @@ public class slotItem_gameList : slotItemBase
 		// Note the precedence: the first group (a pending multi-use while a room row is shown)
 		// fires on its own, ignoring the lock, frame and release checks that the && chain applies
 		// to the click path.
-		if( ( _gameRoom != null && _Show && netPeer._multiUseAcid == 1 ) ||
+		if( ( _gameRoom != null && _Show && netPeer._multiUseAcid == 1 && _acidRow == this ) ||
 			BtnBase._lockButton != this &&
 			_frame.IsShow() != 0 &&
 			_Enable &&
