@@ -113,7 +113,7 @@ public class slotItem_giftList_btn : btn_nextFrameFlash
 		if (!_wasCreated)
 		{
 			_itemReward = _parent._gift._itemReward;
-			// With no rewards nothing is built and _msgRT stays null, which DrawButton indexes.
+			// With no rewards nothing is built and _msgRT stays null; DrawButton then draws only the button.
 			if (_itemReward.Length > 0)
 			{
 				_wasCreated = true;
@@ -268,6 +268,9 @@ public class slotItem_giftList_btn : btn_nextFrameFlash
 		if( _PosSize.width == 0 ) return;
 		
 		DrawBtnBasePressAnim();
+		
+		// A day without rewards has no texts or icons to draw.
+		if( _msgRT == null ) return;
 		
 		_btnPS					= gu.ps_;
 		_curColor.r				*= 1.25f;
