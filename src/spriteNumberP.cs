@@ -79,7 +79,7 @@ public class spriteNumberP : MonoBehaviour {
 		_scaleG.x = _scaleG.y = _sprNum._scaleP * _scaleV;
 		_scaleG.x += a;
 		_scaleG.y += a;
-		transform.localScale = _scaleG * _scaleV;
+		transform.localScale = _scaleG;
 		_color.a = _sprNum._curveAlpha.Evaluate(_advTime);
 
 		if(_linkDec > 0) {
