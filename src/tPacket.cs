@@ -95,9 +95,9 @@ public static class tPacket
 
 	public static bool string2byte(ref byte[] dst, string src)
 	{
-		// Rejects input by character count, but then truncates by UTF-8 byte count. It always
+		// Rejects input by UTF-8 byte count. It always
 		// leaves room for the terminating zero.
-		if (dst.Length <= src.Length)
+		if (dst.Length <= System.Text.Encoding.UTF8.GetByteCount(src))
 			return false;
 
 		byte[] source = System.Text.Encoding.UTF8.GetBytes(src);
