@@ -578,7 +578,7 @@ public class uim : MonoBehaviour
 				}
 			}
 		}
-		if ( UIManagerGame._this._winGameInven != null && UIManagerGame._this._winGameInven._sceneInven.gameObject.activeSelf ){
+		if ( UIManagerGame._this != null && UIManagerGame._this._winGameInven != null && UIManagerGame._this._winGameInven._sceneInven.gameObject.activeSelf ){
 			foreach ( Light lit in UIManagerGame._this._winGameInven._sceneInven._lights ){
 				if ( lit != null ) lit.shadows = ( (byte)SaveData._optShadow == 2 ? LightShadows.Soft : LightShadows.None );
 			}
@@ -604,7 +604,7 @@ public class uim : MonoBehaviour
 					scene_lobby._this._sceneCreate._charBase.CreateShadowCircle();
 				}
 			}
-			if ( UIManagerGame._this._winGameInven != null && UIManagerGame._this._winGameInven._sceneInven._charBase != null ){
+			if ( UIManagerGame._this != null && UIManagerGame._this._winGameInven != null && UIManagerGame._this._winGameInven._sceneInven._charBase != null ){
 				UIManagerGame._this._winGameInven._sceneInven._charBase.CreateShadowCircle();
 			}
 		} else {
@@ -621,7 +621,7 @@ public class uim : MonoBehaviour
 					scene_lobby._this._sceneCreate._charBase.DestroyShadowCircle();
 				}
 			}
-			if ( UIManagerGame._this._winGameInven != null && UIManagerGame._this._winGameInven._sceneInven._charBase != null ){
+			if ( UIManagerGame._this != null && UIManagerGame._this._winGameInven != null && UIManagerGame._this._winGameInven._sceneInven._charBase != null ){
 				UIManagerGame._this._winGameInven._sceneInven._charBase.DestroyShadowCircle();
 			}
 		}
