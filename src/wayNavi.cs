@@ -122,6 +122,9 @@ public class wayNavi : MonoBehaviour
 
 				// 회전을 적용
 				_pin.eulerAngles = gu._tmpV3;
+
+				// 숨겨져 있던 핀을 다시 표시
+				if (_bg.IsBoneHidden(_pinString)) _bg.HideBone(_pinString, false);
 			}
 			
 			// 선택되어있는 케릭이 없으면 말풍선 숨긴다.
