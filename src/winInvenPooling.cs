@@ -64,13 +64,16 @@ public class gameInven_slot_item : gameInven_slot_item_base {
             int n = (_item._protoID + 1) & 0xff;
             if (_root == null)
                 _root = (gameInven_win)GetRoot();
-            // The inspector value of _detailTileX is the modulus here, so it must be nonzero;
-            // after this line it holds the remainder, which becomes the modulus on any later
-            // SetItem. Example: tileRnd 0.5, n 4 gives (int)(0.5*10*16) = 80, then 80 % tileX.
-            _detailTileX = (int)(_root._tileRnd * 10f * n * n) % (int)_detailTileX;
+            // The inspector value of _detailTileX is the modulus here; after this line it holds
+            // the remainder, which becomes the modulus on any later SetItem, and a zero modulus
+            // leaves the offset as it is. Example: tileRnd 0.5, n 4 gives (int)(0.5*10*16) = 80,
+            // then 80 % tileX.
+            if ((int)_detailTileX != 0)
+                _detailTileX = (int)(_root._tileRnd * 10f * n * n) % (int)_detailTileX;
             // Same scheme on Y, with a linear rather than squared factor so the X and Y offsets
             // differ for the same item.
-            _detailTileY = (int)(_root._tileRnd * 10f * 3.1426f * n) % (int)_detailTileY;
+            if ((int)_detailTileY != 0)
+                _detailTileY = (int)(_root._tileRnd * 10f * 3.1426f * n) % (int)_detailTileY;
         }
     }
 
@@ -556,6 +559,7 @@ public class gameInven_slot_title : gameInven_slot_item_base {
                 _title = _root._msgItem1._rt;
                 if (option_win._typeTextRT2) {
                     _titleBG = _root._title1;
+                    _allBtn = 1;
                     _iy = _closeIconY1;
                 } else {
                     _iy = _root._msgItem1._texResTypeBG == texResType.invenTitle2 ? _closeIconY2 : _closeIconY1;
@@ -566,6 +570,7 @@ public class gameInven_slot_title : gameInven_slot_item_base {
                 _title = _root._msgItem2._rt;
                 if (option_win._typeTextRT2) {
                     _titleBG = _root._title1;
+                    _allBtn = 2;
                     _iy = _closeIconY1;
                 } else {
                     _iy = _root._msgItem2._texResTypeBG == texResType.invenTitle2 ? _closeIconY2 : _closeIconY1;
@@ -658,7 +663,7 @@ public class gameInven_slot_title : gameInven_slot_item_base {
 
             // With RT2 text the title size and offset come from its background frame; otherwise
             // from the title texture itself.
-            if (option_win._typeTextRT2) {
+            if (option_win._typeTextRT2 && _titleBG != null) {
                 _tw = _titleBG._tw;
                 _th = _titleBG._th;
                 _tx = _titleBG._type == texResType.invenTitle2 ? _root._titleX2 : _root._titleX1;
@@ -680,7 +685,7 @@ public class gameInven_slot_title : gameInven_slot_item_base {
                 gu.SetUIBlendType(_blendType, _texBlend, _texLightMap, _texDetailMap,
                     _CurPS.x - _px, _CurPS.y + _py, _detailTileS, _detailTileX, _detailTileY);
             }
-            if (option_win._typeTextRT2) {
+            if (option_win._typeTextRT2 && _titleBG != null) {
                 gu.DrawTexture(_titleBG, _CurPS.x + _px, _CurPS.y + _py + _y, 1, _curColor, true, _UsingViewport, false);
                 gu._setMtrlUI = null;
                 gu.DrawTexture(this, _title, _px + _tx, _py + _y + _ty, _curColor, true, _UsingViewport);
