@@ -127,7 +127,7 @@ public class zoneSelectGame_win : WinBase {
 
 		_charData 			= netPeer._this.GetCurCharData();
 		_protoZone1			= SceneGame._game._appManager._protoZone;
-		_protoZone2			= gProto._this.GetProtoZoneIconID(_protoZone1._iconID + 1);
+		_protoZone2			= _protoZone1 != null ? gProto._this.GetProtoZoneIconID(_protoZone1._iconID + 1) : null;
 		// Both stages must share a play type, otherwise the window shows only slot 1 plus the
 		// single-play requirement icon.
 		if(_protoZone2 != null && _protoZone1._playType != _protoZone2._playType)
