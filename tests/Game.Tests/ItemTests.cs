@@ -103,8 +103,27 @@ public class ItemTests
 			// The disassemble button slides in with the tab.
 			Stage.Frames(60);
 			gameInven_win win = UIManagerGame._this._winGameInven;
-			Vector2 icon = new Vector2(row._CurPS.x + 20f, Screen.height - row._CurPS.y - 20f);
 			Vector2 target = new Vector2(win._disasmBtn._CurPS.center.x, Screen.height - win._disasmBtn._CurPS.center.y);
+			// Each header of the list stands ahead of its section: the weapon header after the parts, before the weapons.
+			System.Collections.Generic.List<itemData> avatars = gProto._this._avatarItem;
+			int weapons = avatars.FindIndex(delegate (itemData i) { return i._protoID == 12101; });
+			for (int k = 0; k < avatars.Count; ++k)
+				if (avatars[k]._proto._itemType != itemType.titlebar)
+					Assert.Equal(avatars[k]._proto._itemType == itemType.avatarWep, k > weapons);
+
+			// An equipped item dragged from its equip slot onto the button is refused with a message.
+			gameInven_btn_equip slot = System.Array.Find(Object.FindObjectsOfType<gameInven_btn_equip>(),
+				delegate (gameInven_btn_equip e) { return e._equipItem != null && e.IsShow(); });
+			// Its icon, which the title loads before the login, read again now that UIRes is here.
+			slot._equipItem.FreeImage();
+			slot._equipItem.LoadImage();
+			Vector2 worn = new Vector2(slot._CurPS.center.x, Screen.height - slot._CurPS.center.y);
+			Stage.Drag(worn, new Vector2(-60f, 0f), target - worn - new Vector2(-60f, 0f));
+			ServerTests.Until(delegate { return UIManagerGame._this._messagePopup != null; });
+			Assert.Null(UIManagerGame._this._winInvenDisasm);
+			UIManagerGame._this._messagePopup.CloseWinImm();
+
+			Vector2 icon = new Vector2(row._CurPS.x + 20f, Screen.height - row._CurPS.y - 20f);
 			// Sideways first, so the list does not take it for a scroll; then onto the button.
 			Stage.Drag(icon, new Vector2(-60f, 0f), target - icon - new Vector2(-60f, 0f));
 			ServerTests.Until(delegate { return UIManagerGame._this._winInvenDisasm != null; });

@@ -55,6 +55,9 @@ public class ServerTests
 		using (GameServerProcess server = new GameServerProcess())
 		{
 			netPeer net = Hero(server.Port, false);
+			// A name of spaces only is cut to an empty one, which the server refuses.
+			net.SendCreateChar("  ", 2);
+			Until(delegate { return netPeer._status == ClientStatus._createCharFailed; });
 			// Class 2 costs _class2Gold (5000) of the account's 10000: twice, then the gold is short.
 			long gold = net._gold;
 			net.SendCreateChar("Second", 2);
