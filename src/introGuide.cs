@@ -96,7 +96,7 @@ public class introGuide : MonoBehaviour
 		if (_invenGuide && !UIManagerGame._this._winGameInven) return;
 
 		// Waits until the server's tutorial step matches this guide. 0, 10 and 11 always run, and
-		// so does any guide when there is no peer.
+		// so does any guide while the peer is disabled; with no peer no guide runs.
 		if (netPeer._this == null || (!netPeer._this._disable &&
 			_setLobbyTutorialStep != 0 &&
 			_setLobbyTutorialStep != 10 &&

@@ -44,7 +44,7 @@ public partial class netPeer : MonoBehaviour, ExitGames.Client.Photon.IPhotonPee
             SendZoneComplete( protoZone._iconID, protoZone, false );
 
 		Dictionary<byte, object> op = new Dictionary<byte, object>();
-		op[(byte)_threadUpdateTime] = _gameKey;
+		op[100] = _gameKey;
 		return OpCustom(54, op, true, true);
 	}
 
