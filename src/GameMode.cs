@@ -1,5 +1,5 @@
 /// <summary>
-/// Values of netPeer._soloGamePlayMode (an int) set from the room's actor count (netPeer.5.cs).
+/// Values of netPeer._soloGamePlayMode (an int) set from the room's actor count (netPeer.Events.cs).
 /// The scripts test that int against 0 and -1 as well, so the values must agree with them:
 /// 0 is network play, where characters are synchronised through room events (moveRigidEle,
 /// mobAI and netCharInfo send only while it is 0); any other value runs the stage on this client

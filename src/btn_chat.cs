@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// HUD button that opens and closes the in-game chat window (chat_win). game_control makes both;
 /// the result windows hide the button while they are up (SetShow), and arriving on a stage closes
-/// the window (netPeer.5.cs, ShowChatWin).
+/// the window (netPeer.Events.cs, ShowChatWin).
 /// </summary>
 public class btn_chat : BtnBasePressAnim
 {

@@ -1,6 +1,6 @@
 /// <summary>
 /// Indexes of charData._quick_slot, as op 44 numbers the slots and the login reply fills them
-/// (netPeer.4.cs): three items, three skills, two satellites.
+/// (netPeer.Responses.cs): three items, three skills, two satellites.
 /// </summary>
 public enum eQuickSlot
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// scene_lobby.CreateWin_UserInfo). It shows the player's name and level and holds two buttons:
 /// btn_userInfo_char (view the character: ev 49, answered with char_win) and btn_userInfo_ban (the
 /// room master kicks the player: ev 34). It closes from the back key, when the kick comes back
-/// (netPeer.5.cs), when the player leaves the room or the room is left, and it releases the
+/// (netPeer.Events.cs), when the player leaves the room or the room is left, and it releases the
 /// button lock that its buttons hold while they wait.
 /// </summary>
 public class userInfo_win : WinBaseGUI
