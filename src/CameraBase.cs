@@ -5,7 +5,7 @@ using System.Collections.Generic;
 //=============================================================================
 // Camera base class
 // Sits on a game camera: switches it on and off, keeps its default field of
-// view, gives the direction it looks along the ground, and turns its sollalia
+// view, gives the direction it looks along the ground, and turns its flare
 // and bloom effects on as the shader option allows.
 //=============================================================================
 public class CameraBase : MonoBehaviour
@@ -13,7 +13,7 @@ public class CameraBase : MonoBehaviour
 	public static Vector3	_camDir			= Vector3.forward;	// look direction of the camera that is on, on the ground plane
 	static List<CameraBase>	_listCamera		= new List<CameraBase>();
 
-	public Behaviour		_sollalia;						// lens sollalia effect of the camera
+	public Behaviour		_flare;						// lens flare effect of the camera
 	public Behaviour		_bloom;							// bloom image effect of the camera
 
 	[NonSerialized]
@@ -32,7 +32,7 @@ public class CameraBase : MonoBehaviour
 	}
 	void Start()
 	{
-		SetSollaliaEnable();
+		SetFlareEnable();
 		SetBloomEnable();
 	}
 	void OnDestroy()
@@ -66,23 +66,23 @@ public class CameraBase : MonoBehaviour
 	}
 
 	//=========================================================================
-	// Effects by the shader option: sollalia from level 1 (it needs _support2),
+	// Effects by the shader option: flare from level 1 (it needs _support2),
 	// bloom from level 2 (an image effect: it needs _support3)
 	//=========================================================================
-	public static void SetSollaliaEnableAll()
+	public static void SetFlareEnableAll()
 	{
 		foreach (CameraBase cam in _listCamera)
-			cam.SetSollaliaEnable();
+			cam.SetFlareEnable();
 	}
 	public static void SetBloomEnableAll()
 	{
 		foreach (CameraBase cam in _listCamera)
 			cam.SetBloomEnable();
 	}
-	void SetSollaliaEnable()
+	void SetFlareEnable()
 	{
-		if (_sollalia != null)
-			_sollalia.enabled = option_win._support2 && SaveData._optShader >= 1;
+		if (_flare != null)
+			_flare.enabled = option_win._support2 && SaveData._optShader >= 1;
 	}
 	void SetBloomEnable()
 	{

@@ -505,7 +505,7 @@ public enum wwwLoadType
     AudioClip,
     AnimatorController,
     Mesh,
-    Sollalia,
+    Flare,
     Font,
     TextAsset,
     TextureAtlas,

@@ -69,7 +69,7 @@ public class charBase : MonoBehaviour
     [NonSerialized]public objVisible[] _RenderEle;
     [NonSerialized]public ParticleSystem[] _particles;
     [NonSerialized]public TrailRenderer[] _trails;
-    [NonSerialized]public lensSollaliaCtrl[] _lensFlares;
+    [NonSerialized]public lensFlareCtrl[] _lensFlares;
     
     [NonSerialized]public float _defMass;
     [NonSerialized]public float _dmgMass;
@@ -976,7 +976,7 @@ public class charBase : MonoBehaviour
         foreach (objVisible o in _RenderEle) {
             o._renderer.enabled = false;
         }
-        foreach (lensSollaliaCtrl o in _lensFlares) {
+        foreach (lensFlareCtrl o in _lensFlares) {
             o.Hide(true);
         }
     }
@@ -988,13 +988,13 @@ public class charBase : MonoBehaviour
         foreach (objVisible o in _RenderEle) {
             o._renderer.enabled = true;
         }
-        foreach (lensSollaliaCtrl o in _lensFlares) {
+        foreach (lensFlareCtrl o in _lensFlares) {
             o.Hide(false);
         }
     }
 
-    public void SetLensSollaliaHighLight() {
-        foreach (lensSollaliaCtrl o in _lensFlares) {
+    public void SetLensFlareHighLight() {
+        foreach (lensFlareCtrl o in _lensFlares) {
             o.SetHighLight();
         }
     }
@@ -1775,12 +1775,12 @@ public class charBase : MonoBehaviour
                 }
             }
         }
-        _lensFlares = GetComponentsInChildren<lensSollaliaCtrl>();
+        _lensFlares = GetComponentsInChildren<lensFlareCtrl>();
         if(_lensFlares.Length > 0) {
             _rendererInBip = true;
         }
         if (_mobActionWaiting > 0) {
-            foreach (lensSollaliaCtrl lens in _lensFlares)	{
+            foreach (lensFlareCtrl lens in _lensFlares)	{
                 if (lens.enabled) {
                     lens.Off(true);
                     lens.gameObject.SetActive(false);
@@ -2284,7 +2284,7 @@ public class charBase : MonoBehaviour
         foreach (TrailRenderer o in _trails) {
             o.enabled = false;
         }
-        foreach (lensSollaliaCtrl o in _lensFlares) {
+        foreach (lensFlareCtrl o in _lensFlares) {
             o.SetEnd();
         }
 

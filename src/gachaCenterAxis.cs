@@ -3,56 +3,56 @@ using System;
 
 /// <summary>
 /// Spins at the centre of the draw scene, spawns 70 items that spiral inward, and ramps the lens
-/// sollalia as they arrive.
+/// flare as they arrive.
 /// </summary>
 public class gachaCenterAxis : MonoBehaviour
 {
     public gachaMtrl _prefabMtrl;
     public GameObject _prefabEffect;
     public float _createTick;
-    public AnimationCurve _curveSollalia;
-	public float _sollaliaScale;
+    public AnimationCurve _curveFlare;
+	public float _flareScale;
 
-	[NonSerialized] public bool _isSollalia;
+	[NonSerialized] public bool _isFlare;
     [NonSerialized] public float _boostSpeed = 1;
     [NonSerialized] public float _collision = 1;
     private int _mtrlCount;
     private float _advTime;
     private Vector3 _rot;
 
-    private LensSollalia _sollalia;
+    private LensFlare _flare;
     private float _brightness;
     private float _brightSpeed;
-    private float _advSollaliaTime = float.MaxValue;
+    private float _advFlareTime = float.MaxValue;
 
     private gacha_win _parent;
 
     public void Collision(GameObject effect)
     {
-        // int.MaxValue marks that the final sollalia has started; later collisions are ignored.
+        // int.MaxValue marks that the final flare has started; later collisions are ignored.
         if (_mtrlCount == int.MaxValue)
             return;
         else if (_mtrlCount == 70)
         {
             // Only reached when a collision arrives after all 70 items are spawned; triggers the
-            // big sollalia and starts the sollalia timeline.
+            // big flare and starts the flare timeline.
             _mtrlCount = int.MaxValue;
-			_brightness = 200.0f * _sollaliaScale;
+			_brightness = 200.0f * _flareScale;
             _brightSpeed = 4.0f;
-            _advSollaliaTime = 0;
+            _advFlareTime = 0;
         }
         else if (_mtrlCount >= 30)
         {
             // From the 30th spawned item onward each hit adds a small glow, e.g. 40 hits add 8x
-            // _sollaliaScale.
-            _brightness += 0.2f * _sollaliaScale;
+            // _flareScale.
+            _brightness += 0.2f * _flareScale;
             _brightSpeed = 1;
         }
     }
 
     private void Start()
     {
-        _sollalia = GetComponentInChildren<LensSollalia>();
+        _flare = GetComponentInChildren<LensFlare>();
         _parent = transform.parent.GetComponent<sceneGacha>()._parent;
         // Multi-draws run at double speed so the longer reveal doesn't drag.
         if (netPeer._this._gachaCount > 1)
@@ -99,26 +99,26 @@ public class gachaCenterAxis : MonoBehaviour
             }
         }
 
-        if (_brightness != _sollalia.brightness)
+        if (_brightness != _flare.brightness)
         {
-            _sollalia.brightness += gu._deltaTime * _brightSpeed;
-            if (_sollalia.brightness > _brightness)
-                _sollalia.brightness = _brightness;
+            _flare.brightness += gu._deltaTime * _brightSpeed;
+            if (_flare.brightness > _brightness)
+                _flare.brightness = _brightness;
         }
 
-        // float.MaxValue means the sollalia timeline hasn't started.
-        if (_advSollaliaTime != float.MaxValue)
+        // float.MaxValue means the flare timeline hasn't started.
+        if (_advFlareTime != float.MaxValue)
         {
-            _advSollaliaTime += gu._deltaTime;
-            _brightSpeed = _curveSollalia.Evaluate(_advSollaliaTime);
-            if (_advSollaliaTime > 0.1f)
-                _isSollalia = true;
-            if (_advSollaliaTime > 0.75f)
+            _advFlareTime += gu._deltaTime;
+            _brightSpeed = _curveFlare.Evaluate(_advFlareTime);
+            if (_advFlareTime > 0.1f)
+                _isFlare = true;
+            if (_advFlareTime > 0.75f)
             {
                 // Called every frame past 0.75 s; ShowItem ignores repeats.
                 gu.SetTimeScale(1.0f, 4.0f, false); _parent.ShowItem(); // set timescale 4sec
             }
-            if (_advSollaliaTime > 1)
+            if (_advFlareTime > 1)
             {
                 _parent.RemoveWhite();
                 // Destroying the axis makes every remaining orbiting item destroy itself on its

@@ -58,7 +58,7 @@ public class gachaMtrl : MonoBehaviour
     }
     private void Update()
     {
-        // Axis gone after the sollalia: clean up without an effect.
+        // Axis gone after the flare: clean up without an effect.
         if (_target == null)
         {
             if (_obj != null)
@@ -76,8 +76,8 @@ public class gachaMtrl : MonoBehaviour
         // Collision distance is 0.5 x sqrt(_collision), so it widens as the axis ramps _collision.
         if (disSqr > _sqrtRadius || disSqr < 0.25f * _target._collision)
         {
-            // No burst effects once the sollalia is showing.
-            if (_target._isSollalia == false)
+            // No burst effects once the flare is showing.
+            if (_target._isFlare == false)
             {
                 GameObject effect = (GameObject)Instantiate(_prefabEffect, transform.position, gu._qIdentity);
                 _target.Collision(effect);

@@ -506,13 +506,13 @@ public class mobAI
 								trailRenderer.gameObject.SetActive(true);
 							}
 						}
-						lensSollaliaCtrl[] lensFlares = _obj._lensFlares;
-						foreach (lensSollaliaCtrl lensSollalia in lensFlares)
+						lensFlareCtrl[] lensFlares = _obj._lensFlares;
+						foreach (lensFlareCtrl lensFlare in lensFlares)
 						{
-							if (lensSollalia._on == 0f)
+							if (lensFlare._on == 0f)
 							{
-								lensSollalia.Off(false);
-								lensSollalia.gameObject.SetActive(true);
+								lensFlare.Off(false);
+								lensFlare.gameObject.SetActive(true);
 							}
 						}
 					}
@@ -580,13 +580,13 @@ public class mobAI
 								trailRenderer.gameObject.SetActive(true);
 							}
 						}
-						lensSollaliaCtrl[] lensFlares = _obj._lensFlares;
-						foreach (lensSollaliaCtrl lensSollalia in lensFlares)
+						lensFlareCtrl[] lensFlares = _obj._lensFlares;
+						foreach (lensFlareCtrl lensFlare in lensFlares)
 						{
-							if (lensSollalia._on == 0f)
+							if (lensFlare._on == 0f)
 							{
-								lensSollalia.Off(false);
-								lensSollalia.gameObject.SetActive(true);
+								lensFlare.Off(false);
+								lensFlare.gameObject.SetActive(true);
 							}
 						}
 					}
@@ -752,7 +752,7 @@ public class mobAI
 					}
 					if (_attackTime < 1f && _obj._mobTargetExtID == 0)
 					{
-						_obj.SetLensSollaliaHighLight();
+						_obj.SetLensFlareHighLight();
 					}
 					if (distSqr < _setAttack._attackSqrtMeter && toEnemy.y > 0f - _attHeight && toEnemy.y < _attHeight && (_setAttack._AIAttackBackWalk == 0f || _attackBackWalkTime > _setAttack._AIAttackBackWalk || distSqr >= _setAttack._AIAttackMeterN * _setAttack._AIAttackMeterN))
 					{

@@ -49,9 +49,9 @@ public class objVisible : MonoBehaviour
 			}
 		}
 
-		// Sollalia, bloom and ambient follow the new option value, so they run after every object has
+		// Flare, bloom and ambient follow the new option value, so they run after every object has
 		// been switched.
-		CameraBase.SetSollaliaEnableAll();
+		CameraBase.SetFlareEnableAll();
 		CameraBase.SetBloomEnableAll();
 
         gu.SetAmbient((int)SaveData._optShader);

@@ -16,7 +16,7 @@ public class satellite : satelliteBase
 	public int _satelliteType;					// 1 = sphere 2 = fighter
 	// 0 = sphere    1 = fighter-1st   2 = fighter-2nd   3 = fighter-3rd                  
 	// bullet  : 0 = stone , 1 = stoneScar , 2 = stoneScarred
-	// server  : 0 = stone , 1 = spe       , 2 = sollalia      
+	// server  : 0 = stone , 1 = spe       , 2 = flare      
 	public int _protoID;
 	public GameObject[] _bullet;
 	public GameObject[] _mesh1;					// sphere     [0]

@@ -41,8 +41,8 @@ public class scene_firstLoading : SceneBase
 	
 	private AsyncOperation _AsyncLoad;
 
-	// Sollalia
-	private float _sollaliaEnd;
+	// Flare
+	private float _flareEnd;
 	
 	// UI Scale
 	private	float _UIScale128;
@@ -456,25 +456,25 @@ public class scene_firstLoading : SceneBase
 			gu.DrawTexture(bar, posV, color, true, viewPort);
 		}
 		
-		// The tip sollalia fades out at 5 per second once the bar is full, and fades back in
+		// The tip flare fades out at 5 per second once the bar is full, and fades back in
 		// otherwise.
 		if (r >= 1.0f)
 		{
-			_sollaliaEnd -= gu._uiDeltaTime * 5f;
-			if (_sollaliaEnd < 0.0f) _sollaliaEnd = 0.0f;
-			color.a = _sollaliaEnd;
+			_flareEnd -= gu._uiDeltaTime * 5f;
+			if (_flareEnd < 0.0f) _flareEnd = 0.0f;
+			color.a = _flareEnd;
 		}
 		else
 		{
-			if (_sollaliaEnd < 1.0f)
+			if (_flareEnd < 1.0f)
 			{
-				_sollaliaEnd += gu._uiDeltaTime * 5f;
-				if (_sollaliaEnd > 1.0f) _sollaliaEnd = 1.0f;
-				color.a = _sollaliaEnd;
+				_flareEnd += gu._uiDeltaTime * 5f;
+				if (_flareEnd > 1.0f) _flareEnd = 1.0f;
+				color.a = _flareEnd;
 			}
 		}
 
-		// The sollalia is centred on the bar tip and grows by _curForce times the scale on each side.
+		// The flare is centred on the bar tip and grows by _curForce times the scale on each side.
 		Rect posVF = new Rect(x + width, y, barP.width * scale, barP.height * scale);
 		posVF.x -= posVF.width * 0.5f;
 		float f = _curForce * _UIScale128;

@@ -420,7 +420,7 @@ public class wwwManager
 				else if (type == wwwLoadType.AudioClip) obj = (AudioClip)w._assetBundle.Load(name, typeof(AudioClip));
 				else if (type == wwwLoadType.AnimatorController) obj = (RuntimeAnimatorController)w._assetBundle.Load(name, typeof(RuntimeAnimatorController));
 				else if (type == wwwLoadType.Mesh) obj = (Mesh)w._assetBundle.Load(name, typeof(Mesh));
-				else if (type == wwwLoadType.Sollalia) obj = (Sollalia)w._assetBundle.Load(name, typeof(Sollalia));
+				else if (type == wwwLoadType.Flare) obj = (Flare)w._assetBundle.Load(name, typeof(Flare));
 				else if (type == wwwLoadType.Font) obj = (Font)w._assetBundle.Load(name, typeof(Font));
 				else if (type == wwwLoadType.TextAsset) obj = (TextAsset)w._assetBundle.Load(name, typeof(TextAsset));
 				else if (type == wwwLoadType.TextureAtlas) obj = (SmoothMoves.TextureAtlas)w._assetBundle.Load(name, typeof(SmoothMoves.TextureAtlas));

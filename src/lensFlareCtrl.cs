@@ -1,20 +1,20 @@
 using UnityEngine;
 
 /// <summary>
-/// Sollalia brightness is the product of the fade-in/out progress, the highlight scale, and the _show
+/// Flare brightness is the product of the fade-in/out progress, the highlight scale, and the _show
 /// and _on factors, so hiding or switching off zeroes it without losing fade state.
 /// </summary>
-public class lensSollaliaCtrl : MonoBehaviour
+public class lensFlareCtrl : MonoBehaviour
 {
     public bool _isBundleLoad;
     public string _bundle;
     public string _base;
     public GameObject[] _ColliderObj;
 
-    private LensSollalia _sollalia;
+    private LensFlare _flare;
     private float _orgBrightness;
     /// <summary>
-    /// -1 marks a phase as finished or skipped; with -1 here the sollalia starts at full brightness
+    /// -1 marks a phase as finished or skipped; with -1 here the flare starts at full brightness
     /// instead of fading in.
     /// </summary>
     public float _appSpeed = -1;
@@ -96,7 +96,7 @@ public class lensSollaliaCtrl : MonoBehaviour
 
     void Awake()
     {
-        // Without support, the sollalia and its collider objects are removed at once and nothing else
+        // Without support, the flare and its collider objects are removed at once and nothing else
         // is set up.
         if(!option_win._support2)
         {
@@ -108,13 +108,13 @@ public class lensSollaliaCtrl : MonoBehaviour
             return;
         }
 
-        _sollalia = GetComponent<LensSollalia>();
-        _orgBrightness = _sollalia.brightness;
+        _flare = GetComponent<LensFlare>();
+        _orgBrightness = _flare.brightness;
 
-        // With a fade-in the sollalia starts dark; otherwise progress starts at 1 so later brightness
+        // With a fade-in the flare starts dark; otherwise progress starts at 1 so later brightness
         // uses the full original value.
         if(_appSpeed != -1)
-            _sollalia.brightness = 0;
+            _flare.brightness = 0;
         else
             _appAdvTime = 1;
 
@@ -124,7 +124,7 @@ public class lensSollaliaCtrl : MonoBehaviour
 
 
         if(_isBundleLoad)
-            _sollalia.sollalia = (Sollalia)(wwwManager.Load(_bundle, _base, wwwLoadType.Sollalia));
+            _flare.flare = (Flare)(wwwManager.Load(_bundle, _base, wwwLoadType.Flare));
     }
 
 
@@ -180,16 +180,16 @@ public class lensSollaliaCtrl : MonoBehaviour
                 _appSpeed = -1;
             }
 
-            _sollalia.brightness = _orgBrightness * _appAdvTime * highLightScale * _show * _on;
+            _flare.brightness = _orgBrightness * _appAdvTime * highLightScale * _show * _on;
         }
         else if(_duration <= 0 && _disappSpeed != -1)
     	{
-    		// Fading out reuses the fade-in progress, so a sollalia stopped mid fade-in fades out
+    		// Fading out reuses the fade-in progress, so a flare stopped mid fade-in fades out
     		// from that level.
     		_appAdvTime -= gu._deltaTime * _disappSpeed;
             if(_appAdvTime < 0)
             {
-                // The colliders are destroyed with the sollalia, so nothing that referenced them runs
+                // The colliders are destroyed with the flare, so nothing that referenced them runs
                 // after this point.
                 DestroyImmediate(gameObject);
                 foreach (GameObject Obj in _ColliderObj)
@@ -197,7 +197,7 @@ public class lensSollaliaCtrl : MonoBehaviour
                 return;
             }
 
-            _sollalia.brightness = _orgBrightness * _appAdvTime * highLightScale * _show * _on;
+            _flare.brightness = _orgBrightness * _appAdvTime * highLightScale * _show * _on;
     	}
         else
         {
@@ -207,7 +207,7 @@ public class lensSollaliaCtrl : MonoBehaviour
                 if(_duration < 0)
                     _duration = 0;
             }
-            _sollalia.brightness = _orgBrightness * highLightScale * _show * _on;
+            _flare.brightness = _orgBrightness * highLightScale * _show * _on;
         }
     }
 }
