@@ -70,15 +70,15 @@ namespace GameServer
 					room.Slots[free] = (short)p.Actor;
 			}
 			p.InLobby = false;
-			p.Props = Param.At(q, 249) as Hashtable ?? new Hashtable();
+			p.Props = Param.At(q, LiteCodes.KeyActorProperties) as Hashtable ?? new Hashtable();
 
 			Dictionary<byte, object> reply = new Dictionary<byte, object>
 			{
-				{ 5, room.Zone }, { 254, p.Actor }, { 1, SenderName(p) }, { 255, room.NameId }
+				{ 5, room.Zone }, { LiteCodes.KeyActorNr, p.Actor }, { 1, SenderName(p) }, { LiteCodes.KeyGameId, room.NameId }
 			};
 			for (int i = 0; i < room.Slots.Length; i++)
 				reply[(byte)(20 + i)] = room.Slots[i];
-			p.Respond(255, reply);
+			p.Respond(LiteCodes.OpJoin, reply);
 			int[] actors = room.Actors();
 			foreach (Peer member in room.Members)
 			{

@@ -161,7 +161,7 @@ namespace GameServer
 		public byte LastDrop;
 		public readonly Dictionary<byte, KeyValuePair<int, short>> Drops = new Dictionary<byte, KeyValuePair<int, short>>();	// the game's drops
 		public int NextActor = 1;
-		public readonly short[] Slots = new short[4];
+		public readonly short[] Slots = new short[MaxUsers];
 		public readonly List<Peer> Members = new List<Peer>();
 
 		// "roomName^roomId", as the client names rooms
