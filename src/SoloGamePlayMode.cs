@@ -9,7 +9,7 @@
 /// </summary>
 public struct SoloGamePlayMode
 {
-	public const int	None	= 1;
+	public const int	None	= GameMode.Solo;
 
 	public int			_mode;
 

@@ -5,5 +5,5 @@
 /// </summary>
 public static class gamePlayMode
 {
-	public const int	none	= 0;
+	public const int	none	= GameMode.Multi;
 }

@@ -2012,7 +2012,7 @@ public partial class netPeer : MonoBehaviour, IPhotonPeerListener
                 {
                     if (SceneGame._game == null) break;
 
-                    ResetReward(0);
+                    ResetReward(ResetType.Game);
                     _resultPlayTime = (short)operationResponse[1];
                     // int.MinValue marks "no count yet". A pending count from earlier replies is
                     // kept and added to.
