@@ -138,8 +138,8 @@ public class scene_loading : SceneBase
 		_DrawType = BtnDrawType.GUI;
 		_PosSize.x = 0.0f;
 		_PosSize.y = 0.0f;
-		_PosSize.width = (float)Screen.width;
-		_PosSize.height = (float)Screen.height;
+		_PosSize.width = Screen.width;
+		_PosSize.height = Screen.height;
 	}
 
 	// LateUpdate

@@ -259,8 +259,7 @@ namespace UnityEngine
 			m_time = t;
 			if (!StopsAtEnd() || now <= m_setClock)
 				return;
-			float len = length;
-			if ((m_speed > 0f && t >= len) || (m_speed < 0f && t <= 0f))
+			if ((m_speed > 0f && t >= length) || (m_speed < 0f && t <= 0f))
 			{
 				m_enabled = false;
 				m_time = 0f;

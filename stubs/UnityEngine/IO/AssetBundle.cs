@@ -56,8 +56,7 @@ namespace UnityEngine
 				if (withPath ? !stem.EndsWith(wanted, StringComparison.OrdinalIgnoreCase) || (stem.Length > wanted.Length && stem[stem.Length - wanted.Length - 1] != '/')
 					: !string.Equals(stem, wanted, StringComparison.OrdinalIgnoreCase))
 					continue;
-				ZipArchiveEntry entry = e;
-				sources.Add(new AssetLoader.Source(e.Name, "bundle:" + this.name + "#" + GetInstanceID() + "/" + e.FullName, delegate { return ReadEntry(entry); }));
+				sources.Add(new AssetLoader.Source(e.Name, "bundle:" + this.name + "#" + GetInstanceID() + "/" + e.FullName, delegate { return ReadEntry(e); }));
 			}
 			if (sources.Count == 0)
 				return null;
