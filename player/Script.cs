@@ -100,17 +100,17 @@ namespace Player
 			}
 			if (command == "drag" && name.Length > 0)
 			{
-				string[] n = rest.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+				string[] numbers = rest.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 				float dx, dy;
 				int hold;
 				float x = 0f, y = 0f;
-				if ((n.Length != 3 && n.Length != 5) || !float.TryParse(n[0], out dx) || !float.TryParse(n[1], out dy) || !int.TryParse(n[2], out hold) || hold < 0
-					|| (n.Length == 5 && (!float.TryParse(n[3], out x) || !float.TryParse(n[4], out y))))
+				if ((numbers.Length != 3 && numbers.Length != 5) || !float.TryParse(numbers[0], out dx) || !float.TryParse(numbers[1], out dy) || !int.TryParse(numbers[2], out hold) || hold < 0
+					|| (numbers.Length == 5 && (!float.TryParse(numbers[3], out x) || !float.TryParse(numbers[4], out y))))
 					return "drag takes NAME DX DY N [X Y]";
 				Vector2 p;
 				Component button;
 				string error = TapPoint(name, out p, out button);
-				if (error == null && n.Length == 5)
+				if (error == null && numbers.Length == 5)
 				{
 					if (button == null || HasColliders(button))
 						return name + " has no hit rect";

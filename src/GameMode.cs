@@ -5,7 +5,7 @@
 /// mobAI and netCharInfo send only while it is 0); any other value runs the stage on this client
 /// alone (charBase.IsManaged owns every character, RecvAction.IsObjNoResponse never reports).
 /// Solo is the room with this client alone in it: the stage runs locally, and charBase still
-/// sends deaths to the room while the mode is exactly 1 (charBase.cs:2185). -1 is the offline
+/// sends deaths to the room while the mode is exactly 1 (charBase.ManagedCharDeath). -1 is the offline
 /// play of the tutorial and of a scene started without a server (introChar, SceneGame.Awake).
 /// </summary>
 public static class GameMode

@@ -2182,7 +2182,7 @@ public class charBase : MonoBehaviour
         }
         else if (netPeer._soloGamePlayMode != 0) {
             SetCharDeath(dieAnim, coll, dir);
-            if (netPeer._soloGamePlayMode == 1) {
+            if (netPeer._soloGamePlayMode == GameMode.Solo) {
                 if (coll != null) {
                     missionData.MissionUpdate(missionType.kill, null, _protoID, 0, 0, 0);
                 }
