@@ -35,16 +35,16 @@ public class RoomTests
 			props[(byte)1] = "Other";
 			props[(byte)2] = (byte)2;
 			props[(byte)3] = (byte)1;
-			Peer.OpCustom(255, new Dictionary<byte, object>
+			Peer.OpCustom(LiteCodes.OpJoin, new Dictionary<byte, object>
 			{
-				{ 242, "lobby" }, { 255, room }, { 2, create }, { 3, password }, { 5, (short)101 }, { 249, props }
+				{ 242, "lobby" }, { LiteCodes.KeyGameId, room }, { 2, create }, { 3, password }, { 5, (short)101 }, { LiteCodes.KeyActorProperties, props }
 			}, true);
 		}
 
 		// An event to every member of the room, as the host sends start (11) and kick (34).
 		public void Raise(byte code, Hashtable data)
 		{
-			Peer.OpCustom(253, new Dictionary<byte, object> { { 244, code }, { 245, data }, { 246, (byte)ReceiverGroup.All } }, true);
+			Peer.OpCustom(LiteCodes.OpRaiseEvent, new Dictionary<byte, object> { { LiteCodes.KeyCode, code }, { LiteCodes.KeyData, data }, { LiteCodes.KeyReceivers, (byte)ReceiverGroup.All } }, true);
 		}
 
 		public EventData Last(byte code)
@@ -57,7 +57,7 @@ public class RoomTests
 		public void OnEvent(EventData eventData) { Events.Add(eventData); }
 		public void OnOperationResponse(OperationResponse r)
 		{
-			if (r.OperationCode == 255 && r.Parameters.ContainsKey(254))
+			if (r.OperationCode == LiteCodes.OpJoin && r.Parameters.ContainsKey(LiteCodes.KeyActorNr))
 				Joined = r;
 		}
 	}
@@ -124,7 +124,7 @@ public class RoomTests
 			// The other player sees the room in the lobby's list (event 6) and joins it by its "name^id".
 			s_other.Peer.OpJoin("lobby");
 			Until(delegate { return s_other.Last(6) != null; });
-			Hashtable rooms = (Hashtable)s_other.Last(6)[245];
+			Hashtable rooms = (Hashtable)s_other.Last(6)[LiteCodes.KeyData];
 			Assert.Single(rooms.Keys);
 			foreach (string nameId in rooms.Keys)
 				s_other.Join(nameId, false, "");
@@ -162,12 +162,12 @@ public class RoomTests
 
 			// (the ready state sent on joining, false, may come first)
 			net.SendGameReady(true, 0);
-			Until(delegate { return s_other.Last(9) != null && (bool)((Hashtable)s_other.Last(9)[245])[(byte)1]; });
+			Until(delegate { return s_other.Last(9) != null && (bool)((Hashtable)s_other.Last(9)[LiteCodes.KeyData])[(byte)1]; });
 
 			// The host's start (event 11) carries no seed; the server gives every member the same one.
 			s_other.Raise(11, new Hashtable());
 			Until(delegate { return netPeer._status == ClientStatus._tryloadGameData && s_other.Last(11) != null; });
-			Assert.Equal((byte)((Hashtable)s_other.Last(11)[245])[(byte)1], (byte)net._rndSeed);
+			Assert.Equal((byte)((Hashtable)s_other.Last(11)[LiteCodes.KeyData])[(byte)1], (byte)net._rndSeed);
 		}
 	}
 
@@ -189,7 +189,7 @@ public class RoomTests
 			death[(byte)13] = death[(byte)14] = death[(byte)15] = (short)0;
 			s_other.Raise(37, death);
 			Until(delegate { return s_other.Last(37) != null && net._getExp > 0; });
-			Hashtable got = (Hashtable)s_other.Last(37)[245];
+			Hashtable got = (Hashtable)s_other.Last(37)[LiteCodes.KeyData];
 			Assert.Equal(got[(byte)32], got[(byte)33]);
 			Assert.Equal((short)got[(byte)33], net._getExp);
 		}
@@ -209,7 +209,7 @@ public class RoomTests
 
 			s_other.Peer.OpJoin("lobby");
 			Until(delegate { return s_other.Last(6) != null; });
-			foreach (string nameId in ((Hashtable)s_other.Last(6)[245]).Keys)
+			foreach (string nameId in ((Hashtable)s_other.Last(6)[LiteCodes.KeyData]).Keys)
 				s_other.Join(nameId, false, "");
 			Until(delegate { return rows._listItemBtn.Count == 2; });
 			// The leaving member's row slides out and closes (the list slides it along its scroll axis).
@@ -262,8 +262,8 @@ public class RoomTests
 			s_other.Raise(34, ban);
 
 			// The host sees the kicked player leave (event 254); the kicked one gets the room list again.
-			Until(delegate { return s_other.Last(254) != null && netPeer._status == ClientStatus._tryLeaveGame && net._gameRoomList.Count == 1; });
-			Assert.Equal(new int[] { 1 }, (int[])s_other.Last(254)[252]);
+			Until(delegate { return s_other.Last(LiteCodes.EventLeave) != null && netPeer._status == ClientStatus._tryLeaveGame && net._gameRoomList.Count == 1; });
+			Assert.Equal(new int[] { 1 }, (int[])s_other.Last(LiteCodes.EventLeave)[LiteCodes.KeyTargetActors]);
 		}
 	}
 }
