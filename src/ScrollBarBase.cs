@@ -73,7 +73,7 @@ public class ScrollBarBase : UnityEngine.MonoBehaviour
   {
     // Skipped while the window has deferred draws pending, so the bars never draw ahead of their
     // window.
-    if ((UnityEngine.Object)this._Btn == (UnityEngine.Object)null || this._Btn._deferredDrawCount > 0)
+    if (this._Btn == null || this._Btn._deferredDrawCount > 0)
     {
       return;
     }

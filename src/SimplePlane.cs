@@ -23,7 +23,7 @@ public class SimplePlane : UnityEngine.MonoBehaviour
   public void SetTexture(UnityEngine.Texture Texture)
   {
     this._Texture = Texture;
-    if ((bool)(UnityEngine.Object)this.renderer)
+    if (this.renderer)
     {
       // Accessing renderer.material creates a per-object material instance, so the shared _Mtrl is
       // left unchanged.
@@ -34,7 +34,7 @@ public class SimplePlane : UnityEngine.MonoBehaviour
   public void SetRenderQueue(int RenderQueue)
   {
     this._RenderQueue = RenderQueue;
-    if ((bool)(UnityEngine.Object)this.renderer)
+    if (this.renderer)
     {
       this.renderer.material.renderQueue = RenderQueue;
     }
@@ -59,7 +59,7 @@ public class SimplePlane : UnityEngine.MonoBehaviour
     // gizmos, not the mesh.
     this._mesh.triangles = this._Inv ? gu._face : SimplePlane._face;
     this._meshRenderer.material = this._Mtrl;
-    if ((UnityEngine.Object)this._Mtrl != (UnityEngine.Object)null)
+    if (this._Mtrl != null)
     {
       this._meshRenderer.material.mainTexture = this._Texture;
       this._meshRenderer.material.renderQueue = this._RenderQueue;
@@ -78,7 +78,7 @@ public class SimplePlane : UnityEngine.MonoBehaviour
     this.Init_SimplePlane();
     // Runs after init, so a plane with neither a material nor a texture still has its components
     // added before the object is deactivated.
-    if ((UnityEngine.Object)this._Mtrl == (UnityEngine.Object)null && (UnityEngine.Object)this._Texture == (UnityEngine.Object)null)
+    if (this._Mtrl == null && this._Texture == null)
     {
       this.gameObject.SetActive(false);
     }
