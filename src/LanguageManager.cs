@@ -142,88 +142,88 @@ public static class LanguageManager
 			}
 			if (text[0] == '@')
 			{
-				string[] array = text.Split(_splitChar1, 2);
+				string[] keyValue = text.Split(_splitChar1, 2);
 				// Trims trailing spaces and tabs from the key, so "@title  = Hi" stores the key
 				// "@title".
-				int num = array[0].Length - 1;
-				for (int i = num; i >= 0; i--)
+				int last = keyValue[0].Length - 1;
+				for (int end = last; end >= 0; end--)
 				{
-					if (array[0][i] != ' ' && array[0][i] != '\t')
+					if (keyValue[0][end] != ' ' && keyValue[0][end] != '\t')
 					{
-						if (i != num)
+						if (end != last)
 						{
-							array[0] = array[0].Remove(i + 1);
+							keyValue[0] = keyValue[0].Remove(end + 1);
 						}
 						break;
 					}
 				}
 				// Strips leading spaces and tabs from the value. The loop stops before the last
 				// character, so a value made only of whitespace is left as it is.
-				num = array[1].Length - 1;
-				for (int j = 0; j < num; j++)
+				last = keyValue[1].Length - 1;
+				for (int start = 0; start < last; start++)
 				{
-					if (array[1][j] != ' ' && array[1][j] != '\t')
+					if (keyValue[1][start] != ' ' && keyValue[1][start] != '\t')
 					{
-						if (j != num)
+						if (start != last)
 						{
-							array[1] = array[1].Remove(0, j);
+							keyValue[1] = keyValue[1].Remove(0, start);
 						}
 						break;
 					}
 				}
 				// Escapes are expanded after trimming, so a "\s" at the start becomes a space that
 				// survives trimming.
-				array[1] = array[1].Replace("\\n", "\n");
-				array[1] = array[1].Replace("\\s", " ");
+				keyValue[1] = keyValue[1].Replace("\\n", "\n");
+				keyValue[1] = keyValue[1].Replace("\\s", " ");
 				// A leading '~' marks where the value begins and is dropped. Text placed after it
 				// keeps its leading whitespace.
-				if (array[1].Length > 0 && array[1][0] == '~')
+				if (keyValue[1].Length > 0 && keyValue[1][0] == '~')
 				{
-					array[1] = array[1].Substring(1);
+					keyValue[1] = keyValue[1].Substring(1);
 				}
-				languagePack.AddString(array[0], array[1]);
+				languagePack.AddString(keyValue[0], keyValue[1]);
 			}
 			else if (text[0] == '$')
 			{
-				string[] array2 = text.Split(_splitChar1, 2);
-				int num2 = array2[0].Length - 1;
-				for (int k = num2; k >= 0; k--)
+				string[] keyValue = text.Split(_splitChar1, 2);
+				int last = keyValue[0].Length - 1;
+				for (int end = last; end >= 0; end--)
 				{
-					if (array2[0][k] != ' ' && array2[0][k] != '\t')
+					if (keyValue[0][end] != ' ' && keyValue[0][end] != '\t')
 					{
-						if (k != num2)
+						if (end != last)
 						{
-							array2[0] = array2[0].Remove(k + 1);
+							keyValue[0] = keyValue[0].Remove(end + 1);
 						}
 						break;
 					}
 				}
-				num2 = array2[1].Length - 1;
-				for (int l = 0; l < num2; l++)
+				last = keyValue[1].Length - 1;
+				for (int start = 0; start < last; start++)
 				{
-					if (array2[1][l] != ' ' && array2[1][l] != '\t')
+					if (keyValue[1][start] != ' ' && keyValue[1][start] != '\t')
 					{
-						if (l != num2)
+						if (start != last)
 						{
-							array2[1] = array2[1].Remove(0, l);
+							keyValue[1] = keyValue[1].Remove(0, start);
 						}
 						break;
 					}
 				}
 				// The value is "<scale> <text>". For example, "1.5 Hello" stores "Hello" with
 				// scale 1.5.
-				string[] array3 = array2[1].Split(_splitChar2, 2);
-				if (array3.Length < 2)
+				string[] scaleAndText = keyValue[1].Split(_splitChar2, 2);
+				if (scaleAndText.Length < 2)
 				{
 					UnityEngine.Debug.LogError(text + " : 파라미터 설정이 잘못 되었습니다.");
 				}
-				array3[1] = array3[1].Replace("\\n", "\n");
-				array3[1] = array3[1].Replace("\\s", " ");
-				if (array3[1][0] == '~')
+				scaleAndText[1] = scaleAndText[1].Replace("\\n", "\n");
+				scaleAndText[1] = scaleAndText[1].Replace("\\s", " ");
+				if (scaleAndText[1][0] == '~')
 				{
-					array3[1] = array3[1].Substring(1);
+					scaleAndText[1] = scaleAndText[1].Substring(1);
 				}
-				languagePack.AddString(array2[0], array3[1], Convert.ToSingle(array3[0], CultureInfo.InvariantCulture));
+				languagePack.AddString(keyValue[0], scaleAndText[1], Convert.ToSingle(scaleAndText[0], CultureInfo.InvariantCulture));
 			}
 			else
 			{
@@ -233,68 +233,68 @@ public static class LanguageManager
 					{
 						continue;
 					}
-					string[] array7 = text.Split(_splitChar1, 2);
-					int num7 = array7[0].Length - 1;
-					for (int n = num7; n >= 0; n--)
+					string[] command = text.Split(_splitChar1, 2);
+					int commandLast = command[0].Length - 1;
+					for (int end = commandLast; end >= 0; end--)
 					{
-						if (array7[0][n] != ' ' && array7[0][n] != '\t')
+						if (command[0][end] != ' ' && command[0][end] != '\t')
 						{
-							if (n != num7)
+							if (end != commandLast)
 							{
-								array7[0] = array7[0].Remove(n + 1);
+								command[0] = command[0].Remove(end + 1);
 							}
 							break;
 						}
 					}
-					num7 = array7[1].Length - 1;
-					for (int num8 = 0; num8 < num7; num8++)
+					commandLast = command[1].Length - 1;
+					for (int start = 0; start < commandLast; start++)
 					{
-						if (array7[1][num8] != ' ' && array7[1][num8] != '\t')
+						if (command[1][start] != ' ' && command[1][start] != '\t')
 						{
-							if (num8 != num7)
+							if (start != commandLast)
 							{
-								array7[1] = array7[1].Remove(0, num8);
+								command[1] = command[1].Remove(0, start);
 							}
 							break;
 						}
 					}
-					array7[1] = array7[1].Replace("\\n", "\n");
-					array7[1] = array7[1].Replace("\\s", " ");
+					command[1] = command[1].Replace("\\n", "\n");
+					command[1] = command[1].Replace("\\s", " ");
 					// "!language" must name the language being loaded, otherwise an error is
 					// logged. Only Korean, English and Chinese are accepted.
-					if (array7[0] == "!language")
+					if (command[0] == "!language")
 					{
-						if (_currentLanguage == languageType.Korean && array7[1] == languageType.Korean.ToString())
+						if (_currentLanguage == languageType.Korean && command[1] == languageType.Korean.ToString())
 						{
 							continue;
 						}
-						if ((_currentLanguage == languageType.English && array7[1] == languageType.English.ToString()) || (_currentLanguage == languageType.Chinese && array7[1] == languageType.Chinese.ToString()))
+						if ((_currentLanguage == languageType.English && command[1] == languageType.English.ToString()) || (_currentLanguage == languageType.Chinese && command[1] == languageType.Chinese.ToString()))
 						{
 							continue;
 						}
-						UnityEngine.Debug.LogError(array7[1] + " : 언어 설정이 잘못되었습니다.");
+						UnityEngine.Debug.LogError(command[1] + " : 언어 설정이 잘못되었습니다.");
 					}
-					else if (array7[0] == "!defFont")
+					else if (command[0] == "!defFont")
 					{
-						if (array7[1] != "null")
+						if (command[1] != "null")
 						{
 							// Six space-separated fields: scale, X offset, Y offset, two further
 							// offsets, font name. The four offsets are multiplied by
 							// UIElement._UIscale. "Default" or "null" as the name leaves the font
 							// slot null.
-							string[] array8 = array7[1].Split(_splitChar2, 6);
-							gu._defFontScale = Convert.ToSingle(array8[0], CultureInfo.InvariantCulture);
-							gu._defFontAx = Convert.ToSingle(array8[1], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							gu._defFontAy = Convert.ToSingle(array8[2], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							gu._defFontEAx = Convert.ToSingle(array8[3], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							gu._defFontEAy = Convert.ToSingle(array8[4], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							if (array8[5] == "Default" || array8[5] == "null")
+							string[] fontArgs = command[1].Split(_splitChar2, 6);
+							gu._defFontScale = Convert.ToSingle(fontArgs[0], CultureInfo.InvariantCulture);
+							gu._defFontAx = Convert.ToSingle(fontArgs[1], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._defFontAy = Convert.ToSingle(fontArgs[2], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._defFontEAx = Convert.ToSingle(fontArgs[3], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._defFontEAy = Convert.ToSingle(fontArgs[4], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							if (fontArgs[5] == "Default" || fontArgs[5] == "null")
 							{
 								gu._defFont = null;
 							}
 							else
 							{
-								gu._defFont = (Font)wwwManager.Load("font", array8[5], wwwLoadType.Font);
+								gu._defFont = (Font)wwwManager.Load("font", fontArgs[5], wwwLoadType.Font);
 							}
 							// Only the default font is copied into the shared GUI style. The
 							// second and third fonts are only stored.
@@ -304,104 +304,104 @@ public static class LanguageManager
 						{
 							// The default font line can't be "null". Use "Default" to keep the
 							// built-in font.
-							UnityEngine.Debug.LogError(array7[1] + " : 기본 폰트는 null로 설정할수 없습니다. 이름을 설정하거나 Default로 설정하세요.");
+							UnityEngine.Debug.LogError(command[1] + " : 기본 폰트는 null로 설정할수 없습니다. 이름을 설정하거나 Default로 설정하세요.");
 						}
 					}
-					else if (array7[0] == "!font2")
+					else if (command[0] == "!font2")
 					{
-						if (array7[1] != "null")
+						if (command[1] != "null")
 						{
-							string[] array9 = array7[1].Split(_splitChar2, 6);
-							gu._font2Scale = Convert.ToSingle(array9[0], CultureInfo.InvariantCulture);
-							gu._font2Ax = Convert.ToSingle(array9[1], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							gu._font2Ay = Convert.ToSingle(array9[2], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							gu._font2EAx = Convert.ToSingle(array9[3], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							gu._font2EAy = Convert.ToSingle(array9[4], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							if (array9[5] == "Default" || array9[5] == "null")
+							string[] fontArgs = command[1].Split(_splitChar2, 6);
+							gu._font2Scale = Convert.ToSingle(fontArgs[0], CultureInfo.InvariantCulture);
+							gu._font2Ax = Convert.ToSingle(fontArgs[1], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font2Ay = Convert.ToSingle(fontArgs[2], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font2EAx = Convert.ToSingle(fontArgs[3], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font2EAy = Convert.ToSingle(fontArgs[4], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							if (fontArgs[5] == "Default" || fontArgs[5] == "null")
 							{
 								gu._font2 = null;
 							}
 							else
 							{
-								gu._font2 = (Font)wwwManager.Load("font", array9[5], wwwLoadType.Font);
+								gu._font2 = (Font)wwwManager.Load("font", fontArgs[5], wwwLoadType.Font);
 							}
 						}
 					}
-					else if (array7[0] == "!font3")
+					else if (command[0] == "!font3")
 					{
-						if (array7[1] != "null")
+						if (command[1] != "null")
 						{
-							string[] array10 = array7[1].Split(_splitChar2, 6);
-							gu._font3Scale = Convert.ToSingle(array10[0], CultureInfo.InvariantCulture);
-							gu._font3Ax = Convert.ToSingle(array10[1], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							gu._font3Ay = Convert.ToSingle(array10[2], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							gu._font3EAx = Convert.ToSingle(array10[3], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							gu._font3EAy = Convert.ToSingle(array10[4], CultureInfo.InvariantCulture) * UIElement._UIscale;
-							if (array10[5] == "Default" || array10[5] == "null")
+							string[] fontArgs = command[1].Split(_splitChar2, 6);
+							gu._font3Scale = Convert.ToSingle(fontArgs[0], CultureInfo.InvariantCulture);
+							gu._font3Ax = Convert.ToSingle(fontArgs[1], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font3Ay = Convert.ToSingle(fontArgs[2], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font3EAx = Convert.ToSingle(fontArgs[3], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							gu._font3EAy = Convert.ToSingle(fontArgs[4], CultureInfo.InvariantCulture) * UIElement._UIscale;
+							if (fontArgs[5] == "Default" || fontArgs[5] == "null")
 							{
 								gu._font3 = null;
 							}
 							else
 							{
-								gu._font3 = (Font)wwwManager.Load("font", array10[5], wwwLoadType.Font);
+								gu._font3 = (Font)wwwManager.Load("font", fontArgs[5], wwwLoadType.Font);
 							}
 						}
 					}
 					else
 					{
-						UnityEngine.Debug.LogError(array7[0] + " : 잘못된 명령어 입니다.");
+						UnityEngine.Debug.LogError(command[0] + " : 잘못된 명령어 입니다.");
 					}
 					continue;
 				}
 				// Styled line: "key = margin size font style shadow color text". For example, "#t
 				// = 0 24 n b o white Hi" gives margin 0, size 24, default font, bold, outline,
 				// white.
-				string[] array4 = text.Split(_splitChar1, 2);
-				int num3 = array4[0].Length - 1;
-				for (int m = num3; m >= 0; m--)
+				string[] keyValue = text.Split(_splitChar1, 2);
+				int last = keyValue[0].Length - 1;
+				for (int end = last; end >= 0; end--)
 				{
-					if (array4[0][m] != ' ' && array4[0][m] != '\t')
+					if (keyValue[0][end] != ' ' && keyValue[0][end] != '\t')
 					{
-						if (m != num3)
+						if (end != last)
 						{
-							array4[0] = array4[0].Remove(m + 1);
+							keyValue[0] = keyValue[0].Remove(end + 1);
 						}
 						break;
 					}
 				}
-				num3 = array4[1].Length - 1;
-				for (int num4 = 0; num4 < num3; num4++)
+				last = keyValue[1].Length - 1;
+				for (int start = 0; start < last; start++)
 				{
-					if (array4[1][num4] != ' ' && array4[1][num4] != '\t')
+					if (keyValue[1][start] != ' ' && keyValue[1][start] != '\t')
 					{
-						if (num4 != num3)
+						if (start != last)
 						{
-							array4[1] = array4[1].Remove(0, num4);
+							keyValue[1] = keyValue[1].Remove(0, start);
 						}
 						break;
 					}
 				}
-				string[] array5 = array4[1].Split(_splitChar2, 7);
-				if (array5.Length < 7)
+				string[] styleArgs = keyValue[1].Split(_splitChar2, 7);
+				if (styleArgs.Length < 7)
 				{
 					UnityEngine.Debug.LogError(text + " : 파라미터 설정이 잘못 되었습니다.");
 				}
 				// The margin is parsed as an integer, so the pack can't give it a fractional
 				// value.
-				float margin = Convert.ToInt32(array5[0]);
-				int size = Convert.ToInt32(array5[1]);
+				float margin = Convert.ToInt32(styleArgs[0]);
+				int size = Convert.ToInt32(styleArgs[1]);
 				fontType font = fontType.Default;
 				// Font codes are "n", "2" and "3". An unknown code is logged and the default font
 				// is kept.
-				if (array5[2] == "n")
+				if (styleArgs[2] == "n")
 				{
 					font = fontType.Default;
 				}
-				else if (array5[2] == "2")
+				else if (styleArgs[2] == "2")
 				{
 					font = fontType.type2;
 				}
-				else if (array5[2] == "3")
+				else if (styleArgs[2] == "3")
 				{
 					font = fontType.type3;
 				}
@@ -412,19 +412,19 @@ public static class LanguageManager
 				FontStyle style = FontStyle.Normal;
 				// Style codes are "n", "b", "i" and "bi". An unknown code is logged and falls back
 				// to Normal.
-				if (array5[3] == "n")
+				if (styleArgs[3] == "n")
 				{
 					style = FontStyle.Normal;
 				}
-				else if (array5[3] == "b")
+				else if (styleArgs[3] == "b")
 				{
 					style = FontStyle.Bold;
 				}
-				else if (array5[3] == "i")
+				else if (styleArgs[3] == "i")
 				{
 					style = FontStyle.Italic;
 				}
-				else if (array5[3] == "bi")
+				else if (styleArgs[3] == "bi")
 				{
 					style = FontStyle.BoldAndItalic;
 				}
@@ -435,27 +435,27 @@ public static class LanguageManager
 				fontShadow shadow = fontShadow.Default;
 				// Shadow codes are "n", "s", "g", "o", "so" and "go". An unknown code is logged
 				// and falls back to Default.
-				if (array5[4] == "n")
+				if (styleArgs[4] == "n")
 				{
 					shadow = fontShadow.Default;
 				}
-				else if (array5[4] == "s")
+				else if (styleArgs[4] == "s")
 				{
 					shadow = fontShadow.Shadow;
 				}
-				else if (array5[4] == "g")
+				else if (styleArgs[4] == "g")
 				{
 					shadow = fontShadow.Glow;
 				}
-				else if (array5[4] == "o")
+				else if (styleArgs[4] == "o")
 				{
 					shadow = fontShadow.Outline;
 				}
-				else if (array5[4] == "so")
+				else if (styleArgs[4] == "so")
 				{
 					shadow = fontShadow.ShadowOutline;
 				}
-				else if (array5[4] == "go")
+				else if (styleArgs[4] == "go")
 				{
 					shadow = fontShadow.GlowOutline;
 				}
@@ -463,76 +463,76 @@ public static class LanguageManager
 				{
 					UnityEngine.Debug.LogError(text + " : 파라미터 설정이 잘못 되었습니다.");
 				}
-				// A colour name uses one field, so array5[6] is the whole text. Named colours take
+				// A colour name uses one field, so styleArgs[6] is the whole text. Named colours take
 				// the predefined gu colours.
-				if (array5[5] == "black")
+				if (styleArgs[5] == "black")
 				{
-					array5[6] = array5[6].Replace("\\n", "\n");
-					array5[6] = array5[6].Replace("\\s", " ");
-					if (array5[6][0] == '~')
+					styleArgs[6] = styleArgs[6].Replace("\\n", "\n");
+					styleArgs[6] = styleArgs[6].Replace("\\s", " ");
+					if (styleArgs[6][0] == '~')
 					{
-						array5[6] = array5[6].Substring(1);
+						styleArgs[6] = styleArgs[6].Substring(1);
 					}
-					languagePack.AddString(array4[0], array5[6], margin, size, font, style, shadow, gu._colorBlack);
+					languagePack.AddString(keyValue[0], styleArgs[6], margin, size, font, style, shadow, gu._colorBlack);
 					continue;
 				}
-				if (array5[5] == "white")
+				if (styleArgs[5] == "white")
 				{
-					array5[6] = array5[6].Replace("\\n", "\n");
-					array5[6] = array5[6].Replace("\\s", " ");
-					if (array5[6][0] == '~')
+					styleArgs[6] = styleArgs[6].Replace("\\n", "\n");
+					styleArgs[6] = styleArgs[6].Replace("\\s", " ");
+					if (styleArgs[6][0] == '~')
 					{
-						array5[6] = array5[6].Substring(1);
+						styleArgs[6] = styleArgs[6].Substring(1);
 					}
-					languagePack.AddString(array4[0], array5[6], margin, size, font, style, shadow, gu._colorWhite);
+					languagePack.AddString(keyValue[0], styleArgs[6], margin, size, font, style, shadow, gu._colorWhite);
 					continue;
 				}
-				if (array5[5] == "red")
+				if (styleArgs[5] == "red")
 				{
-					array5[6] = array5[6].Replace("\\n", "\n");
-					array5[6] = array5[6].Replace("\\s", " ");
-					if (array5[6][0] == '~')
+					styleArgs[6] = styleArgs[6].Replace("\\n", "\n");
+					styleArgs[6] = styleArgs[6].Replace("\\s", " ");
+					if (styleArgs[6][0] == '~')
 					{
-						array5[6] = array5[6].Substring(1);
+						styleArgs[6] = styleArgs[6].Substring(1);
 					}
-					languagePack.AddString(array4[0], array5[6], margin, size, font, style, shadow, gu._colorRed);
+					languagePack.AddString(keyValue[0], styleArgs[6], margin, size, font, style, shadow, gu._colorRed);
 					continue;
 				}
-				if (array5[5] == "green")
+				if (styleArgs[5] == "green")
 				{
-					array5[6] = array5[6].Replace("\\n", "\n");
-					array5[6] = array5[6].Replace("\\s", " ");
-					if (array5[6][0] == '~')
+					styleArgs[6] = styleArgs[6].Replace("\\n", "\n");
+					styleArgs[6] = styleArgs[6].Replace("\\s", " ");
+					if (styleArgs[6][0] == '~')
 					{
-						array5[6] = array5[6].Substring(1);
+						styleArgs[6] = styleArgs[6].Substring(1);
 					}
-					languagePack.AddString(array4[0], array5[6], margin, size, font, style, shadow, gu._colorGreen);
+					languagePack.AddString(keyValue[0], styleArgs[6], margin, size, font, style, shadow, gu._colorGreen);
 					continue;
 				}
-				if (array5[5] == "blue")
+				if (styleArgs[5] == "blue")
 				{
-					array5[6] = array5[6].Replace("\\n", "\n");
-					array5[6] = array5[6].Replace("\\s", " ");
-					if (array5[6][0] == '~')
+					styleArgs[6] = styleArgs[6].Replace("\\n", "\n");
+					styleArgs[6] = styleArgs[6].Replace("\\s", " ");
+					if (styleArgs[6][0] == '~')
 					{
-						array5[6] = array5[6].Substring(1);
+						styleArgs[6] = styleArgs[6].Substring(1);
 					}
-					languagePack.AddString(array4[0], array5[6], margin, size, font, style, shadow, gu._colorBlue);
+					languagePack.AddString(keyValue[0], styleArgs[6], margin, size, font, style, shadow, gu._colorBlue);
 					continue;
 				}
 				// Otherwise the colour is four 0–255 integers "r g b a" followed by the text. The
-				// red value sits in array5[5] and the rest are split from array5[6].
-				string[] array6 = array5[6].Split(_splitChar2, 4);
+				// red value sits in styleArgs[5] and the rest are split from styleArgs[6].
+				string[] colorText = styleArgs[6].Split(_splitChar2, 4);
 				// Each channel is multiplied by 1/255. For example, "255 128 0 255" gives (1,
 				// about 0.502, 0, 1).
-				Color color = new Color(0.003921569f * (float)Convert.ToInt32(array5[5]), 0.003921569f * (float)Convert.ToInt32(array6[0]), 0.003921569f * (float)Convert.ToInt32(array6[1]), 0.003921569f * (float)Convert.ToInt32(array6[2]));
-				array6[3] = array6[3].Replace("\\n", "\n");
-				array6[3] = array6[3].Replace("\\s", " ");
-				if (array6[3].Length > 0 && array6[3][0] == '~')
+				Color color = new Color(0.003921569f * Convert.ToInt32(styleArgs[5]), 0.003921569f * Convert.ToInt32(colorText[0]), 0.003921569f * Convert.ToInt32(colorText[1]), 0.003921569f * Convert.ToInt32(colorText[2]));
+				colorText[3] = colorText[3].Replace("\\n", "\n");
+				colorText[3] = colorText[3].Replace("\\s", " ");
+				if (colorText[3].Length > 0 && colorText[3][0] == '~')
 				{
-					array6[3] = array6[3].Substring(1);
+					colorText[3] = colorText[3].Substring(1);
 				}
-				languagePack.AddString(array4[0], array6[3], margin, size, font, style, shadow, color);
+				languagePack.AddString(keyValue[0], colorText[3], margin, size, font, style, shadow, color);
 			}
 		}
 		stringReader.Close();
