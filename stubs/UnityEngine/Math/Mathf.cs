@@ -221,12 +221,7 @@ namespace UnityEngine
 
 		public static float LerpAngle(float a, float b, float t)
 		{
-			float delta = Repeat(b - a, 360f);
-			if (delta > 180f)
-			{
-				delta -= 360f;
-			}
-			return a + delta * Clamp01(t);
+			return a + DeltaAngle(a, b) * Clamp01(t);
 		}
 
 		// The shortest signed difference from one angle to another, in degrees (-180 to 180).
