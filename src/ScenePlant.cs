@@ -916,10 +916,8 @@ public class ScenePlant : SceneControl
 				{
 					_editMode_Create			= true;
 					_editObj._deferredCreateEditBtn	= true;
+					_editObj.SetPos2();
 				}
-				// Runs whenever the finger lifts while dragging; _editObj is set by AddObj_Drag,
-				// the only place that turns on _dragObj.
-				_editObj.SetPos2();
 			}
 		}
 

@@ -372,8 +372,7 @@ public class bundleLoader : MonoBehaviour {
 			if (_preLoadObj == null || _preLoadObj.Count == _preLoadObjCur) {
 				if (_preLoadName != null && _preLoadName.Count > _preLoadNameCur) {
 					// Loads queued names until about 50 ticks have passed, then resumes next
-					// frame. An entry with a null name never advances the cursor, so the loop
-					// would not end.
+					// frame. An entry with a null name is passed over.
 					int startTick = gu.Tick(Environment.TickCount);
 					while (true) {
 						if (_preLoadName.Count == 0 || _preLoadName.Count <= _preLoadNameCur) break;
@@ -383,6 +382,7 @@ public class bundleLoader : MonoBehaviour {
 							_preLoadNameCur++;
 							if (gu.TickInterval(gu.Tick(Environment.TickCount), startTick) > 50) break;
 						}
+						else _preLoadNameCur++;
 					}
 				}
 			}
@@ -396,14 +396,14 @@ public class bundleLoader : MonoBehaviour {
 			if (!bNotLoaded) {
 				if (_appManager != null && _appManager._protoZone != null) {
 					// With a proto zone, meshBundle objects are initialised in one frame and the
-					// scene is revealed from the next. Without appManager it goes straight to step
-					// 10.
+					// scene is revealed from the next. Without appManager or its proto zone it goes
+					// straight to step 10.
 					if (_step == 0) {
 						meshBundle[] objList = Resources.FindObjectsOfTypeAll(typeof(meshBundle)) as meshBundle[];
 						foreach (meshBundle meshObj in objList) meshObj.Init(meshObj._bundle);
 						_step = 1;
 					} else if (_step == 1) _step = 10;
-				} else if (_appManager == null && _step == 0) _step = 10;
+				} else if (_step == 0) _step = 10;
 			}
 		}
 

@@ -369,10 +369,12 @@ public class game_btn_item : game_btn
                 if( _changedMtrlEx != 1 )
                 {
                     // The shared monotone material is given this item's texture only when
-                    // switching into the cooling mode, not every frame.
+                    // switching into the cooling mode; the sprite's own copy of it takes the
+                    // texture every frame, as other buttons set the shared one too.
                     gu._mtrlMesh_Monotone.SetTexture( "_MainTex", _item._proto._atlasEle[ 0 ]._mtrl.mainTexture );
                 }
                 _sprObj[ _curSpr ].renderer.material = gu._mtrlMesh_Monotone;
+                _sprObj[ _curSpr ].renderer.material.SetTexture( "_MainTex", _item._proto._atlasEle[ 0 ]._mtrl.mainTexture );
                 _sprObj[ _curSpr ].renderer.material.SetFloat( "_Monotone", _mono1 );
                 _sprObj[ _curSpr ].renderer.material.SetFloat( "_Luminosity", Mathf.Lerp( 1.0f, 0.5f, _mono1 ) );
                 _changedMtrlEx = 1;
@@ -396,6 +398,7 @@ public class game_btn_item : game_btn
                     _sprObj[ _curSpr ].renderer.material.SetFloat( "_Luminosity", 1.0f );
                 }
                 _sprObj[ _curSpr ].renderer.material = gu._mtrlMesh_Monotone;
+                _sprObj[ _curSpr ].renderer.material.SetTexture( "_MainTex", _item._proto._atlasEle[ 0 ]._mtrl.mainTexture );
                 _sprObj[ _curSpr ].renderer.material.SetFloat( "_Monotone", _mono1 );
                 _changedMtrlEx = 2;
             }

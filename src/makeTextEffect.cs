@@ -220,7 +220,8 @@ public class makeTextEffect : MonoBehaviour
 		if(NoSupport())	return null;
 
 		param.Init_TexResolution();
-		RenderTexture rt = GetCacheTextRT(param, param._texBG, param._texR);
+		// With args the text differs from the element's, so no cached render is taken for it.
+		RenderTexture rt = (args.Length > 0) ? null : GetCacheTextRT(param, param._texBG, param._texR);
 		if(rt != null)
 		{
 			param._rt = rt;
@@ -233,8 +234,7 @@ public class makeTextEffect : MonoBehaviour
 		makeTextEffect ref_this = obj.AddComponent<makeTextEffect>();
 		if(ref_this == null)	return null;
 
-		// When args are given, they are formatted into the resolved text. The cache key, however,
-		// uses the element and not the formatted string, so different args can hit the same entry.
+		// When args are given, they are formatted into the resolved text.
 		ref_this.Init(param, ((args.Length > 0) ? string.Format(param._data, args) : param._data), param._texBG, param._w, param._h, false, UIElement._UIsize >= UIsize.L ? 3 : 2, 0f);
 		AddCacheTextRT(param, param._texBG, param._texR, ref_this._rtDst);
 		param._rt = ref_this._rtDst;

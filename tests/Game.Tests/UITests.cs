@@ -20,6 +20,22 @@ public class UITests
 		Assert.True(win == null);
 	}
 
+	[Fact]
+	public void AnElementMadeAgainWithOtherArgumentsGetsItsOwnTexture()
+	{
+		Stage.Reset();
+		Stage.UIScene();
+		// As zoneSelect_win and the room's header make "#zoneSelect_name" for their zones.
+		TextEffectEleRT first = new TextEffectEleRT();
+		first._text = "#zoneSelect_name";
+		TextEffectEleRT second = new TextEffectEleRT();
+		second._text = "#zoneSelect_name";
+		RenderTexture forest = makeTextEffect.Make(SceneBase._base.gameObject, first, 1, "Forest");
+		RenderTexture cave = makeTextEffect.Make(SceneBase._base.gameObject, second, 5, "Cave");
+		Assert.NotNull(forest);
+		Assert.NotSame(forest, cave);
+	}
+
 	static int PressContinue(bool releaseInside)
 	{
 		Stage.Reset();
